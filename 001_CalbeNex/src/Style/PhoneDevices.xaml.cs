@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeNex.Style
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class PhoneDevices : ResourceDictionary
+    {
+		public PhoneDevices ()
+		{
+			// Loads the resources declared in the XAML; without it, this dictionary stays empty.
+			InitializeComponent ();
+		}
+	}
+}

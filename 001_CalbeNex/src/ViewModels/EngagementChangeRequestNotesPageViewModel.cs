@@ -1,0 +1,9 @@
+namespace CalbeNex.ViewModels
+{
+	public class EngagementChangeRequestNotesPageViewModel : BaseViewModel
+	{
+		public EngagementChangeRequestNotesPageViewModel()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.ViewModels
+{
+	public class EngagementChangeRequestNotesViewModel : BaseViewModel
+	{
+		public EngagementChangeRequestNotesViewModel()
+		{
+		}
+	}
+}

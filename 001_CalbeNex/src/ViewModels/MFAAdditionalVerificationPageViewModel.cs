@@ -1,0 +1,12 @@
+namespace CalbeNex.ViewModels
+{
+    /// <summary>
+    /// No state or behaviour beyond BaseViewModel.
+    /// </summary>
+    public class MFAAdditionalVerificationPageViewModel : BaseViewModel
+    {
+        public MFAAdditionalVerificationPageViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+
+
+namespace CalbeNex.ViewModels
+{
+    /// <summary>
+    /// Placeholder page model with no state or commands.
+    /// </summary>
+    public class MultipleSelectionFilterPageViewModel : BaseViewModel
+    {
+        public MultipleSelectionFilterPageViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace CalbeNex.Views {
+    
+    
+    public partial class AddEditResourcePersonalDocumentPage : global::Xamarin.Forms.ContentPage {
+        
+        public AddEditResourcePersonalDocumentPage() {
+            this.InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace CalbeNex.Views
+{
+    public partial class ApproveRebatePage : ContentPage
+    {
+        public ApproveRebatePage()
+        {
+            // Loads the XAML; row taps and decisions use the page's BindingContext.
+            InitializeComponent();
+        }
+    }
+}

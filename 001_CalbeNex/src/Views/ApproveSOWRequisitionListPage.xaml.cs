@@ -1,0 +1,22 @@
+using CalbeNex.CoreServices.Interfaces;
+using CalbeNex.CoreServices.Services;
+using CalbeNex.ViewModels;
+using CalbeNex.CoreServices.DataAccess;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using CalbeNex.CoreServices.Extensions.Application;
+
+namespace CalbeNex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ApproveSOWRequisitionListPage : ContentPage
+    {
+        public ApproveSOWRequisitionListPage()
+        {
+            // Builds the XAML tree; card buttons reach the page's commands through x:Name
+            // ApproveSOWRequisition, so keep that name.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeNex.Views
+{
+    public partial class CloseEngagementPage : ContentPage
+    {
+        public CloseEngagementPage()
+        {
+            // No BindingContext is set here, so the creator must assign one.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using CalbeNex.Models;
+using CalbeNex.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeNex.Views
+{ 
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EmergencyInfoPage : ContentView
+    {
+        /// <summary>
+        /// A ContentView, so it is shown inside a host page, not navigated to.
+        /// </summary>
+        public EmergencyInfoPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

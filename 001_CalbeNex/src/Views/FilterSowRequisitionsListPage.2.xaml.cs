@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CalbeNex.Views
+{
+    public partial class FilterSowRequisitionsListPage : ContentPage
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace CalbeNex.Views
+{
+    public partial class InterviewHistoryPage : ContentView
+    {
+        public InterviewHistoryPage()
+        {
+            // Builds the XAML tree; the list binds InterviewHistory from the inherited
+            // BindingContext.
+            InitializeComponent();
+        }       
+    }
+}

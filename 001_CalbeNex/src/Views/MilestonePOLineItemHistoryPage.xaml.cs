@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace CalbeNex.Views
+{
+    public partial class MilestonePOLineItemHistoryPage : ContentView
+    {
+        public MilestonePOLineItemHistoryPage()
+        {
+            // Loads the XAML list, whose bindings resolve against the inherited BindingContext.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using CalbeNex.Controls;
+using CalbeNex.ContentViews;
+
+namespace CalbeNex.Views
+{
+    [XamlFilePath("Views/Authentication/PrivacyPolicyPage.xaml")]
+    public partial class PrivacyPolicyPage : ContentPage
+	{
+        public PrivacyPolicyPage()
+		{
+			// Builds the layout from XAML; this page never sets BindingContext itself.
+			InitializeComponent();
+		}
+	}
+}

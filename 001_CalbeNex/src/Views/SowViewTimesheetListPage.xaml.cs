@@ -1,0 +1,11 @@
+using CalbeNex.ViewModels;
+using CalbeNex.Utilities;
+
+using Xamarin.Forms;
+
+namespace CalbeNex.Views
+{
+    public partial class SowViewTimesheetListPage : Xamarin.Forms.ContentPage
+    {
+    }
+}

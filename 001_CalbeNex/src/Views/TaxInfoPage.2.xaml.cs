@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace CalbeNex.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class TaxInfoPage : ContentView
+    {
+        /// <summary>
+        /// Code-behind only loads XAML; bindings come from the inherited BindingContext.
+        /// </summary>
+        public TaxInfoPage()
+        {
+            // Required before any named XAML element or binding is usable.
+            InitializeComponent();
+        }
+    }
+}

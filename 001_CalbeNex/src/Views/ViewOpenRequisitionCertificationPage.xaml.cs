@@ -1,0 +1,16 @@
+using CalbeNex.ContentViews;
+using CalbeNex.Models.ViewModels;
+using CalbeNex.Utilities.PlatformSpecific;
+using Xamarin.Forms;
+
+namespace CalbeNex.Views
+{
+	public partial class ViewOpenRequisitionCertificationPage : ContentView
+	{
+		public ViewOpenRequisitionCertificationPage()
+		{
+			// Builds the XAML tree; bindings resolve against the inherited BindingContext.
+			InitializeComponent();
+		}
+	}
+}

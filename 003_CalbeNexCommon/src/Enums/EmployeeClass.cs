@@ -1,0 +1,13 @@
+namespace CalbeNex.Common.Enums
+{
+    /// <summary>
+    /// Members are numbered from one, so a default value of zero matches no member.
+    /// </summary>
+    public enum EmployeeClass
+    {
+        EOR = 1,
+        SNP = 2,
+        SOW = 3
+
+    }
+}

@@ -1,0 +1,19 @@
+namespace CalbeNex.Common.Enums
+{
+    /// <summary>
+    /// Values 1 to 10 are fixed codes, and the default 0 matches no tab type.
+    /// </summary>
+    public enum TabTypes
+    {
+        Date = 1,
+        PayCode = 2,
+        TrackCode = 3,
+        Units = 4,
+        Category = 5,
+        ExpenseType = 6,
+        CurrencyCode = 7,
+        UDFDropDown = 8,
+        Engagement=9,
+        Resource = 10
+    }
+}

@@ -1,0 +1,27 @@
+namespace CalbeNex.Common.Enums
+{
+    /// <summary>
+    /// Several names share a value: ManagerUserType equals ClientUserType (2), and both admin names
+    /// are 4. Converting such a value to a string yields only one of its names.
+    /// </summary>
+    public enum UserType
+    {
+        MemberUserType = 1,
+        ClientUserType = 2,
+        ManagerUserType=ClientUserType,
+        VendorUserType = 10,
+        AdminUserType = 4,
+        Admin_UserType = 4
+    }
+
+    /// <summary>
+    /// Uses the same numbers as UserType: 1, 2, 10 and 4.
+    /// </summary>
+    public enum UserRole
+    {
+        Resource = 1,
+        Manager = 2,
+        Supplier = 10,
+        Admin = 4
+    }
+}

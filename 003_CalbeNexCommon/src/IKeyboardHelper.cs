@@ -1,0 +1,13 @@
+namespace CalbeNex.Common
+{
+    /// <summary>
+    /// Platform keyboard helper.
+    /// </summary>
+    public interface IKeyboardHelper
+    {
+        /// <summary>
+        /// Hides the keyboard.
+        /// </summary>
+        void HideKeyboard();
+    }
+}

@@ -1,0 +1,6 @@
+namespace CalbeNex.Models
+{
+    public class InsertOrUpdateProxyManagerResponse : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// Carries no fields; the call itself is the request.
+    /// </summary>
+    public class LogoutRequest
+    {       
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// ProjectColumnsToSortRequest
+    /// </summary>    
+    public class ProjectColumnsToSortRequest : RequestBase
+    {
+    }
+}

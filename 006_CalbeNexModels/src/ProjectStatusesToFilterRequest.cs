@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// ProjectStatusesToFilterRequest
+    /// </summary>
+    public class ProjectStatusesToFilterRequest : RequestBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// ProvisionAcknowledgmentRequest request
+    /// </summary>
+    public class ProvisionAcknowledgmentRequest:RequestBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{    
+    /// <summary>
+    /// Get the SOW columns to Sort 
+    /// </summary> 
+    public class SOWRequisitionColumnsToSortRequest : RequestBase
+    {       
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// Gets requisition statuses for SOW requisition type
+    /// </summary>
+    public class SOWRequisitionStatusesRequest : RequestBase
+    {        
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel.DataAnnotations;
+
+
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// Carries only the shared response result.
+    /// </summary>
+    public class SavePersonalInfoResponse:ResponseBase
+    {
+        public SavePersonalInfoResponse()
+        {
+
+        }
+        
+    }
+}

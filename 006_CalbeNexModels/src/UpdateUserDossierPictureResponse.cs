@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// Carries no fields beyond ResponseBase.
+    /// </summary>
+    public class UpdateUserDossierPictureResponse : ResponseBase
+    {
+    }
+}
