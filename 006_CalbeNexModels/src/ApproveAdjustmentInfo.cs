@@ -1,5 +1,4 @@
 using CalbeNex.Common.Enums;
-using Xamarin.CommunityToolkit.UI.Views;
 
 namespace CalbeNex.Models
 {

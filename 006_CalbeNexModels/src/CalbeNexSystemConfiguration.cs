@@ -64,6 +64,18 @@ namespace CalbeNex.Models
         public string DocusignUserName { get; set; }
         public string DocusignPassword { get; set; }
         public string DocusignIntegratorKey { get; set; }
+        public List<ContactLightResponse> AdditionalApprovers { get; set; }
+        /// <summary>
+        /// The PIN sign-in flags are kept as the text "true" so they can be stored in the
+        /// application properties; the US and EU pairs are kept apart per data centre.
+        /// </summary>
+        public string LoginByPin { get; set; }
+        public string LoginByPinUS { get; set; }
+        public string LoginByPinEU { get; set; }
+        public string DossierLoginByPinUS { get; set; }
+        public string DossierLoginByPinEU { get; set; }
+        public bool PinFromEmailPasswordScreen { get; set; }
+        public string MacAddress { get; set; }
         private bool _isBackgroundInAppServices = true;
     }
 }

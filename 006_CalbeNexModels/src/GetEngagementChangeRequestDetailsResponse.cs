@@ -11,6 +11,7 @@ namespace CalbeNex.Models
         /// case-sensitively treats them as different.
         /// </summary>
         public int EngagementChangeRequestId { get; set; }
+        public int EngagementID { get; set; }
         public CustomizedField EngagementStartDateString { get; set; }
         public CustomizedField EngagementEndDateString { get; set; }
         public string EngagementDuration { get; set; }

@@ -1,4 +1,3 @@
-using CalbeNex.DependencyServices;
 
 namespace CalbeNex.Models
 {

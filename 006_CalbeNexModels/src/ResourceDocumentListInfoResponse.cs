@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using CalbeNex.DependencyServices;
 
 namespace CalbeNex.Models
 {

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+
 using CalbeNex.Common;
+using CalbeNex.Utilities;
 using ApprovalActionType = CalbeNex.Common.Enums.ApprovalActionType;
 
 namespace CalbeNex.Models
@@ -142,6 +145,50 @@ namespace CalbeNex.Models
             // Holds the action picked for this row, and raises a change notification so bound
             // views update when it changes.
             set { SetProperty(ref _selectedActionType, value, nameof(SelectedActionType)); }
+        }
+    }
+
+    /// <summary>
+    /// Gets service invoice attachment
+    /// </summary>
+    public class GetServiceInvoiceAttachmentsRequest : RequestBase
+    {
+        /// <summary>
+        /// The invoice whose attachments are listed.
+        /// </summary>
+        public int ServiceInvoiceID { get; set; }
+    }
+
+    /// <summary>
+    /// The attachment list starts empty, so an invoice with no attachments gives an empty list
+    /// rather than null.
+    /// </summary>
+    public class GetServiceInvoiceAttachmentsResponse : ResponseBase
+    {
+        private List<ServiceInvoiceAttachment> serviceInvoiceAttachments;
+
+        /// <summary>
+        /// Creates an instance of GetServiceInvoiceAttachmentsResponse
+        /// </summary>
+        public GetServiceInvoiceAttachmentsResponse()
+        {
+            serviceInvoiceAttachments = new List<ServiceInvoiceAttachment>();
+        }
+
+        /// <summary>
+        /// Gets and sets ServiceInvoiceInfoAttachment
+        /// </summary>
+        public List<ServiceInvoiceAttachment> ServiceInvoiceAttachments
+        {
+            get
+            {
+                return serviceInvoiceAttachments;
+            }
+
+            set
+            {
+                serviceInvoiceAttachments = value;
+            }
         }
     }
 }

@@ -425,6 +425,47 @@ namespace CalbeNex.Models
     #endregion
       
     #region Timesheets
+    /// <summary>
+    /// One timesheet row of the view and approve lists.
+    /// </summary>
+    public class Timesheet : ModelBase
+    {
+        public int TimesheetID { get; set; }
+        public int ProjectID { get; set; }
+        public int RequisitionTypeID { get; set; }
+        public int TimeStatusID { get; set; }
+        public string Status { get; set; }
+        public string ResourceName { get; set; }
+        public string ResourceCode { get; set; }
+        public string ClientName { get; set; }
+        public string BusinessUnit { get; set; }
+        public string ProjectName { get; set; }
+        public string ProjectVersion { get; set; }
+        public string PeriodEnding { get; set; }
+        public string TotalHours { get; set; }
+        public string PayAmount { get; set; }
+        public bool CanDisplayCustomer { get; set; }
+        public bool CanDisplayDivision { get; set; }
+        public bool CanDisplayResourceName { get; set; }
+        public bool HasResourceNamePermission { get; set; }
+        public bool HasResourceRatePermission { get; set; }
+        /// <summary>
+        /// Set when the timesheet is opened to copy the previous one.
+        /// </summary>
+        public bool IsCopyPrevious { get; set; }
+        public bool SickTimeAccrualTracking { get; set; }
+        public List<FieldsManagement> SickTimeCustomizedFieldsCollection { get; set; }
+        public bool IsSicktimebalanceVisible { get; set; }
+        public string SicktimebalanceLabel { get; set; }
+        public string SicktimebalanceValue { get; set; }
+        private CalbeNex.Common.Enums.ApprovalActionType _selectedImageSource;
+        public CalbeNex.Common.Enums.ApprovalActionType SelectedImageSource
+        {
+            get => _selectedImageSource;
+            set => SetProperty(ref _selectedImageSource, value);
+        }
+    }
+
     public class TimesheetsResponse : ResponseBase
     {
         public TimesheetsResponse()

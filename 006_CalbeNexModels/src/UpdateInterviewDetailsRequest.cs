@@ -12,6 +12,14 @@ namespace CalbeNex.Models
     }
 
     /// <summary>
+    /// Same payload type as InterviewDetailsRequest, sent to the update call.
+    /// </summary>
+    public class UpdateInterviewDetailsRequest: RequestBase
+    {
+        public InterviewDetailsRequestData InterviewDetailsRequestData { get; set; }
+    }
+
+    /// <summary>
     /// Action selects the operation; only the matching send or update payload needs filling.
     /// </summary>
     public class InterviewDetailsRequestData

@@ -11,7 +11,16 @@ namespace CalbeNex.Common.Enums
         ManagerUserType=ClientUserType,
         VendorUserType = 10,
         AdminUserType = 4,
-        Admin_UserType = 4
+        Admin_UserType = 4,
+        Resource = MemberUserType,
+        Client = ClientUserType,
+        ClientManager = ClientUserType,
+        Manager = ManagerUserType,
+        Vendor = VendorUserType,
+        ServiceProvider = VendorUserType,
+        Supplier = VendorUserType,
+        Admin = AdminUserType,
+        AdminUser = AdminUserType
     }
 
     /// <summary>
@@ -22,6 +31,8 @@ namespace CalbeNex.Common.Enums
         Resource = 1,
         Manager = 2,
         Supplier = 10,
-        Admin = 4
+        Admin = 4,
+        Client = Manager,
+        ServiceProvider = Supplier
     }
 }

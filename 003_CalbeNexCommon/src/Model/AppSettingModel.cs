@@ -68,6 +68,14 @@ namespace CalbeNex.Common.Model
         /// The store url Manager
         /// </value>
         public StoreURLManager StoreURLManager { get; set; }
+
+        /// <summary>
+        /// Gets or sets the AES key (Base64, 32 bytes) of CryptographyHelper.
+        /// </summary>
+        /// <value>
+        /// The cryptography key.
+        /// </value>
+        public string CryptographyKey { get; set; }
     }
 
     /// <summary>

@@ -1,0 +1,28 @@
+using System;
+
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// Filters and pages the timesheets waiting for the manager's approval.
+    /// </summary>
+    public class TimesheetForSearchOrApprovalRequest : RequestBase
+    {
+        public int TimesheetID { get; set; }
+        public int ClientID { get; set; }
+        public int ContactID { get; set; }
+        public int OrgLevelID { get; set; }
+        public string ResourceCode { get; set; }
+        public string ResourceFirstName { get; set; }
+        public string ResourceLastName { get; set; }
+        public string ProjectName { get; set; }
+        public string ProjectVersion { get; set; }
+        public string PayAmount { get; set; }
+        public string TotalHours { get; set; }
+        public DateTime? MinPeriodEnding { get; set; }
+        public DateTime? MaxPeriodEnding { get; set; }
+        public int Offset { get; set; }
+        public int PageSize { get; set; }
+        public string SortColumnName { get; set; }
+        public bool IsSortInAscendingOrder { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace CalbeNex.Models
+{
+    /// <summary>
+    /// Carries only the result of the update.
+    /// </summary>
+    public class UpdateVendorInvoiceResponse : ResponseBase
+    {
+    }
+}
