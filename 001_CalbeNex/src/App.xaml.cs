@@ -145,12 +145,12 @@ namespace CalbeNex
                 GetAppPropertiesToSession();
                 if (Device.Idiom == TargetIdiom.Phone)
                 {
-                    Application.Current.Resources.Add(new Style.PhoneDevices());
+                    Application.Current.Resources.Add(new Styles.PhoneDevices());
                 }
                 else
                 {
 
-                    Application.Current.Resources.Add(new Style.TabletDevices());
+                    Application.Current.Resources.Add(new Styles.TabletDevices());
                 }
             }
             catch (Exception ex)

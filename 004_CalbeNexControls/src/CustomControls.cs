@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Input;
 
-using static CalbeNex.Utilities.CultureUtility;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
 using CalbeNex.Common.Enums;
-using CalbeNex.ViewModels;
 using CalbeNex.Utilities;
 using CalbeNex.Models;
 
@@ -98,7 +96,7 @@ namespace CalbeNex.Controls
                 Label noResultLabel = new Label
                 {
                     Style = (Style)Application.Current.Resources["noRecordFoundLabel"],
-                    FormattedText = GetResxNameByValue("No_Result", false),
+                    FormattedText = CultureUtility.GetResxNameByValue("No_Result", false),
                     AutomationId = "NoResultLabel"
                 };
 
@@ -163,7 +161,7 @@ namespace CalbeNex.Controls
         /// <summary>
         /// The default prefix, used until UserTypeValue sets another one.
         /// </summary>
-        string defaultSelectionText = GetResxNameByValue("Provising_Action_First_Text", false);
+        string defaultSelectionText = CultureUtility.GetResxNameByValue("Provising_Action_First_Text", false);
 
         Frame frmSelectDecision = new Frame
         {
@@ -248,23 +246,23 @@ namespace CalbeNex.Controls
                           case UserType.Field:
                               // Only Secondary_Authorization gets its own prefix. Field, Custodian
                               // and any other value share the default prefix.
-                              ctrl.defaultSelectionText = GetResxNameByValue("Provising_Action_First_Text", false);
+                              ctrl.defaultSelectionText = CultureUtility.GetResxNameByValue("Provising_Action_First_Text", false);
                               break;
                           case UserType.Secondary_Authorization:
-                              ctrl.defaultSelectionText = GetResxNameByValue("LBL_EQUIPMENT_RECEIVED", false);
+                              ctrl.defaultSelectionText = CultureUtility.GetResxNameByValue("LBL_EQUIPMENT_RECEIVED", false);
                               break;
                           case UserType.Custodian:
-                              ctrl.defaultSelectionText = GetResxNameByValue("Provising_Action_First_Text", false);
+                              ctrl.defaultSelectionText = CultureUtility.GetResxNameByValue("Provising_Action_First_Text", false);
                               break;
                           default:
-                              ctrl.defaultSelectionText = GetResxNameByValue("Provising_Action_First_Text", false);
+                              ctrl.defaultSelectionText = CultureUtility.GetResxNameByValue("Provising_Action_First_Text", false);
                               break;
                       }
 
                       // Changing the role always resets the caption to the "No" answer, even if a
                       // Yes was chosen before. Set UserTypeValue before SelectedImage so the
                       // prefix the chosen answer uses is already in place.
-                      ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {GetResxNameByValue("No", false)}";
+                      ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {CultureUtility.GetResxNameByValue("No", false)}";
                   });
 
         public UserType UserTypeValue
@@ -291,21 +289,21 @@ namespace CalbeNex.Controls
                       switch (approvalActionType)
                       {
                           case ApprovalActionType.Yes:
-                              ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {GetResxNameByValue("Yes", false)}";
+                              ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {CultureUtility.GetResxNameByValue("Yes", false)}";
                               ctrl.btnSelectDecision.TextColor = Color.FromHex("#57927F");
                               break;
                           case ApprovalActionType.No:
-                              ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {GetResxNameByValue("No", false)}";
+                              ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {CultureUtility.GetResxNameByValue("No", false)}";
                               ctrl.btnSelectDecision.TextColor = Color.FromHex("#57927F");
                               break;
                           case ApprovalActionType.DeprovionWillNotReturn:
-                              ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {GetResxNameByValue("LBL_DEPROVISIONED_WILLNOTRETURN_TEXT", false)}";
+                              ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {CultureUtility.GetResxNameByValue("LBL_DEPROVISIONED_WILLNOTRETURN_TEXT", false)}";
                               ctrl.btnSelectDecision.TextColor = Color.FromHex("#57927F");
                               break;
                           default:
                               // An answer not in the list ignores the role prefix and falls back
                               // to the default prefix with "No".
-                              ctrl.btnSelectDecision.Text = $"{GetResxNameByValue("Provising_Action_First_Text", false)} {GetResxNameByValue("No", false)}";
+                              ctrl.btnSelectDecision.Text = $"{CultureUtility.GetResxNameByValue("Provising_Action_First_Text", false)} {CultureUtility.GetResxNameByValue("No", false)}";
                               ctrl.btnSelectDecision.TextColor = Color.FromHex("#57927F");
                               break;
                       }
@@ -462,7 +460,7 @@ namespace CalbeNex.Controls
             // Resets the caption to the "No" form on every build, which replaces any caption set
             // earlier by SelectedImage or CustomLableTitle. For example, a rebuild after choosing
             // Yes shows the No caption again until SelectedImage changes.
-            btnSelectDecision.Text = defaultSelectionText + " " + GetResxNameByValue("No", false);
+            btnSelectDecision.Text = defaultSelectionText + " " + CultureUtility.GetResxNameByValue("No", false);
             btnSelectDecision.TextColor = Color.FromHex("#57927F");
             btnSelectDecision.FontSize = Device.RuntimePlatform == Device.iOS ? 14 : 13;
             btnSelectDecision.Margin = Device.RuntimePlatform == Device.iOS ? new Thickness(16, 8, 0, 8) : new Thickness(16, 0, 0, 0);
@@ -547,7 +545,7 @@ namespace CalbeNex.Controls
                 };
                 Label detailLabel = new Label
                 {
-                    Text = GetResxNameByValue("Details", false),
+                    Text = CultureUtility.GetResxNameByValue("Details", false),
                     TextColor = Color.FromHex("#444444"),
                     Opacity = 0.6,
                     HorizontalOptions = LayoutOptions.Center,

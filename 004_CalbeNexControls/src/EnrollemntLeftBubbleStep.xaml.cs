@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using CalbeNex.Models;
 using Xamarin.CommunityToolkit.UI.Views;
-using Xamarin.CommunityToolkit.UI.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,5 +1,4 @@
 using System.Windows.Input;
-using Sharpnado.Shadows;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,4 @@
 using CalbeNex.CoreServices;
-using CalbeNex.Models.Common.Client;
-using CalbeNex.Utilities.Common.Helpers;
-using CalbeNex.Utilities.Helpers;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;

@@ -16,6 +16,7 @@ namespace CalbeNex.Models
         public string TimesheetTypeName { get; set; }
         public string UnitsHeader { get; set; }
         public bool HasTrackCode { get; set; }
+        public int RecordCount { get; set; }
         public bool HasAssignTrackcodePermission { get; set; }
         public bool HasAddTrackcodePermission { get; set; }
         public bool EnableTimesheetAttachment { get; set; }

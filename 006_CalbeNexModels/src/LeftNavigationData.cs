@@ -14,7 +14,7 @@ namespace CalbeNex.Models
         public string ObjectName { get; set; }
         public string HeaderText { get; set; }
         public string AutomationID { get; set; }
-        public string ProfileImage { get; set; }
+        public ImageSource ProfileImage { get; set; }
         public string UserRole { get; set; }
         public bool IsMainHeader { get; set; }
         public bool IsExpander { get; set; }

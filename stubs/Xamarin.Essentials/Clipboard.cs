@@ -12,7 +12,5 @@ namespace Xamarin.Essentials
             text = value;
             return Task.CompletedTask;
         }
-
-        public static Task<string> GetTextAsync() => Task.FromResult(text);
     }
 }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using CalbeNex.CoreServices.Interfaces;
-using CalbeNex.Utilities.Validations;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

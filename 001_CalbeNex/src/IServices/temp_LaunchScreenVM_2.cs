@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using DocuSign.eSign.Model;
 using CalbeNex.ViewModels;
 using Xamarin.Forms;
+using Page = Xamarin.Forms.Page;
 
 namespace CalbeNex.IServices
 {

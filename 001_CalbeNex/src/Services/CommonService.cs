@@ -3,11 +3,13 @@ using System;
 using System.Net.Http;
 using System.Security.Cryptography;
 using System.Text;
+using CalbeNex.Common.Enums;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using CalbeNex.ViewModels;
 using Xamarin.Forms;
+using LogoutRequest = CalbeNex.Models.LogoutRequest;
 
 namespace CalbeNex.Services
 {

@@ -6,11 +6,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.CoreServices;
 using CalbeNex.IServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
+using CustomFields = DocuSign.eSign.Model.CustomFields;
 
 
 namespace CalbeNex.Services
@@ -315,16 +317,16 @@ namespace CalbeNex.Services
                 // The envelope and template APIs are rebuilt here, so each login replaces the
                 // previous client.
                 apiClient = new ApiClient(TelnotraSettings.DocuSignConfiguration.DocusignBasePath);
-                envelopesApi = new EnvelopesApi(apiClient);
-                templatesApi = new TemplatesApi(apiClient);
+                envelopesApi = new EnvelopesApi(new DocuSign.eSign.Client.Configuration(apiClient));
+                templatesApi = new TemplatesApi(new DocuSign.eSign.Client.Configuration(apiClient));
 
                 // The credentials come from the session. InitializeDocusign stores them before
                 // calling this method, so logging in before that sends whatever the session held.
                 string authHeader = "{\"Username\":\"" + App.UserSession.DocusignUserName + "\", \"Password\":\"" + App.UserSession.DocusignPassword + "\", \"IntegratorKey\":\"" + App.UserSession.DocusignIntegratorKey + "\"}";
-                AuthenticationApi authenticationApi = new AuthenticationApi(apiClient);
+                AuthenticationApi authenticationApi = new AuthenticationApi(new DocuSign.eSign.Client.Configuration(apiClient));
                 // Added as a default header, so every later call through this ApiClient carries
                 // the same credentials.
-                authenticationApi.ApiClient.Configuration.AddDefaultHeader("X-DocuSign-Authentication", authHeader);
+                authenticationApi.Configuration.AddDefaultHeader("X-DocuSign-Authentication", authHeader);
                 loginInfo = authenticationApi.Login();
 
                 if (loginInfo != null && loginInfo.LoginAccounts != null)

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-namespace CalbeNex.Style
+namespace CalbeNex.Styles
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PhoneDevices : ResourceDictionary

@@ -13,6 +13,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// Add Edit Education History Page View Model.
     /// </summary>

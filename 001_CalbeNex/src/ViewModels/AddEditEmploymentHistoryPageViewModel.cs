@@ -4,17 +4,18 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
-using CalbeNex.Commons;
 using CalbeNex.Controls;
 using CalbeNex.CoreServices;
-using CalbeNex.CoreServices.HostServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// Screen model for adding, editing or deleting one employment-history entry. Captions,
     /// visibility and required flags come from the server template in the background-info response.
@@ -630,10 +631,10 @@ namespace CalbeNex.ViewModels
 
                        switch (commonSelection)
                        {
-                           case (int)SelectionListCategory.Country:
+                           case (int)MultiSelectTypes.Country:
                                GetCountry();
                                break;
-                           case (int)SelectionListCategory.State:
+                           case (int)MultiSelectTypes.State:
                                // This awaits the state fetch so the list opens with the states of
                                // the current country.
                                await SelectStateAsync();
@@ -1301,10 +1302,10 @@ namespace CalbeNex.ViewModels
             };
             switch (commonSelection)
             {
-                case (int)SelectionListCategory.Country:
+                case (int)MultiSelectTypes.Country:
                     itemAdded.SetBinding(Label.TextProperty, "CountryName");
                     break;
-                case (int)SelectionListCategory.State:
+                case (int)MultiSelectTypes.State:
                     itemAdded.SetBinding(Label.TextProperty, "StateName");
                     break;
                 default:
@@ -1361,12 +1362,12 @@ namespace CalbeNex.ViewModels
 
             switch (commonSelection)
             {
-                case (int)SelectionListCategory.Country:
+                case (int)MultiSelectTypes.Country:
                     TitleName = CultureUtility.GetResxNameByValue("Country");
                     CommonListView.ItemsSource = CountriesResponse.Countries;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedCountry");
                     break;
-                case (int)SelectionListCategory.State:
+                case (int)MultiSelectTypes.State:
                     TitleName = CultureUtility.GetResxNameByValue("State");
                     CommonListView.ItemsSource = StateResponse.States;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedState");

@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Text;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Controls;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
@@ -654,5 +655,14 @@ namespace CalbeNex.ViewModels
         public string ReqSubActIntrvLocPhone { get => _reqSubActIntrvLocPhone; set => SetProperty(ref _reqSubActIntrvLocPhone, value, () => ReqSubActIntrvLocPhone); }
         public string ReqSubActIntrvTimeZone { get => _reqSubActIntrvTimeZone; set => SetProperty(ref _reqSubActIntrvTimeZone, value, () => ReqSubActIntrvTimeZone); }
         public Grid InterviewDatesGrid { get => _interviewDatesGrid; set => SetProperty(ref _interviewDatesGrid, value, () => InterviewDatesGrid); }
+
+        #region Property Helpers
+        /// <summary>
+        /// The properties of this view model name themselves with a lambda; the member it reads
+        /// gives the name that is raised.
+        /// </summary>
+        private bool SetProperty<T>(ref T backingStore, T value, Expression<Func<T>> property) => SetProperty(ref backingStore, value, ((MemberExpression)property.Body).Member.Name);
+        private bool SetNumericProperty<T>(ref T backingStore, T value, Expression<Func<T>> property) => SetNumericProperty(ref backingStore, value, ((MemberExpression)property.Body).Member.Name);
+        #endregion
     }
 }

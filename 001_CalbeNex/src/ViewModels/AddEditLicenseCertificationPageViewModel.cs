@@ -6,13 +6,14 @@ using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using CalbeNex.Controls;
 using CalbeNex.Models;
-using static CalbeNex.Models.BackGroundCoreEnum;
 using System.Windows.Input;
 using CalbeNex.Utilities;
 
  
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     public class AddEditLicenseCertificationPageViewModel : BaseDetailViewModel
     {
         #region Fields

@@ -2,8 +2,11 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
+using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
+using CalbeNex.Resx;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.CommunityToolkit.ObjectModel;
@@ -280,12 +283,12 @@ namespace CalbeNex.ViewModels
                           // On iOS the user first chooses a source. The iCloud option opens the
                           // document picker and the library option opens the photo picker. Other
                           // platforms go straight to the document picker.
-                          if (Device.RuntimePlatform == LEConstants.IOS)
+                          if (Device.RuntimePlatform == Constants.iOS)
                           {
                               await DialogService.TwoActionButtonsConfirmDailog(
                                         string.Empty,
                                         CultureUtility.GetResxNameByValue(ResxKeys.BTN_CANCEL),
-                                        LEConstants.IOS == Device.RuntimePlatform ? null : string.Empty,
+                                        Constants.iOS == Device.RuntimePlatform ? null : string.Empty,
                                         CultureUtility.GetResxNameByValue(ResxKeys.CHOOSE_FROM_ICLOUD),
                                         CultureUtility.GetResxNameByValue(ResxKeys.CHOOSE_FROM_LIBRARY),
                                         new System.Action<string>(async re =>
@@ -488,7 +491,7 @@ namespace CalbeNex.ViewModels
                     var extension = file.FullPath.Substring(idx + 1);
                     if (!AllowedUploadExtensions.Contains(extension))
                     {
-                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILES_EXTENSION_RESTRICTION), LEConstants.ALERT);
+                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILES_EXTENSION_RESTRICTION), Constants.ALERT);
                         return;
                     }
                     else
@@ -501,7 +504,7 @@ namespace CalbeNex.ViewModels
                             //2.5MB = 2621440 (1 MB =1048576)
                             if (sizeInBytes > 2621440)
                             {
-                                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILESIZE_LIMIT), LEConstants.ALERT);
+                                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILESIZE_LIMIT), Constants.ALERT);
                                 return;
                             }
                             // The bytes and path are set together, only after both checks pass. A
@@ -548,7 +551,7 @@ namespace CalbeNex.ViewModels
                     var extension = file.FullPath.Substring(idx + 1);
                     if (!AllowedUploadExtensions.Contains(extension))
                     {
-                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILES_EXTENSION_RESTRICTION), LEConstants.ALERT);
+                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILES_EXTENSION_RESTRICTION), Constants.ALERT);
                         return;
                     }
                     else
@@ -561,7 +564,7 @@ namespace CalbeNex.ViewModels
                             //2.5MB = 2621440 (1 MB =1048576)
                             if (sizeInBytes > 2621440)
                             {
-                                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILESIZE_LIMIT), LEConstants.ALERT);
+                                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILESIZE_LIMIT), Constants.ALERT);
                                 return;
                             }
                             this.filebyteArray = this.ReadToEnd(stream);
@@ -671,7 +674,7 @@ namespace CalbeNex.ViewModels
                         // as an integer or Convert.ToInt32 throws and the save is only logged.
                         var newAttachment = new ResourceDocumentAttachment()
                         {
-                            ObjectID = (int)LEConstants.ObjectIdPersonalDoc.AttachmentPersonalDocumentsPersonalDocuments,
+                            ObjectID = (int)ObjectType.ResourceDocument,
                             AttachmentID = 0,
                             Description = Description,
                             DocTypeID = Convert.ToInt32(SelectedType.Value),
@@ -692,7 +695,7 @@ namespace CalbeNex.ViewModels
                         uploadParams.PersonalDocsInfo.Attachments = new System.Collections.Generic.List<ResourceDocumentAttachment>();
                         uploadParams.PersonalDocsInfo.Attachments.Add(newAttachment);
 
-                        string uploadUrl = UserSession.DataCenterUrl + "SaveDocsInfoRequest?ObjectID=" + ((int)LEConstants.ObjectIdPersonalDoc.AttachmentPersonalDocumentsPersonalDocuments).ToString() + "&ObjectPKID=0&UserID=" + UserSession.LoggedonUser.UserID.ToString() + "&UserType=" + UserSession.CurrentUserInfo.UserTypeID.ToString() + "&UserPreferredLanguageID=" + UserSession.LoggedonUser.UserPreferredLanguageID.ToString() + "&UserPreferredCNLanguageID=" + UserSession.LoggedonUser.UserPreferredCNLanguageID.ToString() + "&UserPreferredLanguageName=" + UserSession.LoggedonUser.UserPreferredLanguageName + "&UserPreferredTimeZoneName=" + UserSession.LoggedonUser.UserPreferredTimeZoneName + "&ZCWUserID=" + UserSession.LoggedonUser.ZCWUserID.ToString() + "&UserGUID=" + UserSession.LoggedonUser.UserGUID.ToString() + "&UserPreferredTimeZoneID=" + UserSession.LoggedonUser.UserPreferredTimeZoneID.ToString() + "&RecordCount=0";
+                        string uploadUrl = UserSession.DataCenterUrl + "SaveDocsInfoRequest?ObjectID=" + ((int)ObjectType.ResourceDocument).ToString() + "&ObjectPKID=0&UserID=" + UserSession.LoggedonUser.UserID.ToString() + "&UserType=" + UserSession.CurrentUserInfo.UserTypeID.ToString() + "&UserPreferredLanguageID=" + UserSession.LoggedonUser.UserPreferredLanguageID.ToString() + "&UserPreferredCNLanguageID=" + UserSession.LoggedonUser.UserPreferredCNLanguageID.ToString() + "&UserPreferredLanguageName=" + UserSession.LoggedonUser.UserPreferredLanguageName + "&UserPreferredTimeZoneName=" + UserSession.LoggedonUser.UserPreferredTimeZoneName + "&ZCWUserID=" + UserSession.LoggedonUser.ZCWUserID.ToString() + "&UserGUID=" + UserSession.LoggedonUser.UserGUID.ToString() + "&UserPreferredTimeZoneID=" + UserSession.LoggedonUser.UserPreferredTimeZoneID.ToString() + "&RecordCount=0";
                         ServiceCaller.CallUploadHostService<SavePersonalDocsInfoRequest, SavePersonalDocsInfoResponse>(
                             uploadParams, "SaveDocsInfoRequest", filebyteArray, filePath, uploadUrl,
                             new Action<SavePersonalDocsInfoResponse>(
@@ -729,7 +732,7 @@ namespace CalbeNex.ViewModels
                     }
                     else
                     {
-                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILES_ATTACH), LEConstants.ALERT);
+                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILES_ATTACH), Constants.ALERT);
                     }
                 }
             }
@@ -750,12 +753,12 @@ namespace CalbeNex.ViewModels
                 if (string.IsNullOrEmpty(Description))
                 {
                     isValid = false;
-                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.REQUIRED_DESCRIPTION), LEConstants.ALERT);
+                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.REQUIRED_DESCRIPTION), Constants.ALERT);
                 }
                 else if (SelectedType == null)
                 {
                     isValid = false;
-                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.VAL_DOCUMENTTYPE_REQUIRED), LEConstants.ALERT);
+                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.VAL_DOCUMENTTYPE_REQUIRED), Constants.ALERT);
                 }
 
                 return isValid;
@@ -781,13 +784,13 @@ namespace CalbeNex.ViewModels
                 DownloadAttachmentRequest downloadAttachmentRequest = new DownloadAttachmentRequest
                 {
                     LoggedonUser = UserSession.LoggedonUser,
-                    ObjectID = (int)LEConstants.ObjectIdPersonalDoc.AttachmentPersonalDocumentsPersonalDocuments,
+                    ObjectID = (int)ObjectType.ResourceDocument,
                     AttachmentID = (int)ResourceDocument.AttachmentID,
                     RelativePath = ResourceDocument.RelativePath
                 };
                 this.IsBusy = true;
                 ServiceCaller.CallHostService<DownloadAttachmentRequest, DownloadAttachmentResponse>(
-                    downloadAttachmentRequest, LEConstants.DownloadAttachmentRequest,
+                    downloadAttachmentRequest, Constants.DownloadAttachmentRequest,
                     new Action<DownloadAttachmentResponse>(response =>
                     {
                         try
@@ -804,13 +807,13 @@ namespace CalbeNex.ViewModels
 
                                     if (isWriteFile)
                                     {
-                                        AppNavigationService.NavigateTo(new AttachmentPageViewModel(filename, LEConstants.ATTACHMENT));
+                                        AppNavigationService.NavigateTo(new AttachmentPageViewModel(filename, Constants.Attachment));
                                     }
                                 }
                             }
                             else
                             {
-                                this.DialogService.ShowMessage(response, LEConstants.ALERT);
+                                this.DialogService.ShowMessage(response, Constants.ALERT);
                             }
                         }
                         catch (Exception exc)
@@ -873,7 +876,7 @@ namespace CalbeNex.ViewModels
                                         // So a photo of exactly 2621440 bytes is refused here.
                                         if (context.ByteArray.Length >= 2621440)
                                         {
-                                            DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILE_SIZE_LIMIT), LEConstants.ALERT);
+                                            DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILE_SIZE_LIMIT), Constants.ALERT);
                                         }
                                         else
                                         {
@@ -881,17 +884,17 @@ namespace CalbeNex.ViewModels
                                             // The stored name is built from the current time plus
                                             // the JPG extension. It is only a file name sent with
                                             // the upload, not a location on the device.
-                                            filePath = DateTime.Now.ToString() + LEConstants.JPG_EXTENSION;
+                                            filePath = DateTime.Now.ToString() + FileExtenstionConstant.ImageJPG;
                                         }
                                     }
                                     else if (stream.Length > 2621440)
                                     {
-                                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILE_SIZE_LIMIT), LEConstants.ALERT);
+                                        DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILE_SIZE_LIMIT), Constants.ALERT);
                                     }
                                     else
                                     {
                                         filebyteArray = ReadToEnd(stream);
-                                        filePath = DateTime.Now.ToString() + LEConstants.JPG_EXTENSION;
+                                        filePath = DateTime.Now.ToString() + FileExtenstionConstant.ImageJPG;
                                     }
 
 

@@ -9,6 +9,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// Add/edit screen for one contact reference. The field layout (caption, visibility, required)
     /// comes from the background response's template reference. The values come from the reference

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -1161,7 +1163,7 @@ namespace CalbeNex.ViewModels
                     }
                 }
                 // HM
-                else if (App.UserSession.LoggedonUser.UserType == (int)UserType.HiringManager)
+                else if (App.UserSession.LoggedonUser.UserType == (int)UserType.Manager)
                 {
                     ShareWithList = AddNotesDataResponse.ShareWithList;
                     if (NoteObject.ObjectID != (int)Constants.NoteObjectValue.TimeSheet)
@@ -1201,7 +1203,7 @@ namespace CalbeNex.ViewModels
                                 isEnabled = false;
                             }
                             if (NoteObject.ObjectID != (int)Constants.NoteObjectValue.TimeSheet &&
-                                App.UserSession.LoggedonUser.UserType == (int)UserType.HiringManager &&
+                                App.UserSession.LoggedonUser.UserType == (int)UserType.Manager &&
                                 item.ShareWithID == (int)Constants.curUserType.vendor
                             )
                             {

@@ -248,7 +248,7 @@ namespace CalbeNex.ViewModels
                           }
                           else
                           {
-                              var i = DialogService.ShowMessage(r, "");
+                              DialogService.ShowMessage(r, "");
                           }
                       }
                       catch (Exception ex)
@@ -412,7 +412,7 @@ namespace CalbeNex.ViewModels
                          }
                          else
                          {
-                             var i = DialogService.ShowMessage(response, "");
+                             DialogService.ShowMessage(response, "");
                          }
                      }
                      catch (Exception ex)

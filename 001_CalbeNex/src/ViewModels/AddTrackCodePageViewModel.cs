@@ -156,10 +156,10 @@ namespace CalbeNex.ViewModels
             {
                 switch (moduleName)
                 {
-                    case Module.Expense:
+                    case Module.Expenses:
                         viewModelInstance = AppNavigationService.GetPageViewModel("expensedetailpage") as ExpenseDetailPageViewModel;
                         break;
-                    case Module.Timesheet:
+                    case Module.Timesheets:
                         viewModelInstance = AppNavigationService.GetPageViewModel("timesheetdetailpage") as TimesheetDetailPageViewModel;
                         break;
                 }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 

@@ -6,10 +6,8 @@ using CalbeNex.Models;
 using CalbeNex.CoreServices;
 using CalbeNex.Views;
 using CalbeNex.Controls;
-using CalbeNex.Validation;
 using CalbeNex.Utilities;
 using Plugin.DeviceInfo;
-using Sharpnado.Shadows;
 using static Plugin.DeviceInfo.CrossDeviceInfo;
 
 namespace CalbeNex.ViewModels

@@ -4,10 +4,9 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
-using CalbeNex.CoreServices.Enums;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using CalbeNex.Views;
@@ -222,9 +221,9 @@ namespace CalbeNex.ViewModels
                                    // Clears the icons on every row that had a decision. The result
                                    // is thrown away; ToObservableCollection only forces the lazy
                                    // query to run.
-                                   AdjustmentApprovals.Where(x => x.SelectedActionType != ApprovalActionType.Default).Select(c =>
+                                   AdjustmentApprovals.Where(x => x.SelectedActionType != ApprovalActionType.None).Select(c =>
                                    {
-                                       c.SelectedImageSource = ApprovalActionType.Default;
+                                       c.SelectedImageSource = ApprovalActionType.None;
                                        return c;
                                    }).ToObservableCollection();
 
@@ -716,7 +715,7 @@ namespace CalbeNex.ViewModels
 
                     // Picking Default means no decision for this row, so any pending step for it
                     // is dropped.
-                    if (actionType != ApprovalActionType.Default)
+                    if (actionType != ApprovalActionType.None)
                     {
                         if (adjustmentStep == null)
                         {
@@ -756,7 +755,7 @@ namespace CalbeNex.ViewModels
                     // earlier are overwritten by the bulk action.
                     SelectedAdustmentsForApproval.Clear();
 
-                    if (actionType != ApprovalActionType.Default)
+                    if (actionType != ApprovalActionType.None)
                     {
                         foreach (var adjustment in AdjustmentApprovals) 
                         {

@@ -386,7 +386,7 @@ namespace CalbeNex.ViewModels
 						// result is discarded.
 						SOWEngagementsForApprovalList.Where(c => true).Select(c =>
 						{
-							c.SelectedActionType = ApprovalActionType.Action;
+							c.SelectedActionType = ApprovalActionType.None;
 							return c;
 						}).ToObservableCollection();
 						// A reload is needed after decisions were sent, because processed entries
@@ -776,7 +776,7 @@ namespace CalbeNex.ViewModels
 
 				// Choosing Action (the neutral value) removes the entry from the pending
 				// decisions; Approve or Decline adds it or updates the one already there.
-				if ((int)actionType != (int)ApprovalActionType.Action)
+				if ((int)actionType != (int)ApprovalActionType.None)
 				{
 					if (selectedEngagement == null)
 					{
@@ -820,7 +820,7 @@ namespace CalbeNex.ViewModels
 				// choices remain; choosing Action leaves it empty.
 				SelectedApproveOrDeclineSOWEngagement.Clear();
 
-				if ((int)actionType != (int)ApprovalActionType.Action)
+				if ((int)actionType != (int)ApprovalActionType.None)
 				{
 					foreach (var item in SOWEngagementsForApprovalList)
 					{

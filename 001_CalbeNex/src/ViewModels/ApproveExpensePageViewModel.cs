@@ -872,7 +872,7 @@ namespace CalbeNex.ViewModels
         {
             // This reads SelectedApproveExpense, not the argument, so it relies on the caller
             // having set that property just before.
-            AppNavigationService.NavigateTo(new ExpenseDetailPageViewModel(objExpenseReport: new ExpenseReport()
+            AppNavigationService.NavigateTo(new ExpenseDetailPageViewModel(expense: new ExpenseReport()
             {
                 ExpRptID = SelectedApproveExpense.ExpenseReportID,
                 ExpRptDesc = SelectedApproveExpense.Name,

@@ -4,10 +4,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common.Enums;
-using CalbeNex.Configuration;
 using CalbeNex.Models;
 using CalbeNex.Controls;
-using CalbeNex.Logger;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -366,7 +364,7 @@ namespace CalbeNex.ViewModels
                         }
                         // IsBusy is cleared in the callback before the popup is built. The wrapper
                         // in CallApproveDeclineServices clears it again in its finally block.
-                        CallApproveDeclineServices(declinedInvoices, (int)ActionType.Decline, (result) =>
+                        CallApproveDeclineServices(declinedInvoices, (int)ApprovalActionType.Decline, (result) =>
                         {
                             IsBusy = false;
                             // hasApprovals is false, so the popup lists the selected decline
@@ -886,7 +884,7 @@ namespace CalbeNex.ViewModels
 
             // The enums are compared as integers, so ApprovalActionType and ActionType must keep
             // matching values.
-            var approveOrDeclineInvoiceObj = SelectedApproveOrDeclineInvoice.Where(item => (int)item.SelectedActionType == (hasApprovals ? (int)ActionType.Approve : (int)ActionType.Decline)).ToList();
+            var approveOrDeclineInvoiceObj = SelectedApproveOrDeclineInvoice.Where(item => (int)item.SelectedActionType == (hasApprovals ? (int)ApprovalActionType.Approve : (int)ApprovalActionType.Decline)).ToList();
 
             TelnotraApprovalPopup weqApprovalPopupPage = new TelnotraApprovalPopup(hasDeclines)
             {
@@ -961,7 +959,7 @@ namespace CalbeNex.ViewModels
                 var declinedInvoices = SelectedApproveOrDeclineInvoice.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                 if (approveInvoices != null && approveInvoices.Any() && declinedInvoices != null && declinedInvoices.Any())
                 {
-                    CallApproveDeclineServices(approveInvoices, (int)ActionType.Approve, (result) =>
+                    CallApproveDeclineServices(approveInvoices, (int)ApprovalActionType.Approve, (result) =>
                     {
                         IsBusy = false;
                         CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Approve"), true);
@@ -970,7 +968,7 @@ namespace CalbeNex.ViewModels
                 }
                 else if (approveInvoices != null && approveInvoices.Any())
                 {
-                    CallApproveDeclineServices(approveInvoices, (int)ActionType.Approve, (result) =>
+                    CallApproveDeclineServices(approveInvoices, (int)ApprovalActionType.Approve, (result) =>
                     {
                         IsBusy = false;
                         CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Approve"));

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
-using CalbeNex.Controls.Enums;
 using CalbeNex.Models;
 using CalbeNex.Services;
 using CalbeNex.Utilities;
@@ -554,7 +553,7 @@ namespace CalbeNex.ViewModels
                         VendorID = App.UserSession.CurrentUserInfo.VendorID,
                         SupplierTypeID = App.UserSession.CurrentUserInfo.SupplierTypeID,
                         Offset = IsFromFilter ? 0 : MiscDocsApprovals.Count,
-                        MiscDocStatusID = Convert.ToString((int)FilterMiscDocStatus.Pending)
+                        MiscDocStatusID = Convert.ToString((int)MiscDocStatusType.PendingApproval)
                     };
                     // A push-opened screen narrows only its first request to the pushed document;
                     // IsFromPush is cleared so later pages and reloads are not filtered by it.
@@ -638,7 +637,7 @@ namespace CalbeNex.ViewModels
 
                                 foreach (var item in response.VendorMiscDocuments)
                                 {
-                                    item.IsShowApproveDeclineDecesionSection = item.MiscDocStatusID == (int)FilterMiscDocStatus.Pending;
+                                    item.IsShowApproveDeclineDecesionSection = item.MiscDocStatusID == (int)MiscDocStatusType.PendingApproval;
                                     // Pages may overlap when records shift on the server, so items
                                     // already held are skipped by MiscDocID instead of being
                                     // listed twice.

@@ -7,6 +7,7 @@ using CalbeNex.Common;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
+using Enums = CalbeNex.Common.Enums;
 using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels

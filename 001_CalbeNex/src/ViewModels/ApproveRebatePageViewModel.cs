@@ -6,6 +6,7 @@ using System.Windows.Input;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
+using CalbeNex.Resx;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -20,7 +21,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                DetailPageHeader = CultureUtility.GetResxNameByValue(LocalizationResourceKeys.Approve_Rebates.ToString());
+                DetailPageHeader = CultureUtility.GetResxNameByValue(ResxKeys.Approve_Rebates.ToString());
                 // Filter values start out not reset, and Reset replaces them with a fresh reset
                 // instance.
                 FilterRebateVM = new FilterRebatePageViewModel(false);
@@ -280,7 +281,7 @@ namespace CalbeNex.ViewModels
                         CallApproveDeclineServices(declinedItems, 2, result =>
                         {
                             IsBusy = false;
-                            CallApprovePopup(result, CultureUtility.GetResxNameByValue(LocalizationResourceKeys.Btn_Decline.ToString()), false, false);
+                            CallApprovePopup(result, CultureUtility.GetResxNameByValue(ResxKeys.Btn_Decline.ToString()), false, false);
                         });
                     }
                     catch (Exception ex)
@@ -308,7 +309,7 @@ namespace CalbeNex.ViewModels
                         // ignores. The previous selection then receives the reason.
                         SelectedDeclineItem = selectedDeclineItem as DeclineReason;
                         SelectionList = CancelReasons.ToObservableCollection();
-                        TitleName = CultureUtility.GetResxNameByValue(LocalizationResourceKeys.Decline_Reason.ToString());
+                        TitleName = CultureUtility.GetResxNameByValue(ResxKeys.Decline_Reason.ToString());
                         AppNavigationService.NavigateTo<ApproveRebatePageViewModel>(new SelectionPage(), this);
                     }
                     catch (Exception ex)
@@ -647,7 +648,7 @@ namespace CalbeNex.ViewModels
                                 bool isPdfSaved = fileHelper.WriteText(validFileName, response.FileContent, response.MimeType);
                                 if (isPdfSaved)
                                 {
-                                        AppNavigationService.NavigateTo(new AttachmentPageViewModel(validFileName, nameof(LocalizationResourceKeys.LBL_Document)));
+                                        AppNavigationService.NavigateTo(new AttachmentPageViewModel(validFileName, nameof(ResxKeys.LBL_Document)));
                                 }
                             }                                
                         }
@@ -798,7 +799,7 @@ namespace CalbeNex.ViewModels
                         {
                             try
                             {
-                                CallApprovePopup(result, CultureUtility.GetResxNameByValue(LocalizationResourceKeys.Btn_Approve.ToString()), true);
+                                CallApprovePopup(result, CultureUtility.GetResxNameByValue(ResxKeys.Btn_Approve.ToString()), true);
                             }
                             catch (Exception ex)
                             {
@@ -816,7 +817,7 @@ namespace CalbeNex.ViewModels
                         {
                             try
                             {
-                                CallApprovePopup(result, CultureUtility.GetResxNameByValue(LocalizationResourceKeys.Btn_Approve.ToString()));
+                                CallApprovePopup(result, CultureUtility.GetResxNameByValue(ResxKeys.Btn_Approve.ToString()));
                             }
                             catch (Exception ex)
                             {
@@ -982,7 +983,7 @@ namespace CalbeNex.ViewModels
                     {
                         PkID = item.RebateID,
                         Title = item.Title.ToString(),
-                        ReasonText = CultureUtility.GetResxNameByValue(LocalizationResourceKeys.Select_Reason.ToString())
+                        ReasonText = CultureUtility.GetResxNameByValue(ResxKeys.Select_Reason.ToString())
                     });
                 }
 

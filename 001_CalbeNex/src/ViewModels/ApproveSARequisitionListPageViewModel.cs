@@ -178,7 +178,7 @@ namespace CalbeNex.ViewModels
             }
         }
 
-        public ApproveSARequisitionListPageViewModel() : base(isSAPage : true)
+        public ApproveSARequisitionListPageViewModel() : base(isfromApproveSA : true)
         {
 
         }
@@ -208,10 +208,10 @@ namespace CalbeNex.ViewModels
                           // the lazy query to run. The result is thrown away; only the side effect
                           // of resetting every marked row to NONE is wanted.
                           ManageSubmissions
-                                                        .Where(x => x.SelectedActionType != ApprovalActionType.NONE)
+                                                        .Where(x => x.SelectedActionType != ApprovalActionType.None)
                                                         .Select(c =>
                                                         {
-                                                            c.SelectedActionType = ApprovalActionType.NONE;
+                                                            c.SelectedActionType = ApprovalActionType.None;
                                                             return c;
                                                         })
                                                         .ToObservableCollection();
@@ -225,7 +225,7 @@ namespace CalbeNex.ViewModels
                               IsFromFilter = true;
                               // A null requisition type is sent as "0" so the reload still has a
                               // type to filter by.
-                              DisplayManageSubmissionListPage(App.UserSession.SelectedRequisionType == null ? "0" : App.UserSession.SelectedRequisionType.Value);
+                              DisplayManageSubmissionListPage(App.UserSession.SelectedRequisionType == null ? "0" : App.UserSession.SelectedRequisionType.Value, false, IsFromApproveSA);
                           }
                           // The popup host is emptied after the flags are cleared, so the next
                           // decision starts from a blank popup instead of the previous result.
@@ -686,7 +686,7 @@ namespace CalbeNex.ViewModels
                 var selectedItem = SelectedItemForApproval
                                    .FirstOrDefault(x => x.RequisitionID == SelectedSARequisition.ReqID);
 
-                if (actionType != ApprovalActionType.NONE)
+                if (actionType != ApprovalActionType.None)
                 {
                     // Add selected Requests to the list.
                     if (selectedItem == null)
@@ -732,7 +732,7 @@ namespace CalbeNex.ViewModels
                                            }).ToObservableCollection();
 
                 SelectedItemForApproval.Clear();
-                if (actionType != ApprovalActionType.NONE)
+                if (actionType != ApprovalActionType.None)
                 {
                     // If clicked all, add it to the list.
                     foreach (var item in ManageSubmissions)

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Common.Enums;
-using CalbeNex.Common.Helpers;
 using CalbeNex.Controls;
 using CalbeNex.Models;
-using CalbeNex.Pages.Account;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -58,7 +56,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, showAlert: true);
+                LoggerService.LogException(ex, showDialogAlert: true);
             }
         }
 
@@ -336,7 +334,7 @@ namespace CalbeNex.ViewModels
                            // ToObservableCollection enumerates the projection, so the lambda runs
                            // for every item and resets its action. The returned collection is not
                            // kept.
-                           SOWRequisitionsApprovalList.Select(c => { c.SelectedActionType = ApprovalActionType.CancelActionType; return c; }).ToObservableCollection();
+                           SOWRequisitionsApprovalList.Select(c => { c.SelectedActionType = ApprovalActionType.None; return c; }).ToObservableCollection();
                            // IsReloadRequired is set by CallApprovePopup once any result item came
                            // back. A reload then starts again at offset 0.
                            if (IsReloadRequired)
@@ -365,7 +363,7 @@ namespace CalbeNex.ViewModels
                                      {
                                          // Only declines are sent here. Approvals were already
                                          // sent by PerformApprovesAndDeclines.
-                                         var declineList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.ApproveDecline)
+                                         var declineList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Decline)
                                                                  .ToList();
                                          foreach (var declineReason in DeclineReasons)
                                          {
@@ -523,7 +521,7 @@ namespace CalbeNex.ViewModels
                                                .FirstOrDefault();
                 // One entry per requisition. If the entry exists, only its action changes, so an
                 // item chosen twice isn't sent twice.
-                if (actionType != ApprovalActionType.CancelActionType)
+                if (actionType != ApprovalActionType.None)
                 {
                     if (sowAction == null)
                     {
@@ -560,7 +558,7 @@ namespace CalbeNex.ViewModels
                 // items that haven't been fetched yet.
                 SOWRequisitionsApprovalList.Select(c => { c.SelectedActionType = actionType; return c; }).ToObservableCollection();
                 SelectedSOWReqForApprovals.Clear();
-                if (actionType != ApprovalActionType.CancelActionType)
+                if (actionType != ApprovalActionType.None)
                 {
                     foreach (var req in SOWRequisitionsApprovalList)
                     {
@@ -599,8 +597,8 @@ namespace CalbeNex.ViewModels
                 IsBusy = true;
                 if (SelectedSOWReqForApprovals != null && SelectedSOWReqForApprovals.Count > 0)
                 {
-                    var approveList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.ApproveApproval).ToList();
-                    var declineList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.ApproveDecline).ToList();
+                    var approveList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Approve).ToList();
+                    var declineList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                     if (approveList != null && approveList.Any() && declineList != null && declineList.Any())
                     {
                         // Only the approvals are sent in this call. The declines stay in
@@ -690,7 +688,7 @@ namespace CalbeNex.ViewModels
                         }
                         else
                         {
-                            var declineList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.ApproveDecline)
+                            var declineList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Decline)
                                            .ToList();
                             CallApproveDeclineServices(declineList, 2, result =>
                             {
@@ -772,9 +770,9 @@ namespace CalbeNex.ViewModels
             failedList = response.FailedSOWReq;
 
             if (ISApproveMessage)
-                SelectedSOWReqList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.ApproveApproval).ToList();
+                SelectedSOWReqList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Approve).ToList();
             else
-                SelectedSOWReqList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.ApproveDecline).ToList();
+                SelectedSOWReqList = SelectedSOWReqForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
 
             var approvePopup = new TelnotraApprovalPopup(hasDeclines, false)
             {
@@ -844,7 +842,7 @@ namespace CalbeNex.ViewModels
         private void CallDeclineProcess()
         {
             var declineList = SelectedSOWReqForApprovals
-                                        .Where(x => x.SelectedActionType == ApprovalActionType.ApproveDecline).ToList();
+                                        .Where(x => x.SelectedActionType == ApprovalActionType.Decline).ToList();
             if (declineList.Any())
             {
                 // Replaced each time, so rows from an earlier decline attempt don't carry over.

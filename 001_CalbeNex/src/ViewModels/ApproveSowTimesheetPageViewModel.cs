@@ -454,7 +454,7 @@ namespace CalbeNex.ViewModels
                         // Select is used only for its side effect of setting each icon.
                         // ToObservableCollection forces it to run, and the collection it returns
                         // is thrown away.
-                        TimesheetList.Select(c => { c.SelectedImageSource = ApprovalActionType.Clear; return c; }).ToObservableCollection(); 
+                        TimesheetList.Select(c => { c.SelectedImageSource = ApprovalActionType.None; return c; }).ToObservableCollection(); 
                         // IsReloadRequired is set once the service has returned results. Reloading
                         // from offset 0 then removes timesheets that were already approved or
                         // declined.
@@ -867,7 +867,7 @@ namespace CalbeNex.ViewModels
                 var selectedTimesheet = SelectedTimesheetsForApprovals.Where(x => x.TimesheetID == this.SelectedTimesheet.TimesheetID).FirstOrDefault();
                 // Choosing Clear removes the row's staged decision. Any other action either adds a
                 // new entry or overwrites the existing one in place.
-                if (actionType != ApprovalActionType.Clear)
+                if (actionType != ApprovalActionType.None)
                 {
                     if (selectedTimesheet == null)
                     {
@@ -908,7 +908,7 @@ namespace CalbeNex.ViewModels
                 // empty.
                 TimesheetList.Select(c => { c.SelectedImageSource = actionType; return c; }).ToObservableCollection();
                 SelectedTimesheetsForApprovals.Clear();
-                if (actionType != ApprovalActionType.Clear)
+                if (actionType != ApprovalActionType.None)
                 {
                     foreach (var item in this.TimesheetList)
                     {

@@ -283,7 +283,7 @@ namespace CalbeNex.ViewModels
                     // run the lazy Select.
                     TimesheetList.Select(c =>
                             {
-                                c.SelectedImageSource = ApprovalActionType.NOSELECTION;
+                                c.SelectedImageSource = ApprovalActionType.None;
                                 return c;
                             }).ToObservableCollection();
                     // A reload after closing uses the filter path, so the list restarts at offset
@@ -307,7 +307,7 @@ namespace CalbeNex.ViewModels
             {
                 // Reasons are matched to entries by sheet ID. An entry with no matching reason row
                 // is sent with its reason fields unchanged.
-                var declineList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.DECLINE).ToList();
+                var declineList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                 foreach (var reasonItem in DeclineReasons)
                 {
                     foreach (var selectedTimesheetForDecline in declineList)
@@ -319,7 +319,7 @@ namespace CalbeNex.ViewModels
                         }
                     }
                 }
-                CallApproveDeclineServices(declineList, (int)ApprovalActionType.DECLINE, (result) =>
+                CallApproveDeclineServices(declineList, (int)ApprovalActionType.Decline, (result) =>
                  {
                      IsBusy = false;
                      CallApprovePopup(result, Utilities.CultureUtility.GetResxNameByValue("Btn_Decline"), false, false);
@@ -662,7 +662,7 @@ namespace CalbeNex.ViewModels
 
                     // NOSELECTION means the choice was withdrawn, so the sheet's pending entry is
                     // removed and not kept with a blank action.
-                    if (actionType != ApprovalActionType.NOSELECTION)
+                    if (actionType != ApprovalActionType.None)
                     {
                         if (approvePopupItem == null)
                         {
@@ -700,7 +700,7 @@ namespace CalbeNex.ViewModels
                         return c;
                     }).ToObservableCollection();
                     SelectedTimesheetsForApprovals.Clear();
-                    if (actionType != ApprovalActionType.NOSELECTION)
+                    if (actionType != ApprovalActionType.None)
                     {
                         foreach (var item in TimesheetList)
                         {
@@ -737,7 +737,7 @@ namespace CalbeNex.ViewModels
             if (SelectedTimesheetsForApprovals != null && SelectedTimesheetsForApprovals.Any())
             {
                 IsFromDetail = false;
-                if (SelectedTimesheetsForApprovals.Any(item => item.SelectedActionType == ApprovalActionType.APPROVE))
+                if (SelectedTimesheetsForApprovals.Any(item => item.SelectedActionType == ApprovalActionType.Approve))
                 {
                     await PerformApprovals();
                 }
@@ -789,14 +789,14 @@ namespace CalbeNex.ViewModels
                 IsBusy = true;
                 if (SelectedTimesheetsForApprovals != null && SelectedTimesheetsForApprovals.Count > 0)
                 {
-                    var approveList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.APPROVE).ToList();
-                    var declineList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.DECLINE).ToList();
+                    var approveList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.Approve).ToList();
+                    var declineList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                     // With mixed actions only the approvals are sent here. The result popup is
                     // opened with hasDeclines, and its decline button starts the decline flow for
                     // the rest.
                     if (approveList != null && approveList.Any() && declineList != null && declineList.Any())
                     {
-                        CallApproveDeclineServices(approveList, (int)ApprovalActionType.APPROVE, (result) =>
+                        CallApproveDeclineServices(approveList, (int)ApprovalActionType.Approve, (result) =>
                         {
                             IsBusy = false;
                             CallApprovePopup(result, Utilities.CultureUtility.GetResxNameByValue("Btn_Approve"), true);
@@ -804,7 +804,7 @@ namespace CalbeNex.ViewModels
                     }
                     else if (approveList != null && approveList.Any())
                     {
-                        CallApproveDeclineServices(approveList, (int)ApprovalActionType.APPROVE, (result) =>
+                        CallApproveDeclineServices(approveList, (int)ApprovalActionType.Approve, (result) =>
                         {
                             IsBusy = false;
                             CallApprovePopup(result, Utilities.CultureUtility.GetResxNameByValue("Btn_Approve"));
@@ -865,7 +865,7 @@ namespace CalbeNex.ViewModels
             failMessageList = response.FailedTimesheet;
             // Only entries with the action being reported are listed, so the approval result for a
             // mixed batch does not show the pending declines.
-            var currentItems = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == (!ISApproveMessage ? ApprovalActionType.DECLINE : ApprovalActionType.APPROVE)).ToList();
+            var currentItems = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == (!ISApproveMessage ? ApprovalActionType.Decline : ApprovalActionType.Approve)).ToList();
             var popup = new TelnotraApprovalPopup(hasDeclines)
             {
                 HeaderCaption = title
@@ -935,7 +935,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                var declineList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.DECLINE).ToList();
+                var declineList = SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                 if (declineList.Any())
                 {
                     // One reason row is made per declined sheet, keyed by sheet ID.
@@ -1017,7 +1017,7 @@ namespace CalbeNex.ViewModels
 
             // Every pending entry is sent with the decline action, including any entry marked for
             // approval. The result popup lists only the declined ones.
-            CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)ApprovalActionType.DECLINE, (result) =>
+            CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)ApprovalActionType.Decline, (result) =>
             {
                 CallApprovePopup(result, Utilities.CultureUtility.GetResxNameByValue("Btn_Decline"), false, false);
             });

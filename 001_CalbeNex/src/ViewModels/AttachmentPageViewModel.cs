@@ -7,7 +7,6 @@ using CalbeNex.Common;
 using CalbeNex.Controls;
 using Xamarin.Forms;
 using CalbeNex.CoreServices;
-using CalbeNex.Common.DataAccess;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Matcha.BackgroundService;
 

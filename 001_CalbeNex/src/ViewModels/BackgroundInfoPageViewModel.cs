@@ -11,9 +11,12 @@ using Xamarin.Forms;
 using CalbeNex.Views;
 using static Xamarin.Essentials.Permissions;
 using Xamarin.CommunityToolkit.Core;
+using Xamarin.CommunityToolkit.Markup;
 
 namespace CalbeNex.ViewModels
 { 
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// View model for the background-information enrollment screen. It builds each history section
     /// (driving licence, education, employment, licences and certifications, references) as a Grid

@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Newtonsoft.Json;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
-using CalbeNex.Models.Helpers;
 using CalbeNex.Utilities;
 using CalbeNex.Views;
 using Xamarin.Forms;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.CoreServices;
-using CalbeNex.CoreServices.Base;
 using CalbeNex.Models;
 using CalbeNex.Services;
 using CalbeNex.Utilities;

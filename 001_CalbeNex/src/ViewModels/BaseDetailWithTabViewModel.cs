@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Input;
 using CalbeNex.Common.Enums;
-using CalbeNex.Common.Helpers;
 using CalbeNex.CoreServices;
-using CalbeNex.CoreServices.Service;
 using CalbeNex.Models;
-using CalbeNex.Utilities.Graphics;
 using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using CalbeNex.Common;
 using System.Windows.Input;
 using CalbeNex.Controls;
 using CalbeNex.Models;
@@ -8,6 +9,7 @@ using CalbeNex.Utilities;
 using Xamarin.Forms;
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
     /// <summary>
     /// The BaseEnrollmentPageViewModel class.
     /// </summary>
@@ -205,9 +207,8 @@ namespace CalbeNex.ViewModels
                                                         buttonInfo.ProceedToPendingReviewPopupMessage,
                                                         CultureUtility.GetResxNameByValue("Proceed"),
                                                         CultureUtility.GetResxNameByValue("Review"),
-                                                        okButtonIsVisible: true,
-                                                        cancelButtonIsVisible: App.IsUSerLoggedIn,
-                                                        closeButtonIsVisible: true)
+                                                        isCancelButtonVisbile: App.IsUSerLoggedIn,
+                                                        isUserLoggedIn: App.IsUSerLoggedIn)
                         {
                             OkButtonCommand = new Command(() =>
                             {

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
-using CalbeNex.Common.Helpers;
 using CalbeNex.Models;
-using CalbeNex.Utilities.Graphics;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Services;
@@ -19,7 +20,7 @@ namespace CalbeNex.ViewModels
     /// Shared sign-in logic: remembered user, fingerprint or face unlock, push consent prompt,
     /// division loading, data-protection check and routing to the dashboard or enrollment.
     /// </summary>
-    public class BaseLoginViewModel : BaseViewModel
+    public partial class BaseLoginViewModel : BaseViewModel
     {
         /// <summary>
         /// Holds the sensor type found by TouchFaceIdCheck; until then it is the enum's default
@@ -591,7 +592,7 @@ namespace CalbeNex.ViewModels
         {
             if (App.UserSession.SelectedDataCenter == "EU")
             {
-                if (!App.UserSession.CurrentUserInfo.GDPREULAAccepted && App.UserSession.CurrentUserInfo.EndUserLicenseAgreementTypeID == (int)EULAType.EU)
+                if (!App.UserSession.CurrentUserInfo.GDPREULAAccepted && App.UserSession.CurrentUserInfo.EndUserLicenseAgreementTypeID == (int)EndUserLicenseAgreementType.GdprEula)
                 {
                     AppNavigationService.PresentAsMainPage(new GDPRPageViewModel());
                 }

@@ -13,7 +13,6 @@ using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Map = Xamarin.Essentials.Map;
 
 namespace CalbeNex.ViewModels
 {

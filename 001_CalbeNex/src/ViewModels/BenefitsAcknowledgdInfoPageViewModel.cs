@@ -12,6 +12,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// View model for the benefits acknowledgement enrollment step; it builds its own view tree in
     /// code and saves the interest/waive choice and insurance source back to the server.

@@ -14,6 +14,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// View model for the contact-info enrollment step. It holds the editable name, phone and
     /// address values, builds the form grid in code, and opens a shared selection list for

@@ -124,7 +124,7 @@ namespace CalbeNex.ViewModels
                           }
                           else
                           {
-                              var i = DialogService.ShowMessage(r, "");
+                              DialogService.ShowMessage(r, "");
                           }
                       }
                       catch (Exception ex)

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Windows.Input;
 using CalbeNex.Controls;
-using CalbeNex.CoreRouteConstants;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using CalbeNex.Utilities.Behaviors;
@@ -1501,7 +1500,7 @@ namespace CalbeNex.ViewModels
                                     }
                                 }
                                 AppNavigationService.GoBack();
-                                AppNavigationService.NavigateTo(new SowTimesheetDetailPageViewModel(sOWTimesheetList: sOWTimesheetList));
+                                AppNavigationService.NavigateTo(new SowTimesheetDetailPageViewModel(sOWTimesheetListObject: sOWTimesheetList));
                             }
                             else if (IsEditTimesheet && !IsEditTimesheetFromList)
                             {
@@ -1635,7 +1634,7 @@ namespace CalbeNex.ViewModels
                                     }
                                 }
                                 AppNavigationService.GoBack();
-                                AppNavigationService.NavigateTo(new SowTimesheetDetailPageViewModel(sOWTimesheetList: sOWTimesheetList));
+                                AppNavigationService.NavigateTo(new SowTimesheetDetailPageViewModel(sOWTimesheetListObject: sOWTimesheetList));
                             }
                             else if (IsEditTimesheet && !IsEditTimesheetFromList)
                             {

@@ -5,9 +5,7 @@ using CalbeNex.CoreServices;
 using System.Windows.Input;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using CalbeNex.Validation;
 using CalbeNex.Controls;
-using CalbeNex.Messages;
 
 namespace CalbeNex.ViewModels
 {

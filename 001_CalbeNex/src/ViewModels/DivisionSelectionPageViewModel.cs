@@ -109,7 +109,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserTypes.Resource)
+                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Resource)
                 {
                     var resource = new Resource
                     {
@@ -118,9 +118,9 @@ namespace CalbeNex.ViewModels
                     };
                     DispalyTimesheetProjectList(resource, true);
                 }
-                else if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserTypes.Vendor)
+                else if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor)
                 {
-                    AppNavigationService.NavigateTo(new SelectAgreementPageViewModel(IsFromExpense ? ObjectType.Expenses : ObjectType.Timesheets, IsFromExpense)
+                    AppNavigationService.NavigateTo(new SelectAgreementPageViewModel(IsFromExpense ? ObjectType.Expenses : ObjectType.Timesheet, IsFromExpense)
                     {
                         TitleName = CultureUtility.GetResxNameByValue("Select_Agreement"),
                         IsVisibleGoBackIcon = true,
@@ -129,7 +129,7 @@ namespace CalbeNex.ViewModels
                         new TelnotraSelectionWithHeaderPageViewModel(), false);
 
                 }
-                else if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserTypes.InternalUser_ReadOnly)
+                else if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.InternalUser_ReadOnly)
                 {
                     DispalyTimesheetResourceList();
                 }
@@ -211,7 +211,7 @@ namespace CalbeNex.ViewModels
                 }
 
                 IsBusy = true;
-                resourceVM = new SelectResourceNamePageViewModel(isExpenseDisplay : IsFromExpense);
+                resourceVM = new SelectResourceNamePageViewModel(isFromExpenseTemp : IsFromExpense);
                 resourceVM.LoadResources((resource, issuccess) =>
                 {
                     if (issuccess)
@@ -254,11 +254,11 @@ namespace CalbeNex.ViewModels
 
             if (this._pageId == "sowapprovallist")
             {
-                submissionReq.ReqTypeId = ((int)RequisitionTypes.SOW).ToString();
+                submissionReq.ReqTypeId = ((int)ReqType.SOW).ToString();
             }
             else
             {
-                submissionReq.ReqTypeId = ((int)RequisitionTypes.SubmissionApproval).ToString();
+                submissionReq.ReqTypeId = ((int)ReqType.StaffAugmentation).ToString();
             }
 
             // The request is built before the busy check, so a rejected tap only costs the object
@@ -282,20 +282,20 @@ namespace CalbeNex.ViewModels
                             {
                                 DivisionID = App.UserSession.CurrentUserInfo.ClientID,
                                 RequisitionTypes = r.reqTypes,
-                                ObjectID = (int)Objects.CCAR,
+                                ObjectID = (int)ObjectType.ReqSubmission,
                                 LoggedonUser = App.UserSession.LoggedonUser,
                             };
 
                             if (_pageId == "sowapprovallist" || _pageId == "saapprovallist")
                             {
-                                submissionDivisonRequest.ObjectID = (_pageId == "sowapprovallist") ? (int)Objects.SARequisition : (int)Objects.SARequisition;
+                                submissionDivisonRequest.ObjectID = (_pageId == "sowapprovallist") ? (int)ObjectType.ApproveStaffAug : (int)ObjectType.ApproveStaffAug;
                             }
 
                             // moduleObjectID is fixed at 3, so which branch runs depends on the
                             // value of Objects.SARequisition.
-                            if (moduleObjectID == (int)Objects.SARequisition)
+                            if (moduleObjectID == (int)ObjectType.ApproveStaffAug)
                             {
-                                submissionDivisonRequest.ReqTypeID = (_pageId == "sowapprovallist") ? (int)RequisitionTypes.SOW : (int)RequisitionTypes.SubmissionApproval;
+                                submissionDivisonRequest.ReqTypeID = (_pageId == "sowapprovallist") ? (int)ReqType.SOW : (int)ReqType.StaffAugmentation;
                             }
                             else
                             {
@@ -380,7 +380,7 @@ namespace CalbeNex.ViewModels
             {
                 ClientID = App.UserSession.CurrentUserInfo.ClientID,
                 LoggedonUser = App.UserSession.LoggedonUser,
-                ReqTypeId = ((int)RequisitionTypes.SOW).ToString(),
+                ReqTypeId = ((int)ReqType.SOW).ToString(),
                 IsForAll = App.UserSession.NumberOfPendingEngagementsReview > 1
             };
             ServiceCaller.CallHostService<RequisitionSelectionRequest, RequisitionSelectionResponse>(submissionReq, "GetRequisitionTypesRequest", (r) =>
@@ -396,7 +396,7 @@ namespace CalbeNex.ViewModels
                             {
                                 DivisionID = App.UserSession.CurrentUserInfo.ClientID,
                                 RequisitionTypes = r.reqTypes,
-                                ObjectID = (int)Objects.Engagements,
+                                ObjectID = (int)ObjectType.ManageEngagement,
                                 LoggedonUser = App.UserSession.LoggedonUser,
 
                             };

@@ -4,6 +4,7 @@ namespace CalbeNex.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows.Input;
+    using CalbeNex.Common.Enums;
     using CalbeNex.Controls;
     using CalbeNex.Models;
     using CalbeNex.Utilities;

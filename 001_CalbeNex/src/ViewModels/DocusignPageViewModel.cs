@@ -4,12 +4,11 @@ using DocuSign.eSign.Model;
 using CalbeNex.Common;
 using CalbeNex.Common.Enums;
 using CalbeNex.Models;
+using CalbeNex.Resx;
 using CalbeNex.Services;
 using CalbeNex.Utilities;
 using CalbeNex.Views;
 using CalbeNex.IServices;
-using CalbeNex.Plugins.Abstractions;
-using CalbeNex.UserControls;
 using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
@@ -112,7 +111,7 @@ namespace CalbeNex.ViewModels
 
                 // The subject is the localized label followed by the document name, and the same
                 // text is passed to both envelope calls.
-                string docusignSubject = CultureUtility.GetResxNameByValue(ConstantVariables.LBL_DOCSUSIGN_SUBJECT) + documentInfo.Name;
+                string docusignSubject = CultureUtility.GetResxNameByValue(ResxKeys.LBL_DOCSUSIGN_SUBJECT) + documentInfo.Name;
                 if (documentInfo.PdfBytes != null)
                 {
                     // Create docusign envelopment
@@ -154,7 +153,7 @@ namespace CalbeNex.ViewModels
                             }
                             else
                             {
-                                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ConstantVariables.DOCUSIGN_URL_NOT_CREATED), ConstantVariables.Alert);
+                                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.DOCUSIGN_URL_NOT_CREATED), Constants.ALERT);
                             }
                         }
                     }
@@ -163,7 +162,7 @@ namespace CalbeNex.ViewModels
                 {
                     isError = true;
                     // Display message
-                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ConstantVariables.DOCUSIGN_TEMP_INVAL_ROLENAME), ConstantVariables.Alert);
+                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.DOCUSIGN_TEMP_INVAL_ROLENAME), Constants.ALERT);
                 }
                 
             }
@@ -196,7 +195,7 @@ namespace CalbeNex.ViewModels
 
 				// On success the callback stores the returned history ID. ProcessDocusignMethod
 				// sends that ID later, so the log should finish before the user completes signing.
-				ServiceCaller.CallHostService(docuSignLogSendRequest, CalbeNexApiEndPoint.DocuSignLogSendRequest, r =>
+				ServiceCaller.CallHostService<DocuSignLogSendRequest, DocuSignLogSendResponse>(docuSignLogSendRequest, HostServices.DOCUSIGN_LOGSEND_REQUEST, r =>
 				{
 					try
 					{
@@ -305,7 +304,7 @@ namespace CalbeNex.ViewModels
                     LoggedonUser = App.UserSession.LoggedonUser
                 };
 
-                ServiceCaller.CallHostService(processDocuSignStatusRequest, CalbeNexApiEndPoint.ProcessDocuSignStatusRequest, r =>
+                ServiceCaller.CallHostService<ProcessDocuSignStatusRequest, ProcessDocuSignStatusResponse>(processDocuSignStatusRequest, HostServices.PROCESS_DOCSUSIGN_REQUEST, r =>
                 {
                     try
                     {
@@ -367,7 +366,7 @@ namespace CalbeNex.ViewModels
                     LoggedonUser = App.UserSession.LoggedonUser
 				};
 
-                ServiceCaller.CallHostService(processDocuSignStatusRequest, CalbeNexApiEndPoint.ProcessSOWDocuSignStatusRequest, r =>
+                ServiceCaller.CallHostService<ProcessSOWDocuSignStatusRequest, ProcessDocuSignStatusResponse>(processDocuSignStatusRequest, HostServices.PROCESS_SOW_DOCSUSIGN_REQUEST, r =>
                 {
                     try
                     {
@@ -431,7 +430,7 @@ namespace CalbeNex.ViewModels
 							}
 						}
 						// Check if coming from Offer Letter Page
-						else if (IsFromEnrollmentStepsProgressSections == (int)EnrollmentStepsProgressSections.OfferLetter)
+						else if (IsFromEnrollmentStepsProgressSections == (int)EnrollmentStepsProgressSections.OFFERLETTER)
 						{
 							using (var offerLetterVM = (OfferLetterPageViewModel)viewModel.DetailContentView.Content.BindingContext)
 							{
@@ -442,7 +441,7 @@ namespace CalbeNex.ViewModels
 							}
 						}
 						// Check if coming from Background Info Page
-						else if (IsFromEnrollmentStepsProgressSections == (int)EnrollmentStepsProgressSections.BackgroundInfo)
+						else if (IsFromEnrollmentStepsProgressSections == (int)EnrollmentStepsProgressSections.BACKGROUNDINFO)
 						{
 							using (var backgroundVM = (BackgroundInfoPageViewModel)viewModel.DetailContentView.Content.BindingContext)
 							{

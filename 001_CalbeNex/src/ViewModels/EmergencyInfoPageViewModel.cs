@@ -11,6 +11,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     class EmergencyInfoPageViewModel : BaseDetailViewModel
     {
         #region Properties

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -12,6 +13,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     public class EmployeeVerificationPageViewModel : BaseDetailViewModel
     {
         BaseEnrollmentPageViewModel baseEnrollmentPageViewModel;
@@ -1495,16 +1498,16 @@ namespace CalbeNex.ViewModels
 
             switch (commonSelection)
             {
-                case (int)EnrollPageFieldType.DocumentTitleListA:
-                case (int)EnrollPageFieldType.DocumentTitleListB:
-                case (int)EnrollPageFieldType.DocumentTitleListC:
+                case (int)MultiSelectTypes.DocumentA:
+                case (int)MultiSelectTypes.DocumentB:
+                case (int)MultiSelectTypes.DocumentC:
                     infoTitleLabel.SetBinding(Label.TextProperty, "DocTitle");
                     break;
-                case (int)EnrollPageFieldType.VisaTypeList:
+                case (int)MultiSelectTypes.Visa:
                     infoTitleLabel.SetBinding(Label.TextProperty, "VisaType");
                     break;
-                case (int)EnrollPageFieldType.CountryList:
-                case (int)EnrollPageFieldType.StateList:
+                case (int)MultiSelectTypes.Country:
+                case (int)MultiSelectTypes.State:
                     infoTitleLabel.SetBinding(Label.TextProperty, "Text");
                     break;
             }
@@ -1559,12 +1562,12 @@ namespace CalbeNex.ViewModels
 
             switch (commonSelection)
             {
-                case (int)EnrollPageFieldType.VisaTypeList:
+                case (int)MultiSelectTypes.Visa:
                     TitleName = employeeVerificationRequest.VisaType.Caption;
                     CommonListView.ItemsSource = VisaTypeList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectVisaTypeList));
                     break;
-                case (int)EnrollPageFieldType.DocumentTitleListA:
+                case (int)MultiSelectTypes.DocumentA:
                     {
                         documentTypeSelection = commonSelection;
                         TitleName = CultureUtility.GetResxNameByValue("LBL_DOCUMENT_NUMBER_WO_COLN");
@@ -1572,7 +1575,7 @@ namespace CalbeNex.ViewModels
                         CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(TitleDocumentListSelected));
                     }
                     break;
-                case (int)EnrollPageFieldType.DocumentTitleListB:
+                case (int)MultiSelectTypes.DocumentB:
                     {
                         documentTypeSelection = commonSelection;
                         TitleName = CultureUtility.GetResxNameByValue("LBL_DOCUMENT_NUMBER_WO_COLN");
@@ -1580,7 +1583,7 @@ namespace CalbeNex.ViewModels
                         CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(TitleDocumentListSelected));
                     }
                     break;
-                case (int)EnrollPageFieldType.DocumentTitleListC:
+                case (int)MultiSelectTypes.DocumentC:
                     {
                         documentTypeSelection = commonSelection;
                         TitleName = CultureUtility.GetResxNameByValue("LBL_DOCUMENT_NUMBER_WO_COLN");
@@ -1588,13 +1591,13 @@ namespace CalbeNex.ViewModels
                         CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(TitleDocumentListSelected));
                     }
                     break;
-                case (int)EnrollPageFieldType.CountryList:
+                case (int)MultiSelectTypes.Country:
                     TitleName = CultureUtility.GetResxNameByValue("Select_Country");
                     CommonListView.ItemsSource = employeeVerificationRequest.CountryList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectCountry));
 
                     break;
-                case (int)EnrollPageFieldType.StateList:
+                case (int)MultiSelectTypes.State:
                     TitleName = CultureUtility.GetResxNameByValue("Select_State");
                     CommonListView.ItemsSource = employeeVerificationRequest.StateCodeList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectState));
@@ -1839,7 +1842,7 @@ namespace CalbeNex.ViewModels
                     AutomationId = "DiverSityInfoGenderReadOnlyEntry",
                     Caption = employeeVerificationRequest.VisaTypeID.Caption,
                     TappedCommand = CommonSelectionCommand,
-                    TappedCommandParameter = (int)EnrollPageFieldType.VisaTypeList,
+                    TappedCommandParameter = (int)MultiSelectTypes.Visa,
                     ClearCommand = ClearCommand,
                     CommandParameter = "visatypelist",
                     IsClearedEnable = true,
@@ -2017,7 +2020,7 @@ namespace CalbeNex.ViewModels
                 action.Selected = true;
                 switch (action.ResidencyID)
                 {
-                    case (int)ResidencyIDtype.USCitizen:
+                    case (int)EnrollResidencyType.A_CITIZEN_OF_UNITED_STAT:
                         AlienNumberVisible = false;
                         VisaTypeVisible = false;
                         ExpirationDateVisible = false;
@@ -2033,7 +2036,7 @@ namespace CalbeNex.ViewModels
                         ListCEnabled = true;
                         break;
 
-                    case (int)ResidencyIDtype.USNational:
+                    case (int)EnrollResidencyType.NON_CITIZEN_NATIONAL:
                         AlienNumberVisible = false;
                         VisaTypeVisible = false;
                         ExpirationDateVisible = false;
@@ -2049,7 +2052,7 @@ namespace CalbeNex.ViewModels
                         ListCEnabled = true;
                         break;
 
-                    case (int)ResidencyIDtype.LPR:
+                    case (int)EnrollResidencyType.LAWFULL_PERMENANT_RESIDENT:
                         VisaTypeVisibleOther = false;
                         AlienNumberVisible = true;
                         VisaTypeVisible = false;
@@ -2064,7 +2067,7 @@ namespace CalbeNex.ViewModels
 
                         break;
 
-                    case (int)ResidencyIDtype.NonResidentAlien:
+                    case (int)EnrollResidencyType.ALIEN_ATHUORISED_TO_WORK:
                         AlienNumberVisible = true;
                         VisaTypeVisibleOther = true;
                         VisaTypeVisible = true;
@@ -2104,13 +2107,13 @@ namespace CalbeNex.ViewModels
         /// </summary>
         private void CallEnabledListGrid()
         {
-            if (SelectedResidencyType != null && SelectedResidencyType.ResidencyID == (int)ResidencyIDtype.LPR && (AlienNumber == null || string.IsNullOrEmpty(AlienNumber)))
+            if (SelectedResidencyType != null && SelectedResidencyType.ResidencyID == (int)EnrollResidencyType.LAWFULL_PERMENANT_RESIDENT && (AlienNumber == null || string.IsNullOrEmpty(AlienNumber)))
             {
                 ListAEnabled = false;
                 ListBEnabled = false;
                 ListCEnabled = false;
             }
-            else if (SelectedResidencyType != null && SelectedResidencyType.ResidencyID == (int)ResidencyIDtype.NonResidentAlien && (AlienNumber == null || string.IsNullOrEmpty(AlienNumber)
+            else if (SelectedResidencyType != null && SelectedResidencyType.ResidencyID == (int)EnrollResidencyType.ALIEN_ATHUORISED_TO_WORK && (AlienNumber == null || string.IsNullOrEmpty(AlienNumber)
                 || ExpirationDate == null || string.IsNullOrEmpty(ExpirationDate) || ((SelectVisaTypeList == null && VisaTypeVisibleOther) && (VisaTypeOther == null || string.IsNullOrEmpty(VisaTypeOther)))))
             {
                 ListAEnabled = false;
@@ -2171,7 +2174,7 @@ namespace CalbeNex.ViewModels
                 AutomationId = "EmployeeInfoListADocumentEntry",
                 Caption = CultureUtility.GetResxNameByValue("LBL_DOCUMENT_TITLE_WO_COLN"),
                 TappedCommand = CommonSelectionCommand,
-                TappedCommandParameter = (int)EnrollPageFieldType.DocumentTitleListA,
+                TappedCommandParameter = (int)MultiSelectTypes.DocumentA,
                 ClearCommand = ClearCommand,
                 CommandParameter = "documenttitlea",
                 IsClearedEnable = true,
@@ -2215,7 +2218,7 @@ namespace CalbeNex.ViewModels
             {
                 AutomationId = "EmployeeInfoIssuingAuthoritySelection",
                 TappedCommand = CommonSelectionCommand,
-                TappedCommandParameter = (int)EnrollPageFieldType.CountryList,
+                TappedCommandParameter = (int)MultiSelectTypes.Country,
                 ClearCommand = ClearCommand,
                 CommandParameter = "selectcountry",
                 IsClearedEnable = true,
@@ -2377,7 +2380,7 @@ namespace CalbeNex.ViewModels
         {
             switch (documentTypeSelection)
             {
-                case (int)EnrollPageFieldType.DocumentTitleListA:
+                case (int)MultiSelectTypes.DocumentA:
                     if(DocumentTitleListB == null && DocumentTitleListC == null)
                     {
                         ClearListA();
@@ -2404,7 +2407,7 @@ namespace CalbeNex.ViewModels
                         (baseEnrollmentPageViewModel.ConfirmPopUpContentView as TelnotraConfirmDiloagPopup).CancelButtonCommand = baseEnrollmentPageViewModel.CloseConfirmPopupCommand;
                     }
                     break;
-                case (int)EnrollPageFieldType.DocumentTitleListB:
+                case (int)MultiSelectTypes.DocumentB:
                     if (DocumentTitleA == null)
                     {
                         ClearListB();
@@ -2428,7 +2431,7 @@ namespace CalbeNex.ViewModels
                         (baseEnrollmentPageViewModel.ConfirmPopUpContentView as TelnotraConfirmDiloagPopup).CancelButtonCommand = baseEnrollmentPageViewModel.CloseConfirmPopupCommand;
                     }
                     break;
-                case (int)EnrollPageFieldType.DocumentTitleListC:
+                case (int)MultiSelectTypes.DocumentC:
                     if (DocumentTitleA == null)
                     {
                         ClearListC();
@@ -2494,7 +2497,7 @@ namespace CalbeNex.ViewModels
                 AutomationId = "EmployeeInfoListBDocumentLabel",
                 Caption = CultureUtility.GetResxNameByValue("LBL_DOCUMENT_TITLE_WO_COLN"),
                 TappedCommand = CommonSelectionCommand,
-                TappedCommandParameter = (int)EnrollPageFieldType.DocumentTitleListB,
+                TappedCommandParameter = (int)MultiSelectTypes.DocumentB,
                 ClearCommand = ClearCommand,
                 CommandParameter = "documenttitleb",
                 IsClearedEnable = true,
@@ -2538,7 +2541,7 @@ namespace CalbeNex.ViewModels
             {
                 AutomationId = "EmployeeInfoIssuingAuthorityStateSelection",
                  TappedCommand = CommonSelectionCommand,
-                TappedCommandParameter = (int)EnrollPageFieldType.StateList,
+                TappedCommandParameter = (int)MultiSelectTypes.State,
                 ClearCommand = ClearCommand,
                 CommandParameter = "selectstate",
                 IsClearedEnable = true,
@@ -2704,7 +2707,7 @@ namespace CalbeNex.ViewModels
                 AutomationId = "EmployeeInfoListCDocumentDropDown",
                 Caption = CultureUtility.GetResxNameByValue("LBL_DOCUMENT_TITLE_WO_COLN"),
                 TappedCommand = CommonSelectionCommand,
-                TappedCommandParameter = (int)EnrollPageFieldType.DocumentTitleListC,
+                TappedCommandParameter = (int)MultiSelectTypes.DocumentC,
                 ClearCommand = ClearCommand,
                 CommandParameter = "documenttitlelistc",
                 IsClearedEnable = true,
@@ -3006,12 +3009,12 @@ namespace CalbeNex.ViewModels
                         response.EmployeeVerificationInfo.ResidencyTypeList = employeeVerificationInfo.EmployeeVerificationInfo.ResidencyTypeList;
                         employeeVerificationInfo = response;
                         employeeVerificationRequest = employeeVerificationInfo.EmployeeVerificationInfo;
-                        if (residencyId == (int)ResidencyIDtype.LPR)
+                        if (residencyId == (int)EnrollResidencyType.LAWFULL_PERMENANT_RESIDENT)
                         {
                             VisaExpirationLabel = employeeVerificationRequest.AlienNumberExpDateCaptionFromResidencyFieldsDatabase;
                             VisaALienNumberLabel = employeeVerificationRequest.AlienNumberCaptionFromResidencyFieldsDatabase;
                         }
-                        else if (residencyId == (int)ResidencyIDtype.NonResidentAlien)
+                        else if (residencyId == (int)EnrollResidencyType.ALIEN_ATHUORISED_TO_WORK)
                         {
                             // Only the non-resident alien path refreshes VisaTypeList. For the
                             // other residency types the list keeps whatever it last held.

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Models;
-using CalbeNex.UserControls;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -120,7 +119,7 @@ namespace CalbeNex.ViewModels
                         ResourceID = SelectedResource != null ? SelectedResource.ResourceID : 0
                     };
 
-                    ServiceCaller.CallHostService(endDateRequest, CalbeNexApiEndPoint.GetTimeSheetEndDatesRequest, (response) =>
+                    ServiceCaller.CallHostService<TimeSheetEndDatesRequest, EndDatesResponse>(endDateRequest, HostServices.TIMESHEET_ENDDATES_REQUEST, (response) =>
                    {
                        try
                        {
@@ -197,7 +196,7 @@ namespace CalbeNex.ViewModels
                 LoggedonUser = App.UserSession.LoggedonUser
             };
 
-            ServiceCaller.CallHostService(getEndDate, CalbeNexApiEndPoint.ProjectByProjectIDTimesheetEndDateRequest, (response) =>
+            ServiceCaller.CallHostService<ProjectByProjectIDTimesheetEndDateRequest, EndDatesResponse>(getEndDate, HostServices.PROJECT_BY_PROJECTID_TIMESHEET_ENDDATE_REQUEST, (response) =>
            {
                try
                {

@@ -15,6 +15,7 @@ namespace CalbeNex.ViewModels
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Application = Xamarin.Forms.Application;
+    using Enums = CalbeNex.Common.Enums;
     using FileHelper = CalbeNex.Controls.FileHelper;
     using Page = Xamarin.Forms.Page;
 
@@ -45,7 +46,7 @@ namespace CalbeNex.ViewModels
         /// <summary>
         /// The object type
         /// </summary>
-        private const int _objectType = (int)Enums.ObjectType.Engagement;
+        private const int _objectType = (int)Enums.ObjectType.SOWEngagement;
 
         /// <summary>
         /// The filebyte array
@@ -683,7 +684,7 @@ namespace CalbeNex.ViewModels
                                     FilebyteArray = null;
                                     FilePath = string.Empty;
                                     DetailPageHeader = CultureUtility.GetResxNameByValue(
-                                        TelnotraKeys.Add_Attachment,
+                                        "Add_Attachment",
                                         false
                                     );
                                     IsResumeVisible = false;
@@ -798,7 +799,7 @@ namespace CalbeNex.ViewModels
                                     DeleteAttachmentVisibility =
                                         SelectedAttachment.DisplayRemoveLink;
                                     DetailPageHeader = CultureUtility.GetResxNameByValue(
-                                        TelnotraKeys.Edit_Attachment,
+                                        "Edit_Attachment",
                                         false
                                     );
                                     AppNavigationService.NavigateTo(
@@ -873,19 +874,19 @@ namespace CalbeNex.ViewModels
                                     {
                                         ConfirmPopUpContentView = new TelnotraConfirmDiloagPopup(
                                             CultureUtility.GetResxNameByValue(
-                                                TelnotraKeys.Confirm_BTN,
+                                                "Confirm_BTN",
                                                 false
                                             ),
                                             CultureUtility.GetResxNameByValue(
-                                                TelnotraKeys.DELETE_ATTACHEMENT_CONFIRAMTION,
+                                                "DELETE_ATTACHEMENT_CONFIRAMTION",
                                                 false
                                             ),
                                             CultureUtility.GetResxNameByValue(
-                                                TelnotraKeys.Btn_OK,
+                                                "Btn_OK",
                                                 false
                                             ),
                                             CultureUtility.GetResxNameByValue(
-                                                TelnotraKeys.Cancel,
+                                                "Cancel",
                                                 false
                                             ),
                                             isCancelButtonVisbile: true,
@@ -931,7 +932,7 @@ namespace CalbeNex.ViewModels
                                 // EngagementServiceProviderContacts. Its binding context must be
                                 // an EngagementDetailsPageViewModel, otherwise nothing is shown.
                                 Page currentAddAttachmentPage = AppNavigationService.GetCurrentPage(
-                                    PageNames.EngagementServiceProviderContacts
+                                    "engagementserviceprovidercontacts"
                                 );
                                 if (SelectedAttachment != null && currentAddAttachmentPage != null)
                                 {
@@ -953,13 +954,13 @@ namespace CalbeNex.ViewModels
                                         engagementDetailPage.ConfirmPopUpContentView =
                                             new TelnotraConfirmDiloagPopup(
                                                 CultureUtility.GetResxNameByValue(
-                                                    TelnotraKeys.LBL_PENDING_SIGNATURE_ICON,
+                                                    "LBL_PENDING_SIGNATURE_ICON",
                                                     false
                                                 ),
                                                 !string.IsNullOrEmpty(strarr.LastOrDefault())
                                                     ? strarr.LastOrDefault()
                                                     : CultureUtility.GetResxNameByValue(
-                                                        TelnotraKeys.PENDING_SIGNATURE_TEXT_ICON,
+                                                        "PENDING_SIGNATURE_TEXT_ICON",
                                                         false
                                                     ),
                                                 string.Empty,
@@ -1152,7 +1153,7 @@ namespace CalbeNex.ViewModels
                                                         .Utilities
                                                         .CultureUtility
                                                         .GetResxNameByValue(
-                                                            TelnotraKeys.FileSizeLimit,
+                                                            "FileSizeLimit",
                                                             false
                                                         ),
                                                     Constants.ALERT
@@ -1185,7 +1186,7 @@ namespace CalbeNex.ViewModels
                                                         .Utilities
                                                         .CultureUtility
                                                         .GetResxNameByValue(
-                                                            TelnotraKeys.FileSizeLimit,
+                                                            "FileSizeLimit",
                                                             false
                                                         ),
                                                     Constants.ALERT
@@ -1227,25 +1228,25 @@ namespace CalbeNex.ViewModels
             {
                 await DialogService.TwoActionButtonsConfirmDailog(
                     string.Empty,
-                    CultureUtility.GetResxNameByValue(TelnotraKeys.Btn_CANCEL, false),
+                    CultureUtility.GetResxNameByValue("Btn_CANCEL", false),
                     CalbeNex.Common.Constants.iOS == Device.RuntimePlatform
                         ? null
                         : string.Empty,
-                    CultureUtility.GetResxNameByValue(TelnotraKeys.Choose_From_iCloud, false),
-                    CultureUtility.GetResxNameByValue(TelnotraKeys.Choose_From_Library, false),
+                    CultureUtility.GetResxNameByValue("Choose_From_iCloud", false),
+                    CultureUtility.GetResxNameByValue("Choose_From_Library", false),
                     async re =>
                     {
                         // The chosen action is matched by its localized text. The Cancel, iCloud
                         // and library labels must therefore differ in the current language.
                         if (
                             re
-                            != CultureUtility.GetResxNameByValue(TelnotraKeys.Btn_CANCEL, false)
+                            != CultureUtility.GetResxNameByValue("Btn_CANCEL", false)
                         )
                         {
                             if (
                                 re
                                 == CultureUtility.GetResxNameByValue(
-                                    TelnotraKeys.Choose_From_iCloud,
+                                    "Choose_From_iCloud",
                                     false
                                 )
                             )
@@ -1255,7 +1256,7 @@ namespace CalbeNex.ViewModels
                             else if (
                                 re
                                 == CultureUtility.GetResxNameByValue(
-                                    TelnotraKeys.Choose_From_Library,
+                                    "Choose_From_Library",
                                     false
                                 )
                             )
@@ -1311,7 +1312,7 @@ namespace CalbeNex.ViewModels
                             CalbeNex
                                 .Utilities
                                 .CultureUtility
-                                .GetResxNameByValue(TelnotraKeys.FilesExtensionRestriction, false),
+                                .GetResxNameByValue("FilesExtensionRestriction", false),
                             Constants.ALERT
                         );
                         return;
@@ -1357,7 +1358,7 @@ namespace CalbeNex.ViewModels
                                 CalbeNex
                                     .Utilities
                                     .CultureUtility
-                                    .GetResxNameByValue(TelnotraKeys.FileSizeLimit, false),
+                                    .GetResxNameByValue("FileSizeLimit", false),
                                 Constants.ALERT
                             );
                         }
@@ -1410,7 +1411,7 @@ namespace CalbeNex.ViewModels
                             CalbeNex
                                 .Utilities
                                 .CultureUtility
-                                .GetResxNameByValue(TelnotraKeys.FilesExtensionRestriction, false),
+                                .GetResxNameByValue("FilesExtensionRestriction", false),
                             Constants.ALERT
                         );
                         return;
@@ -1452,7 +1453,7 @@ namespace CalbeNex.ViewModels
                                 CalbeNex
                                     .Utilities
                                     .CultureUtility
-                                    .GetResxNameByValue(TelnotraKeys.FileSizeLimit, false),
+                                    .GetResxNameByValue("FileSizeLimit", false),
                                 Constants.ALERT
                             );
                         }
@@ -1655,7 +1656,7 @@ namespace CalbeNex.ViewModels
                                     CalbeNex
                                         .Utilities
                                         .CultureUtility
-                                        .GetResxNameByValue(TelnotraKeys.AlertTitle)
+                                        .GetResxNameByValue("AlertTitle")
                                 );
                             }
                         }
@@ -1680,7 +1681,7 @@ namespace CalbeNex.ViewModels
                     CalbeNex
                         .Utilities
                         .CultureUtility
-                        .GetResxNameByValue(TelnotraKeys.FilesAttach, false),
+                        .GetResxNameByValue("FilesAttach", false),
                     Constants.ALERT
                 );
             }
@@ -1759,7 +1760,7 @@ namespace CalbeNex.ViewModels
                                     CalbeNex
                                         .Utilities
                                         .CultureUtility
-                                        .GetResxNameByValue(TelnotraKeys.AlertTitle)
+                                        .GetResxNameByValue("AlertTitle")
                                 );
                             }
                         }
@@ -1817,13 +1818,13 @@ namespace CalbeNex.ViewModels
                 // previous popup before the new one is assigned.
                 ConfirmPopUpContentView = null;
                 ConfirmPopUpContentView = new TelnotraConfirmDiloagPopup(
-                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue(TelnotraKeys.Confirm_BTN),
+                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Confirm_BTN"),
                     CalbeNex
                         .Utilities
                         .CultureUtility
-                        .GetResxNameByValue(TelnotraKeys.MSG_VISIBILITY_ACTIVATED_CONFIRMATION),
-                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue(TelnotraKeys.Btn_OK),
-                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue(TelnotraKeys.Cancel),
+                        .GetResxNameByValue("MSG_VISIBILITY_ACTIVATED_CONFIRMATION"),
+                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Btn_OK"),
+                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Cancel"),
                     isCancelButtonVisbile: true,
                     isUserLoggedIn: App.IsUSerLoggedIn,
                     isColorChange: true
@@ -1860,13 +1861,13 @@ namespace CalbeNex.ViewModels
                 // previous popup before the new one is assigned.
                 ConfirmPopUpContentView = null;
                 ConfirmPopUpContentView = new TelnotraConfirmDiloagPopup(
-                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue(TelnotraKeys.Confirm_BTN),
+                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Confirm_BTN"),
                     CalbeNex
                         .Utilities
                         .CultureUtility
-                        .GetResxNameByValue(TelnotraKeys.ENGG_AVAILABLE_TO_SP_MSG),
-                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue(TelnotraKeys.Btn_OK),
-                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue(TelnotraKeys.Cancel),
+                        .GetResxNameByValue("ENGG_AVAILABLE_TO_SP_MSG"),
+                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Btn_OK"),
+                    CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Cancel"),
                     isCancelButtonVisbile: true,
                     isUserLoggedIn: App.IsUSerLoggedIn,
                     isColorChange: true
@@ -1981,21 +1982,21 @@ namespace CalbeNex.ViewModels
                                                 ? CalbeNex
                                                     .Utilities
                                                     .CultureUtility
-                                                    .GetResxNameByValue(TelnotraKeys.Yes, false)
+                                                    .GetResxNameByValue("Yes", false)
                                                 : CalbeNex
                                                     .Utilities
                                                     .CultureUtility
-                                                    .GetResxNameByValue(TelnotraKeys.No, false);
+                                                    .GetResxNameByValue("No", false);
                                         engagementAttachment.DisplayOnTopValue =
                                             engagementAttachment.DisplayOnTop
                                                 ? CalbeNex
                                                     .Utilities
                                                     .CultureUtility
-                                                    .GetResxNameByValue(TelnotraKeys.Yes, false)
+                                                    .GetResxNameByValue("Yes", false)
                                                 : CalbeNex
                                                     .Utilities
                                                     .CultureUtility
-                                                    .GetResxNameByValue(TelnotraKeys.No, false);
+                                                    .GetResxNameByValue("No", false);
                                         if (
                                             App.UserSession.CurrentUserInfo.UserTypeID
                                             == 2
@@ -2009,11 +2010,11 @@ namespace CalbeNex.ViewModels
                                                 ? CalbeNex
                                                     .Utilities
                                                     .CultureUtility
-                                                    .GetResxNameByValue(TelnotraKeys.Yes, false)
+                                                    .GetResxNameByValue("Yes", false)
                                                 : CalbeNex
                                                     .Utilities
                                                     .CultureUtility
-                                                    .GetResxNameByValue(TelnotraKeys.No, false);
+                                                    .GetResxNameByValue("No", false);
                                         }
                                         //Docusign Button Visibility
                                         if (
@@ -2120,7 +2121,7 @@ namespace CalbeNex.ViewModels
                                     CalbeNex
                                         .Utilities
                                         .CultureUtility
-                                        .GetResxNameByValue(TelnotraKeys.AlertTitle)
+                                        .GetResxNameByValue("AlertTitle")
                                 );
                             }
                         }
@@ -2173,10 +2174,10 @@ namespace CalbeNex.ViewModels
             {
                 LoggedonUser = App.UserSession.LoggedonUser,
                 ObjectID = SelectedAttachment.Origin.Equals(
-                    Enums.ObjectType.ChangeRequest.ToString(),
+                    Enums.ObjectType.EngagementChangeRequest.ToString(),
                     StringComparison.OrdinalIgnoreCase
                 )
-                    ? (int)Enums.ObjectType.ChangeRequest
+                    ? (int)Enums.ObjectType.EngagementChangeRequest
                     : _objectType,
                 AttachmentID = SelectedAttachment.AttachmentID,
                 RelativePath = SelectedAttachment.RelativePath,
@@ -2221,7 +2222,7 @@ namespace CalbeNex.ViewModels
                                 CalbeNex
                                     .Utilities
                                     .CultureUtility
-                                    .GetResxNameByValue(TelnotraKeys.AlertTitle)
+                                    .GetResxNameByValue("AlertTitle")
                             );
                         }
                     }
@@ -2353,7 +2354,7 @@ namespace CalbeNex.ViewModels
                                 CalbeNex
                                     .Utilities
                                     .CultureUtility
-                                    .GetResxNameByValue(TelnotraKeys.AlertTitle)
+                                    .GetResxNameByValue("AlertTitle")
                             );
                         }
                     }
@@ -2420,11 +2421,11 @@ namespace CalbeNex.ViewModels
         {
             var cancelButton = new Button
             {
-                Style = (Style)Application.Current.Resources[Styles.FormPage_Button],
+                Style = (Style)Application.Current.Resources["formPage_button"],
                 Command = CancelCommand,
-                AutomationId = ControlAutomationIds.AttachmentDetailCancelButton
+                AutomationId = "AttachmentDetailCancelButton"
             };
-            cancelButton.Text = CultureUtility.GetResxNameByValue(TelnotraKeys.Cancel, false);
+            cancelButton.Text = CultureUtility.GetResxNameByValue("Cancel", false);
             Xamarin.Forms.Grid.SetColumn(cancelButton, col);
             FooterButtonsContent.Children.Add(cancelButton);
         }
@@ -2438,10 +2439,10 @@ namespace CalbeNex.ViewModels
         {
             var editButton = new Button
             {
-                Text = CultureUtility.GetResxNameByValue(TelnotraKeys.Btn_Save, false),
+                Text = CultureUtility.GetResxNameByValue("Btn_Save", false),
                 Command = EditUpdateCommand,
-                AutomationId = ControlAutomationIds.AttachmentDetailEditButton,
-                Style = (Style)Application.Current.Resources[Styles.FormPage_ButtonPrimary]
+                AutomationId = "AttachmentDetailEditButton",
+                Style = (Style)Application.Current.Resources["formPage_buttonPrimary"]
             };
             Xamarin.Forms.Grid.SetColumn(editButton, col);
             FooterButtonsContent.Children.Add(editButton);
@@ -2454,10 +2455,10 @@ namespace CalbeNex.ViewModels
         /// <param name="isColSpan"> if set to <c> true </c> [is col span]. </param>
         private void SetDeleteButton(int col, bool isColSpan = false)
         {
-            var deleteButton = new Button { Style = (Style)Application.Current.Resources[Styles.FormPage_ButtonGray] };
-            deleteButton.Text = CultureUtility.GetResxNameByValue(TelnotraKeys.Btn_delete, false);
+            var deleteButton = new Button { Style = (Style)Application.Current.Resources["formPage_buttonGray"] };
+            deleteButton.Text = CultureUtility.GetResxNameByValue("Btn_delete", false);
             deleteButton.Command = StartDeleteAttachmentCommand;
-            deleteButton.AutomationId = ControlAutomationIds.AttachmentDetailDeleteButton;
+            deleteButton.AutomationId = "AttachmentDetailDeleteButton";
             Xamarin.Forms.Grid.SetColumn(deleteButton, col);
             FooterButtonsContent.Children.Add(deleteButton);
         }

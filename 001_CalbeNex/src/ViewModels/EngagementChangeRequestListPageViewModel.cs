@@ -7,7 +7,6 @@ using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 
-using IService = CalbeNex.CoreServices.IService;
 using Request = CalbeNex.Models.RequestBase;
 
 namespace CalbeNex.ViewModels

@@ -437,33 +437,33 @@ namespace CalbeNex.ViewModels
         {
             MoreInfoOptions = new ObservableCollection<MoreInfoTab>
             {
-                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Details"), TabID = (int)MoreInfoEnum.ENGAGEMENT_DETAILS },
-                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Spend_Summary"), TabID = (int)MoreInfoEnum.ENGAGEMENT_SPEND_SUMMARY },
-                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"), TabID = (int)MoreInfoEnum.ENGAGEMENT_CUSTOM_FIELD },
-                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Owners"), TabID = (int)MoreInfoEnum.ENGAGEMENT_OWNERS },
-                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Approvals"), TabID = (int)MoreInfoEnum.ENGAGEMENT_APPROVAL_HISTORY },
+                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Details"), TabID = (int)DetailNeedMoreInfoType.EngagementDetails },
+                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Spend_Summary"), TabID = (int)DetailNeedMoreInfoType.SpendSummary },
+                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"), TabID = (int)DetailNeedMoreInfoType.CustomFields },
+                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Owners"), TabID = (int)DetailNeedMoreInfoType.EngagementOwners },
+                new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Approvals"), TabID = (int)DetailNeedMoreInfoType.ApprovalHistory },
             };
 
 
             // The Milestones tab is added only when the user has create-level access to this
             // permission for the requisition type.
-            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictmilestone", requisitionTypeID, (int)PermissionLevel.create))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictmilestone", requisitionTypeID, (int)Module.Engagements))
             {
-                MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Milestones"), TabID = (int)MoreInfoEnum.ENGAGEMENT_SOW_MILESTONE_LINEITEMS });
+                MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Milestones"), TabID = (int)DetailNeedMoreInfoType.Milestones });
             }
             
 
 
-            MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("History"), TabID = (int)MoreInfoEnum.ENGAGEMENT_CHANGES_HISTORY });
+            MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("History"), TabID = (int)DetailNeedMoreInfoType.History });
 
-            MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Notes"), TabID = (int)MoreInfoEnum.REQUISITION_NOTES });
+            MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Notes"), TabID = (int)DetailNeedMoreInfoType.ViewRequisitionNotes });
 
 
             // The Managed Projects tab appears only when the response has a managed project with
             // ShowManagedProject set.
             if (EngagementChangeRequestDetails.ManagedProject!=null && EngagementChangeRequestDetails.ManagedProject.ShowManagedProject == true)
             {
-                MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"), TabID = (int)MoreInfoEnum.MANAGED_PROJECTS });
+                MoreInfoOptions.Add(new MoreInfoTab() { TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"), TabID = (int)DetailNeedMoreInfoType.MangedProject });
             }
 
             // A tab that was already chosen stays selected after a reload. Otherwise the first
@@ -493,7 +493,7 @@ namespace CalbeNex.ViewModels
                     DetailContentView.Content = DetailsContentScrollview;
                     IsFooterButtonsVisible = true;
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_DETAILS:     
+                case (int)DetailNeedMoreInfoType.EngagementDetails:     
                     // Engagement details are fetched only once. After that the scroll view that
                     // was already filled is reused, and the content is swapped in when the fetch
                     // returns.
@@ -514,34 +514,34 @@ namespace CalbeNex.ViewModels
                     else
                         DetailContentView.Content = EngagementDetailsContentScrollview;
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_SPEND_SUMMARY:    
+                case (int)DetailNeedMoreInfoType.SpendSummary:    
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementSpendSummaryPageViewModel(SelectedEngagement.EngagementID, (int)SelectedEngagement.ClientID));
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_CUSTOM_FIELD:    
+                case (int)DetailNeedMoreInfoType.CustomFields:    
                     GetEngagementCustomFields();
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_OWNERS:    
+                case (int)DetailNeedMoreInfoType.EngagementOwners:    
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementOwnersPageViewModel(SelectedEngagement.EngagementID, SelectedEngagement.Division));
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_APPROVAL_HISTORY:     
+                case (int)DetailNeedMoreInfoType.ApprovalHistory:     
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementApproveHistoryPageViewModel(SelectedEngagement.EngagementID, SelectedEngagement.ClientID));
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_SOW_MILESTONE_LINEITEMS:
+                case (int)DetailNeedMoreInfoType.Milestones:
                     // The milestone view model reads the engagement from the shared slot, so the
                     // slot is reset here in case a Notes tab has replaced it.
                     App.ApplicationDataViewModel = SelectedEngagement;
                     DetailContentView.Content = AppNavigationService.GetContentView(new MilestoneLineItemListPageViewModel(SelectedEngagement.EngagementID, (int)SelectedEngagement.ClientID, true, requisitionTypeID));
                     break;
-                case (int)MoreInfoEnum.ENGAGEMENT_CHANGES_HISTORY:    
+                case (int)DetailNeedMoreInfoType.History:    
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementHistoryPageViewModel(SelectedEngagement.EngagementID));
                     break;
-                case (int)MoreInfoEnum.REQUISITION_NOTES:   
+                case (int)DetailNeedMoreInfoType.ViewRequisitionNotes:   
                     // The notes view model takes its context from App.ApplicationDataViewModel.
                     // This overwrites the engagement stored there until another tab or page puts
                     // it back.
                     App.ApplicationDataViewModel = new Note
                     {
-                        ObjectID = (int)ObjectTypes.SOWEngagement,
+                        ObjectID = (int)ObjectType.SOWEngagement,
                         PKID = (int)SelectedEngagement.EngagementID,
                         RequisitionTypeID = requisitionTypeID,
                         ClientID = App.UserSession.CurrentUserInfo.ClientID,
@@ -552,7 +552,7 @@ namespace CalbeNex.ViewModels
                     };
                     DetailContentView.Content = AppNavigationService.GetContentView(new NotesListContentPageViewModel());
                     break;
-                case (int)MoreInfoEnum.MANAGED_PROJECTS:    
+                case (int)DetailNeedMoreInfoType.MangedProject:    
                     ManagedProject = EngagementChangeRequestDetails.ManagedProject;
                     // ManagedProject must be set before the content view is built, because this
                     // view model is passed in as the binding source.

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Matcha.BackgroundService;
+using CalbeNex.Common.Enums;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -151,7 +152,7 @@ namespace CalbeNex.ViewModels
                         LoadNMIOptionsData(currentTab.TabID);
                         // Service Invoice navigates to a separate page rather than replacing the
                         // content, so the secondary state is not set and the tab is forgotten.
-                        if (currentTab.TabID != (int)MoreInfoEnum.ServiceInvoice)
+                        if (currentTab.TabID != (int)DetailNeedMoreInfoType.ServiceInvoice)
                             SecondaryClicked = true;
                         else
                         {
@@ -205,7 +206,7 @@ namespace CalbeNex.ViewModels
                             // secondary tab, so the secondary button reopens it later.
                             currentTab = secondaryTab = selectedTab;
                             SecondaryCaption = selectedTab.TabCaption;
-                            if (currentTab.TabID != (int)MoreInfoEnum.ServiceInvoice)
+                            if (currentTab.TabID != (int)DetailNeedMoreInfoType.ServiceInvoice)
                                 SecondaryClicked = true;
                             else
                             {
@@ -462,12 +463,12 @@ namespace CalbeNex.ViewModels
                     // FirstOrDefault returns null when the Attachments tab is absent for this
                     // user; NavigateToMoreInfoPageCommand then reads TabID from null, and the
                     // exception is caught and logged inside the command.
-                    MoreInfoTab selectedTab = MoreInfoOptions.Where(item => item.TabID == (int)MoreInfoEnum.Attachments).FirstOrDefault();
+                    MoreInfoTab selectedTab = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
                     NavigateToMoreInfoPageCommand.Execute(selectedTab);
                 }
                 if (isFromCreateSowTimesheet)
                 {
-                    MoreInfoTab selectedTab = MoreInfoOptions.Where(item => item.TabID == (int)MoreInfoEnum.Timesheet).FirstOrDefault();
+                    MoreInfoTab selectedTab = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.SowTimesheet).FirstOrDefault();
                     NavigateToMoreInfoPageCommand.Execute(selectedTab);
                 }
             });
@@ -576,8 +577,8 @@ namespace CalbeNex.ViewModels
                     // The More button, which opens the close/modify action sheet, is added only
                     // when at least one of those actions passes its permission check. The same
                     // checks decide the sheet's entries in LoadEngagementActionsBottomPopup.
-                    if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false)
-                        || PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                    if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)Module.Engagements, false)
+                        || PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false))
                     {
                         FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.5, GridUnitType.Star) });
                         SetMoreButton(1);
@@ -599,7 +600,7 @@ namespace CalbeNex.ViewModels
                     else
                     {
                         FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star) });
-                        if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                        if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false))
                         {
                             FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.7, GridUnitType.Star) });
                             SetChangeRequestButton(1);
@@ -613,7 +614,7 @@ namespace CalbeNex.ViewModels
                     if (SOWEngagementDetails.AllowServiceProviderToModifyEngagement)
                     {
                         FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star) });
-                        if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                        if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false))
                         {
                             FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.7, GridUnitType.Star) });
                             SetChangeRequestButton(1);
@@ -633,8 +634,8 @@ namespace CalbeNex.ViewModels
                     FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.3, GridUnitType.Star) });
                     // The cancel-engagement permission counts only while the engagement is Open;
                     // the close-engagement permission counts at any status.
-                    if ((PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false) && SOWEngagementDetails.StatusID == (int)EngagementStatusIDEnum.Open)
-                        || PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecloseengagement", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                    if ((PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)Module.Engagements, false) && SOWEngagementDetails.StatusID == (int)EngagementStatusIDEnum.Open)
+                        || PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecloseengagement", requisitionTypeID, (int)Module.Engagements, false))
                     {
                         FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.7, GridUnitType.Star) });
                         SetCloseEngButton(1);
@@ -735,50 +736,50 @@ namespace CalbeNex.ViewModels
         {
             MoreInfoOptions = new ObservableCollection<MoreInfoTab>()
             {
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"), TabID = (int)MoreInfoEnum.CustomFields},
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Spend_Summary"), TabID = (int)MoreInfoEnum.SpendSummary },
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Provider_Contacts"), TabID = (int)MoreInfoEnum.ServiceProviderContacts },
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"), TabID = (int)DetailNeedMoreInfoType.CustomFields},
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Spend_Summary"), TabID = (int)DetailNeedMoreInfoType.SpendSummary },
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Provider_Contacts"), TabID = (int)DetailNeedMoreInfoType.ServiceProvider },
             };
 
             if (SOWEngagementDetails.IsEngagementAttachmentsTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Attachments"), TabID = (int)MoreInfoEnum.Attachments });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Attachments"), TabID = (int)DetailNeedMoreInfoType.Attachments });
             }
             if (SOWEngagementDetails.IsEngagementApprovalsTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Approvals"), TabID = (int)MoreInfoEnum.Approvals });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Approvals"), TabID = (int)DetailNeedMoreInfoType.ApprovalHistory });
             }
             if (SOWEngagementDetails.IsChangeRequestDocumentTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Change_Request"), TabID = (int)MoreInfoEnum.ChangeRequests });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Change_Request"), TabID = (int)DetailNeedMoreInfoType.ChangeRequest });
             }
             if (SOWEngagementDetails.IsEngagementNotesTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Notes"), TabID = (int)MoreInfoEnum.Notes });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Notes"), TabID = (int)DetailNeedMoreInfoType.NoteGrid });
             }
             if (SOWEngagementDetails.IsEngagementMilestonesTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Milestones"), TabID = (int)MoreInfoEnum.Milestones });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Milestones"), TabID = (int)DetailNeedMoreInfoType.Milestones });
             }
             if (SOWEngagementDetails.IsEngagementOwnersTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Owners"), TabID = (int)MoreInfoEnum.EngagementOwners });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Owners"), TabID = (int)DetailNeedMoreInfoType.EngagementOwners });
             }
             if (SOWEngagementDetails.IsEngagementWorkerTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("workers"), TabID = (int)MoreInfoEnum.Workers });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("workers"), TabID = (int)DetailNeedMoreInfoType.Workers });
             }
             if (SOWEngagementDetails.IsEngagementTimesheetTabVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("COM_TIMESHEET"), TabID = (int)MoreInfoEnum.Timesheet });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("COM_TIMESHEET"), TabID = (int)DetailNeedMoreInfoType.SowTimesheet });
             }
             if (SOWEngagementDetails.IsEngagementServiceInvoiceVisible)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Invoice"), TabID = (int)MoreInfoEnum.ServiceInvoice });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Invoice"), TabID = (int)DetailNeedMoreInfoType.ServiceInvoice });
             }
             if (SOWEngagementDetails.ManagedProject != null && SOWEngagementDetails.ManagedProject.ShowManagedProject)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"), TabID = (int)MoreInfoEnum.ManagedProjects });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"), TabID = (int)DetailNeedMoreInfoType.MangedProject });
                 
             }
             // If a tab was already open, it is kept as the secondary tab across rebuilds;
@@ -809,48 +810,48 @@ namespace CalbeNex.ViewModels
             }
             MoreInfoOptions = new ObservableCollection<MoreInfoTab>()
             {
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Spend_Summary"), TabID = (int)MoreInfoEnum.SpendSummary },
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"), TabID = (int)MoreInfoEnum.CustomFields},
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Approvals"), TabID = (int)MoreInfoEnum.Approvals },
-                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Change_Request"), TabID = (int)MoreInfoEnum.ChangeRequests },
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Spend_Summary"), TabID = (int)DetailNeedMoreInfoType.SpendSummary },
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"), TabID = (int)DetailNeedMoreInfoType.CustomFields},
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Approvals"), TabID = (int)DetailNeedMoreInfoType.ApprovalHistory },
+                new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Change_Request"), TabID = (int)DetailNeedMoreInfoType.ChangeRequest },
             };
-            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictattachment", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictattachment", requisitionTypeID, (int)Module.Engagements, false))
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Attachments"), TabID = (int)MoreInfoEnum.Attachments });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Attachments"), TabID = (int)DetailNeedMoreInfoType.Attachments });
             }
 
             // History, Notes, Owners, Contacts and the permission-gated tabs appear only for
             // Active or CloseToNewHiring engagements.
             if (SOWEngagementDetails.StatusID == (int)EngagementStatusIDEnum.CloseToNewHiring || SOWEngagementDetails.StatusID == (int)EngagementStatusIDEnum.Active)
             {
-                if (SOWEngagementDetails.IsEngagementTrackCodeTabVisible && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restricttrackcodes", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                if (SOWEngagementDetails.IsEngagementTrackCodeTabVisible && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restricttrackcodes", requisitionTypeID, (int)Module.Engagements, false))
                 {
-                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Track_Codes"), TabID = (int)MoreInfoEnum.TrackCodes });
+                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Track_Codes"), TabID = (int)DetailNeedMoreInfoType.TrackCodes });
                 }
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("History"), TabID = (int)MoreInfoEnum.History });
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Notes"), TabID = (int)MoreInfoEnum.Notes });
-                if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictmilestone", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("History"), TabID = (int)DetailNeedMoreInfoType.History });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Notes"), TabID = (int)DetailNeedMoreInfoType.NoteGrid });
+                if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictmilestone", requisitionTypeID, (int)Module.Engagements, false))
                 {
-                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Milestones"), TabID = (int)MoreInfoEnum.Milestones });
+                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Milestones"), TabID = (int)DetailNeedMoreInfoType.Milestones });
                 }
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Owners"), TabID = (int)MoreInfoEnum.EngagementOwners });
-                if (SOWEngagementDetails.IsEngagementWorkerTabVisible && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictworkers", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Engagement_Owners"), TabID = (int)DetailNeedMoreInfoType.EngagementOwners });
+                if (SOWEngagementDetails.IsEngagementWorkerTabVisible && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictworkers", requisitionTypeID, (int)Module.Engagements, false))
                 {
-                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("workers"), TabID = (int)MoreInfoEnum.Workers });
+                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("workers"), TabID = (int)DetailNeedMoreInfoType.Workers });
                 }
                 if (SOWEngagementDetails.IsEngagementTimesheetTabVisible)
                 {
-                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("COM_TIMESHEET"), TabID = (int)MoreInfoEnum.Timesheet });
+                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("COM_TIMESHEET"), TabID = (int)DetailNeedMoreInfoType.SowTimesheet });
                 }
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Provider_Contacts"), TabID = (int)MoreInfoEnum.ServiceProviderContacts });
-                if (SOWEngagementDetails.IsEngagementServiceInvoiceVisible && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictserviceinvoice", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Provider_Contacts"), TabID = (int)DetailNeedMoreInfoType.ServiceProvider });
+                if (SOWEngagementDetails.IsEngagementServiceInvoiceVisible && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictserviceinvoice", requisitionTypeID, (int)Module.Engagements, false))
                 {
-                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Invoice"), TabID = (int)MoreInfoEnum.ServiceInvoice });
+                    MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Service_Invoice"), TabID = (int)DetailNeedMoreInfoType.ServiceInvoice });
                 }
             }
             if (SOWEngagementDetails.ManagedProject != null && SOWEngagementDetails.ManagedProject.ShowManagedProject)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"), TabID = (int)MoreInfoEnum.ManagedProjects });
+                MoreInfoOptions.Add(new MoreInfoTab { TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"), TabID = (int)DetailNeedMoreInfoType.MangedProject });
             }
 
             if (currentTab != null)
@@ -872,27 +873,27 @@ namespace CalbeNex.ViewModels
         {
             IsFooterButtonsVisible = false;
             IsBusy = false;
-            switch ((MoreInfoEnum)nmiOption)
+            switch ((DetailNeedMoreInfoType)nmiOption)
             {
-                case MoreInfoEnum.None:
+                case DetailNeedMoreInfoType.DetailGrid:
                     DetailContentView.Content = EngagementDetailsContentScrollview;
                     IsFooterButtonsVisible = visibleFooterButtons;
                     break;
-                case MoreInfoEnum.CustomFields:
+                case DetailNeedMoreInfoType.CustomFields:
                     GetEngagementCustomFields();                    
                     break;
-                case MoreInfoEnum.Attachments:
+                case DetailNeedMoreInfoType.Attachments:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementAttachmentsPageViewModel(SOWEngagementDetails.EngagementID, requisitionTypeID, 0));
                     break;
-                case MoreInfoEnum.TrackCodes:
+                case DetailNeedMoreInfoType.TrackCodes:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementTrackCodePageViewModel(SOWEngagementDetails.EngagementID, clientID));
                     break;
-                case MoreInfoEnum.Notes:
+                case DetailNeedMoreInfoType.NoteGrid:
                     // The notes view reads its context from App.ApplicationDataViewModel, so this
                     // must be assigned before the content view is created.
                     App.ApplicationDataViewModel = new Note()
                     {
-                        ObjectID = (int)FunctionalityEnum.Engagement,                        
+                        ObjectID = (int)ObjectType.SOWEngagement,                        
                         PKID = SOWEngagementDetails.EngagementID,
                         RequisitionTypeID = SOWEngagementDetails.RequisitionTypeID != null ? Convert.ToInt32(SOWEngagementDetails.RequisitionTypeID.FieldValue) : 0,
                         ClientID = App.UserSession.CurrentUserInfo.ClientID,
@@ -904,43 +905,43 @@ namespace CalbeNex.ViewModels
                     DetailContentView.Content = AppNavigationService.GetContentView(new NotesListContentPageViewModel());
 
                     break;
-                case MoreInfoEnum.ServiceProviderContacts:
+                case DetailNeedMoreInfoType.ServiceProvider:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementServiceProviderContactsPageViewModel(engagementID, clientID, SOWEngagementDetails != null && SOWEngagementDetails.RequisitionTypeID != null ? Convert.ToInt32(SOWEngagementDetails.RequisitionTypeID.FieldValue ?? "0") : 0));
                     break;
-                case MoreInfoEnum.ManagedProjects:
+                case DetailNeedMoreInfoType.MangedProject:
                     ManagedProject = SOWEngagementDetails.ManagedProject;
                     DetailContentView.Content = AppNavigationService.GetContentView(this, new ManagedProjectPageViewModel());
                     break;
-                case MoreInfoEnum.SpendSummary:
+                case DetailNeedMoreInfoType.SpendSummary:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementSpendSummaryPageViewModel(SOWEngagementDetails.EngagementID, clientID));
                     break;
-                case MoreInfoEnum.Approvals:
+                case DetailNeedMoreInfoType.ApprovalHistory:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementApproveHistoryPageViewModel(SOWEngagementDetails.EngagementID, clientID));
                     break;
-                case MoreInfoEnum.ChangeRequests:
+                case DetailNeedMoreInfoType.ChangeRequest:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementChangeRequestListPageViewModel(SOWEngagementDetails.EngagementID));
                     break;
-                case MoreInfoEnum.History:
+                case DetailNeedMoreInfoType.History:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementHistoryPageViewModel(SOWEngagementDetails.EngagementID));
                     break;
-                case MoreInfoEnum.Milestones:
+                case DetailNeedMoreInfoType.Milestones:
                     // The milestone view also reads the engagement from the shared
                     // App.ApplicationDataViewModel slot, replacing whatever was stored there.
                     App.ApplicationDataViewModel = SOWEngagementDetails;
                     DetailContentView.Content = AppNavigationService.GetContentView(new MilestoneLineItemListPageViewModel(SOWEngagementDetails.EngagementID, clientID, false, requisitionTypeID));
                     break;
-                case MoreInfoEnum.EngagementOwners:
+                case DetailNeedMoreInfoType.EngagementOwners:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementOwnersPageViewModel(SOWEngagementDetails.EngagementID, division));
                     break;
-                case MoreInfoEnum.Workers:
+                case DetailNeedMoreInfoType.Workers:
                     DetailContentView.Content = AppNavigationService.GetContentView(new EngagementWorkerPageViewModel(SOWEngagementDetails.EngagementID, clientID, requisitionTypeID));
                     break;
                 // Opens a separate page and leaves DetailContentView unchanged.
-                case MoreInfoEnum.ServiceInvoice:
+                case DetailNeedMoreInfoType.ServiceInvoice:
                     AppNavigationService.NavigateTo(new ViewServiceInvoicePageViewModel(SOWEngagementDetails.EngagementID, clientID, SOWEngagementDetails.CustomerManager, division, 
                         SOWEngagementDetails.EngagementName.FieldValue, (SOWEngagementDetails != null && SOWEngagementDetails.RequisitionTypeID != null ? Convert.ToInt32(SOWEngagementDetails.RequisitionTypeID.FieldValue ?? "0") : 0)));
                     break;
-                case MoreInfoEnum.Timesheet:
+                case DetailNeedMoreInfoType.SowTimesheet:
                     DetailContentView.Content = AppNavigationService.GetContentView(new SowTimesheetListPageViewModel(true, SOWEngagementDetails.EngagementID) { EngagementName = SOWEngagementDetails.EngagementName?.FieldValue });
                     break;
                 default:
@@ -955,24 +956,24 @@ namespace CalbeNex.ViewModels
         private void LoadEngagementActionsBottomPopup()
         {
             BottomMoreInfoOptions.Clear();
-            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)Module.Engagements, false))
             {
-                BottomMoreInfoOptions.Add(new BottomMoreInfoOption { Caption = CultureUtility.GetResxNameByValue("Cancel_Engagement"), ID = (int)EngagementActionEnum.CloseEngagement });
+                BottomMoreInfoOptions.Add(new BottomMoreInfoOption { Caption = CultureUtility.GetResxNameByValue("Cancel_Engagement"), ID = (int)DetailNeedMoreInfoType.CancelEngagement });
             }
-            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)EngagementViewEnum.ViewEngagementReview, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false))
             {
-                BottomMoreInfoOptions.Add(new BottomMoreInfoOption { Caption = CultureUtility.GetResxNameByValue("Modify_Engagement"), ID = (int)EngagementActionEnum.ModifyEngagement });
+                BottomMoreInfoOptions.Add(new BottomMoreInfoOption { Caption = CultureUtility.GetResxNameByValue("Modify_Engagement"), ID = (int)DetailNeedMoreInfoType.ModifyEngagement });
             }
         }
 
         private void PerformEngagementAction(int action)
         {
-            switch ((EngagementActionEnum)action)
+            switch ((DetailNeedMoreInfoType)action)
             {
-                case EngagementActionEnum.CloseEngagement:
+                case DetailNeedMoreInfoType.CancelEngagement:
                     CloseEngagement();
                     break;
-                case EngagementActionEnum.ModifyEngagement:
+                case DetailNeedMoreInfoType.ModifyEngagement:
                     ModifyEngagement();
                     break;
                 default:

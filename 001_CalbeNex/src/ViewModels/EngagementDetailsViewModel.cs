@@ -1,10 +1,10 @@
 using System;
 using Xamarin.Forms;
 using Matcha.BackgroundService;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using CalbeNex.Common.Extensions;
 
 namespace CalbeNex.ViewModels
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using IService = CalbeNex.CoreServices.IService;
 
 namespace CalbeNex.ViewModels
 {

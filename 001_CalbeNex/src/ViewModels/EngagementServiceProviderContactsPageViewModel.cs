@@ -1,6 +1,5 @@
 using System;
 
-using IService = CalbeNex.CoreServices.IService;
 
 using CalbeNex.Controls;
 using CalbeNex.Models;
@@ -232,7 +231,7 @@ namespace CalbeNex.ViewModels
 
 							// Without a permission matrix, users who are not CW get footer
 							// visibility from the server's update flag.
-							if (App.UserSession.CurrentUserInfo.UserTypeID != (int)UserTypes.CW && customPermissionMatrix == null)
+							if (App.UserSession.CurrentUserInfo.UserTypeID != (int)Common.Enums.UserType.CW && customPermissionMatrix == null)
 							{
 								IsFooterContentButtonsVisible = UpdateButtonVisibile;
 							}

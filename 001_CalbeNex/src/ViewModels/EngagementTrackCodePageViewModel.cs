@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Models;
-using CalbeNex.Pages.Search;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 

@@ -82,10 +82,10 @@ namespace CalbeNex.ViewModels
                 requisitionTypeID = reqTypeId;
                 // A user with the hide-rates permission gets true here, and the flag is turned
                 // over per item, so true means each row's rate is hidden.
-                IsWorkerRateVisible = PermissionCheck.HasPermission("evvalor.com/vms/engagement/hideworkerrates", requisitionTypeID);
+                IsWorkerRateVisible = PermissionCheck.HasPermission("evvalor.com/vms/engagement/hideworkerrates", requisitionTypeID, (int)Common.Enums.Module.Engagements);
                 // This one is not turned over: holding the hide-names permission makes display
                 // names appear. The matching hide-rates flag is turned over on each item.
-                IsWorkerNameVisible = PermissionCheck.HasPermission("evvalor.com/vms/engagement/hideworkernames", requisitionTypeID);
+                IsWorkerNameVisible = PermissionCheck.HasPermission("evvalor.com/vms/engagement/hideworkernames", requisitionTypeID, (int)Common.Enums.Module.Engagements);
 
                 LoadList();
 

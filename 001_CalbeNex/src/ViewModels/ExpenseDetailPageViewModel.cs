@@ -1083,7 +1083,7 @@ namespace CalbeNex.ViewModels
                         bool shouldDisplayAddTrackCodeOption = DataForSaveOrSubmit.IsAddTrackCode && isEditExpensesPermissionMatrix;
                         bool isEditableTrackCode = isEditable && isEditExpensesPermissionMatrix;
                         TrackCodeViewModel = new TrackCodePageViewModel(projID,shouldDisplayAssignTrackCodeOption, shouldDisplayAddTrackCodeOption, isEditableTrackCode);
-                        TrackCodeViewModel.ModuleType = Module.Expense;
+                        TrackCodeViewModel.ModuleType = Module.Expenses;
                         DetailContentView.Content = AppNavigationService.GetContentView(TrackCodeViewModel);
                         break;
                     case (int)TabTypes.Attachments:
@@ -1245,17 +1245,17 @@ namespace CalbeNex.ViewModels
                 // A new report is always editable. An existing one is editable only while its
                 // status is Created or DeclinedOrRejected.
                 isEditable = !editExpense || (editExpense && (
-                ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatus.Created) || ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatus.DeclinedOrRejected)));
+                ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatusType.Saved) || ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatusType.Declined)));
 
                 // A terminated project locks the report whatever its status.
-                if (ExpenseDetailData.ProjectStatusID == (int)ProjectStatus.Terminated) {
+                if (ExpenseDetailData.ProjectStatusID == (int)ProjectStatusType.Terminated) {
                     isEditable = false;
                 }
                 // Additional information (custom fields) follows the same status rule as
                 // isEditable, but is also gated by the manager permission check. It ignores the
                 // terminated-project rule.
                 isEditableAdditionalInfo = isEditExpensesPermissionMatrix && (!editExpense || (editExpense && (
-                   ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatus.Created) || ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatus.DeclinedOrRejected))));
+                   ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatusType.Saved) || ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatusType.Declined))));
 
                 if (isEditableAdditionalInfo)
                 {
@@ -1284,7 +1284,7 @@ namespace CalbeNex.ViewModels
                     if (canAddAndSave.HasValue && canAddAndSave.Value || canSubmit.HasValue && canSubmit.Value)
                     {
                         isEditableAdditionalInfo = !editExpense || (editExpense && (
-                       ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatus.Created) || ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatus.DeclinedOrRejected)));
+                       ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatusType.Saved) || ExpenseDetailData.ExpenseReportStatusID.Equals((int)ExpenseStatusType.Declined)));
 
                         if (isEditableAdditionalInfo)
                         {
@@ -2082,7 +2082,7 @@ namespace CalbeNex.ViewModels
             // is waiting for approval and the server allows edits.
             if (ExpenseDetailData.ExpenseReport.ExpRptID > 0)
             {
-                if (ExpenseDetailData.ExpenseReportStatusID == (int)ExpenseStatus.WaitingForApproval && !isApprovable && ExpenseDetailData.ExpenseControlProperties != null && ExpenseDetailData.ExpenseControlProperties.EditButtonVisibility)
+                if (ExpenseDetailData.ExpenseReportStatusID == (int)ExpenseStatusType.Waiting_for_Manager_Approval && !isApprovable && ExpenseDetailData.ExpenseControlProperties != null && ExpenseDetailData.ExpenseControlProperties.EditButtonVisibility)
                 {
                     if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Resource || App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Supplier)
                     {
@@ -2509,7 +2509,7 @@ namespace CalbeNex.ViewModels
             ApprovalManagersRequest request = new ApprovalManagersRequest
             {
                 ProjectID = ExpenseDetailData.ExpenseReport.ProjID,
-                ObjectID = (int)Module.Expense,
+                ObjectID = (int)Module.Expenses,
                 LoggedonUser = App.UserSession.LoggedonUser
             };
 

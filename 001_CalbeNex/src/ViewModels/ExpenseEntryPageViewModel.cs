@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;

@@ -8,9 +8,7 @@ using System.Windows.Input;
 using CalbeNex.Controls;
 using Xamarin.Forms;
 using CalbeNex.CoreServices;
-using CalbeNex.Common.DataAccess;
 using Xamarin.CommunityToolkit.ObjectModel;
-using Sharpnado.Shadows;
 
 namespace CalbeNex.ViewModels
 {

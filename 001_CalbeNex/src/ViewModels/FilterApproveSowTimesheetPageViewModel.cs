@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -384,7 +385,7 @@ namespace CalbeNex.ViewModels
 
             IsBusy = true;
             List<int> ids = new List<int>();
-            ids.Add((int)DropDownTypes.BUSINESSUNIT);
+            ids.Add((int)ControlType.BusinessUnit);
             //creates request object
             MultiSelectDropDownsRequest request = new MultiSelectDropDownsRequest
             {
@@ -411,7 +412,7 @@ namespace CalbeNex.ViewModels
                                 // as a string, is used. Its items are forced to single selection
                                 // before being published. If more than one entry matches, the last
                                 // one wins.
-                                if (multiSelectDropDown.ID == ((int)DropDownTypes.BUSINESSUNIT).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                if (multiSelectDropDown.ID == ((int)ControlType.BusinessUnit).ToString() && multiSelectDropDown.DropDownItemList != null)
                                 {
                                     foreach (var item in multiSelectDropDown.DropDownItemList)
                                     {

@@ -17,6 +17,8 @@ using DataTemplate = Xamarin.Forms.DataTemplate;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     public class FilterDocumentPageViewModel : BaseListViewModel
     {
         ListView _commonListView;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using CalbeNex.Models;
-using CalbeNex.Pages.Search;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Utilities;

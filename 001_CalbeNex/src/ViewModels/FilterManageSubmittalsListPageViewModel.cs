@@ -226,7 +226,7 @@ namespace CalbeNex.ViewModels
             }
             catch(Exception ex)
             {
-                LoggerService.LogException(exception:ex, isForThrowChildFunctionException:true);
+                LoggerService.LogException(ex);
             }
         }
         #endregion
@@ -261,7 +261,7 @@ namespace CalbeNex.ViewModels
                      }
                      catch (Exception ex)
                      {
-                         LoggerService.LogException(exception: ex, isForThrowChildFunctionException: true);
+                         LoggerService.LogException(ex);
                      }
                  }, (_) => !IsBusy));
             }
@@ -328,7 +328,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(exception: ex, isForThrowChildFunctionException: true);
+                        LoggerService.LogException(ex);
                     }
                     finally
                     {
@@ -342,7 +342,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(exception: ex, isForThrowChildFunctionException: true);
+                LoggerService.LogException(ex);
             }
         }
 
@@ -401,7 +401,7 @@ namespace CalbeNex.ViewModels
             }
             catch(Exception ex)
             {
-                LoggerService.LogException(exception:ex, isForThrowChildFunctionException:true);
+                LoggerService.LogException(ex);
             }
         }
 

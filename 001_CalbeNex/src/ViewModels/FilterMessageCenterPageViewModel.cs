@@ -6,6 +6,7 @@ using System.Windows.Input;
 using CalbeNex.Models;
 using Xamarin.Forms;
 using CalbeNex.CoreServices;
+using CalbeNex.Common.Enums;
 using CalbeNex.Utilities;
 
 namespace CalbeNex.ViewModels
@@ -259,10 +260,10 @@ namespace CalbeNex.ViewModels
                 GetAllSelectableListData();
 
                 // Set default sort value to Descending.
-                SortOrderByText = CultureUtility.GetResxNameByValue(nameof(CultureResources.Descending));
+                SortOrderByText = CultureUtility.GetResxNameByValue("Descending");
                 IsSortInAscendingOrder = false;
-                SelectedSortBy = new ColumnNamesToSort() { SortByName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Date))
-                    , SortByValue = CultureUtility.GetResxNameByValue(nameof(CultureResources.Date)) };
+                SelectedSortBy = new ColumnNamesToSort() { SortByName = CultureUtility.GetResxNameByValue("Date")
+                    , SortByValue = CultureUtility.GetResxNameByValue("Date") };
             }
             catch (System.Exception ex)
             {
@@ -281,11 +282,11 @@ namespace CalbeNex.ViewModels
         {
             get => _sortByCommand ?? (_sortByCommand = new Command(obj =>
             {
-                SortColumnMethod(nameof(UrlConstants.InAppMessageColumnsToSortRequest), response =>
+                SortColumnMethod(nameof(HostServices.GET_IN_APP_MESSAGE_COLUMNS_SORT_REQUEST), response =>
                 {
                     try
                     {
-                        TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Sort_By));
+                        TitleName = CultureUtility.GetResxNameByValue("Sort_By");
 
                         Device.BeginInvokeOnMainThread(() =>
                         {
@@ -322,8 +323,8 @@ namespace CalbeNex.ViewModels
                     }).ToObservableCollection();
 
                     this.IsVisibleNoRecords = !SelectionList.Any();
-                    SelectionType = ((int)MultiSelectDropDownType.Candidate_Name).ToString();
-                    TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Candidate_Name));
+                    SelectionType = ((int)MultiSelectTypes.InApp_CandidateName).ToString();
+                    TitleName = CultureUtility.GetResxNameByValue("Candidate_Name");
                     AppNavigationService.NavigateTo(this, new TelnotraSelectionPageViewModel());
                     
                 }
@@ -351,8 +352,8 @@ namespace CalbeNex.ViewModels
                     }).ToObservableCollection();
 
                     this.IsVisibleNoRecords = !SelectionList.Any();
-                    SelectionType = ((int)MultiSelectDropDownType.Project_Version).ToString();
-                    TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Project_Version));
+                    SelectionType = ((int)MultiSelectTypes.InApp_ProjectVersion).ToString();
+                    TitleName = CultureUtility.GetResxNameByValue("Project_Version");
                     AppNavigationService.NavigateTo(this, new TelnotraSelectionPageViewModel());
                     
                 }
@@ -380,8 +381,8 @@ namespace CalbeNex.ViewModels
                     }).ToObservableCollection();
 
                     this.IsVisibleNoRecords = !SelectionList.Any();
-                    SelectionType = ((int)MultiSelectDropDownType.Requisition_ID).ToString();
-                    TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Requisition_ID));
+                    SelectionType = ((int)MultiSelectTypes.InApp_ReqId).ToString();
+                    TitleName = CultureUtility.GetResxNameByValue("Requisition_ID");
                     AppNavigationService.NavigateTo(this, new TelnotraSelectionPageViewModel());
                     
                 }
@@ -409,8 +410,8 @@ namespace CalbeNex.ViewModels
                     }).ToObservableCollection();
 
                     this.IsVisibleNoRecords = !SelectionList.Any();
-                    SelectionType = ((int)MultiSelectDropDownType.Requisition_Name).ToString();
-                    TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Requisition_Name));
+                    SelectionType = ((int)MultiSelectTypes.InApp_ReqName).ToString();
+                    TitleName = CultureUtility.GetResxNameByValue("Requisition_Name");
                     AppNavigationService.NavigateTo(this, new TelnotraSelectionPageViewModel());
                     
                 }
@@ -438,8 +439,8 @@ namespace CalbeNex.ViewModels
                     }).ToObservableCollection();
 
                     this.IsVisibleNoRecords = !SelectionList.Any();
-                    SelectionType = ((int)MultiSelectDropDownType.Resource_Name).ToString();
-                    TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Resource_Name));
+                    SelectionType = ((int)MultiSelectTypes.InApp_ResourceName).ToString();
+                    TitleName = CultureUtility.GetResxNameByValue("Resource_Name");
                     AppNavigationService.NavigateTo(this, new TelnotraSelectionPageViewModel());
                     
                 }
@@ -482,11 +483,11 @@ namespace CalbeNex.ViewModels
 
                 var mulitlistID = new List<int>()
                 {
-                    ((int)MultiSelectDropDownType.Project_Version),
-                    ((int)MultiSelectDropDownType.Requisition_ID),
-                    ((int)MultiSelectDropDownType.Requisition_Name),
-                    ((int)MultiSelectDropDownType.Resource_Name),
-                    ((int)MultiSelectDropDownType.Candidate_Name),
+                    ((int)MultiSelectTypes.InApp_ProjectVersion),
+                    ((int)MultiSelectTypes.InApp_ReqId),
+                    ((int)MultiSelectTypes.InApp_ReqName),
+                    ((int)MultiSelectTypes.InApp_ResourceName),
+                    ((int)MultiSelectTypes.InApp_CandidateName),
                 };
 
                 MultiSelectDropDownsRequest multiSelectDropDownsRequest = new MultiSelectDropDownsRequest()
@@ -499,7 +500,7 @@ namespace CalbeNex.ViewModels
                 ServiceCaller.CallHostService<MultiSelectDropDownsRequest, MultiSelectDropDownsResponse>
                 (
                      multiSelectDropDownsRequest,
-                    nameof(UrlConstants.MultiSelectDropDownsRequest),
+                    nameof(HostServices.MULTI_SELECT_DROPDOWNS_REQUEST),
                     (response) =>
                     {
                         try
@@ -511,27 +512,27 @@ namespace CalbeNex.ViewModels
 
                                     foreach (var multiSelectDropDown in response.MultiSelectDropDowns)
                                     {
-                                        if (multiSelectDropDown.ID == ((int)MultiSelectDropDownType.Candidate_Name).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                        if (multiSelectDropDown.ID == ((int)MultiSelectTypes.InApp_CandidateName).ToString() && multiSelectDropDown.DropDownItemList != null)
                                         {
                                             this.CandidateList = multiSelectDropDown.DropDownItemList.ToObservableCollection();
                                         }
 
-                                        if(multiSelectDropDown.ID == ((int)MultiSelectDropDownType.Project_Version).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                        if(multiSelectDropDown.ID == ((int)MultiSelectTypes.InApp_ProjectVersion).ToString() && multiSelectDropDown.DropDownItemList != null)
                                         {
                                             this.ProjectVersionList = multiSelectDropDown.DropDownItemList.ToObservableCollection();
                                         }
 
-                                        if (multiSelectDropDown.ID == ((int)MultiSelectDropDownType.Requisition_ID).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                        if (multiSelectDropDown.ID == ((int)MultiSelectTypes.InApp_ReqId).ToString() && multiSelectDropDown.DropDownItemList != null)
                                         {
                                             this.RequisitionIDList = multiSelectDropDown.DropDownItemList.ToObservableCollection();
                                         }
 
-                                        if (multiSelectDropDown.ID == ((int)MultiSelectDropDownType.Requisition_Name).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                        if (multiSelectDropDown.ID == ((int)MultiSelectTypes.InApp_ReqName).ToString() && multiSelectDropDown.DropDownItemList != null)
                                         {
                                             this.RequisitionList = multiSelectDropDown.DropDownItemList.ToObservableCollection();
                                         }
 
-                                        if (multiSelectDropDown.ID == ((int)MultiSelectDropDownType.Resource_Name).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                        if (multiSelectDropDown.ID == ((int)MultiSelectTypes.InApp_ResourceName).ToString() && multiSelectDropDown.DropDownItemList != null)
                                         {
                                             this.ResourceNameList = multiSelectDropDown.DropDownItemList.ToObservableCollection();
                                         }
@@ -613,19 +614,19 @@ namespace CalbeNex.ViewModels
 
                 switch (Convert.ToInt32(fieldName))
                 {
-                    case (int)MultiSelectDropDownType.Resource_Name:
+                    case (int)MultiSelectTypes.InApp_ResourceName:
                         SelectedResourceName = selectedItem;
                         break;
-                    case (int)MultiSelectDropDownType.Requisition_ID:
+                    case (int)MultiSelectTypes.InApp_ReqId:
                         SelectedRequisitionID = selectedItem;
                         break;
-                    case (int)MultiSelectDropDownType.Project_Version:
+                    case (int)MultiSelectTypes.InApp_ProjectVersion:
                         SelectedProjectVersion = selectedItem;
                         break;
-                    case (int)MultiSelectDropDownType.Candidate_Name:
+                    case (int)MultiSelectTypes.InApp_CandidateName:
                         SelectedCandidate = selectedItem;
                         break;
-                    case (int)MultiSelectDropDownType.Requisition_Name:
+                    case (int)MultiSelectTypes.InApp_ReqName:
                         SelectedRequisition = selectedItem;
                         break;
                 }

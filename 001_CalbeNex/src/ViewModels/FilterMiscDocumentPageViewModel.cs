@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.CoreServices;
 using CalbeNex.Utilities;
 using Xamarin.CommunityToolkit.Behaviors;
@@ -13,6 +14,8 @@ using CalbeNex.Models;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     public class FilterMiscDocumentPageViewModel : BaseListViewModel
     {
         #region Members
@@ -264,8 +267,8 @@ namespace CalbeNex.ViewModels
             {
                 var dropDownTypeIds = new List<int>
                 {
-                    (int)DropDownListType.SupplierMiscDocStatus,
-                    (int)DropDownListType.MiscDocumentType
+                    (int)MultiSelectTypes.MiscDoc_Status,
+                    (int)MultiSelectTypes.MiscDoc_MiscDocument
                 };
 
                 var multiSelectDropDownsRequest = new MultiSelectDropDownsRequest()
@@ -289,13 +292,13 @@ namespace CalbeNex.ViewModels
                                 foreach (var multiSelectDropDown in response.MultiSelectDropDowns)
                                 {
                                     //MiscDocStatus
-                                    if (multiSelectDropDown.ID == ((int)DropDownListType.SupplierMiscDocStatus).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                    if (multiSelectDropDown.ID == ((int)MultiSelectTypes.MiscDoc_Status).ToString() && multiSelectDropDown.DropDownItemList != null)
                                     {
                                         foreach (var item in multiSelectDropDown.DropDownItemList)
                                         {
                                             // Only on first load is the approved status switched
                                             // on. After a reset every status starts off.
-                                            if(item.Value==Convert.ToString((int)SupplierMiscDocStatus.Approved) && isFromReset==false)
+                                            if(item.Value==Convert.ToString((int)MiscDocStatusType.Approved) && isFromReset==false)
                                             {
                                                 item.IsSelect = true;
                                             }
@@ -327,7 +330,7 @@ namespace CalbeNex.ViewModels
                                         }
                                     }
                                     //MiscDocuments
-                                    if (multiSelectDropDown.ID == ((int)DropDownListType.MiscDocumentType).ToString() && multiSelectDropDown.DropDownItemList != null)
+                                    if (multiSelectDropDown.ID == ((int)MultiSelectTypes.MiscDoc_MiscDocument).ToString() && multiSelectDropDown.DropDownItemList != null)
                                     {
                                         foreach (var item in multiSelectDropDown.DropDownItemList)
                                         {
@@ -464,14 +467,14 @@ namespace CalbeNex.ViewModels
 
             switch (commonSelection)
             {
-                case (int)CommonSelection.Status:
+                case (int)MultiSelectTypes.MiscDoc_Status:
                     TitleName = CultureUtility.GetResxNameByValue("Status");
                     CommonListView.ItemsSource = MiscDocStatusList;
                     // Binds the selected row to SelectedMiscDocStatus. A single selection replaces
                     // the joined names and values with that one item.
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedMiscDocStatus));
                     break;
-                case (int)CommonSelection.MiscDocuments:
+                case (int)MultiSelectTypes.MiscDoc_MiscDocument:
                     TitleName = CultureUtility.GetResxNameByValue("MISCDOC_MiscellaneousDocument");
                     CommonListView.ItemsSource = MiscDocumentList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedMiscDocument));
@@ -633,10 +636,10 @@ namespace CalbeNex.ViewModels
                     commonSelection = obj;
                     switch (commonSelection)
                     {
-                        case (int)CommonSelection.Status:
+                        case (int)MultiSelectTypes.MiscDoc_Status:
                             GetMiscDocStatus();
                             break;
-                        case (int)CommonSelection.MiscDocuments:                           
+                        case (int)MultiSelectTypes.MiscDoc_MiscDocument:                           
                             GetMiscDocuments();
                             break;
                     }
@@ -685,7 +688,7 @@ namespace CalbeNex.ViewModels
 
                     // Only the list that is open is applied. If no switch is on, the previous text
                     // and values stay as they were. Use the clear command to empty them.
-                    if (commonSelection == (int)CommonSelection.MiscDocuments&& MiscDocumentList != null && MiscDocumentList.Any())
+                    if (commonSelection == (int)MultiSelectTypes.MiscDoc_MiscDocument&& MiscDocumentList != null && MiscDocumentList.Any())
                     {
                         var miscDocValueList = MiscDocumentList
                         .Where(p => p.IsSelect)
@@ -709,7 +712,7 @@ namespace CalbeNex.ViewModels
 
                     // Same rule for status: with nothing switched on, the earlier choice is kept
                     // rather than cleared.
-                    if (commonSelection == (int)CommonSelection.Status && MiscDocStatusList != null && MiscDocStatusList.Any())
+                    if (commonSelection == (int)MultiSelectTypes.MiscDoc_Status && MiscDocStatusList != null && MiscDocStatusList.Any())
                     {
                         var miscDocStatusValueList = MiscDocStatusList
                         .Where(p => p.IsSelect)

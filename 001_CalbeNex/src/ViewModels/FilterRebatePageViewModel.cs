@@ -1,3 +1,4 @@
+using CalbeNex.Common.Enums;
 using CalbeNex.ViewModels;
 using System;
 using System.Linq;
@@ -14,6 +15,8 @@ using Xamarin.CommunityToolkit.Behaviors;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// FilterRebatePageViewModel
     /// </summary>
@@ -307,7 +310,7 @@ namespace CalbeNex.ViewModels
             {
                 // Requests dropdown types 26 and 27 in a single call for the current user's
                 // client, vendor, supplier type and contact. The reply is matched by ID against
-                // DropDownType.RebateID and DropDownType.RebatePlanName, not by its position in
+                // MultiSelectTypes.MiscDoc_RebateID and MultiSelectTypes.MiscDoc_RebatePlan, not by its position in
                 // the list.
                 var dropDownsRequest = new MultiSelectDropDownsRequest()
                 {
@@ -333,7 +336,7 @@ namespace CalbeNex.ViewModels
                                 {
                                     // The reply carries the ID as a string, so the enum's integer
                                     // is turned into text before comparing.
-                                    if (select.ID == ((int)DropDownType.RebateID).ToString())
+                                    if (select.ID == ((int)MultiSelectTypes.MiscDoc_RebateID).ToString())
                                     {
                                         if (select.DropDownItemList != null)
                                         {
@@ -349,7 +352,7 @@ namespace CalbeNex.ViewModels
                                         }
                                     }
 
-                                    if (select.ID == ((int)DropDownType.RebatePlanName).ToString())
+                                    if (select.ID == ((int)MultiSelectTypes.MiscDoc_RebatePlan).ToString())
                                     {
                                         if (select.DropDownItemList != null)
                                         {
@@ -451,14 +454,14 @@ namespace CalbeNex.ViewModels
 
             switch (commonSelection)
             {
-                case (int)DropDownType.RebateID:
+                case (int)MultiSelectTypes.MiscDoc_RebateID:
                     TitleName = CultureUtility.GetResxNameByValue("Rebate_ID");
                     CommonListView.ItemsSource = RebateIDList;
                     // The binding path is resolved against the ListView's BindingContext, which is
                     // not set on the ListView here.
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedRebateID");
                     break;
-                case (int)DropDownType.RebatePlanName:
+                case (int)MultiSelectTypes.MiscDoc_RebatePlan:
                     TitleName = CultureUtility.GetResxNameByValue("Rebate_Plan_Name");
                     CommonListView.ItemsSource = RebatePlanList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedRebatePlan");
@@ -676,10 +679,10 @@ namespace CalbeNex.ViewModels
                                    commonSelection = obj;
                                    switch (commonSelection)
                                    {
-                                       case (int)DropDownType.RebateID:
+                                       case (int)MultiSelectTypes.MiscDoc_RebateID:
                                            GetRebateIDs();
                                            break;
-                                       case (int)DropDownType.RebatePlanName:
+                                       case (int)MultiSelectTypes.MiscDoc_RebatePlan:
                                            GetRebatePlans();
                                            break;
                                    }
@@ -755,7 +758,7 @@ namespace CalbeNex.ViewModels
                     {
                         // Only the list that is open is read. If commonSelection has already been
                         // reset to None, neither field changes and the page still goes back.
-                        if (commonSelection == (int)DropDownType.RebateID)
+                        if (commonSelection == (int)MultiSelectTypes.MiscDoc_RebateID)
                         {
                             if (RebateIDList != null && RebateIDList.Any())
                             {
@@ -777,7 +780,7 @@ namespace CalbeNex.ViewModels
                             }
                         }
 
-                        if (commonSelection == (int)DropDownType.RebatePlanName)
+                        if (commonSelection == (int)MultiSelectTypes.MiscDoc_RebatePlan)
                         {
                             if (RebatePlanList != null && RebatePlanList.Any())
                             {

@@ -2,11 +2,8 @@ using Matcha.BackgroundService;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using CalbeNex.App_Code;
 using CalbeNex.Controls;
 using CalbeNex.Models;
-using CalbeNex.Models.Requests;
-using CalbeNex.Models.Responses;
 using CalbeNex.Utilities;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -260,7 +257,7 @@ namespace CalbeNex.ViewModels
             {
                 // A failure here, such as a missing session, is only logged, leaving the list
                 // empty and the picker hidden.
-                LoggerService.LogException(ex, fullMethodName: true);
+                LoggerService.LogException(ex, true);
             }
         }
 
@@ -292,7 +289,7 @@ namespace CalbeNex.ViewModels
                         }
                         catch (Exception ex)
                         {
-                            LoggerService.LogException(ex, fullMethodName: true);
+                            LoggerService.LogException(ex, true);
                         }
                         finally
                         {
@@ -323,7 +320,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, fullMethodName: true);
+                        LoggerService.LogException(ex, true);
                     }
                 }, (_) => !IsBusy));
             }
@@ -400,7 +397,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, fullMethodName: true);
+                LoggerService.LogException(ex, true);
             }
         }
 

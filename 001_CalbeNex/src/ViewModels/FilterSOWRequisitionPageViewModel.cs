@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -215,7 +216,7 @@ namespace CalbeNex.ViewModels
                     // Each field entry drives both visibility and caption; the caption is only
                     // copied when the field is visible, so a hidden field keeps whatever caption
                     // it had.
-                    if (filterWELNEVIKField.FieldID == (int)HeaderFields.BusinessUnit)
+                    if (filterWELNEVIKField.FieldID == (int)FilterWELNEVIKFieldID.BusinessUnit)
                     {
                         IsBusinessUnitVisible = filterWELNEVIKField.IsVisible;
                         if (IsBusinessUnitVisible)
@@ -224,7 +225,7 @@ namespace CalbeNex.ViewModels
                         }
                     }
                     // If the list has several entries for the same field ID, the last one wins.
-                    if (filterWELNEVIKField.FieldID == (int)HeaderFields.EstimatedCost)
+                    if (filterWELNEVIKField.FieldID == (int)FilterWELNEVIKFieldID.EstimatedCost)
                     {
                         IsEstimatedCostVisible = filterWELNEVIKField.IsVisible;
                         if (IsEstimatedCostVisible)
@@ -362,7 +363,7 @@ namespace CalbeNex.ViewModels
                 RequisitionSelectionRequest reqTypeRequest = new RequisitionSelectionRequest
                 {
                     ClientID = App.UserSession.CurrentUserInfo.ClientID,
-                    ReqTypeId = ((int)ReqMgmtType.Statement).ToString(),
+                    ReqTypeId = ((int)RequisitionType.StatementOfWork).ToString(),
                     LoggedonUser = App.UserSession.LoggedonUser,                 
                 };
 

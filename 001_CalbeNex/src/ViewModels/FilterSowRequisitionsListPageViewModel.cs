@@ -4,8 +4,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using CalbeNex.Common;
-using CalbeNex.Common.ExceptionHandling;
-using CalbeNex.Common.ExceptionHandling.Client;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;

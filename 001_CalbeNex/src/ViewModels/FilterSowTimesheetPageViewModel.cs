@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using CalbeNex.Common;
 using CalbeNex.Controls;
-using CalbeNex.Mobile;
 using CalbeNex.Models;
 using CalbeNex.Services;
 using CalbeNex.Utilities;

@@ -5,13 +5,12 @@ namespace CalbeNex.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows.Input;
-    using CalbeNex.App;
+    using static CalbeNex.App;
     using CalbeNex.Controls;
     using CalbeNex.CoreServices;
     using CalbeNex.Models;
     using CalbeNex.Utilities;
     using CalbeNex.Utilities.Behaviors;
-    using CalbeNex.Utilities.Constants;
     using Xamarin.Forms;
 
     public class FilterSupplierManageEngagementsPageViewModel : BaseListViewModel

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Input;
-using CalbeNex.App_Code;
 using CalbeNex.Models;
-using CalbeNex.Models.Requests;
-using CalbeNex.Models.Responses;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -174,7 +171,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, fullMethodName: true);
+                        LoggerService.LogException(ex, true);
                     }
                 }, (_) => !IsBusy));
             }
@@ -195,7 +192,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, fullMethodName: true);
+                        LoggerService.LogException(ex, true);
                     }
                 }, (_) => !IsBusy));
             }
@@ -224,7 +221,7 @@ namespace CalbeNex.ViewModels
                         }
                         catch (Exception ex)
                         {
-                            LoggerService.LogException(ex, fullMethodName: true);
+                            LoggerService.LogException(ex, true);
                         }
                         finally
                         {
@@ -289,7 +286,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, fullMethodName: true);
+                LoggerService.LogException(ex, true);
             }
         }
 
@@ -336,7 +333,7 @@ namespace CalbeNex.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    LoggerService.LogException(ex, fullMethodName: true);
+                    LoggerService.LogException(ex, true);
                 }
                 finally
                 {

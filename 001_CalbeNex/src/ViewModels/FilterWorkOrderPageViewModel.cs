@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -12,6 +13,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     public class FilterWorkOrderPageViewModel : BaseListViewModel
     {
         /// <summary>
@@ -535,30 +538,30 @@ namespace CalbeNex.ViewModels
                     commonSelection = obj;
                     switch (commonSelection)
                     {
-                        case (int)MultiSelectDropDownTypeID.Division:
+                        case (int)MultiSelectTypes.WorkOrder_Division:
                             // Division selections are restored by integer value, not by name.
                             LoadAggrementList();
                             break;
-                        case (int)MultiSelectDropDownTypeID.ProjectName:
+                        case (int)MultiSelectTypes.WorkOrder_Project:
                             // Project selections are restored by matching names, not values.
                             GetProjectName();
                             break;
-                        case (int)MultiSelectDropDownTypeID.DocStatus:
+                        case (int)MultiSelectTypes.WorkOrder_ProjectStatus:
                             LoadProjectStatus();
                             break;
-                        case (int)MultiSelectDropDownTypeID.ProjectVersion:
+                        case (int)MultiSelectTypes.WorkOrder_ProjectVersion:
                             GetProjectVersion();
                             break;
-                        case (int)MultiSelectDropDownTypeID.ResourceFirst:
+                        case (int)MultiSelectTypes.WorkOrder_ResourceFirst:
                             GetResourceFirstNameList();
                             break;
-                        case (int)MultiSelectDropDownTypeID.ResourceLast:
+                        case (int)MultiSelectTypes.WorkOrder_ResourceLast:
                             GetResourceLastNameList();
                             break;
-                        case (int)MultiSelectDropDownTypeID.ProjectAmendment:
+                        case (int)MultiSelectTypes.WorkOrder_ProjectAmedment:
                         // Both fixed yes/no lists open in single-select mode with no restore step.
                         // The current choice comes only from the SelectedItem binding.
-                        case (int)MultiSelectDropDownTypeID.Signed:
+                        case (int)MultiSelectTypes.WorkOrder_Signed:
                             LoadMultiSelectCommonList(isMutiSelect: false);
                             break;
                     }
@@ -618,7 +621,7 @@ namespace CalbeNex.ViewModels
                     {
                         // Only the block matching commonSelection runs. The others are skipped by
                         // their first condition. The two checks after it skip an empty list.
-                        if (commonSelection == (int)MultiSelectDropDownTypeID.Division && DivisionList != null && DivisionList.Any())
+                        if (commonSelection == (int)MultiSelectTypes.WorkOrder_Division && DivisionList != null && DivisionList.Any())
                         {
                             var selectedValues = DivisionList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                             var selectedNames = DivisionList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
@@ -630,7 +633,7 @@ namespace CalbeNex.ViewModels
                                 DivisionValue = string.Join(",", selectedValues);
                             }
                         }
-                        if (commonSelection == (int)MultiSelectDropDownTypeID.ProjectName && ProjectNameList != null && ProjectNameList.Any())
+                        if (commonSelection == (int)MultiSelectTypes.WorkOrder_Project && ProjectNameList != null && ProjectNameList.Any())
                         {
                             var selectedValues = ProjectNameList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                             var selectedNames = ProjectNameList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
@@ -640,7 +643,7 @@ namespace CalbeNex.ViewModels
                                 ProjectNameValue = string.Join(",", selectedValues);
                             }
                         }
-                        if (commonSelection == (int)MultiSelectDropDownTypeID.DocStatus && DocStatusList != null && DocStatusList.Any())
+                        if (commonSelection == (int)MultiSelectTypes.WorkOrder_ProjectStatus && DocStatusList != null && DocStatusList.Any())
                         {
                             var selectedValues = DocStatusList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                             var selectedNames = DocStatusList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
@@ -650,7 +653,7 @@ namespace CalbeNex.ViewModels
                                 DocStatusValue = string.Join(",", selectedValues);
                             }
                         }
-                        if (commonSelection == (int)MultiSelectDropDownTypeID.ProjectVersion && ProjectVersionList != null && ProjectVersionList.Any())
+                        if (commonSelection == (int)MultiSelectTypes.WorkOrder_ProjectVersion && ProjectVersionList != null && ProjectVersionList.Any())
                         {
                             var selectedValues = ProjectVersionList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                             var selectedNames = ProjectVersionList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
@@ -660,7 +663,7 @@ namespace CalbeNex.ViewModels
                                 ProjectVersionValue = string.Join(",", selectedValues);
                             }
                         }
-                        if (commonSelection == (int)MultiSelectDropDownTypeID.ResourceFirst && ResourceFirstNameList != null && ResourceFirstNameList.Any())
+                        if (commonSelection == (int)MultiSelectTypes.WorkOrder_ResourceFirst && ResourceFirstNameList != null && ResourceFirstNameList.Any())
                         {
                             var selectedValues = ResourceFirstNameList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                             var selectedNames = ResourceFirstNameList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
@@ -672,7 +675,7 @@ namespace CalbeNex.ViewModels
                                 ResourceFirstNameValue = string.Join(",", selectedValues);
                             }
                         }
-                        if (commonSelection == (int)MultiSelectDropDownTypeID.ResourceLast && ResourceLastNameList != null && ResourceLastNameList.Any())
+                        if (commonSelection == (int)MultiSelectTypes.WorkOrder_ResourceLast && ResourceLastNameList != null && ResourceLastNameList.Any())
                         {
                             var selectedValues = ResourceLastNameList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                             var selectedNames = ResourceLastNameList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
@@ -793,12 +796,12 @@ namespace CalbeNex.ViewModels
 
                 // Amendment and Signed are not requested, because they are built above.
                 var selectableIDs = new List<int>();
-                selectableIDs.Add((int)MultiSelectDropDownTypeID.Division);
-                selectableIDs.Add((int)MultiSelectDropDownTypeID.ProjectName);
-                selectableIDs.Add((int)MultiSelectDropDownTypeID.DocStatus);
-                selectableIDs.Add((int)MultiSelectDropDownTypeID.ProjectVersion);
-                selectableIDs.Add((int)MultiSelectDropDownTypeID.ResourceFirst);
-                selectableIDs.Add((int)MultiSelectDropDownTypeID.ResourceLast);
+                selectableIDs.Add((int)MultiSelectTypes.WorkOrder_Division);
+                selectableIDs.Add((int)MultiSelectTypes.WorkOrder_Project);
+                selectableIDs.Add((int)MultiSelectTypes.WorkOrder_ProjectStatus);
+                selectableIDs.Add((int)MultiSelectTypes.WorkOrder_ProjectVersion);
+                selectableIDs.Add((int)MultiSelectTypes.WorkOrder_ResourceFirst);
+                selectableIDs.Add((int)MultiSelectTypes.WorkOrder_ResourceLast);
 
                 // The scope fields are taken from the current session.
                 // App.UserSession.CurrentUserInfo must already be set, or this throws and the
@@ -827,7 +830,7 @@ namespace CalbeNex.ViewModels
                                     // The response identifies each list by a string ID. The
                                     // comparison uses the enum's integer written as text, so "4"
                                     // matches but "04" does not.
-                                    if (selectable.ID == ((int)MultiSelectDropDownTypeID.DocStatus).ToString())
+                                    if (selectable.ID == ((int)MultiSelectTypes.WorkOrder_ProjectStatus).ToString())
                                     {
                                         // A list with no items leaves the current collection in
                                         // place rather than emptying it.
@@ -842,7 +845,7 @@ namespace CalbeNex.ViewModels
                                             DocStatusList = selectable.DropDownItemList.ToObservableCollection();
                                         }
                                     }
-                                    else if (selectable.ID == ((int)MultiSelectDropDownTypeID.ResourceFirst).ToString())
+                                    else if (selectable.ID == ((int)MultiSelectTypes.WorkOrder_ResourceFirst).ToString())
                                     {
                                         if (selectable.DropDownItemList != null)
                                         {
@@ -854,7 +857,7 @@ namespace CalbeNex.ViewModels
                                         }
                                     }
 
-                                    else if (selectable.ID == ((int)MultiSelectDropDownTypeID.ResourceLast).ToString())
+                                    else if (selectable.ID == ((int)MultiSelectTypes.WorkOrder_ResourceLast).ToString())
                                     {
                                         if (selectable.DropDownItemList != null)
                                         {
@@ -865,7 +868,7 @@ namespace CalbeNex.ViewModels
                                             ResourceLastNameList = selectable.DropDownItemList.ToObservableCollection();
                                         }
                                     }
-                                    else if (selectable.ID == ((int)MultiSelectDropDownTypeID.Division).ToString())
+                                    else if (selectable.ID == ((int)MultiSelectTypes.WorkOrder_Division).ToString())
                                     {
                                         if (selectable.DropDownItemList != null)
                                         {
@@ -876,7 +879,7 @@ namespace CalbeNex.ViewModels
                                             DivisionList = selectable.DropDownItemList.ToObservableCollection();
                                         }
                                     }
-                                    else if (selectable.ID == ((int)MultiSelectDropDownTypeID.ProjectVersion).ToString())
+                                    else if (selectable.ID == ((int)MultiSelectTypes.WorkOrder_ProjectVersion).ToString())
                                     {
                                         if (selectable.DropDownItemList != null)
                                         {
@@ -887,7 +890,7 @@ namespace CalbeNex.ViewModels
                                             ProjectVersionList = selectable.DropDownItemList.ToObservableCollection();
                                         }
                                     }
-                                    else if (selectable.ID == ((int)MultiSelectDropDownTypeID.ProjectName).ToString())
+                                    else if (selectable.ID == ((int)MultiSelectTypes.WorkOrder_Project).ToString())
                                     {
                                         if (selectable.DropDownItemList != null)
                                         {
@@ -1159,7 +1162,7 @@ namespace CalbeNex.ViewModels
             // the page.
             switch (commonSelection)
             {
-                case (int)MultiSelectDropDownTypeID.Division:
+                case (int)MultiSelectTypes.WorkOrder_Division:
                     TitleName = CultureUtility.GetResxNameByValue("Division");
                     CommonListView.ItemsSource = DivisionList;
                     // The binding path is relative to the ListView's binding context, so the
@@ -1167,37 +1170,37 @@ namespace CalbeNex.ViewModels
                     // that context is.
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedDivision));
                     break;
-                case (int)MultiSelectDropDownTypeID.DocStatus:
+                case (int)MultiSelectTypes.WorkOrder_ProjectStatus:
                     TitleName = CultureUtility.GetResxNameByValue("Status");
                     CommonListView.ItemsSource = DocStatusList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedStatus));
                     break;
-                case (int)MultiSelectDropDownTypeID.ProjectVersion:
+                case (int)MultiSelectTypes.WorkOrder_ProjectVersion:
                     TitleName = CultureUtility.GetResxNameByValue("Project_Version");
                     CommonListView.ItemsSource = ProjectVersionList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedProjectVersion));
                     break;
-                case (int)MultiSelectDropDownTypeID.ProjectName:
+                case (int)MultiSelectTypes.WorkOrder_Project:
                     TitleName = CultureUtility.GetResxNameByValue("Project");
                     CommonListView.ItemsSource = ProjectNameList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedProject));
                     break;
-                case (int)MultiSelectDropDownTypeID.ResourceFirst:
+                case (int)MultiSelectTypes.WorkOrder_ResourceFirst:
                     TitleName = CultureUtility.GetResxNameByValue("Resource_First");
                     CommonListView.ItemsSource = ResourceFirstNameList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedResourceFirst));
                     break;
-                case (int)MultiSelectDropDownTypeID.ResourceLast:
+                case (int)MultiSelectTypes.WorkOrder_ResourceLast:
                     TitleName = CultureUtility.GetResxNameByValue("Resource_Last");
                     CommonListView.ItemsSource = ResourceLastNameList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedResourceLast));
                     break;
-                case (int)MultiSelectDropDownTypeID.ProjectAmendment:
+                case (int)MultiSelectTypes.WorkOrder_ProjectAmedment:
                     TitleName = CultureUtility.GetResxNameByValue("Project_Amendment");
                     CommonListView.ItemsSource = ProjectAmedmentList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedProjectAmedment));
                     break;
-                case (int)MultiSelectDropDownTypeID.Signed:
+                case (int)MultiSelectTypes.WorkOrder_Signed:
                     TitleName = CultureUtility.GetResxNameByValue("Signed");
                     CommonListView.ItemsSource = SignedList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, nameof(SelectedSigned));

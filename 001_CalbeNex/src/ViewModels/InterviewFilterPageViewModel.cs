@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using static CalbeNex.App;
+using CalbeNex.Common;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
-using CalbeNex.App;
 
 namespace CalbeNex.ViewModels
 {

@@ -4,12 +4,12 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Essentials;
 using CalbeNex.Views;
-using CalbeNex.Validations;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
@@ -277,7 +277,7 @@ namespace CalbeNex.ViewModels
                 try
                 {
                     IsConfirmPopupVisible = false;
-                    UpdateInterviewMethod((int)RequestInterviewStatus.Cancel, false);
+                    UpdateInterviewMethod((int)CandidateInterviewAction.CancelOK, false);
                 }
                 catch (Exception ex)
                 {
@@ -528,7 +528,7 @@ namespace CalbeNex.ViewModels
                     CancelNote = DeclineReasons.First().Note;
                     // This path also sends isUpdate false, so the copied note and reason are not
                     // attached to the request.
-                    UpdateInterviewMethod((int)RequestInterviewStatus.Cancel, false);
+                    UpdateInterviewMethod((int)CandidateInterviewAction.CancelOK, false);
                     IsApprovePopupVisible = false;
                     ApprovePopOverConentview.Content = new ContentView();
                 }
@@ -654,22 +654,22 @@ namespace CalbeNex.ViewModels
                     DetailContentView.Content = DetailsContentScrollview;
                     IsFooterButtonsVisible = true;
                     break;
-                case (int)MoreInfoOption.Summary:
+                case (int)DetailNeedMoreInfoType.RequisitionSummary:
                     DetailContentView.Content = AppNavigationService.GetContentView(this, new InterviewReqSummaryPageViewModel());
                     break;
-                case (int)MoreInfoOption.LatestInterview:
+                case (int)DetailNeedMoreInfoType.LatestInterview:
                     DetailContentView.Content = AppNavigationService.GetContentView(this, new LatestInterviewPageViewModel());
                     break;
-                case (int)MoreInfoOption.InterviewHistory:
+                case (int)DetailNeedMoreInfoType.InterviewHistory:
                     DetailContentView.Content = AppNavigationService.GetContentView(new InterviewHistoryPageViewModel(InterviewDetailsResponse));
                     break;
-                case (int)MoreInfoOption.Notes:
+                case (int)DetailNeedMoreInfoType.ViewSubmissionNotes:
                     // Must run before the notes view is built, because it sets
                     // App.ApplicationDataViewModel to the note context for this submission.
                     LoadNotesHistory();
                     DetailContentView.Content = AppNavigationService.GetContentView(new NotesListContentPageViewModel());
                     break;
-                case (int)MoreInfoOption.SubmissionHistory:
+                case (int)DetailNeedMoreInfoType.SubmissionHistory:
                     DetailContentView.Content = AppNavigationService.GetContentView(new SubmissionHistoryPageViewModel(InterviewDetailsResponse));
                     break;
 
@@ -912,7 +912,7 @@ namespace CalbeNex.ViewModels
             // A null response or visibility block counts as hidden.
             if (InterviewDetailsResponse?.ReqSubActivityButtonVisibility?.IsNewButtonVisible == true)
             {
-                if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictinterviewsaccess", ReqTypeID))
+                if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictinterviewsaccess", ReqTypeID, (int)Module.StaffAugRequisitions))
                 {
                     // With New shown, the columns are 1:1:2, so New takes half the width and
                     // Cancel and More a quarter each.
@@ -993,11 +993,11 @@ namespace CalbeNex.ViewModels
         {
             MoreInfoOptions = new ObservableCollection<MoreInfoTab>
             {
-                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Requisition" , false) + " " + CultureUtility.GetResxNameByValue("Summary" , false), TabID = (int)MoreInfoOption.Summary},
-                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Latest_Interview" , false), TabID = (int)MoreInfoOption.LatestInterview},
-                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Interview_History" , false), TabID = (int)MoreInfoOption.InterviewHistory},
-                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Manage_Notes" , false), TabID = (int)MoreInfoOption.Notes},
-                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Submission_History" , false), TabID = (int)MoreInfoOption.SubmissionHistory},
+                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Requisition" , false) + " " + CultureUtility.GetResxNameByValue("Summary" , false), TabID = (int)DetailNeedMoreInfoType.RequisitionSummary},
+                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Latest_Interview" , false), TabID = (int)DetailNeedMoreInfoType.LatestInterview},
+                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Interview_History" , false), TabID = (int)DetailNeedMoreInfoType.InterviewHistory},
+                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Manage_Notes" , false), TabID = (int)DetailNeedMoreInfoType.ViewSubmissionNotes},
+                new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Submission_History" , false), TabID = (int)DetailNeedMoreInfoType.SubmissionHistory},
             };
 
             // Keeps a tab already chosen. Otherwise the first option, Summary, becomes the
@@ -1028,7 +1028,7 @@ namespace CalbeNex.ViewModels
                 App.ApplicationDataViewModel = new Models.Note
                 {
                     PKID = InterviewDetailsResponse.ReqID,
-                    ObjectID = (int)ObjectID.Requisition_Submission_Activity_Submitted_Candidate,
+                    ObjectID = (int)ObjectType.ReqSubActivity,
                     ReqSubID = InterviewDetailsResponse.ReqSubID,
                     ObjectStatusID = InterviewDetailsResponse.ReqSubStatusID,
                     NotesTitle = CultureUtility.GetResxNameByValue("Interview", false) + " " + CultureUtility.GetResxNameByValue("Notes", false),
@@ -1060,7 +1060,7 @@ namespace CalbeNex.ViewModels
                 BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                 {
                     Caption = CultureUtility.GetResxNameByValue("ACCEPT_INTERVIEW", false) + " - " + (preferedInterviewDateTime != null ? preferedInterviewDateTime : String.Empty),
-                    ID = (int)ActionsOption.Api_Accept_Interview
+                    ID = (int)DetailNeedMoreInfoType.AcceptInterviewPrefferedDate
                 });
 
                 // Each later time gets its own option carrying its list position, which
@@ -1073,7 +1073,7 @@ namespace CalbeNex.ViewModels
                         BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                         {
                             Caption = CultureUtility.GetResxNameByValue("ACCEPT_INTERVIEW", false) + " - " + (interviewDetail.PreferedInterviewDateTime != null ? interviewDetail.PreferedInterviewDateTime?.ToString() : String.Empty),
-                            ID = (int)ActionsOption.Api_Accept_Interview_Time,
+                            ID = (int)DetailNeedMoreInfoType.AcceptInterviewAlternateDate,
                             Index = i
                         });
                     }
@@ -1087,7 +1087,7 @@ namespace CalbeNex.ViewModels
                 BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                 {
                     Caption = CultureUtility.GetResxNameByValue("REQUEST_INTERVIEW_TIME", false),
-                    ID = (int)ActionsOption.Request_New_Preferred_time
+                    ID = (int)DetailNeedMoreInfoType.RequestInterview
                 });
             }
 
@@ -1096,7 +1096,7 @@ namespace CalbeNex.ViewModels
                 BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                 {
                     Caption = CultureUtility.GetResxNameByValue("LBL_CANCEL_INTERVIEW", false),
-                    ID = (int)ActionsOption.Cancel_Interview
+                    ID = (int)DetailNeedMoreInfoType.CancelInterview
                 });
             }
 
@@ -1105,7 +1105,7 @@ namespace CalbeNex.ViewModels
                 BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                 {
                     Caption = CultureUtility.GetResxNameByValue("LBL_COMPLETE_INETVIEW", false),
-                    ID = (int)ActionsOption.Complete_Interview
+                    ID = (int)DetailNeedMoreInfoType.CompleteInterview
                 });
             }
 
@@ -1117,12 +1117,12 @@ namespace CalbeNex.ViewModels
                 // both cases.
                 if (customPermissionMatrix == null || (customPermissionMatrix != null && customPermissionMatrix.SAPermissionMatrix != null && customPermissionMatrix.SAPermissionMatrix.SAReqExtendOffer))
                 {
-                    if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictoffersaccess", ReqTypeID))
+                    if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictoffersaccess", ReqTypeID, (int)Module.StaffAugRequisitions))
                     {
                         BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                         {
                             Caption = CultureUtility.GetResxNameByValue("BTN_EXTEND_OFFER", false),
-                            ID = (int)ActionsOption.Submitted_Interview_Extend_Offer
+                            ID = (int)DetailNeedMoreInfoType.ExtendOffer
                         });
                     }
                 }
@@ -1130,24 +1130,24 @@ namespace CalbeNex.ViewModels
 
             if (InterviewDetailsResponse.ReqSubActivityButtonVisibility.IsReInterviewButtonVisible && !IsFromSubmission)
             {
-                if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictinterviewsaccess", ReqTypeID))
+                if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictinterviewsaccess", ReqTypeID, (int)Module.StaffAugRequisitions))
                 {
                     BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                     {
                         Caption = CultureUtility.GetResxNameByValue("BTN_REINTERVIEW", false),
-                        ID = (int)ActionsOption.ReInterview
+                        ID = (int)DetailNeedMoreInfoType.ReinterView
                     });
                 }
             }
 
             if (InterviewDetailsResponse.ReqSubActivityButtonVisibility.IsDeclineButtonVisible && !IsFromSubmission)
             {
-                if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictdeclinecandidate", ReqTypeID))
+                if (PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictdeclinecandidate", ReqTypeID, (int)Module.StaffAugRequisitions))
                 {
                     BottomMoreInfoOptions.Add(new BottomMoreInfoOption()
                     {
                         Caption = CultureUtility.GetResxNameByValue("BTN_DECLINE_CANDIDATE", false),
-                        ID = (int)ActionsOption.Submitted_Interview_Decline
+                        ID = (int)DetailNeedMoreInfoType.DeclineInterview
                     });
                 }
             }
@@ -1219,10 +1219,10 @@ namespace CalbeNex.ViewModels
                             {
                                 InterviewListPageViewModel listPageContext = currentPage.BindingContext as InterviewListPageViewModel;
                                 listPageContext.IsFromSubmission = IsFromSubmission;
-                                if (action == (int)RequestInterviewStatus.ReInterview)
+                                if (action == (int)CandidateInterviewAction.ReInterview)
                                 {
                                     listPageContext.InterviewDetailsResponse.IsEditMode = true;
-                                    listPageContext.RequestInterview((int)RequestInterviewStatus.ReInterview);
+                                    listPageContext.RequestInterview((int)CandidateInterviewAction.ReInterview);
                                 }
                                 else
                                 {
@@ -1231,7 +1231,7 @@ namespace CalbeNex.ViewModels
                                     listPageContext.Interviews = new ObservableCollection<Interview>();
                                     listPageContext.LoadInterviews(callback: () =>
                                     {
-                                        listPageContext.RequestInterview((int)RequestInterviewStatus.Get);
+                                        listPageContext.RequestInterview((int)CandidateInterviewAction.GetData);
                                     });
                                 }
 
@@ -1251,10 +1251,10 @@ namespace CalbeNex.ViewModels
                                 {
                                     if (candidateDetailContext != null)
                                     {
-                                        if (action == (int)RequestInterviewStatus.ReInterview)
+                                        if (action == (int)CandidateInterviewAction.ReInterview)
                                         {
                                             candidateDetailContext.interviewDetails.IsEditMode = true;
-                                            candidateDetailContext.RequestInterview((int)RequestInterviewStatus.ReInterview, candidateDetailContext.submittalsInterviewData.IsFromCompare);
+                                            candidateDetailContext.RequestInterview((int)CandidateInterviewAction.ReInterview, candidateDetailContext.submittalsInterviewData.IsFromCompare);
                                         }
                                         else
                                         {
@@ -1273,23 +1273,23 @@ namespace CalbeNex.ViewModels
                                                     manageSubmittalContext.ManageSubmittalsListPageVM.LoadSumittalList(callback: () =>
                                                     {
                                                         (AppNavigationService.GetCurrentPage("submittalslistcontentpage")).BindingContext = manageSubmittalContext;
-                                                        candidateDetailContext.RequestInterview((int)RequestInterviewStatus.Get, candidateDetailContext.submittalsInterviewData.IsFromCompare);
+                                                        candidateDetailContext.RequestInterview((int)CandidateInterviewAction.GetData, candidateDetailContext.submittalsInterviewData.IsFromCompare);
                                                     });
                                                 }
                                             }
                                             else
                                             {
-                                                candidateDetailContext.RequestInterview((int)RequestInterviewStatus.Get, candidateDetailContext.submittalsInterviewData.IsFromCompare);
+                                                candidateDetailContext.RequestInterview((int)CandidateInterviewAction.GetData, candidateDetailContext.submittalsInterviewData.IsFromCompare);
                                             }
                                         }
                                     }
                                     else
                                     {
                                         // For permission based we are calling SubmittalListPage
-                                        if (action == (int)RequestInterviewStatus.ReInterview)
+                                        if (action == (int)CandidateInterviewAction.ReInterview)
                                         {
                                             candidateDetailContext.interviewDetails.IsEditMode = true;
-                                            candidateDetailContext.RequestInterview((int)RequestInterviewStatus.ReInterview, candidateDetailContext.submittalsInterviewData.IsFromCompare);
+                                            candidateDetailContext.RequestInterview((int)CandidateInterviewAction.ReInterview, candidateDetailContext.submittalsInterviewData.IsFromCompare);
                                         }
                                         else
                                         {
@@ -1303,7 +1303,7 @@ namespace CalbeNex.ViewModels
                                             {
                                                 manageSubmittalsListPageViewModel.LoadSumittalList(callback: () =>
                                                 {
-                                                    candidateDetailContext.RequestInterview((int)RequestInterviewStatus.Get, candidateDetailContext.submittalsInterviewData.IsFromCompare);
+                                                    candidateDetailContext.RequestInterview((int)CandidateInterviewAction.GetData, candidateDetailContext.submittalsInterviewData.IsFromCompare);
                                                 });
                                             }
 
@@ -1325,7 +1325,7 @@ namespace CalbeNex.ViewModels
                                                 {
                                                     if (compareCandidateListPageContext != null)
                                                     {
-                                                        compareCandidateListPageContext.RequestInterview((int)RequestInterviewStatus.Get, true);
+                                                        compareCandidateListPageContext.RequestInterview((int)CandidateInterviewAction.GetData, true);
                                                     }
                                                 });
                                             }
@@ -1341,7 +1341,7 @@ namespace CalbeNex.ViewModels
                                         interviewListPageVM.Interviews = new ObservableCollection<Interview>();
                                         interviewListPageVM.LoadInterviews(callback: () =>
                                         {
-                                            interviewListPageVM.RequestInterview((int)RequestInterviewStatus.Get);
+                                            interviewListPageVM.RequestInterview((int)CandidateInterviewAction.GetData);
                                         });
                                     }
                                 }
@@ -1352,13 +1352,13 @@ namespace CalbeNex.ViewModels
                                 // interview in submission mode.
                                 candidateDetailContext.submittalsInterviewData.IsFromSubmission = true;
 
-                                if (action == (int)RequestInterviewStatus.ReInterview)
+                                if (action == (int)CandidateInterviewAction.ReInterview)
                                 {
-                                    candidateDetailContext.RequestInterview((int)RequestInterviewStatus.ReInterview);
+                                    candidateDetailContext.RequestInterview((int)CandidateInterviewAction.ReInterview);
                                 }
                                 else
                                 {
-                                    candidateDetailContext.RequestInterview((int)RequestInterviewStatus.Get);
+                                    candidateDetailContext.RequestInterview((int)CandidateInterviewAction.GetData);
                                 }
                             }
                         }
@@ -1388,19 +1388,19 @@ namespace CalbeNex.ViewModels
         {
             switch (action)
             {
-                case (int)ActionsOption.Api_Accept_Interview:
-                    UpdateInterviewMethod((int)RequestInterviewStatus.Accept, true, 0);
+                case (int)DetailNeedMoreInfoType.AcceptInterviewPrefferedDate:
+                    UpdateInterviewMethod((int)CandidateInterviewAction.Accept, true, 0);
                     break;
-                case (int)ActionsOption.Api_Accept_Interview_Time:
-                    UpdateInterviewMethod((int)RequestInterviewStatus.Accept, true, index);
+                case (int)DetailNeedMoreInfoType.AcceptInterviewAlternateDate:
+                    UpdateInterviewMethod((int)CandidateInterviewAction.Accept, true, index);
                     break;
-                case (int)ActionsOption.Cancel_Interview:
+                case (int)DetailNeedMoreInfoType.CancelInterview:
                     CancelInterview();
                     break;
-                case (int)ActionsOption.Complete_Interview:
-                    UpdateInterviewMethod((int)RequestInterviewStatus.Completed, false);
+                case (int)DetailNeedMoreInfoType.CompleteInterview:
+                    UpdateInterviewMethod((int)CandidateInterviewAction.Complete, false);
                     break;
-                case (int)ActionsOption.Submitted_Interview_Extend_Offer:
+                case (int)DetailNeedMoreInfoType.ExtendOffer:
                     // The offer is sent only after OK in this confirmation, through
                     // ExtendOfferCandidateCommand.
                     ConfirmPopUpContentView = new TelnotraConfirmDiloagPopup(
@@ -1422,10 +1422,10 @@ namespace CalbeNex.ViewModels
                     ConfirmPopUpContentView.HorizontalOptions = LayoutOptions.FillAndExpand;
                     IsConfirmPopupVisible = true;
                     break;
-                case (int)ActionsOption.ReInterview:
-                    UpdateInterviewMethod((int)RequestInterviewStatus.ReInterview, false);
+                case (int)DetailNeedMoreInfoType.ReinterView:
+                    UpdateInterviewMethod((int)CandidateInterviewAction.ReInterview, false);
                     break;
-                case (int)ActionsOption.Submitted_Interview_Decline:
+                case (int)DetailNeedMoreInfoType.DeclineInterview:
                     ConfirmPopUpContentView = new TelnotraConfirmDiloagPopup(
                         CultureUtility.GetResxNameByValue("Confirm_BTN", false),
                         CultureUtility.GetResxNameByValue("sure_you_want_to_Decline_que", false),
@@ -1445,7 +1445,7 @@ namespace CalbeNex.ViewModels
                     ConfirmPopUpContentView.HorizontalOptions = LayoutOptions.FillAndExpand;
                     IsConfirmPopupVisible = true;
                     break;
-                case (int)ActionsOption.Request_New_Preferred_time:
+                case (int)DetailNeedMoreInfoType.RequestInterview:
                     // This option only does something when the screen was opened from the
                     // interview list.
                     if (IsFromInterviesList)
@@ -1455,7 +1455,7 @@ namespace CalbeNex.ViewModels
                         {
                             InterviewListPageViewModel listPageContext = PageDetail.BindingContext as InterviewListPageViewModel;
                             listPageContext.IsFromSubmission = true; // which has to be done in the InterviewList
-                            listPageContext.RequestInterview((int)RequestInterviewStatus.New);
+                            listPageContext.RequestInterview((int)CandidateInterviewAction.New);
                         }
                     }
                     break;
@@ -1691,7 +1691,7 @@ namespace CalbeNex.ViewModels
                     InterviewListPageViewModel listPageContext = PageDetail.BindingContext as InterviewListPageViewModel;
                     listPageContext.IsFromSubmission = true; // which has to be done in the InterviewList
                     listPageContext.InterviewDetailsResponse.IsEditMode = true;
-                    listPageContext.RequestInterview((int)RequestInterviewStatus.New);
+                    listPageContext.RequestInterview((int)CandidateInterviewAction.New);
                 }
             }
             else if (!IsFromSubmission)
@@ -1701,7 +1701,7 @@ namespace CalbeNex.ViewModels
                 {
                     var candidateDetailContext = candidateDetailPage.BindingContext as CandidateDetailPageViewModel;
                     candidateDetailContext.interviewDetails.IsEditMode = true;
-                    candidateDetailContext.RequestInterview((int)RequestInterviewStatus.New, candidateDetailContext.submittalsInterviewData.IsFromCompare);
+                    candidateDetailContext.RequestInterview((int)CandidateInterviewAction.New, candidateDetailContext.submittalsInterviewData.IsFromCompare);
                 }
 
                 // The compare-candidate page is asked too, so it shows the new request when it is
@@ -1714,7 +1714,7 @@ namespace CalbeNex.ViewModels
                 }
                 if (compareCandidateListPageContext != null)
                 {
-                    compareCandidateListPageContext.RequestInterview((int)RequestInterviewStatus.New, true);
+                    compareCandidateListPageContext.RequestInterview((int)CandidateInterviewAction.New, true);
                 }
             }
         }

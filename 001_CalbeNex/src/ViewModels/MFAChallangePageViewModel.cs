@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Common.Enums;
 using CalbeNex.Models;
-using CalbeNex.Services.CommonService;
+using static CalbeNex.Services.CommonService;
 using CalbeNex.Utilities;
 using CalbeNex.ViewModels;
 using Xamarin.Forms;

@@ -7,7 +7,7 @@ using CalbeNex.Controls;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
 using CalbeNex.Services;
-using CalbeNex.Services.CommonService;
+using static CalbeNex.Services.CommonService;
 using CalbeNex.Utilities;
 using CalbeNex.Utilities.Behaviors;
 using Xamarin.CommunityToolkit.UI.Views;

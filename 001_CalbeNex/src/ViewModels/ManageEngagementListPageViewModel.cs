@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using CalbeNex.Common.Enums;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;

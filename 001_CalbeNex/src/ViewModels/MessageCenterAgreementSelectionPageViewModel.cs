@@ -19,7 +19,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                this.TitleName = CultureUtility.GetResxNameByValue(nameof(CultureResources.Agreement));
+                this.TitleName = CultureUtility.GetResxNameByValue("Agreement");
                 if (App.UserSession.CurrentUserInfo.InAppMessage != null)
                     this.SelectionList = App.UserSession.CurrentUserInfo.InAppMessage.VendorDetails.ToList().Select(x => new DropDownItem
                     {

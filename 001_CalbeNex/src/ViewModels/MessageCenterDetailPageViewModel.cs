@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Models;
-using CalbeNex.Resx;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -139,8 +138,8 @@ namespace CalbeNex.ViewModels
             try
             {
                 // A colon is appended to the localized header text.
-                DetailPageHeader = CultureUtility.GetResxNameByValue(nameof(AppResources.Message_Center)) + ":";
-                DetailPageHeader1 = CultureUtility.GetResxNameByValue(nameof(AppResources.View));
+                DetailPageHeader = CultureUtility.GetResxNameByValue("Message_Center") + ":";
+                DetailPageHeader1 = CultureUtility.GetResxNameByValue("View");
                 IsVisibleGoBackIcon = true;
 
                 messagingListViewModel = messagingListVM;
@@ -397,7 +396,7 @@ namespace CalbeNex.ViewModels
             var button = new Button
             {
                 Style = (Style)Application.Current.Resources["formPage_button"],
-                Text = CultureUtility.GetResxNameByValue(nameof(AppResources.Close)),
+                Text = CultureUtility.GetResxNameByValue("Close"),
                 Command = CloseCommand,
                 AutomationId= "MessageCenterDetailCloseButton"
             };
@@ -409,7 +408,7 @@ namespace CalbeNex.ViewModels
         {
             var button = new Button
             {
-                Text = CultureUtility.GetResxNameByValue(nameof(AppResources.Reply))
+                Text = CultureUtility.GetResxNameByValue("Reply")
             };
             button.Style = (Style)Application.Current.Resources["formPage_buttonPrimary"];
             button.Command = MessageCenterReplyCommand;
@@ -456,25 +455,25 @@ namespace CalbeNex.ViewModels
                 // other category keeps the earlier values.
                 if (MesssageInformation.Category.ToLower() == "interview")
                 {
-                    FirstConfiguratbleLableCaption = CultureUtility.GetResxNameByValue(nameof(AppResources.Requisition_ID), true);
+                    FirstConfiguratbleLableCaption = CultureUtility.GetResxNameByValue("Requisition_ID", true);
                     // The requisition ID is shown as text, so it goes through ToString before it
                     // is bound.
                     FirstConfiguratbleLableValue = MesssageInformation.ReqID.ToString();
 
-                    SecondConfiguratbleLableCaption = CultureUtility.GetResxNameByValue(nameof(AppResources.Requisition), true);
+                    SecondConfiguratbleLableCaption = CultureUtility.GetResxNameByValue("Requisition", true);
                     SecondConfiguratbleLableValue = MesssageInformation.ReqName;
 
-                    DetailsTitle = CultureUtility.GetResxNameByValue(nameof(AppResources.InterviewDetails));
+                    DetailsTitle = CultureUtility.GetResxNameByValue("InterviewDetails");
                 }
                 else if (MesssageInformation.Category.ToLower() == "project")
                 {
-                    FirstConfiguratbleLableCaption = CultureUtility.GetResxNameByValue(nameof(AppResources.Project_Version), true);
+                    FirstConfiguratbleLableCaption = CultureUtility.GetResxNameByValue("Project_Version", true);
                     FirstConfiguratbleLableValue = MesssageInformation.ProjectVersion;
 
-                    SecondConfiguratbleLableCaption = CultureUtility.GetResxNameByValue(nameof(AppResources.Project_Name), true);
+                    SecondConfiguratbleLableCaption = CultureUtility.GetResxNameByValue("Project_Name", true);
                     SecondConfiguratbleLableValue = MesssageInformation.ProjectName;
 
-                    DetailsTitle = CultureUtility.GetResxNameByValue(nameof(AppResources.ProjectDetails));
+                    DetailsTitle = CultureUtility.GetResxNameByValue("ProjectDetails");
                 }
             }
         }

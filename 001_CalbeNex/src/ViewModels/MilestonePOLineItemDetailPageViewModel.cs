@@ -9,10 +9,8 @@ using CalbeNex.Models;
 using CalbeNex.Controls;
 using CalbeNex.Utilities;
 using CalbeNex.Common.Enums;
-using CalbeNex.Common.Constants;
 using System.Windows.Input;
 using CalbeNex.Common;
-using static CalbeNex.CoreServices.UIThemeHelper;
 
 namespace CalbeNex.ViewModels
 {

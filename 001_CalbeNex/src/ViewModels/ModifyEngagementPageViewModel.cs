@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -1082,7 +1083,7 @@ namespace CalbeNex.ViewModels
                         IsFooterButtonsVisible = true;
                         // Service providers get the change-request summary view, and all other
                         // user types get the supplier summary view.
-                        if (App.UserSession.LoggedonUser.UserType == (int)EngUserType.ServiceProvider)
+                        if (App.UserSession.LoggedonUser.UserType == (int)UserType.ServiceProvider)
                         {
                             DetailContentView.Content = AppNavigationService.GetContentView(this, new EngagementChangeRequestDetailSummaryPageViewModel());
                         }
@@ -1091,23 +1092,23 @@ namespace CalbeNex.ViewModels
                             DetailContentView.Content = AppNavigationService.GetContentView(this, new EngSupplierChangeRequestDetailSummaryPageViewModel());
                         }
                         break;
-                    case (int)EngagementSOWTabs.Attachment:
+                    case (int)DetailNeedMoreInfoType.Attachments:
                         // The attachment view may add new items as a buyer but not delete them. It
                         // reuses the attachment metadata from the loaded details.
-                        AttachmentsVM = new AttachmentsPageViewModel(engagementID, (int)AttachmentPlaceHolder.ChangeRequest, Isbuyerdelete: false, Issupplierdelete: false, Isbuyeraddnew: true, Issupplieraddnew: false, Addpermission: true, 0, 0)
+                        AttachmentsVM = new AttachmentsPageViewModel(engagementID, (int)ObjectType.EngagementChangeRequest, Isbuyerdelete: false, Issupplierdelete: false, Isbuyeraddnew: true, Issupplieraddnew: false, Addpermission: true, 0, 0)
                         {
                             EngagementAttachmentMetaData = EngagementModifyRequestDetails.EngagementAttachmentMetaData
                         };
                         DetailContentView.Content = AppNavigationService.GetContentView(AttachmentsVM);
                         break;
-                    case (int)EngagementSOWTabs.AddNotes:
+                    case (int)DetailNeedMoreInfoType.AddNotes:
                         // The note context is passed through App.ApplicationDataViewModel and
                         // built before AddNotePageViewModel, which reads it.
                         App.ApplicationDataViewModel = new Note()
                         {
                             ClientID = App.UserSession.CurrentUserInfo.ClientID,
                             PKID = engagementID,
-                            ObjectID = (int)ObjectIds.Engagement,
+                            ObjectID = (int)ObjectType.SOWEngagement,
                             RequisitionTypeID = EngagementModifyRequestDetails.RequisitionTypeID,
                             IsPIReq = false,
                             ObjectStatusID = EngagementModifyRequestDetails.EngagementStatusID,
@@ -1300,7 +1301,7 @@ namespace CalbeNex.ViewModels
                     new MoreInfoTab
                     { IsSelectedTab = false,
                         TabCaption = CultureUtility.GetResxNameByValue("Add_Attachment",false),
-                        TabID = (int)EngagementSOWTabs.Attachment,
+                        TabID = (int)DetailNeedMoreInfoType.Attachments,
                     },
                 };
             }
@@ -1311,7 +1312,7 @@ namespace CalbeNex.ViewModels
             {
                 IsSelectedTab = false,
                 TabCaption = CultureUtility.GetResxNameByValue("Add_Note",false),
-                TabID = (int)EngagementSOWTabs.AddNotes,
+                TabID = (int)DetailNeedMoreInfoType.AddNotes,
             });
 
             // The secondary tab keeps the user's last choice. Otherwise it falls back to the first

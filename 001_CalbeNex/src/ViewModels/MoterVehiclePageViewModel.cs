@@ -10,10 +10,12 @@ using CalbeNex.Controls;
 using CalbeNex.Utilities;
 using CalbeNex.Utilities.Behaviors;
 using Xamarin.Forms;
-using CalbeNex.App;
+using static CalbeNex.App;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// View model for the driver's licence add/edit form; it builds its own footer buttons and
     /// state picker, and after a successful save or delete it writes the result back into the

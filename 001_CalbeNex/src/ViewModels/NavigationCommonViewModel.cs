@@ -4,12 +4,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.ObjectModel;
-using CalbeNex.Services.CommonService;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using CalbeNex.Utilities;
 using System.Net;
 using CalbeNex.Common.Enums;
+using static CalbeNex.Services.CommonService;
 
 namespace CalbeNex.ViewModels
 {
@@ -427,7 +427,7 @@ namespace CalbeNex.ViewModels
 
                     case "sowviewtimesheet":
                         {
-                            await AppNavigationService.NavigateTo(new SowTimesheetListPageViewModel(), new SowViewTimesheetListPageViewModel(), false);
+                            await AppNavigationService.NavigateTo(new SowTimesheetListPageViewModel(false, 0), new SowViewTimesheetListPageViewModel(), false);
                             break;
                         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
 using CalbeNex.IServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -241,9 +242,9 @@ namespace CalbeNex.ViewModels
 
                                 // The total list keeps every row and drives the offset and the end
                                 // check, so rows filtered out below still count as fetched.
-                                TotalNotesHisotryList.AddRange(result.ZCWNoteList);
+                                TotalNotesHisotryList.AddRange(result.MELBETONoteList);
                                 // Only rows with note text and a positive ID are shown.
-                                foreach (var item in result.ZCWNoteList.Where(x => !string.IsNullOrEmpty(x.Note) && x.NotesID > 0))
+                                foreach (var item in result.MELBETONoteList.Where(x => !string.IsNullOrEmpty(x.Note) && x.NotesID > 0))
                                 {
                                     // Admin author names are blanked unless the permission check
                                     // allowed them; a null name becomes empty.

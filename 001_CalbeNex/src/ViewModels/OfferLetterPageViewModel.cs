@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -298,7 +298,7 @@ namespace CalbeNex.ViewModels
             {
                 // The signing page view model reports its own setup failure through isError. In
                 // that case no navigation happens and nothing is shown to the user.
-                DocusignPageViewModel docusignPageViewModel = new DocusignPageViewModel(DocumentInfoOfferLetter, Constants.EnrollmentNavigation.Offerletter, null);
+                DocusignPageViewModel docusignPageViewModel = new DocusignPageViewModel(DocumentInfoOfferLetter, (int)CalbeNex.Common.Enums.EnrollmentStepsProgressSections.OFFERLETTER, null);
                 if (!docusignPageViewModel.isError)
                 {
                     AppNavigationService.NavigateTo(docusignPageViewModel);

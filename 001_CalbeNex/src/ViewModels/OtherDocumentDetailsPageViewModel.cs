@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -10,6 +11,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// Backs the enrollment documents screen. It runs in one of two modes chosen at construction:
     /// pending, countersignature and completed documents, or other documents grouped by section.

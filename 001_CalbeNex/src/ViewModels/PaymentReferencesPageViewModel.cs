@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Input;
 using CalbeNex.Controls;
 using CalbeNex.Models;
-using CalbeNex.Models.Requests;
-using CalbeNex.Models.Responses;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -52,7 +50,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, fullMethodName: true);
+                        LoggerService.LogException(ex, true);
                     }
                 }));
             }
@@ -81,7 +79,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, fullMethodName: true);
+                LoggerService.LogException(ex, true);
             }
 
         }
@@ -142,7 +140,7 @@ namespace CalbeNex.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    LoggerService.LogException(ex, fullMethodName: true);
+                    LoggerService.LogException(ex, true);
 
                 }
                 finally
@@ -187,7 +185,7 @@ namespace CalbeNex.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    LoggerService.LogException(ex, fullMethodName: true);
+                    LoggerService.LogException(ex, true);
                 }
                 finally
                 {

@@ -7,6 +7,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <seealso cref="CalbeNex.ViewModels.BaseDetailViewModel" />
     public class PersonalDocumentPageViewModel : BaseDetailViewModel
     {

@@ -13,6 +13,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// View model for the personal-info onboarding step: it builds the personal, diversity and
     /// unique-identification panels in code and saves them through the host service. Only the
@@ -407,16 +409,16 @@ namespace CalbeNex.ViewModels
                 {
                     EnableEditMode = false;
                 }
-                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.PersonalInfoPanelID))
+                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)EnrollmentPanels.Personal))
                 {
                     LoadPersonalInfo();
                 }
-                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.DIInfoPanelID))
+                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)EnrollmentPanels.Diversity))
                 {
                     LoadDiverSityInfo();
                 }
 
-                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.UniqueIDInfoPanelID))
+                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)EnrollmentPanels.UniqueIdentification))
                 {
                     // This reads personalInfo.ConfirmSSN, so it needs PersonalInfo to have been
                     // present in the response.
@@ -426,8 +428,8 @@ namespace CalbeNex.ViewModels
                 // These flags are set only after LoadPersonalInfo and LoadDiverSityInfo have run.
                 // The SsnConfirmNumber setter therefore sees them as false during those loads, and
                 // the last-four copy into NationalID does not fire then.
-                isPersonalPanelVisible = personalInfoResult.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.PersonalInfoPanelID);
-                isUniqueIdentificationPanelVisible = personalInfoResult.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.UniqueIDInfoPanelID);
+                isPersonalPanelVisible = personalInfoResult.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)EnrollmentPanels.Personal);
+                isUniqueIdentificationPanelVisible = personalInfoResult.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)EnrollmentPanels.UniqueIdentification);
                 // The country list loads asynchronously. The unique-ID panel and the country
                 // selections are built in its callback, and that callback also clears IsBusy.
                 GetCountryState();
@@ -803,7 +805,7 @@ namespace CalbeNex.ViewModels
             PersonalInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             // FirstOrDefault is safe here only because the constructor calls this method after
             // confirming that the personal-info panel is in the list.
-            Label personalInfoCaptionLabel = new Label { Style = (Style)Application.Current.Resources["formPage_headerTitle"], Text = personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.PersonalInfoPanelID).Caption, AutomationId = "PersonalInfoCaptionLabel" };
+            Label personalInfoCaptionLabel = new Label { Style = (Style)Application.Current.Resources["formPage_headerTitle"], Text = personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(p => p.EnrollmentPanelID == (int)EnrollmentPanels.Personal).Caption, AutomationId = "PersonalInfoCaptionLabel" };
             Grid.SetRow(personalInfoCaptionLabel, i);
             PersonalInfoGrid.Children.Add(personalInfoCaptionLabel);
             i++;
@@ -1030,7 +1032,7 @@ namespace CalbeNex.ViewModels
             BoxView diverSityInfoCollapseBarBoxView = new BoxView { Style = (Style)Application.Current.Resources["formPage_sectionHeaderDivider"] };
             Grid.SetColumn(diverSityInfoCollapseBarBoxView, 0);
             diversityInfoExtraSpaceGrid.Children.Add(diverSityInfoCollapseBarBoxView);
-            Label diverSityInfoCaptionLabel = new Label { Text = !string.IsNullOrEmpty(personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(x => x.EnrollmentPanelID == (int)WELNEVIKPanelInfo.DIInfoPanelID).Caption) ? personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(x => x.EnrollmentPanelID == (int)WELNEVIKPanelInfo.DIInfoPanelID).Caption : string.Empty, AutomationId = "DiverSityInfoCaptionLabel", Style = (Style)Application.Current.Resources["formPage_sectionHeaderLabel"] };
+            Label diverSityInfoCaptionLabel = new Label { Text = !string.IsNullOrEmpty(personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(x => x.EnrollmentPanelID == (int)EnrollmentPanels.Diversity).Caption) ? personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(x => x.EnrollmentPanelID == (int)EnrollmentPanels.Diversity).Caption : string.Empty, AutomationId = "DiverSityInfoCaptionLabel", Style = (Style)Application.Current.Resources["formPage_sectionHeaderLabel"] };
             TouchEffect.SetCommand(diverSityInfoCaptionLabel, DiversityTitleTapCommand);
             diversityInfoExtraSpaceGrid.Children.Add(diverSityInfoCaptionLabel);
             BoxView diverSityInfoCollapseImageBoxView = new BoxView { Style = (Style)Application.Current.Resources["formPage_sectionHeaderDivider"] };
@@ -1046,7 +1048,7 @@ namespace CalbeNex.ViewModels
                     if (App.UserSession.CurrentUserInfo.EmpClassID == EmployeeClass.Military.ToString())
                     {
                         DiversityInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                        TelnotraDropDownEntry diverSityInfoGenderReadOnlyEntry = new TelnotraDropDownEntry() { TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)CommonHelpCategory.Gender, HideLabelCaption = true, IsClearedEnable = true, HorizontalOptions = LayoutOptions.FillAndExpand, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "gender", VerticalOptions = LayoutOptions.FillAndExpand, IsRequired = diversityInfo.Gender.IsRequired, AutomationId = "DiverSityInfoGenderReadOnlyEntry" };
+                        TelnotraDropDownEntry diverSityInfoGenderReadOnlyEntry = new TelnotraDropDownEntry() { TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)MultiSelectTypes.Gender, HideLabelCaption = true, IsClearedEnable = true, HorizontalOptions = LayoutOptions.FillAndExpand, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "gender", VerticalOptions = LayoutOptions.FillAndExpand, IsRequired = diversityInfo.Gender.IsRequired, AutomationId = "DiverSityInfoGenderReadOnlyEntry" };
                         diverSityInfoGenderReadOnlyEntry.SetBinding(TelnotraDropDownEntry.TextProperty, "SelectedGender.Text");
                         Grid perosnalInfoSSNGrid = new Grid { Style = (Style)Application.Current.Resources["formPage_inputGroup_gridWrapper_2"] };
                         perosnalInfoSSNGrid.Margin = new Thickness(0, 0, 0, 0);
@@ -1076,7 +1078,7 @@ namespace CalbeNex.ViewModels
                 if (diversityInfo.Gender.IsVisible && diversityInfo.Gender.Caption != null)
                 {
                     DiversityInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    TelnotraDropDownEntry diverSityInfoGenderReadOnlyEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.Gender.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)CommonHelpCategory.Gender, IsClearedEnable = true, HorizontalOptions = LayoutOptions.FillAndExpand, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "gender", IsRequired = diversityInfo.Gender.IsRequired, AutomationId = "DiverSityInfoGenderReadOnlyEntry" };
+                    TelnotraDropDownEntry diverSityInfoGenderReadOnlyEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.Gender.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)MultiSelectTypes.Gender, IsClearedEnable = true, HorizontalOptions = LayoutOptions.FillAndExpand, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "gender", IsRequired = diversityInfo.Gender.IsRequired, AutomationId = "DiverSityInfoGenderReadOnlyEntry" };
                     diverSityInfoGenderReadOnlyEntry.SetBinding(TelnotraDropDownEntry.TextProperty, "SelectedGender.Text");
                     Grid.SetRow(diverSityInfoGenderReadOnlyEntry, i);
                     DiversityInfoGrid.Children.Add(diverSityInfoGenderReadOnlyEntry);
@@ -1086,7 +1088,7 @@ namespace CalbeNex.ViewModels
                 if (diversityInfo.VeteranID.Caption != null && diversityInfo.VeteranID.IsVisible)
                 {
                     DiversityInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    TelnotraDropDownEntry perosnalInfoDoBDropDownEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.VeteranID.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)CommonHelpCategory.Veteran, IsClearedEnable = true, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "vetern", IsRequired = diversityInfo.VeteranID.IsRequired, AutomationId = "DiverSityInfoVeternReadOnlyEntry" };
+                    TelnotraDropDownEntry perosnalInfoDoBDropDownEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.VeteranID.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)MultiSelectTypes.Veteran, IsClearedEnable = true, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "vetern", IsRequired = diversityInfo.VeteranID.IsRequired, AutomationId = "DiverSityInfoVeternReadOnlyEntry" };
                     perosnalInfoDoBDropDownEntry.SetBinding(TelnotraDropDownEntry.TextProperty, "SelectedVeteren.Text", BindingMode.OneWay);
                     Grid.SetRow(perosnalInfoDoBDropDownEntry, i);
                     DiversityInfoGrid.Children.Add(perosnalInfoDoBDropDownEntry);
@@ -1095,7 +1097,7 @@ namespace CalbeNex.ViewModels
                 if (diversityInfo.EthnicOriginID.Caption != null && diversityInfo.EthnicOriginID.IsVisible)
                 {
                     DiversityInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    TelnotraDropDownEntry perosnalInfoInfoGridCitizenCountryReadOnlyEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.EthnicOriginID.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)CommonHelpCategory.EthinicOrigin, IsClearedEnable = true, IsRequired = diversityInfo.EthnicOriginID.IsRequired, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "ethinic", AutomationId = "DiverSityInfoEthnicOriginIDReadOnlyEntry" };
+                    TelnotraDropDownEntry perosnalInfoInfoGridCitizenCountryReadOnlyEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.EthnicOriginID.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)MultiSelectTypes.EthnicOrigin, IsClearedEnable = true, IsRequired = diversityInfo.EthnicOriginID.IsRequired, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "ethinic", AutomationId = "DiverSityInfoEthnicOriginIDReadOnlyEntry" };
                     perosnalInfoInfoGridCitizenCountryReadOnlyEntry.SetBinding(TelnotraDropDownEntry.TextProperty, "SelectedEthnicOriginID.Text");
                     Grid.SetRow(perosnalInfoInfoGridCitizenCountryReadOnlyEntry, i);
                     DiversityInfoGrid.Children.Add(perosnalInfoInfoGridCitizenCountryReadOnlyEntry);
@@ -1112,7 +1114,7 @@ namespace CalbeNex.ViewModels
                 if (diversityInfo.DisabilityID.Caption != null && diversityInfo.DisabilityID.IsVisible)
                 {
                     DiversityInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    TelnotraDropDownEntry perosnalInfoInfoGridCitizenCountryReadOnlyEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.DisabilityID.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)CommonHelpCategory.DisabilityStatus, IsClearedEnable = true, IsRequired = diversityInfo.DisabilityID.IsRequired, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "disability", AutomationId = "DiverSityInfoEthnicOriginIDReadOnlyEntry" };
+                    TelnotraDropDownEntry perosnalInfoInfoGridCitizenCountryReadOnlyEntry = new TelnotraDropDownEntry() { Caption = diversityInfo.DisabilityID.Caption, TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)MultiSelectTypes.Disability, IsClearedEnable = true, IsRequired = diversityInfo.DisabilityID.IsRequired, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "disability", AutomationId = "DiverSityInfoEthnicOriginIDReadOnlyEntry" };
                     perosnalInfoInfoGridCitizenCountryReadOnlyEntry.SetBinding(TelnotraDropDownEntry.TextProperty, "SelectedDisabilityID.Text");
                     Grid.SetRow(perosnalInfoInfoGridCitizenCountryReadOnlyEntry, i);
                     DiversityInfoGrid.Children.Add(perosnalInfoInfoGridCitizenCountryReadOnlyEntry);
@@ -1129,7 +1131,7 @@ namespace CalbeNex.ViewModels
         {
             StackLayout stackLayout = new StackLayout { Style = (Style)(Application.Current.Resources["selectListMenuBackground"]), AutomationId = "ContactInfoTitileStackLayout" };
             Label label = new Label { Style = (Style)Application.Current.Resources["selectListMenuLabel"], AutomationId = "ContactInfoTitileLabel" };
-            if (commonSelection == (int)CommonHelpCategory.Country || commonSelection == (int)CommonCategory.ResidentCountryCommonCategory)
+            if (commonSelection == (int)MultiSelectTypes.Country || commonSelection == (int)CommonCategory.ResidentCountryCommonCategory)
             {
                 label.SetBinding(Label.TextProperty, "CountryName");
             }
@@ -1162,27 +1164,27 @@ namespace CalbeNex.ViewModels
             });
             switch (commonSelection)
             {
-                case (int)CommonHelpCategory.Gender:
+                case (int)MultiSelectTypes.Gender:
                     TitleName = diversityInfo.Gender.Caption;
                     CommonListView.ItemsSource = diversityInfo.GenderList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedGender");
                     break;
-                case (int)CommonHelpCategory.Veteran:
+                case (int)MultiSelectTypes.Veteran:
                     TitleName = diversityInfo.VeteranID.Caption;
                     CommonListView.ItemsSource = diversityInfo.VeteranList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedVeteren");
                     break;
-                case (int)CommonHelpCategory.EthinicOrigin:
+                case (int)MultiSelectTypes.EthnicOrigin:
                     TitleName = diversityInfo.EthnicOriginID.Caption;
                     CommonListView.ItemsSource = diversityInfo.EthnicOriginList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedEthnicOriginID");
                     break;
-                case (int)CommonHelpCategory.DisabilityStatus:
+                case (int)MultiSelectTypes.Disability:
                     TitleName = diversityInfo.DisabilityID.Caption;
                     CommonListView.ItemsSource = diversityInfo.DisabilityList;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedDisabilityID");
                     break;
-                case (int)CommonHelpCategory.Country:
+                case (int)MultiSelectTypes.Country:
                     TitleName = CultureUtility.GetResxNameByValue("Country");
                     CommonListView.ItemsSource = CountriesResponse.Countries;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedCountry");
@@ -1352,7 +1354,7 @@ namespace CalbeNex.ViewModels
             uniqueIdentificationExtraSpaceGrid.Children.Add(permanentAddressInfoCollapseBarBoxView);
             // The caption is found by step ID and panel ID. If nothing matches, FirstOrDefault
             // returns null and .Caption throws, which is logged by the caller.
-            Label uniqueIdentificationInfoGridCaptionLabel = new Label { Text = personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(p => p.EnrollmentStepID == (int)WELNEVIKPanelInfo.PersonalInfoPanelID && p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.UniqueIDInfoPanelID).Caption, AutomationId = "UniqueIdentificationInfoGridCaptionLabel", Style = (Style)Application.Current.Resources["formPage_sectionHeaderLabel"] };
+            Label uniqueIdentificationInfoGridCaptionLabel = new Label { Text = personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(p => p.EnrollmentStepID == (int)EnrollmentPanels.Personal && p.EnrollmentPanelID == (int)EnrollmentPanels.UniqueIdentification).Caption, AutomationId = "UniqueIdentificationInfoGridCaptionLabel", Style = (Style)Application.Current.Resources["formPage_sectionHeaderLabel"] };
             Grid.SetColumn(uniqueIdentificationInfoGridCaptionLabel, 1);
             uniqueIdentificationExtraSpaceGrid.Children.Add(uniqueIdentificationInfoGridCaptionLabel);
 
@@ -1361,7 +1363,7 @@ namespace CalbeNex.ViewModels
             uniqueIdentificationExtraSpaceGrid.Children.Add(permanentAddressInfoCollapseImageBoxView);
 
             UniqueIdentificationInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            TelnotraDropDownEntry uniqueIdentificationInfoGridCitizenCountryReadOnlyEntry = new TelnotraDropDownEntry { Caption = CultureUtility.GetResxNameByValue("Country_of_National_ID"), TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)CommonHelpCategory.Country, IsClearedEnable = true, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "country", AutomationId = "UniqueIdentificationInfoGridCitizenCountryReadOnlyEntry" };
+            TelnotraDropDownEntry uniqueIdentificationInfoGridCitizenCountryReadOnlyEntry = new TelnotraDropDownEntry { Caption = CultureUtility.GetResxNameByValue("Country_of_National_ID"), TappedCommand = CommonSelectionCommand, TappedCommandParameter = (int)MultiSelectTypes.Country, IsClearedEnable = true, IsEnabled = EnableEditMode, ClearCommand = ClearCommand, CommandParameter = "country", AutomationId = "UniqueIdentificationInfoGridCitizenCountryReadOnlyEntry" };
             uniqueIdentificationInfoGridCitizenCountryReadOnlyEntry.SetBinding(TelnotraDropDownEntry.TextProperty, "SelectedCountry.CountryName");
             Grid.SetRow(uniqueIdentificationInfoGridCitizenCountryReadOnlyEntry, i);
             UniqueIdentificationInfoGrid.Children.Add(uniqueIdentificationInfoGridCitizenCountryReadOnlyEntry);
@@ -1586,7 +1588,7 @@ namespace CalbeNex.ViewModels
             }
             if (!isPersonalPanelVisible && isUniqueIdentificationPanelVisible)
             {
-                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)WELNEVIKPanelInfo.UniqueIDInfoPanelID))
+                if (personalInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList.Any(p => p.EnrollmentPanelID == (int)EnrollmentPanels.UniqueIdentification))
                 {
                     if (string.IsNullOrWhiteSpace(NationalID))
                     {

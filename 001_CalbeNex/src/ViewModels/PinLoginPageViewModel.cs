@@ -186,7 +186,7 @@ namespace CalbeNex.ViewModels
                 IsBusy = true;
                 // The callback runs after the dialog is answered, so IsBusy stays true until a
                 // choice is made; a cancel only clears the busy state.
-                await DialogService.ConfirmDailog(CultureUtility.GetResxNameByValue("Pin_login_reset_que"), CultureUtility.GetResxNameByValue("Reset_PIN"), CultureUtility.GetResxNameByValue("Confirm"), CultureUtility.GetResxNameByValue("Cancel"), checkResult: result =>
+                await DialogService.ConfirmDailog(CultureUtility.GetResxNameByValue("Pin_login_reset_que"), CultureUtility.GetResxNameByValue("Reset_PIN"), CultureUtility.GetResxNameByValue("Confirm"), CultureUtility.GetResxNameByValue("Cancel"), afterHideCallback: result =>
                 {
                     if (result)
                     {

@@ -7,7 +7,6 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using static CalbeNex.App;
 using CalbeNex.Common.Enums;
-using CalbeNex.Common.Helpers;
 using CalbeNex.Controls;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
@@ -944,7 +943,7 @@ namespace CalbeNex.ViewModels
                     {
                         ClientID = UserSession.CurrentUserInfo.ClientID,
                         PKID = ProjectID,
-                        ObjectID = (int)ObjectName.Project,
+                        ObjectID = (int)ObjectType.Projects,
                         ObjectStatusID = ProjStatusID,
                         RequisitionTypeID = requisitionTypeID,
                         NotesTitle = CultureUtility.GetResxNameByValue("Project") + " " +

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Controls;
 using CalbeNex.Models;
-using CalbeNex.UIControls;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -162,7 +161,7 @@ namespace CalbeNex.ViewModels
 
                 // The expense flag selects a different service endpoint, so expense and timesheet
                 // project lists can differ.
-                ServiceCaller.CallHostService<ProjectListRequest, ProjectListResponse>(request, isFromExpense ? ServiceURL.GetProjectListForExpenseRequest : ServiceURL.GetProjectListRequest, response =>
+                ServiceCaller.CallHostService<ProjectListRequest, ProjectListResponse>(request, isFromExpense ? HostServices.GET_EXPENSE_CREATE_PROJECTLIST_REQUEST : HostServices.PROJECT_LIST_REQUEST, response =>
                 {
                     try
                     {

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
@@ -653,7 +653,7 @@ namespace CalbeNex.ViewModels
                         RFPApprovals.Select(
                            c =>
                            {
-                               c.SelectedActionType = ApprovalActionType.SelectAction;
+                               c.SelectedActionType = ApprovalActionType.None;
                                return c;
                            }).ToObservableCollection();
                         // Reload from the first page only after the server acted on something,
@@ -799,7 +799,7 @@ namespace CalbeNex.ViewModels
 
                 // Choosing SelectAction means "no decision", so the row is dropped from the
                 // pending set instead of stored.
-                if (actionType != ApprovalActionType.SelectAction)
+                if (actionType != ApprovalActionType.None)
                 {
                     // If the selected item is already added; if not, just add the item to the 'SelectedRFPsForApproval' collection
                     if (approval == null)
@@ -854,7 +854,7 @@ namespace CalbeNex.ViewModels
 
                 // Loop the ApprovalIds collection and add to the 'SelectedRFPsForApproval' collection
                 // if the selected option (actionType param) is not 'SelectAction'
-                if (actionType != ApprovalActionType.SelectAction)
+                if (actionType != ApprovalActionType.None)
                 {
                     foreach (SOWProposalRequestApprovalData approval in this.RFPApprovals)
                     {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using CalbeNex.Common.TelnotraSettings;
+using static CalbeNex.Common.TelnotraSettings;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.CommunityToolkit.ObjectModel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using CalbeNex.Models;
-using CalbeNex.ViewModels.Base;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 

@@ -47,7 +47,7 @@ namespace CalbeNex.ViewModels
 
                 // The attachments view model is reused from the generic attachments screen; the
                 // flag marks that it is hosted inside the SOW requisition detail page.
-                this.AttachmentsVM = new AttachmentsPageViewModel(reqID, (int)Common.RequisitionEntryType.RequisitionEntry, true, false, false, true, false, reqTypeID, attachmentID) { IsFromSowRequisitionViewDetailPageViewModel = true };
+                this.AttachmentsVM = new AttachmentsPageViewModel(reqID, (int)Common.Enums.ObjectType.Requisition, true, false, false, true, false, reqTypeID, attachmentID) { IsFromSowRequisitionViewDetailPageViewModel = true };
                 // The content view is resolved from the view model, so AttachmentsVM must be set
                 // before this line.
                 this.DetailContentView.Content = (View)AppNavigationService.GetContentView(this.AttachmentsVM);

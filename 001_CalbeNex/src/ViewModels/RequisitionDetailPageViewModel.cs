@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common;
+using Enums = CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -1020,7 +1021,7 @@ namespace CalbeNex.ViewModels
                 // FirstOrDefault fallback below always finds a tab.
                 MoreInfoOptions = new ObservableCollection<MoreInfoTab>()
                                   {
-                                      new Models.MoreInfoTab { IsSelectedTab = false, TabCaption=CultureUtility.GetResxNameByValue("Requirements"),TabID =(int)Enums.MoreInfoTabsEnum.Requirements },
+                                      new Models.MoreInfoTab { IsSelectedTab = false, TabCaption=CultureUtility.GetResxNameByValue("Requirements"),TabID =(int)Enums.DetailNeedMoreInfoType.Requirements },
                                     };
                 // The Competencies tab is added only when the requisition uses competencies.
                 if (RequisitionHeaderDetails.UseCompetency)
@@ -1029,7 +1030,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsSelectedTab = false,
                         TabCaption = CultureUtility.GetResxNameByValue("Competencies"),
-                        TabID = (int)Enums.MoreInfoTabsEnum.Competencies
+                        TabID = (int)Enums.DetailNeedMoreInfoType.Competencies
                     });
                 }
 
@@ -1038,42 +1039,42 @@ namespace CalbeNex.ViewModels
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Work_Schedule"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.WorkSchedule
+                    TabID = (int)Enums.DetailNeedMoreInfoType.WorkSchedule
                 });
 
                 MoreInfoOptions.Add(new MoreInfoTab
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Work_Location"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.WorkLocation
+                    TabID = (int)Enums.DetailNeedMoreInfoType.WorkLocation
                 });
 
                 MoreInfoOptions.Add(new MoreInfoTab
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Pricing"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.Price
+                    TabID = (int)Enums.DetailNeedMoreInfoType.Pricing
                 });
 
                 MoreInfoOptions.Add(new MoreInfoTab
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Managers"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.AssignedManagers
+                    TabID = (int)Enums.DetailNeedMoreInfoType.Managers
                 });
 
                 MoreInfoOptions.Add(new MoreInfoTab
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Attachments"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.Attachments
+                    TabID = (int)Enums.DetailNeedMoreInfoType.Attachments
                 });
 
                 MoreInfoOptions.Add(new MoreInfoTab
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.CustomFields
+                    TabID = (int)Enums.DetailNeedMoreInfoType.CustomFields
                 });
                 // The Submittals tab needs both the section flag from the response and the same
                 // permission check used for the compare button.
@@ -1083,7 +1084,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsSelectedTab = false,
                         TabCaption = CultureUtility.GetResxNameByValue("Submittals"),
-                        TabID = (int)Enums.MoreInfoTabsEnum.Submittals,
+                        TabID = (int)Enums.DetailNeedMoreInfoType.Submittals,
                     });
                 }
 
@@ -1091,7 +1092,7 @@ namespace CalbeNex.ViewModels
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Approval_History"),
-                    TabID = (int)Enums.MoreInfoTabsEnum.ApprovalHistory
+                    TabID = (int)Enums.DetailNeedMoreInfoType.ApprovalHistory
                 });
 
                 // When the session has no CustomPermissionMatrix, the Managed Projects tab is left
@@ -1102,7 +1103,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsSelectedTab = false,
                         TabCaption = CultureUtility.GetResxNameByValue("Managed_Projects"),
-                        TabID = (int)Enums.MoreInfoTabsEnum.ManagedProjects
+                        TabID = (int)Enums.DetailNeedMoreInfoType.MangedProject
                     });
                 }
 
@@ -1115,7 +1116,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsSelectedTab = false,
                         TabCaption = CultureUtility.GetResxNameByValue("View_Requisition_Notes"),
-                        TabID = (int)Enums.MoreInfoTabsEnum.ViewRequisitionNotes,
+                        TabID = (int)Enums.DetailNeedMoreInfoType.ViewRequisitionNotes,
                     });
 
                     // The submission notes tab appears only when there is a submission id, meaning
@@ -1126,7 +1127,7 @@ namespace CalbeNex.ViewModels
                         {
                             IsSelectedTab = false,
                             TabCaption = CultureUtility.GetResxNameByValue("View_Submission_Notes"),
-                            TabID = (int)Enums.MoreInfoTabsEnum.ViewSubmissionNotes,
+                            TabID = (int)Enums.DetailNeedMoreInfoType.ViewSubmissionNotes,
                         });
                     }
 
@@ -1137,7 +1138,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsSelectedTab = false,
                         TabCaption = CultureUtility.GetResxNameByValue("Notes"),
-                        TabID = (int)Enums.MoreInfoTabsEnum.Notes
+                        TabID = (int)Enums.DetailNeedMoreInfoType.NoteGrid
                     });
                 }
 

@@ -1,6 +1,5 @@
 using System;
 using CalbeNex.Models;
-using CalbeNex.ViewModels.Base;
 
 
 namespace CalbeNex.ViewModels

@@ -94,7 +94,7 @@ namespace CalbeNex.ViewModels
                                 // Plain users and supplier users go to different engagement list
                                 // pages for the same choice.
                                 case "viewengagement":
-                                    if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.ApplicationUserType.User)
+                                    if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.ClientUserType)
                                         AppNavigationService.NavigateTo(new ManageEngagementListPageViewModel(false, 0, 0, false));
                                     else
                                         AppNavigationService.NavigateTo(new SupplierManageEngagementListPageViewModel(false, 0, 0, false));

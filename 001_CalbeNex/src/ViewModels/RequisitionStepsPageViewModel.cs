@@ -194,7 +194,7 @@ namespace CalbeNex.ViewModels
             {
                 RequisitionStepPageViewModel stepsVM1 = CreateRequisitionStep(true,
                         CultureUtility.GetResxNameByValue("TOOLTIP_CREATEREQUISITION"), "icon_btn_decision_approve_2x",
-                        Color.FromHex("#B3444444"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        Color.FromHex("#B3444444"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM1));
                 stepCount++;
 
@@ -206,7 +206,7 @@ namespace CalbeNex.ViewModels
                 RequisitionStepPageViewModel stepsVM2 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("Requisition_Details"), imageName1,
                         Color.FromHex(imageColor1), isVisibleExpandableIcon: true,
-                        isImageDisabled: !isReqIdValid, tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        isImageDisabled: !isReqIdValid, tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM2));
                 stepCount++;
 
@@ -216,7 +216,7 @@ namespace CalbeNex.ViewModels
                     string imageColor = SOWRequisitionProgressBar.IsPreApprovalStepComplete ? "#428A77" : "#FB9800";
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("COM_PREAPPROVAL"), imageName,
-                            Color.FromHex(imageColor), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            Color.FromHex(imageColor), tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -238,7 +238,7 @@ namespace CalbeNex.ViewModels
                     }
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("Track_Codes"), visibilityRule ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                            visibilityRule ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            visibilityRule ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -247,14 +247,14 @@ namespace CalbeNex.ViewModels
                     bool visibilityRule = SOWRequisitionProgressBar.ServiceProviderAssigned;
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("Service_Provider"), visibilityRule ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                            visibilityRule ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            visibilityRule ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
 
                 RequisitionStepPageViewModel stepsVM5 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("MP_CONTACTS_TAB"), SOWRequisitionProgressBar.IsServiceProviderSignerContact ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                        SOWRequisitionProgressBar.IsServiceProviderSignerContact ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        SOWRequisitionProgressBar.IsServiceProviderSignerContact ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM5));
                 stepCount++;
 
@@ -270,7 +270,7 @@ namespace CalbeNex.ViewModels
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("LBL_SCOPEOFWORK"), imageName,
                              Color.FromHex(imageColor), (SOWRequisitionHistoryInfo != null && SOWRequisitionHistoryInfo.IsScopeofWorkHistoryAccess),
-                             true, !visibilityRule, tabID: RequisitionHistoryTabs.RequisitionScopeOfWorkTab);
+                             true, !visibilityRule, tabID: RequisitionHistoryTabs.ScopeofWork);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -292,7 +292,7 @@ namespace CalbeNex.ViewModels
                     string imageColor = visibilityRule2 ? "#428A77" : "#FB9800";
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("Attachments"), imageName,
-                             Color.FromHex(imageColor), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                             Color.FromHex(imageColor), tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -303,7 +303,7 @@ namespace CalbeNex.ViewModels
                     string imageColor = visibilityRule ? "#428A77" : "#FB9800";
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("STEP_LBL_QUESTIONNAIRE"), imageName,
-                            Color.FromHex(imageColor), isImageDisabled: !visibilityRule, tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            Color.FromHex(imageColor), isImageDisabled: !visibilityRule, tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -313,7 +313,7 @@ namespace CalbeNex.ViewModels
                 {
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("STEP_LBL_SUPPORTING_DOCUMENTS"), "icon_btn_pending_orange_2x",
-                            Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -337,7 +337,7 @@ namespace CalbeNex.ViewModels
                         RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                                 CultureUtility.GetResxNameByValue("Milestones"), imageName,
                                 Color.FromHex(imageColor), (SOWRequisitionHistoryInfo != null && SOWRequisitionHistoryInfo.IsMileStoneHistoryAccess),
-                                !visibilityRule, tabID: RequisitionHistoryTabs.Milestones);
+                                !visibilityRule, tabID: RequisitionHistoryTabs.Milestons);
                         RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                         stepCount++;
                     }
@@ -388,7 +388,7 @@ namespace CalbeNex.ViewModels
                     string imageColor = visibilityRule ? "#428A77" : "#FB9800";
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("LBL_SUPPLEMENTAL_CLAUSES"), imageName,
-                            Color.FromHex(imageColor), isImageDisabled: !visibilityRule, tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            Color.FromHex(imageColor), isImageDisabled: !visibilityRule, tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -398,7 +398,7 @@ namespace CalbeNex.ViewModels
                 {
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("LBL_SOW_DOCUMENT"), SOWRequisitionProgressBar.IsRedlineCompleted ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                            SOWRequisitionProgressBar.IsRedlineCompleted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), isImageDisabled: true, tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            SOWRequisitionProgressBar.IsRedlineCompleted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), isImageDisabled: true, tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -411,7 +411,7 @@ namespace CalbeNex.ViewModels
                     {
                         RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("Notes"), SOWRequisitionProgressBar.IsRequisitionSubmitted ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                            SOWRequisitionProgressBar.IsRequisitionSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), isImageDisabled: true, tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            SOWRequisitionProgressBar.IsRequisitionSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), isImageDisabled: true, tabID: RequisitionHistoryTabs.RequisitionDetails);
                         RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                         stepCount++;
                     }
@@ -419,7 +419,7 @@ namespace CalbeNex.ViewModels
                     {
                         RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("LBL_NOTES_AND_SUBMIT"), SOWRequisitionProgressBar.IsRequisitionSubmitted ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                            SOWRequisitionProgressBar.IsRequisitionSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), isImageDisabled: true, tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            SOWRequisitionProgressBar.IsRequisitionSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), isImageDisabled: true, tabID: RequisitionHistoryTabs.RequisitionDetails);
                         RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                         stepCount++;
                     }
@@ -430,7 +430,7 @@ namespace CalbeNex.ViewModels
                 {
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("Approvals"), "icon_btn_decision_approve_2x", Color.FromHex("#428A77"), isImageDisabled: true,
-                            tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                            tabID: RequisitionHistoryTabs.RequisitionDetails);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }
@@ -449,13 +449,13 @@ namespace CalbeNex.ViewModels
         {
             RequisitionStepPageViewModel stepsVM1 = CreateRequisitionStep(true,
                         CultureUtility.GetResxNameByValue("Requisition_Details"), "icon_btn_decision_approve_2x",
-                        Color.FromHex("#B3444444"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        Color.FromHex("#B3444444"), tabID: RequisitionHistoryTabs.RequisitionDetails);
             RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM1));
             stepCount++;
 
             RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("MP_CONTACTS_TAB"), SOWRequisitionProgressBar.IsServiceProviderSignerContact ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                        SOWRequisitionProgressBar.IsServiceProviderSignerContact ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        SOWRequisitionProgressBar.IsServiceProviderSignerContact ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
             RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
             stepCount++;
 
@@ -478,7 +478,7 @@ namespace CalbeNex.ViewModels
                 RequisitionStepPageViewModel stepsVM2 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("LBL_SCOPEOFWORK"), imageName1,
                          Color.FromHex(imageColor1), (SOWRequisitionHistoryInfo != null && SOWRequisitionHistoryInfo.IsScopeofWorkHistoryAccess),
-                         tabID: RequisitionHistoryTabs.RequisitionScopeOfWorkTab);
+                         tabID: RequisitionHistoryTabs.ScopeofWork);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM2));
                 stepCount++;
             }
@@ -519,7 +519,7 @@ namespace CalbeNex.ViewModels
                 RequisitionStepPageViewModel stepsVM3 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("Milestones"), imageName2,
                         Color.FromHex(imageColor2), (SOWRequisitionHistoryInfo != null && SOWRequisitionHistoryInfo.IsMileStoneHistoryAccess),
-                        tabID: RequisitionHistoryTabs.Milestones);
+                        tabID: RequisitionHistoryTabs.Milestons);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM3));
                 stepCount++;
             }
@@ -533,7 +533,7 @@ namespace CalbeNex.ViewModels
             string imageColor3 = visibilityRule3 ? "#428A77" : "#FB9800";
             RequisitionStepPageViewModel stepsVM4 = CreateRequisitionStep(false,
                     CultureUtility.GetResxNameByValue("Attachments"), imageName3,
-                    Color.FromHex(imageColor3), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                    Color.FromHex(imageColor3), tabID: RequisitionHistoryTabs.RequisitionDetails);
             RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM4));
             stepCount++;
 
@@ -547,19 +547,19 @@ namespace CalbeNex.ViewModels
                 string imageColor = visibilityRule ? "#428A77" : "#FB9800";
                 RequisitionStepPageViewModel stepsVM7 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("LBL_SUBMIT_BI"), imageName,
-                         Color.FromHex(imageColor), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                         Color.FromHex(imageColor), tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM7));
                 stepCount++;
 
                 RequisitionStepPageViewModel stepsVM5 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("LBL_SERVICE_PROVIDER_QUESTIONNAIRE"), SOWRequisitionProgressBar.SPQuestionnaireSubmitted ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                        SOWRequisitionProgressBar.SPQuestionnaireSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        SOWRequisitionProgressBar.SPQuestionnaireSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM5));
                 stepCount++;
 
                 RequisitionStepPageViewModel stepsVM6 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("STEP_LBL_SUPPORTING_DOCUMENTS"), SOWRequisitionProgressBar.SPDocumentSubmitted ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                        SOWRequisitionProgressBar.SPDocumentSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        SOWRequisitionProgressBar.SPDocumentSubmitted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM6));
                 stepCount++;
             }
@@ -589,14 +589,14 @@ namespace CalbeNex.ViewModels
             {
                 RequisitionStepPageViewModel stepsVM8 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("LBL_SOW_DOCUMENT"), SOWRequisitionProgressBar.IsRedlineCompleted ? "icon_btn_decision_approve_2x" : "icon_btn_pending_orange_2x",
-                        SOWRequisitionProgressBar.IsRedlineCompleted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        SOWRequisitionProgressBar.IsRedlineCompleted ? Color.FromHex("#428A77") : Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
                 RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM8));
                 stepCount++;
             }
             // For service providers, the final Notes row is always drawn as pending.
             RequisitionStepPageViewModel stepsVM9 = CreateRequisitionStep(false,
                         CultureUtility.GetResxNameByValue("Notes"), "icon_btn_pending_orange_2x",
-                        Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetailTab);
+                        Color.FromHex("#FB9800"), tabID: RequisitionHistoryTabs.RequisitionDetails);
             RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM9));
             stepCount++;
         }
@@ -608,7 +608,7 @@ namespace CalbeNex.ViewModels
         /// step opens.
         /// </summary>
         private RequisitionStepPageViewModel CreateRequisitionStep(bool isVisibleNormalFrame, string stepValueCaption, string stepImageName,
-           Color stepNamesColor, bool isVisibleExpandableIcon = false, bool isImageDisabled = false, bool isStepCaptionVisible = true, bool isFrameExpanded = false, RequisitionHistoryTabs tabID = RequisitionHistoryTabs.RequisitionDetailTab)
+           Color stepNamesColor, bool isVisibleExpandableIcon = false, bool isImageDisabled = false, bool isStepCaptionVisible = true, bool isFrameExpanded = false, RequisitionHistoryTabs tabID = RequisitionHistoryTabs.RequisitionDetails)
         {
             // The step view model is constructed outside the try, so SelectedSowRequisitionItem
             // must not be null here. Only the property settings after it are covered by the catch.

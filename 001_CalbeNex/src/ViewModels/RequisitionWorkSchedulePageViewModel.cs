@@ -1,7 +1,6 @@
 using System;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using CalbeNex.ViewModels.Base;
 
 
 namespace CalbeNex.ViewModels

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
-using CalbeNex.ViewModels.Common;
 using CalbeNex.Views;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -250,7 +249,7 @@ namespace CalbeNex.ViewModels
                 {
                     LoggedonUser = App.UserSession.LoggedonUser
                 };
-                await ServiceCaller.CallHostService<DownloadResourceAcknowledgementRequest, DownloadAttachmentResponse>(request, RequestIdentifier.DownloadResourceAcknowledgementRequest.ToString(), (response) =>
+                await ServiceCaller.CallHostService<DownloadResourceAcknowledgementRequest, DownloadAttachmentResponse>(request, HostServices.RESOURCE_ACKNOWLDGEMENT_DOWNLOAD_REQUEST, (response) =>
                 {
                     try
                     {
@@ -311,7 +310,7 @@ namespace CalbeNex.ViewModels
                 request.LoggedonUser = App.UserSession.LoggedonUser;
                 // The call is not awaited, so the constructor returns before the response arrives.
                 // Everything after it happens in the callback.
-                ServiceCaller.CallHostService<ResourceAcknowledgementRequest, ResourceAcknowledgementResponse>(request, RequestIdentifier.ResourceAcknowledgementRequest.ToString(), (r) =>
+                ServiceCaller.CallHostService<ResourceAcknowledgementRequest, ResourceAcknowledgementResponse>(request, HostServices.RESOURCE_ACKNOWLDGEMENT_REQUEST, (r) =>
                 {
                     try
                     {
@@ -375,7 +374,7 @@ namespace CalbeNex.ViewModels
                     // Each successful save returns the next pending message, if there is one. The
                     // screen then shows one document after another until the server reports that
                     // none are pending.
-                    ServiceCaller.CallHostService<SaveResourceAcknowledgementAcceptanceRequest, SaveResourceAcknowledgementAcceptanceResponse>(saveResourceAcknowledgementAcceptanceRequest, RequestIdentifier.SaveResourceAcknowledgementAcceptanceRequest.ToString(), (r) =>
+                    ServiceCaller.CallHostService<SaveResourceAcknowledgementAcceptanceRequest, SaveResourceAcknowledgementAcceptanceResponse>(saveResourceAcknowledgementAcceptanceRequest, HostServices.SAVE_RESOURCE_ACKNOWLDGEMENT_ACCEPTANCE_REQUEST, (r) =>
                     {
                         try
                         {

@@ -1,4 +1,3 @@
-using Sharpnado.Shadows;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,6 +10,8 @@ using Xamarin.Forms.Internals;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// View model for the onboarding documents screen. It builds the pending, counter-signature,
     /// completed and per-section grids in code from ResourceDocumentInfoResponse, and routes taps

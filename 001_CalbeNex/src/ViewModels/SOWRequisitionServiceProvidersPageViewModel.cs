@@ -1,7 +1,7 @@
 namespace CalbeNex.ViewModels
 {
     using System;
-    using CalbeNex.App;
+    using static CalbeNex.App;
     using CalbeNex.Models;
 
     /// <summary>

@@ -99,7 +99,7 @@ namespace CalbeNex.ViewModels
                             {
                                 NavigateToSupplierEngagementListPage();
                             }
-                            else if (_objectType == Common.Enums.ObjectType.RequisitionFile)
+                            else if (_objectType == Common.Enums.ObjectType.RequiredDocuments)
                             {
                                 AppNavigationService.NavigateTo(new DocumentsListPageViewModel(1));
                             }
@@ -136,7 +136,7 @@ namespace CalbeNex.ViewModels
                 ObjectID = (int)objectType,
                 LoggedonUser = App.UserSession.LoggedonUser
             };
-            ServiceCaller.CallHostService<VendorContactsByContactIDRequest, VendorContactsByContactIDResponse>(request, ServiceURL.GetVendorContactsByContactIDRequest, response =>
+            ServiceCaller.CallHostService<VendorContactsByContactIDRequest, VendorContactsByContactIDResponse>(request, HostServices.GET_VENDORCONTACTS_BY_CONTACTID_REQUEST, response =>
              {
                  try
                  {
@@ -204,7 +204,7 @@ namespace CalbeNex.ViewModels
                 VendorID = SelectedAgreement.VendorID,
                 LoggedonUser = App.UserSession.LoggedonUser
             };
-            ServiceCaller.CallHostService<AgreementLevelPermissionsRequest, AgreementLevelPermissionsResponse>(request, ServiceURL.GetAgreementLevelPermissionsRequest, response =>
+            ServiceCaller.CallHostService<AgreementLevelPermissionsRequest, AgreementLevelPermissionsResponse>(request, HostServices.GET_AGREEMENT_LEVEL_PERMISSIONS_REQUEST, response =>
             {
                 try
                 {
@@ -270,7 +270,7 @@ namespace CalbeNex.ViewModels
                 ReqTypeId = "1",
                 LoggedonUser = App.UserSession.LoggedonUser
             };
-            ServiceCaller.CallHostService<RequisitionSelectionRequest, RequisitionSelectionResponse>(request, ServiceURL.GetRequisitionTypesRequest, r =>
+            ServiceCaller.CallHostService<RequisitionSelectionRequest, RequisitionSelectionResponse>(request, HostServices.GET_REQUISITION_TYPES_REQUEST, r =>
             {
                 try
                 {
@@ -444,7 +444,7 @@ namespace CalbeNex.ViewModels
                     ReqTypeId = "2",
                     LoggedonUser = App.UserSession.LoggedonUser
                 };
-                ServiceCaller.CallHostService<RequisitionSelectionRequest, RequisitionSelectionResponse>(request, ServiceURL.GetRequisitionTypesRequest, r =>
+                ServiceCaller.CallHostService<RequisitionSelectionRequest, RequisitionSelectionResponse>(request, HostServices.GET_REQUISITION_TYPES_REQUEST, r =>
                 {
                     try
                     {

@@ -136,7 +136,7 @@ namespace CalbeNex.ViewModels
                 request.DeviceToken = App.DeviceToken;
                 request.UserID = selectedRole.UserID;
                 request.UserRoleID = selectedRole.UserTypeID;
-                ServiceCaller.CallHostService<SwitchRoleRequest, LoginResponse>(request, RequestIdentifier.SwitchRoleRequest.ToString(), (r) =>
+                ServiceCaller.CallHostService<SwitchRoleRequest, LoginResponse>(request, HostServices.SWITCH_ROLE_REQUEST, (r) =>
                 {
                     try
                     {

@@ -4,7 +4,6 @@ using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using CalbeNex.Views;
-using CalbeNex.Views.Common;
 using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Web.Services.Description;
 using Xamarin.Forms;
 using CalbeNex.Models;
 using System.Collections.ObjectModel;

@@ -427,81 +427,81 @@ namespace CalbeNex.ViewModels
             // The type caption comes from the selected line item, not from the response.
             SmartContentPageLabel typeLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Type"), AutomationId = "ServiceInvoiceLineItemDetailTypeLabel", Text = this.LineItemTypeName };
             Grid.SetRow(typeLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(typeLabel);
+            this.DetailsGrid.Children.Add(typeLabel);
             currentRowNumber = currentRowNumber + 1;
 
             // Null-conditional access lets each label take null data instead of throwing when the
             // response is missing.
             WELNEVIKLabel poLineItemTitleLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.POLineItemTitle, AutomationId = "ServiceInvoiceLineItemDetailPOLineItemTitleLabel", PageType = "Detail" };
             Grid.SetRow(poLineItemTitleLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(poLineItemTitleLabel);
+            this.DetailsGrid.Children.Add(poLineItemTitleLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel descriptionLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.Description, AutomationId = "ServiceInvoiceLineItemDetailDescriptionLabel", PageType = "Detail" };
             Grid.SetRow(descriptionLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(descriptionLabel);
+            this.DetailsGrid.Children.Add(descriptionLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel trackCodeLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.TrackCode, AutomationId = "ServiceInvoiceLineItemDetailTrackCodeLabel", PageType = "Detail" };
             Grid.SetRow(trackCodeLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(trackCodeLabel);
+            this.DetailsGrid.Children.Add(trackCodeLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel categoryDescriptionLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.CategoryDescription, AutomationId = "ServiceInvoiceLineItemDetailCategoryDescriptionLabel", PageType = "Detail" };
             Grid.SetRow(categoryDescriptionLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(categoryDescriptionLabel);
+            this.DetailsGrid.Children.Add(categoryDescriptionLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel rateCardIDLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.RateCardID, AutomationId = "ServiceInvoiceLineItemDetailRateCardIDLabel", PageType = "Detail" };
             Grid.SetRow(rateCardIDLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(rateCardIDLabel);
+            this.DetailsGrid.Children.Add(rateCardIDLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel rateLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.Rate, AutomationId = "ServiceInvoiceLineItemDetailRateLabel", PageType = "Detail" };
             Grid.SetRow(rateLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(rateLabel);
+            this.DetailsGrid.Children.Add(rateLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel unitsLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.Units, AutomationId = "ServiceInvoiceLineItemDetailUnitsLabel", PageType = "Detail" };
             Grid.SetRow(unitsLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(unitsLabel);
+            this.DetailsGrid.Children.Add(unitsLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel taxPercentLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.TaxPercent, AutomationId = "ServiceInvoiceLineItemDetailTaxPercentLabel", PageType = "Detail" };
             Grid.SetRow(taxPercentLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(taxPercentLabel);
+            this.DetailsGrid.Children.Add(taxPercentLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel postalCodeLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.PostalCode, AutomationId = "ServiceInvoiceLineItemDetailPostalCodeLabel", PageType = "Detail" };
             Grid.SetRow(postalCodeLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(postalCodeLabel);
+            this.DetailsGrid.Children.Add(postalCodeLabel);
             currentRowNumber = currentRowNumber + 1;
 
             WELNEVIKLabel unitsOfMeasureCodeLabel = new WELNEVIKLabel { WELNEVIKData = this.LineItemDetailResponse?.UnitsOfMeasure, AutomationId = "ServiceInvoiceLineItemDetailUnitsOfMeasureLabel", PageType = "Detail" };
             Grid.SetRow(unitsOfMeasureCodeLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(unitsOfMeasureCodeLabel);
+            this.DetailsGrid.Children.Add(unitsOfMeasureCodeLabel);
             currentRowNumber = currentRowNumber + 1;
 
             // The section header takes a row of its own between the item fields and the three
             // amount rows.
             SectionHeaderWrapper totalTitleLabel = new SectionHeaderWrapper { Caption = CultureUtility.GetResxNameByValue("Total") };
             Grid.SetRow(totalTitleLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(totalTitleLabel);
+            this.DetailsGrid.Children.Add(totalTitleLabel);
             currentRowNumber = currentRowNumber + 1;
 
             SmartContentPageLabel subTotalLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Sub_total"), AutomationId = "ServiceInvoiceLineItemDetailTypeLabel", Text = this.LineItemDetailResponse?.PreTaxSubtotal?.FieldValue };
             Grid.SetRow(subTotalLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(subTotalLabel);
+            this.DetailsGrid.Children.Add(subTotalLabel);
             currentRowNumber = currentRowNumber + 1;
 
             SmartContentPageLabel taxLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Tax"), AutomationId = "ServiceInvoiceLineItemDetailTypeLabel", Text = this.LineItemDetailResponse?.TaxAmount?.FieldValue };
             Grid.SetRow(taxLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(taxLabel);
+            this.DetailsGrid.Children.Add(taxLabel);
             currentRowNumber = currentRowNumber + 1;
 
             SmartContentPageLabel totalAmountLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Total"), AutomationId = "ServiceInvoiceLineItemDetailTypeLabel", Text = this.LineItemDetailResponse?.TotalAmount?.FieldValue };
             Grid.SetRow(totalAmountLabel, currentRowNumber);
-            _ = this.DetailsGrid.Children.Add(totalAmountLabel);
+            this.DetailsGrid.Children.Add(totalAmountLabel);
             currentRowNumber = currentRowNumber + 1;
 
             this.DetailsStackLayout.Children.Add(this.DetailsGrid);
@@ -640,7 +640,7 @@ namespace CalbeNex.ViewModels
         {
             var btnCancel = new Button() { Text = CultureUtility.GetResxNameByValue("Cancel"), Style = Application.Current.Resources["formPage_button"] as Style, AutomationId = "ServiceInvoiceLineItemDetailCancelButton", IsEnabled = true, Command = this.GoBackCommand };
             Grid.SetColumn(btnCancel, col);
-            _ = this.FooterButtonsContent.Children.Add(btnCancel);
+            this.FooterButtonsContent.Children.Add(btnCancel);
         }
 
         /// <summary>
@@ -650,7 +650,7 @@ namespace CalbeNex.ViewModels
         {
             var btnAssignTrackCode = new Button() { Text = CultureUtility.GetResxNameByValue("Assign_Track_Code"), Style = Application.Current.Resources["formPage_buttonPrimary"] as Style, Command = this.AssignTrackCodeCommand, AutomationId = "ServiceInvoiceLineItemDetailAssignTrackCodeButton", IsEnabled = true };
             Grid.SetColumn(btnAssignTrackCode, col);
-            _ = this.FooterButtonsContent.Children.Add(btnAssignTrackCode);
+            this.FooterButtonsContent.Children.Add(btnAssignTrackCode);
         }
 
         /// <summary>
@@ -660,7 +660,7 @@ namespace CalbeNex.ViewModels
         {
             var btnVeto = new Button() { Text = CultureUtility.GetResxNameByValue("Veto"), Style = Application.Current.Resources["formPage_buttonGreen"] as Style, Command = this.VetoCommand, AutomationId = "ServiceInvoiceLineItemDetailVetoButton", IsEnabled = true };
             Grid.SetColumn(btnVeto, col);
-            _ = this.FooterButtonsContent.Children.Add(btnVeto);
+            this.FooterButtonsContent.Children.Add(btnVeto);
         }
         #endregion
     }

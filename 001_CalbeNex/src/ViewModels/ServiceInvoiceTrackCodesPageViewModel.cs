@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;

@@ -6,6 +6,7 @@ using System.Windows.Input;
 using Xamarin.Forms;
 
 using CalbeNex.Common.Enums;
+using Enums = CalbeNex.Common.Enums;
 using CalbeNex.Models;
 using CalbeNex.CoreServices;
 using CalbeNex.Controls;
@@ -77,7 +78,7 @@ namespace CalbeNex.ViewModels
                 GetRequisitionDetails();
                 // This shows the header scroll view straight away. It stays empty until the header
                 // request succeeds and LoadSOWReqDetailsGrid fills it in.
-                LoadNMIOptionsData((int)MoreInfoDataSource.UNDEFINED);
+                LoadNMIOptionsData((int)DetailNeedMoreInfoType.DetailGrid);
             }
             catch (Exception ex)
             {
@@ -307,7 +308,7 @@ namespace CalbeNex.ViewModels
                         {
                             try
                             {
-                                LoadNMIOptionsData((int)MoreInfoDataSource.UNDEFINED);
+                                LoadNMIOptionsData((int)DetailNeedMoreInfoType.DetailGrid);
                             }
                             catch (Exception ex)
                             {
@@ -462,7 +463,7 @@ namespace CalbeNex.ViewModels
                         {
                             try
                             {
-                                ApproveOrDeclineSOWRequisition((int)Enums.ApprovalActionType.Declined);
+                                ApproveOrDeclineSOWRequisition((int)Enums.ApprovalActionType.Decline);
                             }
                             catch (Exception ex)
                             {
@@ -485,7 +486,7 @@ namespace CalbeNex.ViewModels
                         {
                             try
                             {
-                                ApproveOrDeclineSOWRequisition((int)Enums.ApprovalActionType.Approved);
+                                ApproveOrDeclineSOWRequisition((int)Enums.ApprovalActionType.Approve);
                             }
                             catch (Exception ex)
                             {
@@ -514,7 +515,7 @@ namespace CalbeNex.ViewModels
                          // CancelNote ends up holding the note of the last matching row, and that
                          // note is what the empty-note check in CallApproveDeclineServices looks
                          // at.
-                         List<ApproveOrDeclineSOWRequisition> approveDeclineOrders = SelectedApproveOrDeclineSOWReq.Where(item => item.SelectedActionType == Enums.ApprovalActionType.Declined).ToList();
+                         List<ApproveOrDeclineSOWRequisition> approveDeclineOrders = SelectedApproveOrDeclineSOWReq.Where(item => item.SelectedActionType == Enums.ApprovalActionType.Decline).ToList();
                          foreach (DeclineReason DeclineItem in DeclineReasons)
                          {
                              foreach (ApproveOrDeclineSOWRequisition order in approveDeclineOrders)
@@ -529,7 +530,7 @@ namespace CalbeNex.ViewModels
                          }
                          // This callback clears IsBusy and then shows the decline result.
                          // CallApproveDeclineServices also clears it in its finally block.
-                         CallApproveDeclineServices(approveDeclineOrders, (int)Enums.ApprovalActionType.Declined, result =>
+                         CallApproveDeclineServices(approveDeclineOrders, (int)Enums.ApprovalActionType.Decline, result =>
                          {
                              IsBusy = false;
                              CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Decline"), false, false);
@@ -657,8 +658,8 @@ namespace CalbeNex.ViewModels
                                 // This path runs only when the service returned no decline
                                 // reasons. CancelReasons then keeps whatever it held before, which
                                 // feeds the note check in CallApproveDeclineServices.
-                                List<ApproveOrDeclineSOWRequisition> approveDeclineSOWReq = SelectedApproveOrDeclineSOWReq.Where(item => item.SelectedActionType == Enums.ApprovalActionType.Declined).ToList();
-                                CallApproveDeclineServices(approveDeclineSOWReq, (int)Enums.ApprovalActionType.Declined, result =>
+                                List<ApproveOrDeclineSOWRequisition> approveDeclineSOWReq = SelectedApproveOrDeclineSOWReq.Where(item => item.SelectedActionType == Enums.ApprovalActionType.Decline).ToList();
+                                CallApproveDeclineServices(approveDeclineSOWReq, (int)Enums.ApprovalActionType.Decline, result =>
                                 {
                                     CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Decline"), false, false);
                                 });
@@ -688,7 +689,7 @@ namespace CalbeNex.ViewModels
             // One DeclineReason row is built per declined requisition, and PkID carries the
             // RequisitionID so that DeclineProcessCommand can map the chosen reason back. When
             // nothing is marked Declined, no popup is shown.
-            List<ApproveOrDeclineSOWRequisition> approveSOWReq = SelectedApproveOrDeclineSOWReq.Where(x => x.SelectedActionType == Enums.ApprovalActionType.Declined).ToList();
+            List<ApproveOrDeclineSOWRequisition> approveSOWReq = SelectedApproveOrDeclineSOWReq.Where(x => x.SelectedActionType == Enums.ApprovalActionType.Decline).ToList();
             if (approveSOWReq.Any())
             {
                 DeclineReasons = new ObservableCollection<DeclineReason>();
@@ -738,13 +739,13 @@ namespace CalbeNex.ViewModels
                     ReqEndDate = Convert.ToDateTime(SelectedSowRequisitionItem.ReqEndDate),
                     ReqName = SelectedSowRequisitionItem.ReqName,
                     ApprovalStepID = SelectedSowRequisitionItem.ApprovalStepId.GetValueOrDefault(),
-                    SelectedActionType = actionTypeID == 1 ? Enums.ApprovalActionType.Approved : Enums.ApprovalActionType.Declined
+                    SelectedActionType = actionTypeID == 1 ? Enums.ApprovalActionType.Approve : Enums.ApprovalActionType.Decline
                 });
                 // Approve is sent immediately. Decline first fetches the reasons, which may open
                 // the reason popup before anything is sent.
                 if (actionTypeID == 1)
                 {
-                    CallApproveDeclineServices(SelectedApproveOrDeclineSOWReq.ToList(), (int)Enums.ApprovalActionType.Approved, result =>
+                    CallApproveDeclineServices(SelectedApproveOrDeclineSOWReq.ToList(), (int)Enums.ApprovalActionType.Approve, result =>
                     {
                         CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Approve"), false, true);
                     });
@@ -776,7 +777,7 @@ namespace CalbeNex.ViewModels
             // The successes and failures are reported only for items whose action matches the
             // popup kind. ISApproveMessage true selects the Approved items, and false selects the
             // Declined ones.
-            List<ApproveOrDeclineSOWRequisition> approveOrders = SelectedApproveOrDeclineSOWReq.Where(item => (int)item.SelectedActionType == (ISApproveMessage ? (int)Enums.ApprovalActionType.Approved : (int)Enums.ApprovalActionType.Declined)).ToList();
+            List<ApproveOrDeclineSOWRequisition> approveOrders = SelectedApproveOrDeclineSOWReq.Where(item => (int)item.SelectedActionType == (ISApproveMessage ? (int)Enums.ApprovalActionType.Approve : (int)Enums.ApprovalActionType.Decline)).ToList();
             TelnotraApprovalPopup telnotraApprovalPopup = new TelnotraApprovalPopup(hasDeclines, false)
             {
                 HeaderCaption = title
@@ -859,7 +860,7 @@ namespace CalbeNex.ViewModels
             // given. In that case IsBusy is never set and the callback never runs, so whatever
             // popup is open stays as it is. When CancelReasons is empty, a decline goes through
             // without a note.
-            if (CancelReasons.Any() && actionTypeID == (int)Enums.ApprovalActionType.Declined && string.IsNullOrEmpty(CancelNote))
+            if (CancelReasons.Any() && actionTypeID == (int)Enums.ApprovalActionType.Decline && string.IsNullOrEmpty(CancelNote))
             {
                 DialogService.ShowError(CultureUtility.GetResxNameByValue("Validation_Necessary_Comments"), "");
                 return;
@@ -1174,47 +1175,47 @@ namespace CalbeNex.ViewModels
         {
             IsFooterContentButtonsVisible = false;
 
-            // The tab ID is cast to MoreInfoDataSource. The TabID numbers in LoadMoreInfoData must
+            // The tab ID is cast to DetailNeedMoreInfoType. The TabID numbers in LoadMoreInfoData must
             // match these cases, and any ID without a case falls through to default.
-            switch ((MoreInfoDataSource)nmiOption)
+            switch ((DetailNeedMoreInfoType)nmiOption)
             {
-                case MoreInfoDataSource.UNDEFINED:
+                case DetailNeedMoreInfoType.DetailGrid:
                     // UNDEFINED returns to the header view and clears SecondaryClicked.
                     DetailContentView.Content = SOWReqDetailsContentScrollview;
                     SecondaryClicked = false;
                     break;
-                case MoreInfoDataSource.ENGAGEMENTDETAILS:
+                case DetailNeedMoreInfoType.EngagementDetails:
                     DetailContentView.Content = AppNavigationService.GetContentView(new SOWRequisitionEngagementDetailPageViewModel(SelectedSowRequisitionItem.ReqID));
                     break;
-                case MoreInfoDataSource.CUSTOMFIELDS:
+                case DetailNeedMoreInfoType.CustomFields:
                     // Custom fields load asynchronously and replace DetailContentView itself when
                     // the response arrives, unlike the other cases, which set its Content.
                     GetSOWRequisitionCustomFields();
                     break;
-                case MoreInfoDataSource.MANAGERS:
+                case DetailNeedMoreInfoType.Managers:
                     DetailContentView.Content = AppNavigationService.GetContentView(new SowRequisitionAssignedManagersListPageViewModel(SelectedSowRequisitionItem.ReqID));
                     break;
-                case MoreInfoDataSource.VIEWTRACKCODE:
+                case DetailNeedMoreInfoType.TrackCodes:
                     DetailContentView.Content = AppNavigationService.GetContentView(new SowTrackCodeListPageViewModel(SelectedSowRequisitionItem.ReqID));
                     break;
-                case MoreInfoDataSource.SERVICEPROVIDER:
+                case DetailNeedMoreInfoType.ServiceProvider:
                     DetailContentView.Content = AppNavigationService.GetContentView(new SOWRequisitionServiceProvidersPageViewModel(SelectedSowRequisitionItem.ReqID));
                     break;
-                case MoreInfoDataSource.ATTACHMENTS:
+                case DetailNeedMoreInfoType.Attachments:
                     DetailContentView.Content = AppNavigationService.GetContentView(new RequisitionAttachmentsPageViewModel(SelectedSowRequisitionItem.ReqID, 0));
                     break;
-                case MoreInfoDataSource.APPROVALHISTORY:
+                case DetailNeedMoreInfoType.ApprovalHistory:
                     DetailContentView.Content = AppNavigationService.GetContentView(new ApprovalHistoryPageViewModel((int)PositionDetailSourceListType.SOWREQ, SelectedSowRequisitionItem.ReqID));
                     break;
-                case MoreInfoDataSource.EMPLOYEES:
+                case DetailNeedMoreInfoType.WorkLocation:
                     DetailContentView.Content = AppNavigationService.GetContentView(new RequisitionWorkLocationPageViewModel(SelectedSowRequisitionItem.ReqID, 1));
                     break;
-                case MoreInfoDataSource.NOTES:
+                case DetailNeedMoreInfoType.NoteGrid:
                     // The notes page reads its context from App.ApplicationDataViewModel, so this
                     // must be assigned before the notes view model is created.
                     App.ApplicationDataViewModel = new Note()
                     {
-                        ObjectID = (int)Enums.ObjectIDs.SOWREQUISITIONS,
+                        ObjectID = (int)Enums.ObjectType.SOWRequisition,
                         PKID = SelectedSowRequisitionItem.ReqID,
                         RequisitionTypeID = SelectedSowRequisitionItem.RequisitionTypeID,
                         ClientID = App.UserSession.CurrentUserInfo.ClientID,
@@ -1242,7 +1243,7 @@ namespace CalbeNex.ViewModels
             {
                 new MoreInfoTab()
                 {
-                    // Each TabID is passed to LoadNMIOptionsData as a MoreInfoDataSource value, so
+                    // Each TabID is passed to LoadNMIOptionsData as a DetailNeedMoreInfoType value, so
                     // changing a number here changes which view the tab opens.
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Engagement_Details"),
@@ -1269,7 +1270,7 @@ namespace CalbeNex.ViewModels
             };
             // The service provider and attachment tabs are added only when the permission check
             // passes, so the list length and order depend on the user.
-            if (PermissionCheck.HasPermission("evvalor.com/vms/sowrequisitions/restrictserviceprovider", SelectedSowRequisitionItem.RequisitionTypeID, (int)Enums.SecurityPostionBills.AddEditDelete, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/sowrequisitions/restrictserviceprovider", SelectedSowRequisitionItem.RequisitionTypeID, (int)Enums.Module.SOWRequisitions, false))
             {
                 MoreInfoOptions.Add(new MoreInfoTab()
                 {
@@ -1278,7 +1279,7 @@ namespace CalbeNex.ViewModels
                     TabID = 24
                 });
             }
-            if (PermissionCheck.HasPermission("evvalor.com/vms/sowrequisitions/restrictattachment", SelectedSowRequisitionItem.RequisitionTypeID, (int)Enums.SecurityPostionBills.AddEditDelete, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/sowrequisitions/restrictattachment", SelectedSowRequisitionItem.RequisitionTypeID, (int)Enums.Module.SOWRequisitions, false))
             {
 
                 MoreInfoOptions.Add(new MoreInfoTab()

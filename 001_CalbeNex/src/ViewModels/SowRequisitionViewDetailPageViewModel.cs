@@ -3,11 +3,11 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using CalbeNex.ViewModels.Base;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -257,7 +257,7 @@ namespace CalbeNex.ViewModels
             IsFooterContentButtonsVisible = false;
             switch (nmiOption)
             {
-                case (int)MoreInfo.Overview:
+                case (int)DetailNeedMoreInfoType.DetailGrid:
                     {
                         // The overview reuses the scroll view built from the last response rather
                         // than rebuilding it.
@@ -265,11 +265,11 @@ namespace CalbeNex.ViewModels
                         SecondaryClicked = false;
                     }
                     break;
-                case (int)MoreInfo.Attachments:
+                case (int)DetailNeedMoreInfoType.Attachments:
                     {
                         // A new attachments view model is built on every switch to this tab. Any
                         // state held by the previous one is dropped.
-                        AttachmentsVM = new AttachmentsPageViewModel(SelectedSowRequisitionItem.ReqID, (int)RequistionType.StandardSOW, true, false, true, true, true, SelectedSowRequisitionItem.ReqTypeID)
+                        AttachmentsVM = new AttachmentsPageViewModel(SelectedSowRequisitionItem.ReqID, (int)RequisitionType.StatementOfWork, true, false, true, true, true, SelectedSowRequisitionItem.ReqTypeID)
                         {
                             IsFromSowRequisitionViewDetailPageViewModel = true,
                             ReqStatusID = SelectedSowRequisitionItem.ReqStatusID
@@ -279,7 +279,7 @@ namespace CalbeNex.ViewModels
                         DetailContentView.Content = AppNavigationService.GetContentView(AttachmentsVM);
                     }
                     break;
-                case (int)MoreInfo.Steps:
+                case (int)DetailNeedMoreInfoType.RequisitionSteps:
                     {
                         // This is rebuilt on every switch, like the attachments view model.
                         RequisitionStepsVM = new RequisitionStepsPageViewModel(SelectedSowRequisitionItem);
@@ -342,11 +342,11 @@ namespace CalbeNex.ViewModels
                                                                                                                     // LoadMoreInfoData always seeds an Attachments tab,
                                                                                                                     // so this lookup finds it. The null check below only
                                                                                                                     // guards the caption.
-                                                                                                                    var attachmentNodeSelected = MoreInfoOptions.Where(item => item.TabID == (int)MoreInfo.Attachments).FirstOrDefault();
+                                                                                                                    var attachmentNodeSelected = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
                                                                                                                     secondaryTab = attachmentNodeSelected;
                                                                                                                     SecondaryCaption = secondaryTab != null ? secondaryTab.TabCaption : string.Empty;
                                                                                                                     SecondaryClicked = true;
-                                                                                                                    LoadNMIOptionsData((int)MoreInfo.Attachments);
+                                                                                                                    LoadNMIOptionsData((int)DetailNeedMoreInfoType.Attachments);
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
@@ -560,11 +560,11 @@ namespace CalbeNex.ViewModels
                                                                                                                 LoadMoreInfoData();
                                                                                                                 if (_needToPerformActionRequiredActionFromAttachmentTab) //From Home page on Selecting requistions in 'Attachments - Action Required' section
                                                                                                                 {
-                                                                                                                    var attachmentNodeSelected = MoreInfoOptions.Where(item => item.TabID == (int)MoreInfo.Attachments).FirstOrDefault();
+                                                                                                                    var attachmentNodeSelected = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
                                                                                                                     secondaryTab = attachmentNodeSelected;
                                                                                                                     SecondaryCaption = secondaryTab != null ? secondaryTab.TabCaption : string.Empty;
                                                                                                                     SecondaryClicked = true;
-                                                                                                                    LoadNMIOptionsData((int)MoreInfo.Attachments);
+                                                                                                                    LoadNMIOptionsData((int)DetailNeedMoreInfoType.Attachments);
                                                                                                                 }
                                                                                                                 else
                                                                                                                 {
@@ -721,13 +721,13 @@ namespace CalbeNex.ViewModels
         {
             MoreInfoOptions = new ObservableCollection<MoreInfoTab>()
             {
-                new MoreInfoTab{IsSelectedTab=false,TabCaption=CultureUtility.GetResxNameByValue("Attachments"),TabID = (int)MoreInfo.Attachments },
+                new MoreInfoTab{IsSelectedTab=false,TabCaption=CultureUtility.GetResxNameByValue("Attachments"),TabID = (int)DetailNeedMoreInfoType.Attachments },
             };
 
             // Only user types 2 and 10 get the Steps tab.
             if (App.UserSession.CurrentUserInfo.UserTypeID == 2 || App.UserSession.CurrentUserInfo.UserTypeID == 10)
             {
-                MoreInfoOptions.Add(new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Requisitions_Steps"), TabID = (int)MoreInfo.Steps });
+                MoreInfoOptions.Add(new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Requisitions_Steps"), TabID = (int)DetailNeedMoreInfoType.RequisitionSteps });
             }
 
             // A tab already picked stays the secondary tab. Otherwise the first option,

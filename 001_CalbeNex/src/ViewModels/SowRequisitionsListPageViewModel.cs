@@ -526,8 +526,8 @@ namespace CalbeNex.ViewModels
                 request.SortColumnName = this.FilterSowRequisitionsListPageVM.SortBy;
                 request.IsSortInAscendingOrder = this.FilterSowRequisitionsListPageVM.IsSortInAscendingOrder;
 
-                ServiceCaller.CallHostService<FilterSOWRequisitionsListRequest, SOWRequisitionsListResponse>(request, serviceName: "FilterSOWRequisitionsListRequest",
-                    myMethod: (SOWRequisitionsListResponse sowRequisitionResponse) =>
+                ServiceCaller.CallHostService<FilterSOWRequisitionsListRequest, SOWRequisitionsListResponse>(request, methodName: "FilterSOWRequisitionsListRequest",
+                    callback: (SOWRequisitionsListResponse sowRequisitionResponse) =>
                     {
                         try
                         {

@@ -10,7 +10,6 @@ using CalbeNex.Controls;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using static CalbeNex.Models.KeyValueEnums;
 
 namespace CalbeNex.ViewModels
 {
@@ -263,7 +262,7 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        CallApproveDeclienMethod((int)ApprovalStatusType.Rejectt);
+                        CallApproveDeclienMethod((int)ApprovalActionType.Decline);
                     }
                     catch (Exception ex)
                     {
@@ -285,7 +284,7 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        CallApproveDeclienMethod((int)ApprovalStatusType.Approved);
+                        CallApproveDeclienMethod((int)ApprovalActionType.Approve);
                     }
                     catch (Exception ex)
                     {
@@ -446,7 +445,7 @@ namespace CalbeNex.ViewModels
                                 }
                             }
                         }
-                        CallApproveDeclineServices(declineProcessList, (int)ApprovalStatusType.Rejectt, result =>
+                        CallApproveDeclineServices(declineProcessList, (int)ApprovalActionType.Decline, result =>
                         {
                             this.IsBusy = false;
                             CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Decline"), false, false);
@@ -583,7 +582,7 @@ namespace CalbeNex.ViewModels
                         IsNoWorkerManagerConfirmed = isNoWorkerManagerConfirmed,
                         LoggedonUser = App.UserSession.LoggedonUser
                     };
-                    ServiceCaller.CallHostService(reqData, "SubmitCancelSOWTimesheetRequest", response =>
+                    ServiceCaller.CallHostService<SubmitCancelSOWTimesheetRequest, SubmitCancelSOWTimesheetResponse>(reqData, "SubmitCancelSOWTimesheetRequest", response =>
                     {
                         try
                         {
@@ -782,7 +781,7 @@ namespace CalbeNex.ViewModels
                 TimesheetID = timesheetID,
                 LoggedonUser = App.UserSession.LoggedonUser
             };
-            ServiceCaller.CallHostService(reqData, "SOWTimesheetDetailsRequest", response =>
+            ServiceCaller.CallHostService<SOWTimesheetDetailsRequest, SOWTimesheetDetailsResponse>(reqData, "SOWTimesheetDetailsRequest", response =>
             {
                 try
                 {
@@ -1311,12 +1310,12 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
             if (SelectedTimesheetsForApprovals != null && SelectedTimesheetsForApprovals.Count > 0)
             {
-                if (actionTypeID == (int)ApprovalStatusType.Approved)
+                if (actionTypeID == (int)ApprovalActionType.Approve)
                 {
                     // Only the first selected entry gets its action type set, so approving or
                     // declining here acts on a single timesheet.
-                    SelectedTimesheetsForApprovals[0].SelectedActionType = ApprovalActionType.Approved;
-                    CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)Common.Enums.ApprovalStatusType.Approved, result =>
+                    SelectedTimesheetsForApprovals[0].SelectedActionType = ApprovalActionType.Approve;
+                    CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)ApprovalActionType.Approve, result =>
                     {
                         this.IsBusy = false;
                         CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Approve"), false, true);
@@ -1324,7 +1323,7 @@ namespace CalbeNex.ViewModels
                 }
                 else
                 {
-                    SelectedTimesheetsForApprovals[0].SelectedActionType = ApprovalActionType.Rejected;
+                    SelectedTimesheetsForApprovals[0].SelectedActionType = ApprovalActionType.Decline;
                     // Busy is cleared before fetching the decline reasons because
                     // DeclineRejectReasonList sets it again and the open-decline command is
                     // disabled while busy.
@@ -1343,7 +1342,7 @@ namespace CalbeNex.ViewModels
                 ClientID = App.UserSession.CurrentUserInfo.ClientID,
                 SOWTimesheets = approveDeclineList,
             };
-            ServiceCaller.CallHostService(appOrDDecRequest, "ApproveOrDeclineSOWTimesheetsRequest", r =>
+            ServiceCaller.CallHostService<ApproveOrDeclineSOWTimesheetsRequest, ApproveOrDeclineSOWTimesheetsResponse>(appOrDDecRequest, "ApproveOrDeclineSOWTimesheetsRequest", r =>
             {
                 try
                 {
@@ -1370,7 +1369,7 @@ namespace CalbeNex.ViewModels
             // Only entries whose SelectedActionType matches the action being reported are listed,
             // so SelectedActionType must be set on the entry before the service call or it drops
             // out of the popup.
-            var lastSelection = SelectedTimesheetsForApprovals.Where(item => item.SelectedActionType == (ISApproveMessage == false ? ApprovalActionType.Rejected : ApprovalActionType.Approved)).ToList();
+            var lastSelection = SelectedTimesheetsForApprovals.Where(item => item.SelectedActionType == (ISApproveMessage == false ? ApprovalActionType.Decline : ApprovalActionType.Approve)).ToList();
 
             TelnotraApprovalPopup telnotraApprovalPopup = new TelnotraApprovalPopup(hasDeclines, false);
             telnotraApprovalPopup.HeaderCaption = title;
@@ -1437,7 +1436,7 @@ namespace CalbeNex.ViewModels
         {
             // One decline row is built per rejected timesheet, keyed by TimesheetID so
             // DeclineProcessPopupCommand can copy the chosen reason back onto the matching entry.
-            var declineProcessList = SelectedTimesheetsForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Rejected).ToList();
+            var declineProcessList = SelectedTimesheetsForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
             if (declineProcessList.Any())
             {
                 DeclineReasons = new ObservableCollection<DeclineReason>();
@@ -1464,7 +1463,7 @@ namespace CalbeNex.ViewModels
                 ClientID = App.UserSession.CurrentUserInfo.ClientID,
                 LoggedonUser = App.UserSession.LoggedonUser,
             };
-            ServiceCaller.CallHostService(declineRejectListrequest, "GetTimesheetRejectReasonDropDownRequest", response =>
+            ServiceCaller.CallHostService<TimesheetDeclineReasonRequest, TimesheetDeclineReasonResponse>(declineRejectListrequest, "GetTimesheetRejectReasonDropDownRequest", response =>
             {
                 try
                 {
@@ -1504,7 +1503,7 @@ namespace CalbeNex.ViewModels
         private void CallDeclineProcessWhenZeroReason()
         {
             // Sends every selected timesheet as a decline with no reason.
-            CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)ApprovalStatusType.Rejectt, result =>
+            CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)ApprovalActionType.Decline, result =>
             {
                 // Busy is not cleared in this callback; CallApproveDeclineServices clears it in
                 // its finally block.

@@ -5,7 +5,6 @@ using CalbeNex.Models;
 using CalbeNex.Utilities;
 using CalbeNex.CoreServices;
 using Xamarin.Forms;
-using HtmlLabel.Forms.Plugin.Abstractions;
 using CalbeNex.ViewModels;
 
 namespace CalbeNex.ViewModels

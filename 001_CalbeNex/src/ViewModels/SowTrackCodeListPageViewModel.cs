@@ -3,7 +3,7 @@ namespace CalbeNex.ViewModels
     using System;
     using System.Collections.ObjectModel;
     using System.Linq;
-    using CalbeNex.App;
+    using static CalbeNex.App;
     using CalbeNex.Models;
     using CalbeNex.Utilities;
     using Xamarin.Forms;

@@ -5,7 +5,6 @@ using CalbeNex.Utilities;
 using CalbeNex.Controls;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using CalbeNex.ViewModels.Cells;
 using CalbeNex.Views;
 using static Xamarin.Forms.DataTemplate;
 

@@ -95,7 +95,7 @@ namespace CalbeNex.ViewModels
                 return _ssoGetDetailCommand ?? (
                     _ssoGetDetailCommand = new AsyncCommand(
                           LoginSSOHandleAsync,
-                          ex =>
+                          onException: ex =>
                           {
                               LoggerService.LogException(ex);
                           }

@@ -3,10 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using System.Web.Services.Description;
 using System.Windows.Input;
 using CalbeNex.CoreServices;
-using CalbeNex.Resources.LocaleResources;
 using CalbeNex.Utilities;
 using static CalbeNex.App;
 
@@ -16,7 +14,6 @@ namespace CalbeNex.ViewModels
 
     using CalbeNex.Common.Enums;
     using CalbeNex.Controls;
-	using CalbeNex.Forms.Request;
     using CalbeNex.Models;
 
     using Xamarin.Essentials;
@@ -899,11 +896,11 @@ namespace CalbeNex.ViewModels
             {
                 switch (action)
                 {
-                    case (int)AttachmentAction.ATTACHMENTMORBUTTONASSIGNALL:
-                        this.HandleAssignUnAssignAll(AttachmentAction.ATTACHMENTMORBUTTONASSIGNALL);
+                    case (int)AttachmentAction.AssignedAll:
+                        this.HandleAssignUnAssignAll(AttachmentAction.AssignedAll);
                         break;
-                    case ((int)AttachmentAction.ATTACHMENTMORBUTTONUNASSIGNALL):
-                        this.HandleAssignUnAssignAll(AttachmentAction.ATTACHMENTMORBUTTONUNASSIGNALL);
+                    case ((int)AttachmentAction.UnAssignedAll):
+                        this.HandleAssignUnAssignAll(AttachmentAction.UnAssignedAll);
                         break;
                     default:
                         this.IsBottomMoreInfoPopupVisible = false;
@@ -924,7 +921,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                if (moreButtonAction == AttachmentAction.ATTACHMENTMORBUTTONASSIGNALL)
+                if (moreButtonAction == AttachmentAction.AssignedAll)
                 {
                     // ToList forces the lazy Select to run. Without it, no attachment's IsSelected
                     // would change.
@@ -958,13 +955,13 @@ namespace CalbeNex.ViewModels
                 this.BottomMoreInfoOptions.Add(new BottomMoreInfoOption
                                                    {
                                                        Caption = $"{CultureUtility.GetResxNameByValue("Btn_Assign")} {CultureUtility.GetResxNameByValue("All")}",
-                                                       ID = (int)AttachmentAction.ATTACHMENTMORBUTTONASSIGNALL
+                                                       ID = (int)AttachmentAction.AssignedAll
                                                 });
 
                 this.BottomMoreInfoOptions.Add(new BottomMoreInfoOption
                 {
                     Caption = $"{CultureUtility.GetResxNameByValue("btn_Unassign")} {CultureUtility.GetResxNameByValue("All")}",
-                    ID = (int)AttachmentAction.ATTACHMENTMORBUTTONUNASSIGNALL,
+                    ID = (int)AttachmentAction.UnAssignedAll,
                 });
             }
             catch (Exception fail)

@@ -16,6 +16,7 @@ using dataModel = CalbeNex.Models;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
     /// <summary>
     /// Home dashboard view model: builds the module tiles, shows a pop-up of each module's
     /// sub-pages, and turns push notifications into navigation to the matching screen.

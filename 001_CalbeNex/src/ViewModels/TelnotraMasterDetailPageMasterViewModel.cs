@@ -49,7 +49,7 @@ namespace CalbeNex.ViewModels
 
                     // Only vendors and read-only internal users get message-center background
                     // work.
-                    if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserTypes.Vendor || App.UserSession.CurrentUserInfo.UserTypeID == (int)UserTypes.InternalUser_ReadOnly)
+                    if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor || App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.InternalUser_ReadOnly)
                     {
                         if (App.UserSession.CurrentUserInfo.InAppMessage is not null &&
                             App.UserSession.CurrentUserInfo.InAppMessage.ShowMessageCenter)
@@ -86,7 +86,7 @@ namespace CalbeNex.ViewModels
                 
                 // This check runs even when App.AppData is null, so it needs
                 // UserSession.CurrentUserInfo to be set.
-                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserTypes.Vendor && App.IsEmailSupressedOrNot)
+                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor && App.IsEmailSupressedOrNot)
                 {
                     EmailSupressedMethod(false);
                 }

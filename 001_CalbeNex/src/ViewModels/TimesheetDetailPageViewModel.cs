@@ -14,7 +14,6 @@ using CalbeNex.Utilities;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using AppNavigationService = CalbeNex.CoreServices.AppNavigationService;
 
 namespace CalbeNex.ViewModels
 {
@@ -970,7 +969,7 @@ namespace CalbeNex.ViewModels
                         };
                         // The server moves the waiting-for-approval record back into an editable
                         // state. Only on success is the screen reloaded in edit mode.
-                        ServiceCaller.CallHostService<RejectWaitingForApprovalTimeSheetForEditRequest, RejectWaitingForApprovalTimeSheetForEditResponse>(request, WcfServices.RejectWaitingForApprovalTimeSheetForEditRequest,
+                        ServiceCaller.CallHostService<RejectWaitingForApprovalTimeSheetForEditRequest, RejectWaitingForApprovalTimeSheetForEditResponse>(request, HostServices.REJECT_WAITINGFORAPPROVAL_TIMESHEETFOREDIT_REQUEST,
                             (response) =>
                             {
                                 try
@@ -1150,7 +1149,7 @@ namespace CalbeNex.ViewModels
                 LoggedonUser = UserSession.LoggedonUser,
                 IsEditMode = IsEditMode
             };
-            ServiceCaller.CallHostService<TimesheetDetailsRequest, TimesheetDetailsResponse>(timesheetDetailsRequest, WcfServices.GetTimesheetDetailsRequest, (response) =>
+            ServiceCaller.CallHostService<TimesheetDetailsRequest, TimesheetDetailsResponse>(timesheetDetailsRequest, HostServices.GET_TIMESHEET_DETAILS_REQUEST, (response) =>
             {
                 try
                 {
@@ -1228,10 +1227,10 @@ namespace CalbeNex.ViewModels
             var approveManagerRequest = new ApprovalManagersRequest
             {
                 ProjectID = TimesheetDetailData.ProjectID,
-                ObjectID = (int)Module.Timesheet,
+                ObjectID = (int)Module.Timesheets,
                 LoggedonUser = UserSession.LoggedonUser
             };
-            ServiceCaller.CallHostService<ApprovalManagersRequest, ApprovalManagerResponse>(approveManagerRequest, WcfServices.GetApprovalManagersRequest, (approveManagerResponse) =>
+            ServiceCaller.CallHostService<ApprovalManagersRequest, ApprovalManagerResponse>(approveManagerRequest, HostServices.GET_APPROVAL_MANAGERS_REQUEST, (approveManagerResponse) =>
             {
                 try
                 {
@@ -1342,7 +1341,7 @@ namespace CalbeNex.ViewModels
                 ProjectID = TimesheetDetailData.ProjectID
             };
 
-            ServiceCaller.CallHostService<SickTimeAccrualBalanceRequest, SickTimeAccrualBalanceResponse>(sickTimeAccrual, WcfServices.GetSickTimeAccrualBalanceRequest, (response) =>
+            ServiceCaller.CallHostService<SickTimeAccrualBalanceRequest, SickTimeAccrualBalanceResponse>(sickTimeAccrual, HostServices.GET_SICKTIME_ACCRUAL_BALANCE_REQUEST, (response) =>
             {
                 try
                 {
@@ -1747,7 +1746,7 @@ namespace CalbeNex.ViewModels
                     LoggedonUser = UserSession.LoggedonUser
                 };
 
-                ServiceCaller.CallHostService<ShowHideCopyTimesheetRequest, ShowHideCopyTimesheetResponse>(request, WcfServices.ShowHideCopyTimesheetRequest, (response) =>
+                ServiceCaller.CallHostService<ShowHideCopyTimesheetRequest, ShowHideCopyTimesheetResponse>(request, HostServices.SHOWHIDE_COPY_TIMESHEET_REQUEST, (response) =>
                 {
                     if (response.ResultSuccess)
                     {
@@ -2077,7 +2076,7 @@ namespace CalbeNex.ViewModels
                 {
                     ClientID = UserSession.CurrentUserInfo.ClientID,
                     PKID = selectedTimesheet.TimesheetID,
-                    ObjectID = (int)Module.Timesheet,
+                    ObjectID = (int)Module.Timesheets,
                     ParentPKID = TimesheetDetailData.ProjectID,
                     IsPIReq = false,
                     ObjectStatusID = TimesheetDetailData.StatusID,
@@ -2730,7 +2729,7 @@ namespace CalbeNex.ViewModels
 
             // The callback runs for both success and failure so that the popup can show server
             // messages either way. IsBusy is cleared in finally even if the callback throws.
-            ServiceCaller.CallHostService<ApproveOrDeclineTimesheetRequest, ApproveOrDeclineTimesheetResponse>(approveDeclineTimeSheetRequest, WcfServices.ApproveOrDeclineTimesheetRequest, (r) =>
+            ServiceCaller.CallHostService<ApproveOrDeclineTimesheetRequest, ApproveOrDeclineTimesheetResponse>(approveDeclineTimeSheetRequest, HostServices.GET_APPROVE_OR_DECLINE_TIMESHEET_REQUEST, (r) =>
             {
                 try
                 {
@@ -2843,7 +2842,7 @@ namespace CalbeNex.ViewModels
                 approvePopup.SuccessMessages = messageApproveResponse;
                 // The pending count is refreshed only in the per-record branch. The error-message
                 // branch leaves the count as it was.
-                RefreshPullCount((int)Module.Timesheet);
+                RefreshPullCount((int)Module.Timesheets);
             }
         }
 
@@ -2892,7 +2891,7 @@ namespace CalbeNex.ViewModels
                     ClientID = UserSession.CurrentUserInfo.ClientID,
                     LoggedonUser = UserSession.LoggedonUser
                 };
-                ServiceCaller.CallHostService<TimesheetDeclineReasonRequest, TimesheetDeclineReasonResponse>(timeSheetDeclineReasonRequest, WcfServices.GetTimesheetRejectReasonDropDownRequest,
+                ServiceCaller.CallHostService<TimesheetDeclineReasonRequest, TimesheetDeclineReasonResponse>(timeSheetDeclineReasonRequest, HostServices.GET_TIMESHEET_REJECT_RESON_DROPDOWN_REQUEST,
                    (response) =>
                    {
                        try
@@ -3020,7 +3019,7 @@ namespace CalbeNex.ViewModels
                 LoggedonUser = UserSession.LoggedonUser
             };
 
-            ServiceCaller.CallHostService<TimesheetDetailsForCopyTimesheetRequest, TimesheetDetailsForCopyTimesheetResponse>(request, WcfServices.GetTimesheetDetailsForCopyTimesheetRequest, (response) =>
+            ServiceCaller.CallHostService<TimesheetDetailsForCopyTimesheetRequest, TimesheetDetailsForCopyTimesheetResponse>(request, HostServices.GET_TIMESHEET_DETAILS_FOR_COPY_TIMESHEET_REQUEST, (response) =>
             {
                 try
                 {
@@ -3086,8 +3085,8 @@ namespace CalbeNex.ViewModels
                 // records keep the defaults of true.
                 if (timesheet.TimesheetID > 0)
                 {
-                    limitedViewTimesheetHideResourceName = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcename", selectedTimesheet.RequisitionTypeID, (int)Module.Timesheet, false);
-                    limitedViewTimesheetHideResourceRate = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", selectedTimesheet.RequisitionTypeID, (int)Module.Timesheet, false);
+                    limitedViewTimesheetHideResourceName = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcename", selectedTimesheet.RequisitionTypeID, (int)Module.Timesheets, false);
+                    limitedViewTimesheetHideResourceRate = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", selectedTimesheet.RequisitionTypeID, (int)Module.Timesheets, false);
                     GetTimeshetDetails();
                 }
 
@@ -3141,7 +3140,7 @@ namespace CalbeNex.ViewModels
                             case 4:
                                 IsTrackCodesVisible = true;
                                 TrackCodeViewModel = new TrackCodePageViewModel(selectedTimesheet.ProjectID, TimesheetDetailData.HasAssignTrackcodePermission, TimesheetDetailData.HasAddTrackcodePermission && IsEditMode, IsEditMode);
-                                TrackCodeViewModel.ModuleType = Module.Timesheet;
+                                TrackCodeViewModel.ModuleType = Module.Timesheets;
                                 break;
                             case 5:
                                 // Attachments need a saved record id, so new records get an alert
@@ -3153,7 +3152,7 @@ namespace CalbeNex.ViewModels
                                     return;
                                 }
                                 IsAttachmentVisible = true;
-                                AttachmentsVM = new AttachmentsPageViewModel(selectedTimesheet.TimesheetID, (int)Module.Timesheet, !IsEditMode, TimesheetDetailData.IsGDPRRemoved,
+                                AttachmentsVM = new AttachmentsPageViewModel(selectedTimesheet.TimesheetID, (int)Module.Timesheets, !IsEditMode, TimesheetDetailData.IsGDPRRemoved,
                                     TimesheetDetailData.TimesheetControlProperties != null && TimesheetDetailData.TimesheetControlProperties.DeleteAttachmentVisibility,
                                     false, IsEditMode && isEditable && canAddAndSave.Value, 0, 0);
                                 break;
@@ -3214,7 +3213,7 @@ namespace CalbeNex.ViewModels
                             case 4:
                                 IsTrackCodesVisible = true;
                                 TrackCodeViewModel = new TrackCodePageViewModel(TimesheetDetailData.ProjectID, TimesheetDetailData.HasAssignTrackcodePermission, TimesheetDetailData.HasAddTrackcodePermission && IsEditMode, IsEditMode);
-                                TrackCodeViewModel.ModuleType = Module.Timesheet;
+                                TrackCodeViewModel.ModuleType = Module.Timesheets;
                                 break;
                             case 5:
                                 if (!currentTimesheetId)
@@ -3229,7 +3228,7 @@ namespace CalbeNex.ViewModels
                                 SecondaryCaption = moreInfoTab.TabCaption;
                                 SecondaryClicked = true;
                                 IsAttachmentVisible = true;
-                                AttachmentsVM = new AttachmentsPageViewModel(selectedTimesheet.TimesheetID, (int)Module.Timesheet, !IsEditMode, TimesheetDetailData.IsGDPRRemoved,
+                                AttachmentsVM = new AttachmentsPageViewModel(selectedTimesheet.TimesheetID, (int)Module.Timesheets, !IsEditMode, TimesheetDetailData.IsGDPRRemoved,
                                     TimesheetDetailData.TimesheetControlProperties != null && TimesheetDetailData.TimesheetControlProperties.DeleteAttachmentVisibility,
                                     false, IsEditMode && isEditable && canAddAndSave.Value, 0, 0);
                                 break;

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
+using CalbeNex.Utilities.Enums;
 using CalbeNex.Utilities.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
@@ -90,7 +91,7 @@ namespace CalbeNex.ViewModels
                     if (value != null)
                     {
                         TimesheetEntryDate = value;
-                        if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyDetails)
+                        if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyWithDetail)
                         {
                                 InDate = TimesheetEntryDate;
                                 OutDate = TimesheetEntryDate;
@@ -167,7 +168,7 @@ namespace CalbeNex.ViewModels
                     // replaced again right after.
                     if (TimesheetDetailObj != null)
                     {
-                        if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.PeriodicWithDetails)
+                        if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.PeriodicWithDetail)
                         {
                             LoadPeriodicWithDetail();
                         }
@@ -637,27 +638,27 @@ namespace CalbeNex.ViewModels
             {
                 switch (TimesheetDetailObj.TimesheetTypeID)
                 {
-                    case (int)TimesheetType.HourlySummary:
+                    case (int)TimesheetType.Hourly:
                     {
                         LoadHourly();
                         break;
                     }
-                    case (int)TimesheetType.HourlyDetails:
+                    case (int)TimesheetType.HourlyWithDetail:
                     {
                         LoadHourlyWithDetail();
                         break;
                     }
-                    case (int)TimesheetType.PeriodicSummary:
+                    case (int)TimesheetType.Periodic:
                     {
                         LoadPeriodic();
                         break;
                     }
-                    case (int)TimesheetType.PeriodicWithDetails:
+                    case (int)TimesheetType.PeriodicWithDetail:
                     {
                         LoadPeriodicWithDetail();
                         break;
                     }
-                    case (int)TimesheetType.MilestoneSummary:
+                    case (int)TimesheetType.Milestone:
                     {
                         LoadMilestone();
                         break;
@@ -1009,7 +1010,7 @@ namespace CalbeNex.ViewModels
         {
             bool resultCheck = true;
             error = string.Empty;
-            if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyDetails)
+            if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyWithDetail)
             {
                 if (string.IsNullOrEmpty(OutDate) || string.IsNullOrEmpty(InDate))
                 {
@@ -1023,7 +1024,7 @@ namespace CalbeNex.ViewModels
                 }
             }
 
-            if (TimesheetDetailObj.TimesheetTypeID != (short)TimesheetType.MilestoneSummary && TimesheetDetailObj.TimesheetTypeID != (short)TimesheetType.PeriodicSummary)
+            if (TimesheetDetailObj.TimesheetTypeID != (short)TimesheetType.Milestone && TimesheetDetailObj.TimesheetTypeID != (short)TimesheetType.Periodic)
             {
                 if (string.IsNullOrEmpty(Units) || Convert.ToDouble(Units) > 24)
                 {
@@ -1109,11 +1110,11 @@ namespace CalbeNex.ViewModels
 
                 // Meal-break time is only stored for types other than hourly-with-details; those
                 // always save false.
-                newTimesheetEntry.HasBreakTime = TimesheetDetailObj.TimesheetTypeID != (int)TimesheetType.HourlyDetails ? IsMealBreak : false;
+                newTimesheetEntry.HasBreakTime = TimesheetDetailObj.TimesheetTypeID != (int)TimesheetType.HourlyWithDetail ? IsMealBreak : false;
 
                 newTimesheetEntry.SickTimeAccrualTracking = TimesheetDetailObj.SickTimeAccrualBalanceData != null ? TimesheetDetailObj.SickTimeAccrualBalanceData.SickTimeAccrualTracking : false;
 
-                if (TimesheetDetailObj.TimesheetTypeID == (int)TimesheetType.PeriodicWithDetails)
+                if (TimesheetDetailObj.TimesheetTypeID == (int)TimesheetType.PeriodicWithDetail)
                 {
                     // Only periodic-with-detail lines carry per-line custom fields. For them
                     // TimeDetailCustomFields is filled by AddCustomFieldButton when the grid is
@@ -1125,7 +1126,7 @@ namespace CalbeNex.ViewModels
 
                 switch (TimesheetDetailObj.TimesheetTypeID)
                 {
-                    case (int)TimesheetType.HourlySummary:
+                    case (int)TimesheetType.Hourly:
                     {
                         newTimesheetEntry.Units = Units;
                         // In the hourly summary type, the meal-break flag belongs to the day. It
@@ -1140,7 +1141,7 @@ namespace CalbeNex.ViewModels
                         }
                         break;
                     }
-                    case (int)TimesheetType.HourlyDetails:
+                    case (int)TimesheetType.HourlyWithDetail:
                     {
                         // The date part comes from InDate and the clock part from InTime, because
                         // the two pickers hold them separately. For example, an in date with a
@@ -1167,18 +1168,18 @@ namespace CalbeNex.ViewModels
 
                         break;
                     }
-                    case (int)TimesheetType.PeriodicSummary:
+                    case (int)TimesheetType.Periodic:
                     {
                         newTimesheetEntry.Units = Units;
                         break;
                     }
-                    case (int)TimesheetType.PeriodicWithDetails:
+                    case (int)TimesheetType.PeriodicWithDetail:
                     {
                         newTimesheetEntry.Units = Units;
                         break;
                     }
 
-                    case (int)TimesheetType.MilestoneSummary:
+                    case (int)TimesheetType.Milestone:
                     {
                         newTimesheetEntry.Units = Units;
                         newTimesheetEntry.PayRateTotal = PayTotal;
@@ -1259,7 +1260,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyDetails || TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.PeriodicWithDetails)
+                if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyWithDetail || TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.PeriodicWithDetail)
                 {
                     TimesheetDetailObj.TimeSheetEntryList.Remove(previousTimesheetEntryObj);
                     IsBusy = true;
@@ -1387,7 +1388,7 @@ namespace CalbeNex.ViewModels
                 };
                 Units = previousTimesheetEntryObj.Units;
 
-                if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyDetails)
+                if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.HourlyWithDetail)
                 {
                     // A StartTime or EndTime on DateTime.MinValue's day counts as no date, so the
                     // date keeps the value the date setter already put in. The time is still
@@ -1398,7 +1399,7 @@ namespace CalbeNex.ViewModels
                     OutDate = previousTimesheetEntryObj.EndTime.Date != DateTime.MinValue.Date ? previousTimesheetEntryObj.EndTime.ToString("dd-MMM-yyyy") : OutDate;
                     OutTime = previousTimesheetEntryObj.EndTime.ToString("hh:mm tt", CultureInfo.InvariantCulture);
                 }
-                if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.MilestoneSummary)
+                if (TimesheetDetailObj.TimesheetTypeID == (short)TimesheetType.Milestone)
                 {
                     // PayTotal's setter drops values above 999999999, so a stored total larger
                     // than that leaves the field unchanged.
@@ -1765,7 +1766,7 @@ namespace CalbeNex.ViewModels
             var unitsLabel = new Label { Style = (Style)Application.Current.Resources["formPage_inputGroup_label"], AutomationId = "TimesheetEntryPageEntryUnitsLabel", FormattedText = !string.IsNullOrEmpty(TimesheetDetailObj.UnitsHeader) ? TimesheetDetailObj.UnitsHeader : CultureUtility.GetResxNameByValue("Units") };
             Grid.SetRow(unitsLabel, rowid);
             TimesheetEntryGrid.Children.Add(unitsLabel);
-            if (TimesheetDetailObj.TimesheetTypeID == (int)TimesheetType.PeriodicWithDetails)
+            if (TimesheetDetailObj.TimesheetTypeID == (int)TimesheetType.PeriodicWithDetail)
             {
                 if (isEditable)
                 {

@@ -27,7 +27,7 @@ namespace CalbeNex.ViewModels
                 openRequisition = reqDetails;
                 SubmitProposalsByDateDetail = submitByProposal;
 
-                TitleName = CultureUtility.GetResxNameByValue(GlobalResources.View_All_Candidates.ToString());
+                TitleName = CultureUtility.GetResxNameByValue("View_All_Candidates");
                 IsVisibleSearchIcon = true;
                 IsVisibleGoBackIcon = true;
                 // The first load runs before ReqName and the load-more command are set.
@@ -56,7 +56,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, showError: true);
+                LoggerService.LogException(ex, showDialogAlert: true);
             }
         }
 
@@ -138,7 +138,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, showError: true);
+                        LoggerService.LogException(ex, showDialogAlert: true);
                     }
                 }));
             }
@@ -161,7 +161,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, showError: true);
+                        LoggerService.LogException(ex, showDialogAlert: true);
                     }
 
                 }, _ => !IsBusy));
@@ -201,7 +201,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, showError: true);
+                        LoggerService.LogException(ex, showDialogAlert: true);
                     }
 
                 }, _ => !IsBusy));
@@ -223,7 +223,7 @@ namespace CalbeNex.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        LoggerService.LogException(ex, showError: true);
+                        LoggerService.LogException(ex, showDialogAlert: true);
                     }
                 }, _ => !IsBusy));
             }
@@ -246,7 +246,7 @@ namespace CalbeNex.ViewModels
                    }
                    catch (Exception ex)
                    {
-                       LoggerService.LogException(ex, showError: true);
+                       LoggerService.LogException(ex, showDialogAlert: true);
                    }
                }));
             }
@@ -321,7 +321,7 @@ namespace CalbeNex.ViewModels
                                         RecordCount = response.RecordCount;
                                         foreach (var item in response.Candidates)
                                         {
-                                            item.SubmitReqButtonText = CultureUtility.GetResxNameByValue(GlobalResources.Submit_to_Req.ToString()) + ": " + openRequisition.RequisitionName;
+                                            item.SubmitReqButtonText = CultureUtility.GetResxNameByValue("Submit_to_Req") + ": " + openRequisition.RequisitionName;
                                             // Candidates are skipped when their ReqCandID is
                                             // already listed, because offset 0 on repeated
                                             // filtered loads can return the same rows again.
@@ -343,7 +343,7 @@ namespace CalbeNex.ViewModels
                                 }
                                 catch (Exception ex)
                                 {
-                                    LoggerService.LogException(ex, showError: true);
+                                    LoggerService.LogException(ex, showDialogAlert: true);
                                 }
                                 finally
                                 {
@@ -376,7 +376,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, showError: true);
+                LoggerService.LogException(ex, showDialogAlert: true);
             }
 
             return IsSuccess;

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using static CalbeNex.App;
 using CalbeNex.Controls;
 using CalbeNex.Models;
+using CalbeNex.Common.Enums;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 
@@ -796,7 +797,7 @@ namespace CalbeNex.ViewModels
                         // this tab opens.
                         Note.ClientID = UserSession.VendorContatcs.ClientID;
                         Note.PKID = CandidateDetailsResponse.ReqSubID;
-                        Note.ObjectID = (int)NoteObject.Submissions;
+                        Note.ObjectID = (int)ObjectType.ReqSubmission;
                         // Convert.ToInt32 throws if the selected requisition type value is not
                         // numeric. The exception is logged by the catch below.
                         Note.RequisitionTypeID = Convert.ToInt32(UserSession.SelectedRequisionType.Value);

@@ -36,7 +36,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, showError: true);
+                LoggerService.LogException(ex, showDialogAlert: true);
             }
         }
 
@@ -118,7 +118,7 @@ namespace CalbeNex.ViewModels
                            }
                            catch (Exception ex)
                            {
-                               LoggerService.LogException(ex, showError: true);
+                               LoggerService.LogException(ex, showDialogAlert: true);
                            }
                            finally
                            {

@@ -35,7 +35,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, showError: true);
+                LoggerService.LogException(ex, showDialogAlert: true);
             }
         }
 
@@ -111,11 +111,11 @@ namespace CalbeNex.ViewModels
                                     {
                                         // A flag that is null counts as false and shows the No
                                         // text.
-                                        item.RequiredString = item.Required == true ? CultureUtility.GetResxNameByValue(GlobalResources.Btn_Yes.ToString()) : CultureUtility.GetResxNameByValue(GlobalResources.No.ToString());
-                                        item.RequireAttachmentString = item.RequireAttachment == true ? CultureUtility.GetResxNameByValue(GlobalResources.Btn_Yes.ToString()) : CultureUtility.GetResxNameByValue(GlobalResources.No.ToString());
-                                        item.RequireCertNumberString = item.RequireCertNumber == true ? CultureUtility.GetResxNameByValue(GlobalResources.Btn_Yes.ToString()) : CultureUtility.GetResxNameByValue(GlobalResources.No.ToString());
-                                        item.RequireExpirationDateString = item.RequireExpirationDate == true ? CultureUtility.GetResxNameByValue(GlobalResources.Btn_Yes.ToString()) : CultureUtility.GetResxNameByValue(GlobalResources.No.ToString());
-                                        item.RequireIssueDateString = item.RequireIssueDate == true ? CultureUtility.GetResxNameByValue(GlobalResources.Btn_Yes.ToString()) : CultureUtility.GetResxNameByValue(GlobalResources.No.ToString());
+                                        item.RequiredString = item.Required == true ? CultureUtility.GetResxNameByValue("Btn_Yes") : CultureUtility.GetResxNameByValue("No");
+                                        item.RequireAttachmentString = item.RequireAttachment == true ? CultureUtility.GetResxNameByValue("Btn_Yes") : CultureUtility.GetResxNameByValue("No");
+                                        item.RequireCertNumberString = item.RequireCertNumber == true ? CultureUtility.GetResxNameByValue("Btn_Yes") : CultureUtility.GetResxNameByValue("No");
+                                        item.RequireExpirationDateString = item.RequireExpirationDate == true ? CultureUtility.GetResxNameByValue("Btn_Yes") : CultureUtility.GetResxNameByValue("No");
+                                        item.RequireIssueDateString = item.RequireIssueDate == true ? CultureUtility.GetResxNameByValue("Btn_Yes") : CultureUtility.GetResxNameByValue("No");
                                         CertificationList.Add(item);
                                     }
                                     // This flag is updated only on success, so a failed first call
@@ -129,7 +129,7 @@ namespace CalbeNex.ViewModels
                             }
                             catch (Exception ex)
                             {
-                                LoggerService.LogException(ex, showError: true);
+                                LoggerService.LogException(ex, showDialogAlert: true);
                             }
                             finally
                             {

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using CalbeNex.Controls;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
-using CalbeNex.Resources;
+using CalbeNex.Common.Enums;
 using CalbeNex.Utilities;
 
 using Xamarin.Essentials;
@@ -129,7 +129,7 @@ namespace CalbeNex.ViewModels
         public ICommand MatchingCandidateCommand { get { return _matchingCandidateCommand ?? (_matchingCandidateCommand = new Command((obj) => {
                     try
                     {
-                        AppNavigationService.NavigateTo(new ViewMatchingCandidatePageViewModel(openRequisition), false);
+                        AppNavigationService.NavigateTo(new ViewMatchingCandidatePageViewModel(openRequisition, RequisitionResponseDetail.SubmitProposalsByDate), false);
                     }
                     catch (Exception ex)
                     {

@@ -26,7 +26,7 @@ namespace CalbeNex.ViewModels
             }
             catch (Exception ex)
             {
-                LoggerService.LogException(ex, showError: true);
+                LoggerService.LogException(ex, showDialogAlert: true);
             }
         }
 
@@ -85,7 +85,7 @@ namespace CalbeNex.ViewModels
                         }
                         catch (Exception ex)
                         {
-                            LoggerService.LogException(ex, showError: true);
+                            LoggerService.LogException(ex, showDialogAlert: true);
                         }
                         finally
                         {

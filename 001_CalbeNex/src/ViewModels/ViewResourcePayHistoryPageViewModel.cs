@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
@@ -300,7 +300,7 @@ namespace CalbeNex.ViewModels
             };
 
             // Call API to get the details for the selected item
-            ServiceCaller.CallHostService(earningsRequest, "GetMemberEarningsStatementsRequest",
+            ServiceCaller.CallHostService<MemberEarningsStatementsRequest, MemberEarningsStatementsResponse>(earningsRequest, "GetMemberEarningsStatementsRequest",
                 response =>
                 {
                     try
@@ -469,7 +469,7 @@ namespace CalbeNex.ViewModels
 
 
 
-                ServiceCaller.CallHostService(filteredResourcePaymentHistoriesRequest, "FilterPayHistoriesRequest", (response) =>
+                ServiceCaller.CallHostService<FilterPayHistoriesRequest, PayHistoryResponse>(filteredResourcePaymentHistoriesRequest, "FilterPayHistoriesRequest", (response) =>
                 {
                     try
                     {

@@ -10,6 +10,8 @@ using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
+    using Style = Xamarin.Forms.Style;
+
     /// <summary>
     /// Summary tab for service invoices: amount labels, plus a secondary tab (ID 48) that hosts the
     /// paged invoice list.

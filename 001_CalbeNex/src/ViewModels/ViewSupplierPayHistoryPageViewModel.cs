@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using CalbeNex.App;
+using static CalbeNex.App;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
@@ -346,7 +346,7 @@ namespace CalbeNex.ViewModels
                 filteredSupplierPaymentHistoriesRequest.IsSortInAscendingOrder = FilterSupplierPaymentVM.IsSortInAscendingOrder;
 
 
-                ServiceCaller.CallHostService(filteredSupplierPaymentHistoriesRequest, "GetSupplierPaymentsRequest", (response) =>
+                ServiceCaller.CallHostService<SupplierPaymentsRequest, SupplierPaymentsResponse>(filteredSupplierPaymentHistoriesRequest, "GetSupplierPaymentsRequest", (response) =>
                 {
                     try
                     {

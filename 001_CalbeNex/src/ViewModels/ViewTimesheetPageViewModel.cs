@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
+using CalbeNex.Common.Enums;
 using CalbeNex.Models;
 using CalbeNex.CoreServices;
 using View = Xamarin.Forms.View;
@@ -388,9 +389,9 @@ namespace CalbeNex.ViewModels
                                     // Display flags come from the logged-on user's type. Vendors
                                     // and customers see the resource name; each sees the column
                                     // for the other party.
-                                    item.CanDisplayCustomer = App.UserSession.LoggedonUser.UserType == (int)UserType.CUSTOMER;
-                                    item.CanDisplayDivision = App.UserSession.LoggedonUser.UserType == (int)UserType.VENDOR;
-                                    item.CanDisplayResourceName = App.UserSession.LoggedonUser.UserType == (int)UserType.VENDOR || App.UserSession.LoggedonUser.UserType == (int)UserType.CUSTOMER;
+                                    item.CanDisplayCustomer = App.UserSession.LoggedonUser.UserType == (int)UserType.Client;
+                                    item.CanDisplayDivision = App.UserSession.LoggedonUser.UserType == (int)UserType.Vendor;
+                                    item.CanDisplayResourceName = App.UserSession.LoggedonUser.UserType == (int)UserType.Vendor || App.UserSession.LoggedonUser.UserType == (int)UserType.Client;
                                     item.HasResourceRatePermission = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", (int)item.RequisitionTypeID, (int)HideResourceRatesAllowed.NONE);
                                     TempTimeSheetList.Add(item);
                                 }

@@ -7,7 +7,6 @@ using CalbeNex.Utilities.Extensions;
 
 namespace CalbeNex.Views
 {
-	[XamlFilePath("Views/Enrollment/AddEditPersonalDocPage.xaml")]
 	public partial class AddEditPersonalDocPage : ContentPage
 	{
 		public AddEditPersonalDocPage()

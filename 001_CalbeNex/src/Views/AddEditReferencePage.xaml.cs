@@ -9,8 +9,18 @@ using IosPage = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
+
     public partial class AddEditReferencePage : ContentPage
     {
+        // Set by InitializeComponent below; the page has no XAML.
+        private ScrollView ScrollContent;
+
+        public AddEditReferencePage()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Selection keys are passed as the tapped-command parameter of CommonSelectionCommand, so
         /// each must match the key the bound command expects for that list.

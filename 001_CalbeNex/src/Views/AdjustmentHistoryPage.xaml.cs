@@ -1,5 +1,3 @@
-using CalbeNex.CoreServices.Web.Services;
-using CalbeNex.Models.Web;
 using CalbeNex.Utilities.Extensions;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using CalbeNex.ViewModels.Common;
 
 namespace CalbeNex.Views
 {

@@ -1,4 +1,3 @@
-using CalbeNex.ViewModels.Engagement.Approve;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

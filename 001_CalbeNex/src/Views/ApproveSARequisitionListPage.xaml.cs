@@ -1,5 +1,3 @@
-using CalbeNex.CoreServices.Interfaces;
-using CalbeNex.CoreServices.Platforms;
 using CalbeNex.Models;
 using CalbeNex.ViewModels;
 using Xamarin.Forms;

@@ -1,11 +1,7 @@
-using CalbeNex.CoreServices.Interfaces;
-using CalbeNex.CoreServices.Services;
 using CalbeNex.ViewModels;
-using CalbeNex.CoreServices.DataAccess;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeNex.CoreServices.Extensions.Application;
 
 namespace CalbeNex.Views
 {

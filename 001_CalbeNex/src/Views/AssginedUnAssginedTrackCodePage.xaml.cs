@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
-    [XamlFilePath("Views/TrackCode/AssginedUnAssginedTrackCodePage.xaml")]
     public partial class AssginedUnAssginedTrackCodePage : ContentPage
     {
         public AssginedUnAssginedTrackCodePage()

@@ -6,6 +6,8 @@ using CalbeNex.Utilities.Extensions;
 
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
+
     public partial class AttachmentsPage : ContentView
     {
         private DataTemplate CreateAttachmentItemTemplate()

@@ -1,4 +1,3 @@
-using CalbeNex.ViewModels.Enrollment;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;

@@ -1,4 +1,3 @@
-using CalbeNex.ViewModels.Common;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;

@@ -6,7 +6,6 @@ using CalbeNex.Utilities;
 using CalbeNex.Models;
 using CalbeNex.CoreServices;
 using CalbeNex.ContentViews;
-using CalbeNex.Extensions;
 
 namespace CalbeNex.Views
 {

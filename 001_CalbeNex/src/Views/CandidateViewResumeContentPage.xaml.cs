@@ -3,7 +3,6 @@ using CalbeNex.Controls;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Xamarin.CommunityToolkit.Extensions;
-using CalbeNex.Common.Models;
 using CalbeNex.Common;
 
 namespace CalbeNex.Views

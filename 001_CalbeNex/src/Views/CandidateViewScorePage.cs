@@ -4,6 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views;
 
+using Style = Xamarin.Forms.Style;
+
 public partial class CandidateViewScorePage : ContentView
 {
 	private sealed partial class ScoreTemplate

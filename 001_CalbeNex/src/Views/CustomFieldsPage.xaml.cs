@@ -1,13 +1,11 @@
 using CalbeNex.ContentViews;
 using CalbeNex.Controls;
 using CalbeNex.CoreServices;
-using CalbeNex.Models.ResultModels;
-using CalbeNex.Utilities.Constants;
 using CalbeNex.Utilities.Extensions;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using static CalbeNex.CoreServices.AppSessionManager;
+using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {

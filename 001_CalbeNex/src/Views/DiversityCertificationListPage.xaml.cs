@@ -5,7 +5,6 @@ using IdentityModel.OidcClient;
 using CalbeNex.CoreServices;
 using CalbeNex.Common;
 using CalbeNex.Utilities;
-using CalbeNex.Utilities.Contract;
 
 namespace CalbeNex.Views
 {

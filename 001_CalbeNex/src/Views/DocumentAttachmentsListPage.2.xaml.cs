@@ -5,6 +5,8 @@ using CalbeNex.ContentViews;
 using CalbeNex.Utilities.Extensions;
 
 namespace CalbeNex.Views {
+    using Style = Xamarin.Forms.Style;
+
     public partial class DocumentAttachmentsListPage : ContentView {
         /// <summary>
         /// Holds this view, registered under this name in its name scope.
@@ -70,7 +72,7 @@ namespace CalbeNex.Views {
             Grid.SetRow(attachmentsLayout, 2);
             attachmentsLayout.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("DocumentAttachments"));
             var itemTemplate = new DataTemplate();
-            var itemTemplateLoader = new xs();
+            var itemTemplateLoader = new AttachmentItemTemplate(this);
             itemTemplateLoader.parentValues = new object[] { itemTemplate, attachmentsLayout, grid, scrollView, listView, this };
             itemTemplateLoader.root = this;
             ((IDataTemplate)itemTemplate).LoadTemplate = itemTemplateLoader.LoadDataTemplate;

@@ -5,6 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
+
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DocumentAttachmentsListPage : ContentView
     {
@@ -15,6 +17,8 @@ namespace CalbeNex.Views
         private sealed class AttachmentItemTemplate
         {
             private readonly Element _owner;
+            internal object[] parentValues;
+            internal object root;
 
             internal AttachmentItemTemplate(Element owner)
             {

@@ -1,35 +1,20 @@
-using Matcha.Context.Currents;
-using Matcha.Context.Enums;
-using Matcha.Messages;
-using Matcha.Models.Responses;
-using Matcha.Utilities.Extensions;
 using Sharpnado.Shades;
 using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using CalbeNex.Common;
-using CalbeNex.Common.Constants;
 using CalbeNex.ContentViews;
-using CalbeNex.CoreServices.Services.Catalogs;
-using CalbeNex.CoreServices.Services.Document;
-using CalbeNex.CoreServices.Services.Document.Response;
-using CalbeNex.CoreServices.Services.FileService;
-using CalbeNex.CoreServices.Services.Orders;
-using CalbeNex.CoreServices.Services.Settings;
-using CalbeNex.CoreServices.Services.UserInterface;
-using CalbeNex.CoreServices.Services.Workflow;
-using CalbeNex.Messages;
 using CalbeNex.Models;
 using CalbeNex.Utilities.Extensions;
-using CalbeNex.Utilities.Logger;
-using Xamarin.CommunityToolkit.Extensions.Logger;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
+
     public partial class DocusignListPage : ContentPage
     {
         #region Constructors

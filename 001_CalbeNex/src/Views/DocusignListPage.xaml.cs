@@ -1,6 +1,4 @@
 using CalbeNex.Controls;
-using CalbeNex.CoreServices.Request;
-using CalbeNex.CoreServices.Response;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using Common;
 
 namespace CalbeNex.Views
 {
@@ -12,15 +11,11 @@ namespace CalbeNex.Views
     using Xamarin.Forms.Xaml;
     using CalbeNex.ViewModels;
     using CalbeNex.CoreServices;
-    using CalbeNex.Helpers;
     using CalbeNex.Models;
-    using Xamarin.Forms.GoogleMaps;
-    using CalbeNex.Locales;
     using CalbeNex.Utilities;
     using Plugin.Fingerprint;
     using Xamarin.CommunityToolkit.Extensions;
     using Matcha.BackgroundService;
-    using Microsoft.AppCenter.Analytics;
     using Newtonsoft.Json;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -1,5 +1,9 @@
 using CalbeNex.Models;
 using CalbeNex.ViewModels;
+using CalbeNex.CoreServices;
+using CalbeNex.Controls;
+using CalbeNex.Utilities;
+using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -13,6 +17,7 @@ namespace CalbeNex.Views
         /// </summary>
         public EmergencyInfoPage()
         {
+            // Loads the XAML layout; named controls are null until this runs.
             InitializeComponent();
         }
     }

@@ -6,8 +6,19 @@ using CalbeNex.Utilities.Extensions;
 
 namespace CalbeNex.Views
 {
+	using Style = Xamarin.Forms.Style;
+
 	public partial class EngSupplierChangeRequestDetailSummaryPage : ContentView
 	{
+		private ContentView EngSupplierChangeRequestDetailSummary;
+		private Grid parentGrid;
+		private StackLayout BodySection;
+
+		public EngSupplierChangeRequestDetailSummaryPage ()
+		{
+			InitializeComponent ();
+		}
+
 		private void InitializeComponent ()
 		{
 			var absoluteLayout = new AbsoluteLayout ();

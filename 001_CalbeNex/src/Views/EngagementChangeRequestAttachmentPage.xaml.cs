@@ -1,7 +1,9 @@
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EngagementChangeRequestAttachmentPage : ContentView
     {
         public EngagementChangeRequestAttachmentPage()

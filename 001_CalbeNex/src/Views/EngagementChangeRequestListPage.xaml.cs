@@ -1,7 +1,6 @@
 using CalbeNex.ContentViews;
 using CalbeNex.Controls;
 using CalbeNex.ViewModels;
-using CalbeNex.DataServices;
 using CalbeNex.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;

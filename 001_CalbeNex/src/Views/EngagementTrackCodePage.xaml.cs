@@ -1,8 +1,6 @@
 using CalbeNex.Common;
-using CalbeNex.ContentViewModels;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
-using CalbeNex.Utilities.Settings;
 using CalbeNex.ViewModels;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Essentials;

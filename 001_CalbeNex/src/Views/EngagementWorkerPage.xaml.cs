@@ -1,5 +1,3 @@
-using CalbeNex.Interfaces;
-using CalbeNex.ViewModels.Engagement.Tabs;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

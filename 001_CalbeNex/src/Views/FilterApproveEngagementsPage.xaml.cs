@@ -1,5 +1,5 @@
-using CalbeNex.Base;
 
+using CalbeNex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -12,6 +12,16 @@ namespace CalbeNex.Views
         {
             // Loads the XAML; ActivityIndicator stays null until this call returns.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Returning true consumes the hardware back press so the view model's GoBackCommand alone
+        /// handles navigation.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            (BindingContext as FilterApproveEngagementsPageViewModel).GoBackCommand.Execute(new object());
+            return true;
         }
     }
 }

@@ -1,13 +1,9 @@
-using CalbeNex.Models.Enums;
-using CalbeNex.Models.Filters;
-using CalbeNex.ViewModels.Engagement.Manage;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FilterManageEngagementsPage : ContentPage
     {
         /// <summary>

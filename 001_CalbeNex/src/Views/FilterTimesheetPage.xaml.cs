@@ -1,4 +1,3 @@
-using CalbeNex.ApiServices;
 using CalbeNex.Controls;
 using CalbeNex.Utilities;
 using CalbeNex.ViewModels;

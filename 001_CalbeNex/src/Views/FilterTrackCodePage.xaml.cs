@@ -1,9 +1,7 @@
 #pragma warning disable RCS1036
 
 using CalbeNex.Controls;
-using CalbeNex.Localization;
 using CalbeNex.Utilities.Extensions;
-using CalbeNex.ViewModels.TrackCode;
 using Xamarin.Forms;
 
 namespace CalbeNex.Views

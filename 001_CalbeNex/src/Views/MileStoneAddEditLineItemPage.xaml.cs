@@ -1,7 +1,5 @@
 using CalbeNex.ContentViews;
-using CalbeNex.Models.ClientEngagements;
 using CalbeNex.Utilities.Extensions;
-using Common.Utilities;
 using CalbeNex.Models;
 using Plugin.DeviceInfo;
 using Plugin.Fingerprint.Abstractions;

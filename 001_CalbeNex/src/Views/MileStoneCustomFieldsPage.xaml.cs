@@ -1,8 +1,6 @@
 using CalbeNex.ContentViews;
-using CalbeNex.Models.ClientEngagements;
 using CalbeNex.Utilities.Enums;
 using CalbeNex.Utilities.Extensions;
-using Common.Utilities;
 using CalbeNex.Models;
 using Plugin.DeviceInfo;
 using Plugin.Fingerprint.Abstractions;

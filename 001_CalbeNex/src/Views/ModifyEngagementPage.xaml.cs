@@ -1,11 +1,5 @@
-using CalbeNex.Common.Constants;
-using CalbeNex.Common.Services;
 using CalbeNex.Controls;
-using CalbeNex.ViewModels.Engagement.Manage;
 using Matcha.BackgroundService;
-using CalbeNex.Common.Utilities;
-using CalbeNex.Utilities.Events;
-using CalbeNex.ViewModels.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeNex.CommonObjects;
 using CalbeNex.CoreServices;
 using CalbeNex.ViewModels;
 using CalbeNex.Controls;

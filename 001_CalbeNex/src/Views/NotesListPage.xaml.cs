@@ -1,5 +1,4 @@
 using CalbeNex.ContentViews;
-using CalbeNex.Controls.Core;
 using CalbeNex.Models;
 using Xamarin.CommunityToolkit.Helpers;
 using Xamarin.Forms;

@@ -5,7 +5,6 @@ using CalbeNex.ContentViews;
 
 namespace CalbeNex.Views
 {
-    [XamlFilePath("Views/Authentication/PrivacyPolicyPage.xaml")]
     public partial class PrivacyPolicyPage : ContentPage
 	{
         public PrivacyPolicyPage()

@@ -12,6 +12,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms.Shapes;
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
+
     public partial class ProvisionAcknowledgmentListPage : ContentPage
     {
         /// <summary>
@@ -231,7 +233,7 @@ namespace CalbeNex.Views
             // onto the record, keeping the choice when the card is recycled.
             actionButton.SetBinding(SelectProvisioningActionButton.UserTypeValueProperty, "SelectedUserType", BindingMode.TwoWay);
             // Clipping keeps the button's content inside its own bounds within the card.
-            actionButton.SetValue(Layout.IsClippedToBoundsProperty, true);
+            actionButton.SetValue(Xamarin.Forms.Layout.IsClippedToBoundsProperty, true);
             // Decision and detail commands, like the project name tap, resolve on the page view
             // model and receive the record as parameter.
             actionButton.SetBinding(SelectProvisioningActionButton.SelectDecisionCommandProperty, new Binding("BindingContext.SetDecisionCommand", source: listPage));

@@ -8,8 +8,11 @@ namespace CalbeNex.Views
 {
     public partial class ProvisionAcknowledgmentListPage : ContentPage
     {
-        private sealed partial class ProvisionItemTemplate
+        private sealed partial class AcknowledgmentOptionTemplate
         {
+            internal object[] parentValues;
+            internal ProvisionAcknowledgmentListPage root;
+
             /// <summary>
             /// Builds one list row per call; the returned ViewCell is typed as object so it can
             /// serve as a DataTemplate factory.

@@ -2,17 +2,41 @@ using System;
 using CalbeNex.ContentViews;
 using CalbeNex.Controls;
 using CalbeNex.Utilities.Extensions;
+using CalbeNex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
+
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProvisionAcknowledgmentListPage : ContentPage
     {
+        // Set by InitializeComponent below; the page is built in code.
+        private ContentPage ProvisionAcknowledgment;
+        private CollectionView ProvisionAcknowledgmentList;
+
         public ProvisionAcknowledgmentListPage()
         {
+            // Builds the XAML-declared CollectionView; named elements stay null until this runs.
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Item template loader of the acknowledgment list; builds each item with the page's
+        /// LoadDataTemplate.
+        /// </summary>
+        private sealed class ProvisionAcknowledgmentItemTemplate
+        {
+            internal object[] parentValues;
+            internal ProvisionAcknowledgmentListPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.LoadDataTemplate();
+            }
         }
 
         /// <summary>
@@ -22,6 +46,10 @@ namespace CalbeNex.Views
         private void InitializeComponent()
         {
             ProvisionAcknowledgment = this;
+            // The item template finds the page by this name to bind the page view model's commands.
+            INameScope nameScope = NameScope.GetNameScope(this) ?? new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("ProvisionAcknowledgment", this);
             SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             SetValue(NavigationPage.HasNavigationBarProperty, false);
             StyleId = "provisionacknowledgmentlistpage";

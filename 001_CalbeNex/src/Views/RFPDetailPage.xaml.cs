@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeNex.Utilities.Helpers;
 using CalbeNex.ViewModels;
 using CalbeNex.Models;
 using CalbeNex.Controls;

@@ -23,7 +23,7 @@ namespace CalbeNex.Views
             {
                 // On Android the window pans rather than resizes when the keyboard opens, so
                 // focused fields stay in view.
-                Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Page.SetWindowSoftInputModeAdjust(this, Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Pan);
+                Xamarin.Forms.PlatformConfiguration.AndroidSpecific.Application.SetWindowSoftInputModeAdjust(this, Xamarin.Forms.PlatformConfiguration.AndroidSpecific.WindowSoftInputModeAdjust.Pan);
                 InitializeComponent();
                 BindingContext = new ResDocSignPageViewModel();
             }

@@ -1,9 +1,5 @@
 using CalbeNex.Views;
 using CalbeNex.Common;
-using CalbeNex.CoreServices.Agreements;
-using CalbeNex.CoreServices.QuoteCalculator;
-using CalbeNex.CoreServices.QuoteCalculator.CompareRates;
-using CalbeNex.CoreServices.QuoteCalculator.CompareRates.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,4 +1,5 @@
 using System;
+using CalbeNex.CoreServices;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -8,6 +9,8 @@ namespace CalbeNex.Views
     [XamlCompilation(XamlCompilationOptions.Skip)]
     public partial class SelectResourcePage : SelectResourceNamePage
     {
+        private ILoggerService LoggerService => (ILoggerService)DependencyService.Get<IDialogService>();
+
         public SelectResourcePage()
         {
             try

@@ -1,5 +1,3 @@
-using CalbeNex.Common.Constants;
-using CalbeNex.Resx;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

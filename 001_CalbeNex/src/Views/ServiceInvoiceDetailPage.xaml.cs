@@ -1,5 +1,3 @@
-using CalbeNex.Enum;
-using CalbeNex.Images;
 using CalbeNex.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;

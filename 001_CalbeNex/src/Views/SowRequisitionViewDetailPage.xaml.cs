@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
-    [XamlFilePath("Views/Requisition/SOW/Detail/SowRequisitionViewDetailPage.xaml")]
  public partial class SowRequisitionViewDetailPage : ContentPage
  {
     public SowRequisitionViewDetailPage()

@@ -5,11 +5,16 @@ using Xamarin.Forms.Xaml;
 using CalbeNex.ContentViews;
 using CalbeNex.Controls;
 using CalbeNex.Utilities.Extensions;
+using Application = Xamarin.Forms.Application;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace CalbeNex.Views
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SowTimesheetListPage : ContentView
     {
+        private SowTimesheetListPage ViewTimesheetPage;
+
         public SowTimesheetListPage()
         {
             InitializeComponent();

@@ -1,13 +1,5 @@
-using CalbeNex.Services.API;
-using CalbeNex.Services.Logger;
-using CalbeNex.Utilities.MaterialDesign;
 using CalbeNex.ViewModels;
-using CalbeNex.ViewModels.ViewOpenRequisition.MoreInfo;
 using CalbeNex.Utilities.Extensions;
-using CalbeNex.Events;
-using CalbeNex.Localization;
-using CalbeNex.Models.ViewOpenRequisition.MoreInfo;
-using CalbeNex.Services.Logger;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

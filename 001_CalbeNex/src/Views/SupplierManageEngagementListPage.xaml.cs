@@ -2,7 +2,6 @@ using CalbeNex.CoreServices;
 using CalbeNex.Utilities;
 using CalbeNex.Utilities.Extensions;
 using CalbeNex.Models;
-using CalbeNex.Models.Requests;
 using CalbeNex.ViewModels;
 using System.Runtime.CompilerServices;
 using CalbeNex.Views;

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TelnotraMasterDetailPageMaster : ContentPage
     {
         [GeneratedCode("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]

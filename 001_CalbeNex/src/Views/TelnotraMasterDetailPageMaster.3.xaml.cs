@@ -1,10 +1,5 @@
 using System;
-using CalbeNex.Common.Constants;
-using CalbeNex.Common.Converters;
-using CalbeNex.Common.Helpers;
-using CalbeNex.Common.Tools;
 using CalbeNex.CoreServices;
-using CalbeNex.Models.MenuModel;
 using CalbeNex.Utilities.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
@@ -13,125 +8,9 @@ using Expander = Xamarin.CommunityToolkit.UI.Views.Expander;
 
 namespace CalbeNex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    using Style = Xamarin.Forms.Style;
     public partial class TelnotraMasterDetailPageMaster : ContentPage
     {
-        /// <summary>
-        /// Set only when the constructor receives a non-null page; otherwise it stays null.
-        /// </summary>
-        readonly TelnotraBaseMasterDetailPage _page;
-        readonly MasterDetailPageMasterViewModel _viewModel;
-
-        public TelnotraMasterDetailPageMaster(TelnotraBaseMasterDetailPage page)
-        {
-            // A null page returns before InitializeComponent, so no binding context is set, no
-            // XAML elements exist and no selection or height handlers are attached.
-            if (page == null)
-            {
-                return;
-            }
-            
-            _page = page;
-            IsEnabled = true;
-            // The view model is assigned before InitializeComponent so XAML bindings resolve
-            // against it on their first evaluation.
-            BindingContext = _viewModel = new MasterDetailPageMasterViewModel();
-
-            InitializeComponent();
-
-            // Both the main list and its notification list are wired here; each handler detaches
-            // itself while it runs.
-            ListView.ItemSelected += ListView_ItemSelected;
-            ListView.NotificationListView.ItemSelected += NotificationListView_ItemSelected;
-            ListView.OnHeightChanged += ListView_OnHeightChanged;
-        }
-
-        private void ListView_OnHeightChanged(object sender, EventArgs e)
-        {
-            NotificationListView_OnHeightChanged(sender, e);
-        }
-
-        /// <summary>
-        /// Relayouts the expander that changed height, or the whole ListView when the sender is not
-        /// an Expander, so rows below a group that grows or shrinks move with it.
-        /// </summary>
-        private void NotificationListView_OnHeightChanged(object sender, EventArgs e)
-        {
-            if (BindingContext is MasterDetailPageMasterViewModel dataContext)
-            {
-                var listView = sender as Expander ?? ListView;
-                listView?.ForceLayout();
-            }
-        }
-
-
-        /// <summary>
-        /// Runs the command of the picked item, then clears the selection so the same row can be
-        /// picked again.
-        /// </summary>
-        private async void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (IsNotBusy)
-            {
-                try
-                {
-                    // Detached first because setting the selected index to -1 raises ItemSelected
-                    // again; without this the handler would re-enter with a null item.
-                    ListView.ItemSelected -= ListView_ItemSelected;
-                    ListView?.SetSelectedIndex(-1);
-                    {
-                        if (e.SelectedItem is NotificationDataModel viewModel)
-                        {
-                            // The command task is discarded, so the handler does not wait for it
-                            // and its faults are not caught by the surrounding try.
-                            _ = viewModel.Command?.TryExecute(viewModel.CommandParameter);
-                        }
-                    }
-            }
-            catch (Exception)
-            {
-            }
-            finally
-            {
-                    // Reattached in finally so that an exception does not leave the list deaf to
-                    // later taps.
-                    ListView.ItemSelected += ListView_ItemSelected;
-                }
-            }
-        }
-        
-        /// <summary>
-        /// Same pattern as ListView_ItemSelected, applied to the nested notification list.
-        /// </summary>
-        private async void NotificationListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (IsNotBusy)
-            {
-                try
-                {
-                    // Detached before clearing the selection so clearing it does not re-enter this
-                    // handler.
-                    ListView.NotificationListView.ItemSelected -= NotificationListView_ItemSelected;
-                    ListView.NotificationListView.SetSelectedIndex(-1);
-                    {
-                        if (e.SelectedItem is NotificationDataModel viewModel)
-                        {
-                            _ = viewModel.Command?.TryExecute(viewModel.CommandParameter);
-                        }
-                    }
-            }
-            catch (Exception)
-            {
-            }
-            finally
-            {
-                    // Reattached in finally so a failed command does not leave the notification
-                    // list unresponsive.
-                    ListView.NotificationListView.ItemSelected += NotificationListView_ItemSelected;
-                }
-            }
-        }
-
         /// <summary>
         /// Builds one template cell holding every row kind stacked in a single grid cell; each row
         /// binds IsVisible to its own flag, so the item's flags pick which row shows.
@@ -206,7 +85,7 @@ namespace CalbeNex.Views
                     Style = GetStyle("mainMenu_rowItem"),
                     Content = headerGrid
                 },
-                ContentTemplate = new DataTemplate(CreateSubMenuItemView)
+                ContentTemplate = CreateChildFrameTemplate(CreateMenuChildTemplate())
             };
             expander.SetBinding(VisualElement.IsVisibleProperty, "IsExpander");
 

@@ -1,4 +1,3 @@
-using CalbeNex.Models.View;
 using CalbeNex.ViewModels;
 
 using Xamarin.Forms;
@@ -6,14 +5,9 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    using Style = Xamarin.Forms.Style;
     public partial class TelnotraMasterDetailPageMaster : ContentPage
     {
-        public TelnotraMasterDetailPageMaster()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateChildFrameTemplate(DataTemplate childItemTemplate)
         {
             // A factory is required so each row gets its own frame, stack and gesture; a shared

@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    using Style = Xamarin.Forms.Style;
     public partial class TelnotraMasterDetailPageMaster : ContentPage
     {
         private DataTemplate CreateMenuChildTemplate()
@@ -113,22 +113,6 @@ namespace CalbeNex.Views
 
                 return childGrid;
             });
-        }
-
-        /// <summary>
-        /// Looks in page resources first, then application resources; returns null when the key is
-        /// missing or not a Style, leaving the default look.
-        /// </summary>
-        private Style FindStyle(string key)
-        {
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value as Style;
-
-            var appResources = Application.Current?.Resources;
-            if (appResources != null && appResources.TryGetValue(key, out value))
-                return value as Style;
-
-            return null;
         }
     }
 }

@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 
 namespace CalbeNex.Views
 {
+    using Style = Xamarin.Forms.Style;
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TelnotraMasterDetailPageMaster : ContentPage
     {
@@ -30,7 +31,7 @@ namespace CalbeNex.Views
                 Spacing = 0
             };
             mainStack.SetBinding(BindableLayout.ItemsSourceProperty, new Binding("LeftMenuItems", BindingMode.TwoWay));
-            BindableLayout.SetItemTemplate(mainStack, new DataTemplate(LoadMenuItemTemplate));
+            BindableLayout.SetItemTemplate(mainStack, new DataTemplate(CreateMenuItemView));
 
             parentStack = new StackLayout
             {

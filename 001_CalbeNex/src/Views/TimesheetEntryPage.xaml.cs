@@ -1,4 +1,3 @@
-using CalbeNex.Common.WebService;
 using Xamarin.Forms;
 
 namespace CalbeNex.Views

@@ -1,6 +1,4 @@
 using CalbeNex.ContentViews;
-using CalbeNex.Models.ViewModels;
-using CalbeNex.Utilities.PlatformSpecific;
 using Xamarin.Forms;
 
 namespace CalbeNex.Views

@@ -4,15 +4,9 @@ using Xamarin.Forms.Xaml;
 using CalbeNex.Common;
 using CalbeNex.ContentViews;
 using CalbeNex.CoreServices;
-using CalbeNex.CoreServices.Authorizer;
-using CalbeNex.CoreServices.ClarificationService;
-using CalbeNex.CoreServices.SignatureServices;
-using CalbeNex.CoreServices.ViewOpenRequisitionServices;
 using CalbeNex.Models;
-using CalbeNex.Utilities.Utils;
 using CalbeNex.Utilities;
 using CalbeNex.ViewModels;
-using CalbeNex.CoreServices.LocationService;
 
 namespace CalbeNex.Views
 {

@@ -1,4 +1,3 @@
-using CalbeNex.Helpers;
 
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;

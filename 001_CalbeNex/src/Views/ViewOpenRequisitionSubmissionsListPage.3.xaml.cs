@@ -14,6 +14,8 @@ namespace CalbeNex.Views
         private sealed partial class SubmissionItemTemplate
         {
             private const string PageReferenceName = "viewopenreqsubmissionlist";
+            internal object[] parentValues;
+            internal ViewOpenRequisitionSubmissionsListPage root;
 
             /// <summary>
             /// Builds one submission card in code: seven data rows, a divider, and a three-column
@@ -268,9 +270,7 @@ namespace CalbeNex.Views
                 // key.
                 foreach (var parent in parentValues)
                 {
-                    // IsResourcesCreated is checked first, so a parent that never had resources is
-                    // skipped without reading its Resources property.
-                    if (parent is IResourcesProvider provider && provider.IsResourcesCreated && provider.Resources.TryGetValue(key, out var value))
+                    if (parent is VisualElement provider && provider.Resources.TryGetValue(key, out var value))
                     {
                         return value;
                     }

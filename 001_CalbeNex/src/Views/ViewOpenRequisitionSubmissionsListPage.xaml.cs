@@ -1,20 +1,15 @@
-using ConnectionLibrary.BaseSerivce;
 using CalbeNex.CoreServices;
-using CalbeNex.FacadeService;
 using CalbeNex.Models;
-using CalbeNex.Resx;
 using CalbeNex.Utilities;
-using CalbeNex.Utilities.MessagingCenterMessage;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 namespace CalbeNex.Views
 {
     public partial class ViewOpenRequisitionSubmissionsListPage : Xamarin.Forms.ContentView
     {
         #region Variables
-        OpenReqListViewModel listModelContext;        
-        public OpenRequistionCandidatesSubmissionViewModel requistionCandidatesSubmissionsViewList;        
         int itemTreshold = AppConstants.deviceConstants.itemTreshold;
-        Xamarin.CommunityToolkit.UI.Views.DrawerView drawerView;
+        private CollectionView viewopenreqsubmissionlist;
         #endregion
 
         #region Constructors
@@ -22,13 +17,11 @@ namespace CalbeNex.Views
         /// The layout binds by path names (ReqName, SubmissionList, ItemTreshold) against whatever
         /// BindingContext this view receives.
         /// </summary>
-        public ViewOpenRequisitionSubmissionsListPage(OpenReqListViewModel listModelContext, Xamarin.CommunityToolkit.UI.Views.DrawerView drawerView)
+        public ViewOpenRequisitionSubmissionsListPage()
         {
             this.Resources.Add("YesNoConvertor", new Controls.TrueFalseToYesNoConverter());
             this.SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
             InitializeComponent();
-            this.listModelContext = listModelContext;
-            this.drawerView = drawerView;
         }
         #endregion      
 
@@ -74,7 +67,7 @@ namespace CalbeNex.Views
 
             var noResultLabel = new Label();
             Grid.SetRow(noResultLabel, 2);
-            noResultLabel.FormattedText = (FormattedString)new CalbeNex.Utilities.Extensions.TranslateExtension { Text = "No_Result" }.ProvideValue(null);
+            noResultLabel.FormattedText = (FormattedString)(string)new CalbeNex.Utilities.Extensions.TranslateExtension { Text = "No_Result" }.ProvideValue(null);
             noResultLabel.Style = (Style)Application.Current.Resources["noRecordFoundLabel"];
             noResultLabel.AutomationId = "NotResultLabel";
             noResultLabel.SetBinding(VisualElement.IsVisibleProperty, "IsAllCanidateVisibleNoRecords");
@@ -86,6 +79,10 @@ namespace CalbeNex.Views
             {
                 StyleId = "viewopenreqsubmissionlist"
             };
+            // The item template reaches the page commands through this name.
+            INameScope nameScope = NameScope.GetNameScope(this) ?? new NameScope();
+            NameScope.SetNameScope(this, nameScope);
+            nameScope.RegisterName("viewopenreqsubmissionlist", viewopenreqsubmissionlist);
             Grid.SetRow(viewopenreqsubmissionlist, 3);
             viewopenreqsubmissionlist.SetBinding(ItemsView.ItemsSourceProperty, "SubmissionList");
             viewopenreqsubmissionlist.SetBinding(ItemsView.RemainingItemsThresholdReachedCommandProperty, "ItemTresholdReachedCommand");
@@ -95,7 +92,7 @@ namespace CalbeNex.Views
             viewopenreqsubmissionlist.ItemsLayout = new GridItemsLayout(ItemsLayoutOrientation.Vertical);
 
             var itemTemplate = new DataTemplate();
-            var templateLoader = new aav();
+            var templateLoader = new SubmissionItemTemplate();
             templateLoader.parentValues = new object[] { itemTemplate, viewopenreqsubmissionlist, bodyGrid, listView, this };
             templateLoader.root = this;
             ((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = templateLoader.LoadDataTemplate;

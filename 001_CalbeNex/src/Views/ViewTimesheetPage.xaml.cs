@@ -1,4 +1,3 @@
-using CalbeNex.Common.Extensions;
 using CalbeNex.CoreServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -63,7 +63,12 @@ namespace CalbeNex.Common.Enums
         /// <summary>
         /// Approval Action Type - WillNotReturn
         /// </summary>
-        WillNotReturn = 12
+        WillNotReturn = 12,
+
+        /// <summary>
+        /// No action chosen yet for the row
+        /// </summary>
+        None = 0
     }
 
     /// <summary>
@@ -244,7 +249,17 @@ namespace CalbeNex.Common.Enums
         /// <summary>
         /// MFA Enrollment Prompt
         /// </summary>
-        MFAEnrollment
+        MFAEnrollment,
+
+        EnrollmentComplete,
+
+        DeviceInVallid,
+
+        ChallengedSuccess,
+
+        RequiredSetup,
+
+        Completed
     }
 
     /// <summary>

@@ -100,5 +100,10 @@ namespace CalbeNex.Common.Enums
         Notification = 99,
         MyProfile = 101,
         TimesheetAndExpenses = 102,
+        CreateTimesheet = Timesheet,
+        CreateExpense = Expenses,
+        ApproveStaffAug = Requisition,
+        ManageEngagement = SOWEngagement,
+        RequiredDocuments = Documents,
     }
 }

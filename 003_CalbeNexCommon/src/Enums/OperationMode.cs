@@ -8,6 +8,9 @@ namespace CalbeNex.Common.Enums
     {
         View,
         Edit,
-        Add
+        Add,
+        Insert,
+        Update,
+        Editable
     }
 }

@@ -16,6 +16,7 @@ namespace CalbeNex.Common.Enums
         Pending_Start = 256,
         Pending_Signature = 512,
         Invalid = 1024,
-        Obsolete = 2048
+        Obsolete = 2048,
+        Terminated = 64
     }
 }

@@ -8,6 +8,10 @@ namespace CalbeNex.Common.Enums
         StaffingSupplier = 1,
         ServiceProvider = 2,
         PayAgentStaffingSupplier=3,
-        PayAgentServiceProvider=4
+        PayAgentServiceProvider=4,
+        LABOR = StaffingSupplier,
+        SOW = ServiceProvider,
+        MSP = 5,
+        Recruitment = 6
     }
 }

@@ -14,6 +14,13 @@ namespace CalbeNex.Common.Enums
         CurrencyCode = 7,
         UDFDropDown = 8,
         Engagement=9,
-        Resource = 10
+        Resource = 10,
+        Entries = 11,
+        Notes = 12,
+        AdjustmentTrack = 13,
+        TrackCodes = 14,
+        Attachments = 15,
+        AdditionalInformation = 16,
+        ManagedProjects = 17
     }
 }

@@ -20,7 +20,16 @@ namespace CalbeNex.Common.Enums
         ServiceProvider = VendorUserType,
         Supplier = VendorUserType,
         Admin = AdminUserType,
-        AdminUser = AdminUserType
+        AdminUser = AdminUserType,
+        Contact = ClientUserType,
+        PartnerContact = VendorUserType,
+        InternalUser_ReadOnly = ClientUserType,
+        SOW = 3,
+        MOSAICUser = MemberUserType,
+        BPHQ = 5,
+        BPInvoice = 6,
+        V3Project = 7,
+        VendorContact = VendorUserType
     }
 
     /// <summary>

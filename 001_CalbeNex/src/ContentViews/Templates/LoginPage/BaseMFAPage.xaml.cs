@@ -1,13 +1,5 @@
 using System.Net.Http;
-using CalbeNex.Common.DataServices;
-using CalbeNex.Common.Helpers;
-using CalbeNex.Common.Models;
 using CalbeNex.CoreServices;
-using CalbeNex.CoreServices.Data;
-using CalbeNex.Networking.HttpHelpers;
-using CalbeNex.Utilities.Common;
-using CalbeNex.Utilities.Common.DTO.Login;
-using CalbeNex.Utilities.Solrilix;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace CalbeNex.Views
-{
-    public partial class FilterSowRequisitionsListPage : ContentPage
-    {
-    }
-}

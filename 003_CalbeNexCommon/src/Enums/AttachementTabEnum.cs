@@ -1,0 +1,9 @@
+namespace CalbeNex.Common.Enums
+{
+    public enum AttachementTabEnum
+    {
+        ALLTAB = 1,
+        ASSIGNEDTAB,
+        UNASSIGNEDTAB
+    }
+}

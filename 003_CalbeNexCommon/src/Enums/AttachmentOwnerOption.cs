@@ -1,0 +1,7 @@
+namespace CalbeNex.Common.Enums
+{
+    public enum AttachmentOwnerOption
+    {
+        Submission = 1
+    }
+}

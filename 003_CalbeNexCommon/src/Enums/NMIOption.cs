@@ -1,0 +1,9 @@
+namespace CalbeNex.Common.Enums
+{
+    public enum NMIOption
+    {
+        Summary = 1,
+        Attachements,
+        Notes
+    }
+}

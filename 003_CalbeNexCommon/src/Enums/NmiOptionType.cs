@@ -1,0 +1,9 @@
+namespace CalbeNex.Common.Enums
+{
+    public enum NmiOptionType
+    {
+        Question = 1,
+        Password,
+        MFAReset
+    }
+}

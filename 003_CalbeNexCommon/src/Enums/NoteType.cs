@@ -1,0 +1,8 @@
+namespace CalbeNex.Common.Enums
+{
+    public enum NoteType
+    {
+        Requisition = 1,
+        PreIdentifiedReq
+    }
+}

@@ -1,0 +1,7 @@
+namespace CalbeNex.Common.Enums
+{
+    public enum RequsestInterviewType
+    {
+        RequestNewTime = 1
+    }
+}
