@@ -296,7 +296,7 @@ namespace CalbeNex.Controls
                               ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {CultureUtility.GetResxNameByValue("No", false)}";
                               ctrl.btnSelectDecision.TextColor = Color.FromHex("#57927F");
                               break;
-                          case ApprovalActionType.DeprovionWillNotReturn:
+                          case ApprovalActionType.WillNotReturn:
                               ctrl.btnSelectDecision.Text = $"{ctrl.defaultSelectionText} {CultureUtility.GetResxNameByValue("LBL_DEPROVISIONED_WILLNOTRETURN_TEXT", false)}";
                               ctrl.btnSelectDecision.TextColor = Color.FromHex("#57927F");
                               break;

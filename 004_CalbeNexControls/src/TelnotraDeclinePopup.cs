@@ -24,9 +24,12 @@ namespace CalbeNex.Controls
         TelnotraValidationErrorFrame telnotraValidationErrorFrame;
         /// <summary>
         /// isDeclineReasonsVisible is fixed here and read by every row template built later.
-        /// Changing it after construction does not alter rows already created.
+        /// Changing it after construction does not alter rows already created. Without it (the
+        /// expense list, which never sets a ReasonID) only the comment is asked for.
+        /// isVisibleMailOption is taken for the caller that names it; it passes false and no
+        /// mail option is built.
         /// </summary>
-        public TelnotraDeclinePopup(bool isDeclineReasonsVisible)
+        public TelnotraDeclinePopup(bool isDeclineReasonsVisible = false, bool isVisibleMailOption = false)
         {
             try
             {

@@ -321,7 +321,7 @@ namespace CalbeNex.Controls
         }
         /// <summary>
         /// Restyles the decision button for the chosen action. It starts from a white background
-        /// with a green border, and only All and unknown values go back to the grey, borderless
+        /// with a green border, and only SelectWithDot and unknown values go back to the grey, borderless
         /// idle look. Every branch sets caption, icon and text colour, so no earlier choice carries
         /// over.
         /// </summary>
@@ -345,18 +345,18 @@ namespace CalbeNex.Controls
                     control.imageIcon.Source = "icon_circle_cancel_red_big_2x.png";
                     control.lblSelectDecision.TextColor = Color.FromHex("#BB2C07");
                     break;
-                case ApprovalActionType.RequestInformation:
+                case ApprovalActionType.NeedMoreInformation:
                     control.lblSelectDecision.Text = CultureUtility.GetResxNameByValue("Request_Information");
                     control.imageIcon.Source = "icon_circle_request_info_blue_big_2x.png";
                     control.lblSelectDecision.TextColor = Color.FromHex("#658DC3");
                     break;
-                // ApproveAll uses the "Selected" caption with the approve green text colour.
-                case ApprovalActionType.ApproveAll:
+                // Selected uses the "Selected" caption with the approve green text colour.
+                case ApprovalActionType.Selected:
                     control.lblSelectDecision.Text = CultureUtility.GetResxNameByValue("Selected");
                     control.imageIcon.Source = "Icon4.png";
                     control.lblSelectDecision.TextColor = Color.FromHex("#428A77");
                     break;
-                case ApprovalActionType.All:
+                case ApprovalActionType.SelectWithDot:
                     control.lblSelectDecision.Text = CultureUtility.GetResxNameByValue("Select_Dot_Dot");
                     // Clearing the source removes the icon so only the caption shows in the idle
                     // state.

@@ -3,6 +3,8 @@
 using System.Collections.Generic;
 using Xamarin.Forms;
 
+[assembly: XmlnsDefinition("http://sharpnado.com", "Sharpnado.Shades")]
+
 namespace Sharpnado.Shades
 {
     public class Shadows : ContentView

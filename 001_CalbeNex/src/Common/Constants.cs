@@ -1,3 +1,4 @@
+using CalbeNex.Common.Enums;
 using CalbeNex.Utilities;
 
 namespace CalbeNex.Common
@@ -67,6 +68,27 @@ namespace CalbeNex.Common
         public const string UpdateAttachmentRequest = HostServices.SOW_UPDATE_ATTACHMENT_REQUEST;
 
         public const string UploadAttachmentRequest = HostServices.UPLOAD_ATTACHMENT_REQUEST;
+
+        #endregion
+
+        #region Notes
+
+        /// <summary>The object a note belongs to (Note.ObjectID), by the object type.</summary>
+        public enum NoteObjectValue
+        {
+            Requisition = ObjectType.Requisition,
+            TimeSheet = ObjectType.Timesheet,
+            /// <summary>A submission note, keyed by the submission ID.</summary>
+            ResponseText = ObjectType.ReqSubmission,
+            RequisitionStatus = ObjectType.StatusChangeReasons
+        }
+
+        /// <summary>The share-with groups preselected for a note (NoteShareWithList.ShareWithID).</summary>
+        public enum curUserType
+        {
+            vendor = NoteShareWith.Supplier,
+            hiringManager = NoteShareWith.Managers
+        }
 
         #endregion
     }

@@ -154,7 +154,7 @@ namespace CalbeNex.ViewModels
             {
                 return _applyActionDecisionCommand ?? (_applyActionDecisionCommand = new AsyncCommand(
                            StartApproveDeclineProcess,
-                            exceptionCallback: ex =>
+                            onException: ex =>
                             {
                                 LoggerService.LogException(ex);
                             }));

@@ -228,7 +228,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsFromFilter = true;
                         LoadApproveExpense();
-                        RefreshPullCount();
+                        RefreshPullCount((int)Common.Enums.EngagementModuleTitle.MyExpense);
                     }
                     // Replaces the result or decline popup with an empty view so that popup stops
                     // being shown.

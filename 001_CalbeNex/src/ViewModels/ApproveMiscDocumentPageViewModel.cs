@@ -306,7 +306,7 @@ namespace CalbeNex.ViewModels
                         SelectedApproveOrDeclineMiscDocuments.Clear();
                         // Select is run only for its side effect of resetting every row icon; the
                         // returned collection is discarded.
-                        MiscDocsApprovals.Select(c => { c.SelectedImageSource = ApprovalActionType.Select; return c; }).ToObservableCollection();
+                        MiscDocsApprovals.Select(c => { c.SelectedImageSource = ApprovalActionType.None; return c; }).ToObservableCollection();
                         // Reload only after a submit returned results, so cancelling a popup keeps
                         // the loaded pages.
                         if (IsReloadRequired)
@@ -644,8 +644,8 @@ namespace CalbeNex.ViewModels
                                     if (!tempMiscDocsApprovals.Any(p => p.MiscDocID == item.MiscDocID))
                                     {
                                         item.PayCurrencyString = item.PayAmount.ToString() + " " + item.PayCurrencyCode;
-                                        item.IsServiceProvider = App.UserSession.CurrentUserInfo.SupplierTypeID == (int)VendorSupplierType.ServiceProvider
-                                            || App.UserSession.CurrentUserInfo.SupplierTypeID == (int)VendorSupplierType.BothSourcingAndServiceProvider;
+                                        item.IsServiceProvider = App.UserSession.CurrentUserInfo.SupplierTypeID == (int)SupplierType.ServiceProvider
+                                            || App.UserSession.CurrentUserInfo.SupplierTypeID == (int)SupplierType.PayAgentServiceProvider;
                                         tempMiscDocsApprovals.Add(item);
                                     }
                                 }
@@ -717,7 +717,7 @@ namespace CalbeNex.ViewModels
                 MiscDoc doc = SelectedApproveOrDeclineMiscDocuments.Where(x => x.MiscDocID == SelectedMiscDocument.MiscDocID).FirstOrDefault();
                 // Choosing Select means "no decision": the entry is removed instead of being
                 // stored with a Select action.
-                if (actionType != ApprovalActionType.Select)
+                if (actionType != ApprovalActionType.None)
                 {
                     if (doc == null)
                         SelectedApproveOrDeclineMiscDocuments.Add(new MiscDoc()
@@ -742,7 +742,7 @@ namespace CalbeNex.ViewModels
                 // earlier per-row choices.
                 MiscDocsApprovals.Select(c => { c.SelectedImageSource = actionType; return c; }).ToObservableCollection();
                 SelectedApproveOrDeclineMiscDocuments.Clear();
-                if (actionType != ApprovalActionType.Select)
+                if (actionType != ApprovalActionType.None)
                 {
                     foreach (var item in MiscDocsApprovals)
                     {

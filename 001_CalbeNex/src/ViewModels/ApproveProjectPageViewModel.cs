@@ -551,12 +551,12 @@ namespace CalbeNex.ViewModels
                                     // Without this permission, the resource name and code are
                                     // blanked before the row is stored, so they never reach the
                                     // list binding.
-                                    if (!PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcename", project.RequisitionTypeID, (int)Enums.ActionItem.Details, false))
+                                    if (!PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcename", project.RequisitionTypeID, (int)Enums.Module.Projects, false))
                                     {
                                         project.ResourceName = string.Empty;
                                         project.ResourceCode = string.Empty;
                                     }
-                                    project.DisplayDetailLink = IsDetailSectionVisible ? PermissionCheck.HasPermission(project.RequisitionTypeID, (int)Enums.ActionItem.Details) : false;
+                                    project.DisplayDetailLink = IsDetailSectionVisible ? PermissionCheck.HasPermission(project.RequisitionTypeID, (int)Enums.Module.Projects) : false;
                                     TempProjectApprovals.Add(project);
                                 }
                             }

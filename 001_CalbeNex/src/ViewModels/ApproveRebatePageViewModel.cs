@@ -231,7 +231,7 @@ namespace CalbeNex.ViewModels
                         // discarded.
                         Rebates.Select(c =>
                         {
-                            c.SelectedImageSource = ApprovalActionType.PendingActionIcon; ;
+                            c.SelectedImageSource = ApprovalActionType.None; ;
                             return c;
                         }).ToObservableCollection();
                         //Notify the parent page if any updates or approves completed can refresh the data
@@ -264,7 +264,7 @@ namespace CalbeNex.ViewModels
                     try
                     {
                         //Checking the item has any decline items
-                        var declinedItems = SelectedApproveOrDeclineRebates.Where(item => item.SelectedActionType == ApprovalActionType.DeclineActionIcon).ToList();
+                        var declinedItems = SelectedApproveOrDeclineRebates.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                         // Each decline row's reason is copied onto the pending rebate with the
                         // same ID. A rebate whose row never had a reason picked keeps its reason
                         // fields as they were.
@@ -691,7 +691,7 @@ namespace CalbeNex.ViewModels
                 }).ToObservableCollection();
 
                 var approveRebate = SelectedApproveOrDeclineRebates.Where(x => x.RebateID == SelectedRebate.RebateID).FirstOrDefault();
-                if (actionType != ApprovalActionType.PendingActionIcon)
+                if (actionType != ApprovalActionType.None)
                 {
                     //To add only REbate with action type to send for update actions
                     if (approveRebate == null)
@@ -731,7 +731,7 @@ namespace CalbeNex.ViewModels
                 }).ToObservableCollection();
 
                 SelectedApproveOrDeclineRebates.Clear();
-                if (actionType != ApprovalActionType.PendingActionIcon)
+                if (actionType != ApprovalActionType.None)
                 {
                     //To add only Rebates with action type to send for update actions
                     foreach (var rebate in Rebates)
@@ -787,8 +787,8 @@ namespace CalbeNex.ViewModels
                 if (SelectedApproveOrDeclineRebates != null && SelectedApproveOrDeclineRebates.Count > 0)
                 {
                     //Grabs from selected Rebates to process the decline or approves
-                    var approves = SelectedApproveOrDeclineRebates.Where(item => item.SelectedActionType == ApprovalActionType.ApproveActionIcon).ToList();
-                    var declines = SelectedApproveOrDeclineRebates.Where(item => item.SelectedActionType == ApprovalActionType.DeclineActionIcon).ToList();
+                    var approves = SelectedApproveOrDeclineRebates.Where(item => item.SelectedActionType == ApprovalActionType.Approve).ToList();
+                    var declines = SelectedApproveOrDeclineRebates.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
 
                     // With both approvals and declines selected, only the approvals are sent here.
                     // The popup is built with hasDeclines set, so its decline command can fetch
@@ -969,7 +969,7 @@ namespace CalbeNex.ViewModels
         /// </summary>
         private void CallDeclineProcess()
         {
-            var items = SelectedApproveOrDeclineRebates.Where(x => x.SelectedActionType == ApprovalActionType.DeclineActionIcon).ToList();
+            var items = SelectedApproveOrDeclineRebates.Where(x => x.SelectedActionType == ApprovalActionType.Decline).ToList();
 
             //Grabs from selected Rebates to process the decline
             if (items.Any())

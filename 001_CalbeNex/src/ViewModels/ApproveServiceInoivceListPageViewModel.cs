@@ -633,7 +633,7 @@ namespace CalbeNex.ViewModels
                                     // Details are hidden per invoice by requisition type only for
                                     // users with the service invoice permission. Everyone else
                                     // keeps the default true set above.
-                                    item.IsDisplayDetail = PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictserviceinvoice", item.RequisitionTypeId);
+                                    item.IsDisplayDetail = PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictserviceinvoice", item.RequisitionTypeId, 1);
                                 }
 
                                 // Invoices are deduplicated by ID across pages, so overlapping
@@ -740,10 +740,10 @@ namespace CalbeNex.ViewModels
             // still in the list but filtered out here.
             var declines =
                 SelectedApproveOrDeclineServiceInvoice
-                    .Where(item => item.SelectedActionType == ApprovalActionType.Declined)
+                    .Where(item => item.SelectedActionType == ApprovalActionType.Decline)
                     .ToList();
 
-            CallApproveDeclineServices(declines, Convert.ToInt32(ApprovalActionType.Declined), result =>
+            CallApproveDeclineServices(declines, Convert.ToInt32(ApprovalActionType.Decline), result =>
                 {
                     // IsBusy is cleared before the popup is built so the commands it binds, which
                     // all check !IsBusy, are enabled.
@@ -894,12 +894,12 @@ namespace CalbeNex.ViewModels
             {
                 var approves =
                                     SelectedApproveOrDeclineServiceInvoice
-                                        .Where(item => item.SelectedActionType == ApprovalActionType.Approved)
+                                        .Where(item => item.SelectedActionType == ApprovalActionType.Approve)
                                         .ToList();
 
                 var declines =
                     SelectedApproveOrDeclineServiceInvoice
-                        .Where(item => item.SelectedActionType == ApprovalActionType.Declined)
+                        .Where(item => item.SelectedActionType == ApprovalActionType.Decline)
                         .ToList();
 
                 // The decision-result popup reports on approvals; hasDeclines lets the user send
@@ -909,7 +909,7 @@ namespace CalbeNex.ViewModels
                     // When both kinds are pending, approvals are sent first. The declines are sent
                     // only when the user triggers OpenDeclinePopupCommand from the result popup,
                     // because the busy flag allows one request at a time.
-                    CallApproveDeclineServices(approves, Convert.ToInt32(ApprovalActionType.Approved), result =>
+                    CallApproveDeclineServices(approves, Convert.ToInt32(ApprovalActionType.Approve), result =>
                     {
                         IsBusy = false;
                         CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Approve"), true);
@@ -918,7 +918,7 @@ namespace CalbeNex.ViewModels
                 else if (approves != null && approves.Any())
                 {
                     // With approvals only, the popup gets no decline command.
-                    CallApproveDeclineServices(approves, Convert.ToInt32(ApprovalActionType.Approved), result =>
+                    CallApproveDeclineServices(approves, Convert.ToInt32(ApprovalActionType.Approve), result =>
                     {
                         IsBusy = false;
                         CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Approve"));
@@ -1000,7 +1000,7 @@ namespace CalbeNex.ViewModels
             // declines; otherwise approvals are listed.
             var dataList =
                         SelectedApproveOrDeclineServiceInvoice.Where(
-                            item => (int) item.SelectedActionType == (hasApprovals == false ? (int) ApprovalActionType.Declined : (int) ApprovalActionType.Approved)).ToList();
+                            item => (int) item.SelectedActionType == (hasApprovals == false ? (int) ApprovalActionType.Decline : (int) ApprovalActionType.Approve)).ToList();
 
             var vm = new TelnotraApprovalPopup(hasDeclines)
             {

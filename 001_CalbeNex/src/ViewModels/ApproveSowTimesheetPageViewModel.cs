@@ -1102,7 +1102,7 @@ namespace CalbeNex.ViewModels
             popup.SuccessMessages = messageresults;
             // The pending-approval count shown elsewhere is refreshed once after the results are
             // shown.
-            this.RefreshPullCount(Common.Enums.PullCountType.ApproveSOWTimesheet);
+            this.RefreshPullCount((int)Common.Enums.EngagementModuleTitle.MyTime);
             
         }
 

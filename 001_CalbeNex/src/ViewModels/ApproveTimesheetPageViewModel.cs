@@ -539,11 +539,11 @@ namespace CalbeNex.ViewModels
                                             timesheet.IsSicktimebalanceVisible = customField.VisibleToManager;
                                             timesheet.SicktimebalanceValue = Convert.ToDouble(customField.DefaultValue) > 1 ? customField.DefaultValue + " (" + Utilities.CultureUtility.GetResxNameByValue("Hours") + ")" : customField.DefaultValue + " (" + Utilities.CultureUtility.GetResxNameByValue("Hour") + ")";
                                         }
-                                        timesheet.HasResourceNamePermission = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcename", timesheet.RequisitionTypeID, (int)PermissionActions.ActionPermissions.IsApproveTimesheet);
+                                        timesheet.HasResourceNamePermission = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcename", timesheet.RequisitionTypeID, (int)Common.Enums.Module.Timesheets);
                                         // Rate visibility also needs the detail section to be
                                         // visible, so without the custom permission matrix rates
                                         // stay hidden whatever the permission check returns.
-                                        timesheet.HasResourceRatePermission = IsDetailSectionVisible && PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", timesheet.RequisitionTypeID, (int)PermissionActions.ActionPermissions.IsApproveTimesheet);
+                                        timesheet.HasResourceRatePermission = IsDetailSectionVisible && PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", timesheet.RequisitionTypeID, (int)Common.Enums.Module.Timesheets);
                                         TempTimeSheetList.Add(timesheet);
                                     }
                                 }
@@ -612,7 +612,7 @@ namespace CalbeNex.ViewModels
         {
             if (SelectedTimesheet != null)
             {
-                var popup = new TelnotraActionSelectionPopup(false, true) { ShowDeclineOption = (SelectedTimesheet.TimeStatusID == (int)Common.Enums.TimesheetStatus.STARTED) ? false : true };
+                var popup = new TelnotraActionSelectionPopup(false, true) { ShowDeclineOption = (SelectedTimesheet.TimeStatusID == (int)Utilities.Enums.TimesheetStatus.InProgress) ? false : true };
                 popup.SetBinding(TelnotraActionSelectionPopup.IsAllSelectedProperty, nameof(IsAllSelected));
                 popup.ApplyActionCommand = ApplyActionCommand;
                 ActionSelectionPopupContent = new ContentView()
@@ -928,7 +928,7 @@ namespace CalbeNex.ViewModels
                 }
                 popup.SuccessMessages = messageApproveList;
             }
-            RefreshPullCount((int)Common.Enums.PendingAction.TIMESHEETS);
+            RefreshPullCount((int)Common.Enums.EngagementModuleTitle.MyTime);
         }
 
         void CallDeclineProcess()

@@ -75,6 +75,12 @@ namespace CalbeNex.ViewModels
         /// <summary>Set when the tab is shown inside the SOW requisition detail pages.</summary>
         public bool IsFromSowRequisitionViewDetailPageViewModel { get; set; }
 
+        /// <summary>The status of the SOW requisition whose attachments are shown.</summary>
+        public int ReqStatusID { get; set; }
+
+        /// <summary>The attachment display and action setup of the engagement change request.</summary>
+        public EngagementAttachmentMetaData EngagementAttachmentMetaData { get; set; }
+
         public ObservableCollection<AttachmentInfo> Attachments { get => _attachments; set => SetProperty(ref _attachments, value); }
 
         public bool CanAddAttachment { get => _canAddAttachment; set => SetProperty(ref _canAddAttachment, value); }

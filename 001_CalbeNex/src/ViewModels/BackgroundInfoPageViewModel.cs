@@ -954,7 +954,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                DocusignPageViewModel docusignPageViewModel = new DocusignPageViewModel(documentInfo, (int)ImageConstants.DownArrowIconPendingDocument);
+                DocusignPageViewModel docusignPageViewModel = new DocusignPageViewModel(documentInfo, (int)CalbeNex.Common.Enums.EnrollmentStepsProgressSections.BACKGROUNDINFO);
                 if (!docusignPageViewModel.isError)
                 {
                     AppNavigationService.NavigateTo(docusignPageViewModel);

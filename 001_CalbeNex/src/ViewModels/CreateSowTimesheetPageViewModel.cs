@@ -960,7 +960,7 @@ namespace CalbeNex.ViewModels
             IsEngagementEnabled = engementID == 0 ? true : false;
             // Employees can only enter their own time, so the resource is fixed to the signed-in
             // user and the list request is skipped.
-            if (App.UserSession.CurrentUserInfo.UserTypeID == (int)TelnotraTypesUtility.TelnotraUserTypes.Employee)
+            if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Resource)
             {
                 SelectedResource = new SelectListItem
                 {

@@ -131,7 +131,7 @@ namespace CalbeNex.ViewModels
             var request = new GetDocumentAttachmentsRequest
             {
                 LoggedonUser = App.UserSession.LoggedonUser,
-                DocID = _selectedDocument.DocumentID,
+                DocID = _selectedDocument.DocID,
                 DocumentsTabId = _supplierDocumentsTabId
             };
             ServiceCaller.CallHostService<GetDocumentAttachmentsRequest, DocumentAttachmentsResponse>(request, HostServices.GET_DOCUMENT_ATTACHMENTS_REQUEST, response =>
@@ -211,7 +211,7 @@ namespace CalbeNex.ViewModels
                 FileContent = content,
                 ActualFileName = fileName,
                 Description = fileName,
-                DocID = _selectedDocument.DocumentID,
+                DocID = _selectedDocument.DocID,
                 DocumentName = _selectedDocument.DocumentName
             };
             ServiceCaller.CallHostService<SaveDocumentAttachmentRequest, SaveDocumentAttachmentResponse>(request, HostServices.SAVE_DOCUMENT_ATTACHMENT_REQUEST, response =>

@@ -55,7 +55,7 @@ namespace CalbeNex.ViewModels
                 // query parameter.
                 WebViewSign.Navigating += ClickEvent;
                 //If EnvelopeID is not empty then set URL to load docusign page 
-                if (!string.IsNullOrEmpty(documentInfo.DocuSignUrl) && documentInfo.EnvelopeID != Guid.Empty && documentInfo.DocSectionID == (int)DocuSignEventNames.SOWDOC)
+                if (!string.IsNullOrEmpty(documentInfo.DocuSignUrl) && documentInfo.EnvelopeID != Guid.Empty && documentInfo.DocSectionID == (int)DocSection.Statement_Of_Work)
                 {
                     // A SOW document that already has a signing URL and envelope ID reopens that
                     // URL instead of creating a new envelope. In that case envelopeID stays empty,
@@ -229,14 +229,14 @@ namespace CalbeNex.ViewModels
                 var url = new Uri(e.Url);
                 // The event query parameter is lowercased before comparison. When it is absent the
                 // name is empty, no branch matches, and navigation continues unchanged.
-                string eventName = !string.IsNullOrEmpty(HttpUtility.ParseQueryString(url.Query).Get(ConstantVariables.EVENT)) ?
-                                    HttpUtility.ParseQueryString(url.Query).Get(ConstantVariables.EVENT).ToLower() : string.Empty;
+                string eventName = !string.IsNullOrEmpty(HttpUtility.ParseQueryString(url.Query).Get("event")) ?
+                                    HttpUtility.ParseQueryString(url.Query).Get("event").ToLower() : string.Empty;
                 // Both "signing_complete" and "signcomplete" count as a completed signing.
                 if (eventName == "signing_complete" || eventName == "signcomplete")
                 {
                     // SOW documents report to their own endpoint with a different request shape;
                     // all other sections use ProcessDocusignMethod.
-                    if (documentInfo.DocSectionID == (int)DocuSignEventNames.SOWDOC)
+                    if (documentInfo.DocSectionID == (int)DocSection.Statement_Of_Work)
                     {
                         ProcessSOWDocusignMethod(DocuSignEvents.SIGNCOMPLETE.ToString());
                     }
@@ -247,7 +247,7 @@ namespace CalbeNex.ViewModels
                 }
                 else if (eventName == "cancel")
                 {
-                    if (documentInfo.DocSectionID == (int)DocuSignEventNames.SOWDOC)
+                    if (documentInfo.DocSectionID == (int)DocSection.Statement_Of_Work)
                     {
                         ProcessSOWDocusignMethod(DocuSignEvents.CANCEL.ToString());
                     }
@@ -258,7 +258,7 @@ namespace CalbeNex.ViewModels
                 }
                 else if (eventName == "decline")
                 {
-                    if (documentInfo.DocSectionID == (int)DocuSignEventNames.SOWDOC)
+                    if (documentInfo.DocSectionID == (int)DocSection.Statement_Of_Work)
                     {
                         ProcessSOWDocusignMethod(DocuSignEvents.DECLINE.ToString());
                     }
@@ -411,12 +411,12 @@ namespace CalbeNex.ViewModels
 			// before refreshing their list.
 			if (string.IsNullOrEmpty(fromStyleId))
             {
-                using (var viewModel = (BaseEnrollmentPageViewModel)AppNavigationService.GetPageViewModel(PageKeys.Baseenrollmentpage))
+                using (var viewModel = (BaseEnrollmentPageViewModel)AppNavigationService.GetPageViewModel("baseenrollmentpage"))
 				{
 					if (viewModel != null)
 					{
 						// Check if coming from Providing Information Page
-						if (IsFromEnrollmentStepsProgressSections == (int)EnrollmentStepsProgressSections.ProvidingInformation)
+						if (IsFromEnrollmentStepsProgressSections == (int)EnrollmentStepsProgressSections.SIGNDOCS)
 						{
 							// The refresh target is read from the enrollment page's current detail
 							// content. The cast assumes that content belongs to the matching
@@ -454,9 +454,9 @@ namespace CalbeNex.ViewModels
 					}
 				}
 			}
-			else if (fromStyleId == viewModelKey.WorkOrderList)
+			else if (fromStyleId == GlobalConstant.DOCUMENT_WORKERORDER_PAGE_LIST_STYLEID)
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.WorkOrderList) as ViewWorkOrderPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel(GlobalConstant.DOCUMENT_WORKERORDER_PAGE_LIST_STYLEID) as ViewWorkOrderPageViewModel)
 				{
 					if (viewModel != null)
 					{
@@ -465,9 +465,9 @@ namespace CalbeNex.ViewModels
 					}
 				}
 			}
-			else if (fromStyleId == viewModelKey.editViewAttachment)
+			else if (fromStyleId == GlobalConstant.ENGAGEMENT_EDITVIEW_ATTACHEMENT_PAGE_STYLEID)
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.EditViewAttachment) as EngagementAttachmentsPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel(GlobalConstant.ENGAGEMENT_EDITVIEW_ATTACHEMENT_PAGE_STYLEID) as EngagementAttachmentsPageViewModel)
 				{
 					if (viewModel != null)
 					{
@@ -476,9 +476,9 @@ namespace CalbeNex.ViewModels
 					}
 				}
 			}
-			else if (fromStyleId == viewModelKey.soweditViewAttachment)
+			else if (fromStyleId == GlobalConstant.SOW_EDITVIEW_ATTACHEMENT_PAGE_STYLEID)
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.RequisitionViewDetailPage) as SowRequisitionViewDetailPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel("requisitionviewdetailpage") as SowRequisitionViewDetailPageViewModel)
 				{
 					if (viewModel != null && viewModel.DetailContentView != null)
 						using (var viewModelAttachments = (AttachmentsPageViewModel)viewModel.DetailContentView.Content.BindingContext)
@@ -502,13 +502,13 @@ namespace CalbeNex.ViewModels
 					{
 						viewModel.LoadDocusignList(false, true);
 						// The late-signing list and its pull count are refreshed together.
-						RefreshPullCount((int)Enums.QueryPullList.GetDocuSignLate);
+						RefreshPullCount((int)Common.Enums.EngagementModuleTitle.MyDocusignDocuments);
 					}
 				}
 			}
-			else if (fromStyleId == viewModelKey.DocumentsList)
+			else if (fromStyleId == GlobalConstant.REQUIRED_DOCUMENT_DASHLATE)
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.DocumentsList) as DocumentsListPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel(GlobalConstant.REQUIRED_DOCUMENT_DASHLATE) as DocumentsListPageViewModel)
 				{
 					if (viewModel != null)
 					{
@@ -516,9 +516,9 @@ namespace CalbeNex.ViewModels
 					}
 				}
 			}
-			else if (fromStyleId == viewModelKey.CommonBasePageAttachment)
+			else if (fromStyleId == GlobalConstant.COMMONBASE_STYLE_ATTACHMENT)
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.CommonBasePageAttachment) as RequisitionAttachmentsPNPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel(GlobalConstant.COMMONBASE_STYLE_ATTACHMENT) as RequisitionAttachmentsPNPageViewModel)
 				{
 					if (viewModel != null && viewModel.DetailContentView != null)
 						using (var viewModelAttachments = (AttachmentsPageViewModel)viewModel.DetailContentView.Content.BindingContext)
@@ -532,7 +532,7 @@ namespace CalbeNex.ViewModels
 						}
 				}
 			}
-			else if (fromStyleId == viewModelKey.editViewAttachment)
+			else if (fromStyleId == GlobalConstant.ENGAGEMENT_EDITVIEW_ATTACHEMENT_PAGE_STYLEID)
 			{
 				using (var viewModel = AppNavigationService.GetPageViewModel("engagementachmentspage") as EngagementAttachmentsPageViewModel)
 				{
@@ -543,9 +543,9 @@ namespace CalbeNex.ViewModels
 					}
 				}
 			}
-			else if (fromStyleId == viewModelKey.soweditViewAttachment)
+			else if (fromStyleId == GlobalConstant.SOW_EDITVIEW_ATTACHEMENT_PAGE_STYLEID)
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.RequisitionViewDetailPage) as SowRequisitionViewDetailPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel("requisitionviewdetailpage") as SowRequisitionViewDetailPageViewModel)
 				{
 					if (viewModel != null && viewModel.DetailContentView != null)
 						using (var viewModelAttachments = (AttachmentsPageViewModel)viewModel.DetailContentView.Content.BindingContext)
@@ -561,7 +561,7 @@ namespace CalbeNex.ViewModels
 			}
 			else if (fromStyleId == "otherdocumentsdetailpage")
 			{
-				using (var viewModel = AppNavigationService.GetPageViewModel(PageKeys.ProjectDocumentPage) as ProjectDocumentListPageViewModel)
+				using (var viewModel = AppNavigationService.GetPageViewModel("projectdocumentpage") as ProjectDocumentListPageViewModel)
 				{
 					if (viewModel != null)
 					{

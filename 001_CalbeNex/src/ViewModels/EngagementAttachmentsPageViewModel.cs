@@ -747,8 +747,8 @@ namespace CalbeNex.ViewModels
                                     // LoadFooterButton to decide whether Delete is shown. It must
                                     // therefore be set before that call.
                                     manageAttachmentForEngagement = PermissionCheck.HasPermission(
-                                        PermissionKeys.Vms_Engagement_ManageAttachment,
-                                        PermissionKeys.LimitedView_OnlyEngagement,
+                                        PermissionConstants.EngManageAttachment,
+                                        PermissionConstants.LimitedViewEngagementViewOnly,
                                         RequisitionTypeId,
                                         1,
                                         true
@@ -1792,7 +1792,7 @@ namespace CalbeNex.ViewModels
                 DocusignPageViewModel docusignPageViewModel = new DocusignPageViewModel(
                     documentInfo,
                     0,
-                    PageNames.EditViewAttachment
+                    GlobalConstant.ENGAGEMENT_EDITVIEW_ATTACHEMENT_PAGE_STYLEID
                 );
                 // Navigation happens only when the page view model was built without error.
                 // Otherwise the user stays on this page with no message from here.

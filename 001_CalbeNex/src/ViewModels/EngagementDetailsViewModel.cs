@@ -144,10 +144,10 @@ namespace CalbeNex.ViewModels
                     {
                         SOWEngagementDetails = response;
 
-                        // Any user type other than Active_Customer gets the service-provider
+                        // Any user type other than Client gets the service-provider
                         // layout, so a new user type falls into that branch unless it is added
                         // here.
-                        if (App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Active_Customer)
+                        if (App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Client)
                             BindEngagementDetailsForServiceProvider();
                         else
                             BindEngagementDetails();

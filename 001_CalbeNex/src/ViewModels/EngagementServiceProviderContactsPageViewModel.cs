@@ -231,7 +231,7 @@ namespace CalbeNex.ViewModels
 
 							// Without a permission matrix, users who are not CW get footer
 							// visibility from the server's update flag.
-							if (App.UserSession.CurrentUserInfo.UserTypeID != (int)Common.Enums.UserType.CW && customPermissionMatrix == null)
+							if (App.UserSession.CurrentUserInfo.UserTypeID != (int)Common.Enums.UserType.Resource && customPermissionMatrix == null)
 							{
 								IsFooterContentButtonsVisible = UpdateButtonVisibile;
 							}

@@ -1114,7 +1114,7 @@ namespace CalbeNex.ViewModels
                         // Delete is offered only when the report is editable and the server allows
                         // it. Viewing is read-only unless the page is in edit mode.
                         AttachmentsVM = new AttachmentsPageViewModel(selectedExpense.ExpRptID,
-                            (int)AttachmentRequestType.Expense, !IsEditMode, false, ExpenseDetailData.ExpenseControlProperties != null && isEditable ? ExpenseDetailData.ExpenseControlProperties.DeleteAttachmentVisibility : false, false, (bool)canAddAttachment);
+                            (int)Module.Expenses, !IsEditMode, false, ExpenseDetailData.ExpenseControlProperties != null && isEditable ? ExpenseDetailData.ExpenseControlProperties.DeleteAttachmentVisibility : false, false, (bool)canAddAttachment);
                         DetailContentView.Content = AppNavigationService.GetContentView(AttachmentsVM);
                         break;
                     case (int)TabTypes.AdditionalInformation:

@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -45,7 +46,7 @@ namespace CalbeNex.ViewModels
         #region "public method"
 
         /// <summary>
-        /// Holds the SOWDropDown value of the multi-select list that is open. It is set by
+        /// Holds the MultiSelectTypes value of the multi-select list that is open. It is set by
         /// CommonSelectionCommand before the list loads, and read by LoadMultiSelectCommonList and
         /// ApplyMultipleSelectionCommand to tell which list the switches belong to.
         /// </summary>
@@ -964,7 +965,7 @@ namespace CalbeNex.ViewModels
 
                 switch (commonSelection)
                 {
-                    case (int)SOWDropDown.PENDING_SIOGNATURE:
+                    case (int)MultiSelectTypes.SOW_PendingSignature:
                         TitleName = CultureUtility.GetResxNameByValue("LBL_PENDING_SIGNATURE_ICON");
                         CommonListView.ItemsSource = PendingSignatureList;
                         // SelectedItem is bound by property name, so renaming
@@ -972,7 +973,7 @@ namespace CalbeNex.ViewModels
                         // without a compile error.
                         CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedPendingSignature");
                         break;
-                    case (int)SOWDropDown.MANAGER_TYPE:
+                    case (int)MultiSelectTypes.Manager_Type:
                         TitleName = CultureUtility.GetResxNameByValue("GRD_HDR_MANAGER_TYPE");
                         CommonListView.ItemsSource = ManagerTypeList;
                         CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedManagerType");
@@ -1038,7 +1039,7 @@ namespace CalbeNex.ViewModels
                 else
                 {
                     List<int> ddId = new List<int>();
-                    ddId.Add((int)MultiDropDown.MANAGETYPES);
+                    ddId.Add((int)MultiSelectTypes.Manager_Type);
                     MultiSelectDropDownsRequest multiSelectDropDownsInfo = new MultiSelectDropDownsRequest()
                     {
                         DropDownTypeIDs = ddId,
@@ -1060,7 +1061,7 @@ namespace CalbeNex.ViewModels
                                     {
                                         // The response may hold several drop-downs. Only the one
                                         // whose ID equals the MANAGETYPES number is used.
-                                        if(item.ID == ((int)(MultiDropDown.MANAGETYPES)).ToString())
+                                        if(item.ID == ((int)(MultiSelectTypes.Manager_Type)).ToString())
                                         {
                                             if (item.DropDownItemList != null)
                                             {
@@ -1108,7 +1109,7 @@ namespace CalbeNex.ViewModels
         {
             get
             {
-                // The parameter must be an int SOWDropDown value. It is stored before loading,
+                // The parameter must be an int MultiSelectTypes value. It is stored before loading,
                 // because both the list page and the apply command read it.
                 _commonSelectionCommand = _commonSelectionCommand ?? new Command<int>(obj =>
                 {
@@ -1117,10 +1118,10 @@ namespace CalbeNex.ViewModels
                         commonSelection = obj;
                         switch (commonSelection)
                         {
-                            case (int)SOWDropDown.PENDING_SIOGNATURE:
+                            case (int)MultiSelectTypes.SOW_PendingSignature:
                                 GetPendingSignStatus();
                                 break;
-                            case (int)SOWDropDown.MANAGER_TYPE:
+                            case (int)MultiSelectTypes.Manager_Type:
                                 GetManagerType();
                                 break;                  
                         }
@@ -1147,7 +1148,7 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        if (commonSelection == (int)SOWDropDown.PENDING_SIOGNATURE)
+                        if (commonSelection == (int)MultiSelectTypes.SOW_PendingSignature)
                         {
                             if (PendingSignatureList != null && PendingSignatureList.Any())
                             {
@@ -1160,7 +1161,7 @@ namespace CalbeNex.ViewModels
                                 }
                             }
                         }
-                        else if (commonSelection == (int)SOWDropDown.MANAGER_TYPE)
+                        else if (commonSelection == (int)MultiSelectTypes.Manager_Type)
                         {
                             if (ManagerTypeList != null && ManagerTypeList.Any())
                             {

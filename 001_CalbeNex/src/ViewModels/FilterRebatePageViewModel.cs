@@ -229,7 +229,7 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// Holds the DropDownType of the list that is open, or ControlTypes.None after an item is
+        /// Holds the DropDownType of the list that is open, or ControlType.None after an item is
         /// tapped. ApplyMultipleSelectionCommand relies on it to know which field to fill.
         /// </summary>
         private int commonSelection;
@@ -730,7 +730,7 @@ namespace CalbeNex.ViewModels
                     {
                         // This resets even on failure, so a later apply cannot write into a list
                         // that is no longer open.
-                        commonSelection = (int)ControlTypes.None;
+                        commonSelection = (int)ControlType.None;
                     }
                 }, _ => !IsBusy));
             }

@@ -424,14 +424,14 @@ namespace CalbeNex.ViewModels
         public FilterSowTimesheetPageViewModel()
         {
             // Default "updated" range covers the last three months up to now, formatted with
-            // AppSettings.DateFormat. For example, on 15 May the minimum is 15 February. The
+            // GlobalConstant.DATEFORMATE_DD_MMM_YYYY. For example, on 15 May the minimum is 15 February. The
             // backing fields are set directly, so no change notification is raised while
             // constructing.
             var date = DateTime.Now;
             date = Convert.ToDateTime(date.AddMonths(-3));
-            _minUpdatedDt = date.ToString(AppSettings.DateFormat);
+            _minUpdatedDt = date.ToString(GlobalConstant.DATEFORMATE_DD_MMM_YYYY);
             date = Convert.ToDateTime(DateTime.Now);
-            _maxUpdateDt = date.ToString(AppSettings.DateFormat);
+            _maxUpdateDt = date.ToString(GlobalConstant.DATEFORMATE_DD_MMM_YYYY);
 
             try
             {

@@ -50,11 +50,11 @@ namespace CalbeNex.ViewModels
                     loadEngagementRequest.IsFromFilter = true;
                     // The same comma-separated id list goes into both the request and the filter
                     // view model, so SearchCommand can later tick the matching options from it.
-                    loadEngagementRequest.PendingSOWSignature = FilterManageEngagementPageVM.PendingSignatureValue = ((int)UserSOWSignStatus.PendingSignature).ToString()
-                   + "," + ((int)UserSOWSignStatus.PartiallySigned).ToString();
-                    loadEngagementRequest.ManagerType = FilterManageEngagementPageVM.ManagerTypeValue = ((int)ClientSOWSignatureType.UserType).ToString()
-                + "," + ((int)ClientSOWSignatureType.ManagerReplyCC).ToString()
-                + "," + ((int)ClientSOWSignatureType.ManagerReplyTo).ToString();
+                    loadEngagementRequest.PendingSOWSignature = FilterManageEngagementPageVM.PendingSignatureValue = ((int)PendingSignatureStatus.PendingSOWSignature).ToString()
+                   + "," + ((int)PendingSignatureStatus.PendingChangeRequestSignature).ToString();
+                    loadEngagementRequest.ManagerType = FilterManageEngagementPageVM.ManagerTypeValue = ((int)StatusTypeEnums.ManagerType.HiringManager).ToString()
+                + "," + ((int)StatusTypeEnums.ManagerType.RegionalManager).ToString()
+                + "," + ((int)StatusTypeEnums.ManagerType.DepartmentManager).ToString();
                 }
                 else
                 {

@@ -326,7 +326,7 @@ namespace CalbeNex.ViewModels
 
                             foreach (var item in r.requisitionsInfo)
                             {
-                                item.IsCompareButtonVisible = item.Submits > 1 && PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictcandidateaccess", item.RequisitionTypeID);
+                                item.IsCompareButtonVisible = item.Submits > 1 && PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictcandidateaccess", item.RequisitionTypeID, 8);
                                 // Rows whose ReqID is already in the list are skipped, which keeps
                                 // overlapping pages from adding duplicates.
                                 if (!ManageSubmissions.Any(p => p.ReqID == item.ReqID))

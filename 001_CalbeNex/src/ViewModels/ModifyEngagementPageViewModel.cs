@@ -1701,7 +1701,7 @@ namespace CalbeNex.ViewModels
                                     Page engagementDetailPage = AppNavigationService.GetCurrentPage("engagementserviceprovidercontacts");
                                     if (engagementDetailPage != null)
                                     {
-                                        (engagementDetailPage.BindingContext as EngagementDetailsPageViewModel).LoadNMIOptionsData((int)EngagementSOWTabs.EngagementNegotiation);
+                                        (engagementDetailPage.BindingContext as EngagementDetailsPageViewModel).LoadNMIOptionsData((int)DetailNeedMoreInfoType.ChangeRequest);
                                     }
                                     AppNavigationService.GoBack();
                                     DialogService.InfoDailog(CultureUtility.GetResxNameByValue("Data_Saved_Successfully",false), string.Empty);

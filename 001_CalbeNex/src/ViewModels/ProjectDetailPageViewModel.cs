@@ -532,14 +532,14 @@ namespace CalbeNex.ViewModels
                             // When the hideresourcename permission is absent, the resource name
                             // value is blanked before any label is built. The label therefore
                             // shows an empty value instead of the server's value.
-                            if (ProjectData.ResourceName != null && !PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcename", requisitionTypeID, (int)StaticPermissionObject.PT_PARTICIPANT))
+                            if (ProjectData.ResourceName != null && !PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcename", requisitionTypeID, (int)Common.Enums.Module.Projects))
                             {
                                 this.ProjectData.ResourceName.FieldValue = string.Empty;
                             }
                             // The same rule applies to the rate: without the hideresourcerates
                             // permission, the value is blanked. LoadProjectDetailsData checks this
                             // permission again before it adds the rates sections.
-                            if (ProjectData.Rate != null && !PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcerates", requisitionTypeID, (int)StaticPermissionObject.PT_PARTICIPANT))
+                            if (ProjectData.Rate != null && !PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcerates", requisitionTypeID, (int)Common.Enums.Module.Projects))
                             {
                                 this.ProjectData.Rate.FieldValue = string.Empty;
                             }
@@ -719,7 +719,7 @@ namespace CalbeNex.ViewModels
                // The Estimated Spend, Spend Limit and Actual Spend sections are added only when a
                // rate exists and the user holds the rates permission. LoadRatesData dereferences
                // EstimatedSpend, SpendLimit and ActualSpend without null checks.
-               if(ProjectData.Rate != null && PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcerates", requisitionTypeID, (int)StaticPermissionObject.PT_PARTICIPANT))
+               if(ProjectData.Rate != null && PermissionCheck.HasPermission("evvalor.com/vms/projects/hideresourcerates", requisitionTypeID, (int)Common.Enums.Module.Projects))
                 {
                   this.LoadRatesData();
                 }
@@ -879,7 +879,7 @@ namespace CalbeNex.ViewModels
                     TabID = 63
                 });
             }
-            if (PermissionCheck.HasPermission("evvalor.com/vms/projects/restricttrackcodes", requisitionTypeID, (int)StaticPermissionObject.PT_PARTICIPANT))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/projects/restricttrackcodes", requisitionTypeID, (int)Common.Enums.Module.Projects))
             {
                 MoreInfoOptions.Add(new MoreInfoTab()
                 {

@@ -102,7 +102,7 @@ namespace CalbeNex.ViewModels
                                     break;
                                 case "engagementdocuments":
 
-                                       AppNavigationService.NavigateTo(new ManageEngagementListPageViewModel(false, 0, 0, isFromDocument:true));
+                                       AppNavigationService.NavigateTo(new ManageEngagementListPageViewModel(false, 0, 0, true));
                                     
                                     break;
                                 case "approveengagement":

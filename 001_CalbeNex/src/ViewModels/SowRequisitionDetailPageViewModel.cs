@@ -1205,7 +1205,7 @@ namespace CalbeNex.ViewModels
                     DetailContentView.Content = AppNavigationService.GetContentView(new RequisitionAttachmentsPageViewModel(SelectedSowRequisitionItem.ReqID, 0));
                     break;
                 case DetailNeedMoreInfoType.ApprovalHistory:
-                    DetailContentView.Content = AppNavigationService.GetContentView(new ApprovalHistoryPageViewModel((int)PositionDetailSourceListType.SOWREQ, SelectedSowRequisitionItem.ReqID));
+                    DetailContentView.Content = AppNavigationService.GetContentView(new ApprovalHistoryPageViewModel((int)Enums.ApprovalTypeID.SOWRequisition, SelectedSowRequisitionItem.ReqID));
                     break;
                 case DetailNeedMoreInfoType.WorkLocation:
                     DetailContentView.Content = AppNavigationService.GetContentView(new RequisitionWorkLocationPageViewModel(SelectedSowRequisitionItem.ReqID, 1));

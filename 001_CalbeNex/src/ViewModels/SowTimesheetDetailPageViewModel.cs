@@ -1430,7 +1430,7 @@ namespace CalbeNex.ViewModels
 
             }
             telnotraApprovalPopup.SuccessMessages = approveMsgList;
-            RefreshPullCount((int)Common.Enums.SlideToRefreshCountType.ApproveSOWTimesheetsListPatch);
+            RefreshPullCount((int)Common.Enums.EngagementModuleTitle.MyTime);
         }
         private void CallDeclineProcess()
         {

@@ -1553,8 +1553,8 @@ namespace CalbeNex.ViewModels
         {
             IsAddTimeVisible = false;
             if ((App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.ServiceProvider && App.UserSession.CurrentUserInfo.UserPermissions.IsZCWAccessible && App.UserSession.CurrentUserInfo.SupplierAllowSOWTimesheet
-                && (App.UserSession.CurrentUserInfo.SupplierTypeID == (int)Common.Enums.ServiceProvierType.StaffingFirm || App.UserSession.CurrentUserInfo.SupplierTypeID == (int)Common.Enums.ServiceProvierType.MSP))
-                || (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Choice && App.UserSession.CurrentUserInfo.MemSOWTSAddNew?.ToLower() == "true"))
+                && (App.UserSession.CurrentUserInfo.SupplierTypeID == (int)Common.Enums.SupplierType.StaffingSupplier || App.UserSession.CurrentUserInfo.SupplierTypeID == (int)Common.Enums.SupplierType.MSP))
+                || (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Resource && App.UserSession.CurrentUserInfo.MemSOWTSAddNew?.ToLower() == "true"))
             {
                 IsAddTimeVisible = true;
             }

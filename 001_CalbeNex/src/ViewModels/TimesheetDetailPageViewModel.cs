@@ -1813,9 +1813,9 @@ namespace CalbeNex.ViewModels
                     // The date sort is offered for every type except hourly totals only and
                     // billing quantities without dates. Those types have no meaningful entry
                     // dates.
-                    if (TimesheetDetailData.TimesheetTypeID.Value != (int)TimeSheetType.HourlyTotalsOnly)
+                    if (TimesheetDetailData.TimesheetTypeID.Value != (int)Utilities.Enums.TimesheetType.Periodic)
                     {
-                        if (TimesheetDetailData.TimesheetTypeID.Value != (int)TimeSheetType.BillingQuantitiesNoDates)
+                        if (TimesheetDetailData.TimesheetTypeID.Value != (int)Utilities.Enums.TimesheetType.Milestone)
                         {
                             isDateTab = true;
                         }

@@ -397,7 +397,7 @@ namespace CalbeNex.ViewModels
                 DetailPageHeader = CultureUtility.GetResxNameByValue("Invoices", false); ;
                 // Subcontractors see the client labelled as Customer, and everyone else sees it as
                 // Division.
-                ClientCaption = App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Subcontractor ? CultureUtility.GetResxNameByValue("Customer", false) : CultureUtility.GetResxNameByValue("Division", false);
+                ClientCaption = App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Vendor ? CultureUtility.GetResxNameByValue("Customer", false) : CultureUtility.GetResxNameByValue("Division", false);
                 LoadViewInvoices();
 
                 // Loads the next page when the list nears its end. The command is disabled while a
@@ -552,7 +552,7 @@ namespace CalbeNex.ViewModels
                                         // type name or the type ID matches. For subcontractors,
                                         // the server's per-invoice flag controls whether supplier
                                         // numbers appear, and a hidden number is never editable.
-                                        if(App.UserSession.CurrentUserInfo.UserType.Equals(Enums.UserType.Subcontractor.ToString(), StringComparison.OrdinalIgnoreCase) || App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Subcontractor) {
+                                        if(App.UserSession.CurrentUserInfo.UserType.Equals(Enums.UserType.Vendor.ToString(), StringComparison.OrdinalIgnoreCase) || App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Vendor) {
                                             ShowSupplierInvoiceNumbers = invoice.ShowSupplierInvoiceNumbers;
                                             if(invoice.ShowSupplierInvoiceNumbers == false) {
                                                 invoice.EditVendorInvoiceNumber = invoice.DisplayVendorInvoiceEntry = false;

@@ -1091,7 +1091,7 @@ namespace CalbeNex.ViewModels
                         // most paths below. The non-push edit path does not pass it.
                         AppNavigationService.NavigateTo(new InterviewRequestPageViewModel(interviewDetails, true, isPush, false, ObjRequisition.ReqTypeID), true);
                     }
-                    else if (UserSession.CurrentUserInfo.UserTypeID == (int)UserType.SAMVendor)
+                    else if (UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor)
                     {
                         AppNavigationService.NavigateTo(new AddEditInterviewPageViewModel(interviewDetails, action, false, false), true);
                     }

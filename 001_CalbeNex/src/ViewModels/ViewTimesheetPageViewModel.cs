@@ -392,7 +392,7 @@ namespace CalbeNex.ViewModels
                                     item.CanDisplayCustomer = App.UserSession.LoggedonUser.UserType == (int)UserType.Client;
                                     item.CanDisplayDivision = App.UserSession.LoggedonUser.UserType == (int)UserType.Vendor;
                                     item.CanDisplayResourceName = App.UserSession.LoggedonUser.UserType == (int)UserType.Vendor || App.UserSession.LoggedonUser.UserType == (int)UserType.Client;
-                                    item.HasResourceRatePermission = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", (int)item.RequisitionTypeID, (int)HideResourceRatesAllowed.NONE);
+                                    item.HasResourceRatePermission = PermissionCheck.HasPermission("evvalor.com/vms/timesheets/hideresourcerates", (int)item.RequisitionTypeID, (int)Common.Enums.Module.Timesheets);
                                     TempTimeSheetList.Add(item);
                                 }
                             }

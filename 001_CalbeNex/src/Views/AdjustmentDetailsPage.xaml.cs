@@ -24,6 +24,7 @@ namespace CalbeNex.Views
         {
             // Must run before any element declared in the XAML is used.
             InitializeComponent();
+            AdjustmentDetailsCollectionView.ItemTemplate = new DataTemplate(LoadAdjustmentDetailsTemplate);
         }
 
         private const string AdjustmentDetailsListName = "AdjustmentDetailsList";

@@ -24,6 +24,8 @@ namespace CalbeNex.Views
         {
             // Named XAML elements stay null until this runs.
             InitializeComponent();
+            // Each attachment card is built in code by CreateAttachmentItemView.
+            AttachmentsCollectionView.ItemTemplate = new DataTemplate(CreateAttachmentItemView);
         }
 
         private View CreateAttachmentItemView()

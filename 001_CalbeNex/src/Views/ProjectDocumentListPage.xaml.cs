@@ -1,11 +1,10 @@
+using CalbeNex.Utilities;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Sharpnado.Shades;
 using CalbeNex.Utilities.Extensions;
 using Xamarin.CommunityToolkit.Effects;
-using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
-using Xamarin.Forms.Xaml;
-using CalbeNex.Utilities;
-using CalbeNex.ViewModels;
 
 namespace CalbeNex.Views
 {
@@ -17,40 +16,9 @@ namespace CalbeNex.Views
         /// </summary>
         public ProjectDocumentListPage()
         {
-            // The bar is hidden before the XAML loads, so the page never lays out with a
-            // navigation bar first.
-            NavigationPage.SetHasNavigationBar(this, false);
+            // Must run first so named XAML elements like ProjectDocList exist.
             InitializeComponent();
-        }
-
-        protected override void OnAppearing()
-        {
-            base.OnAppearing();
-
-            var viewModel = BindingContext as ProjectDocumentListPageViewModel;
-
-            // The header depends on the first document only; with an empty list or no matching
-            // view model the header keeps whatever text it already has.
-            if (viewModel != null && viewModel.ProjectDocumentsData.Count != 0)
-                UpdateHeaderText(Application.Current.Resources.GetBoolValue("IsMultipleProjectEnabled")
-                    && !viewModel.ProjectDocumentsData[0].IsFromOtherDocuments
-                    && viewModel.ProjectDocumentsData[0].IsProjectCurrent, viewModel);
-        }
-
-        private void UpdateHeaderText(bool isEnablejoinProject, ProjectDocumentListPageViewModel viewModel)
-        {
-            // A resubmission approval always falls back to the document name, even when joining a
-            // project would otherwise be offered.
-            if (isEnablejoinProject && !viewModel.IsResubmissionApproval)
-            {
-                HeaderText.Text = LanguageExtension.Localize("StartJoinProject_Text");
-            }
-            else
-            {
-                // An empty or null HeaderText falls back to the current document's name, and stays
-                // null when there is no current document.
-                HeaderText.Text = !string.IsNullOrEmpty(viewModel.HeaderText) ? viewModel.HeaderText : viewModel.CurrentProjectDocument?.Name;
-            }
+            ProjectDocList.ItemTemplate = CreateProjectDocumentTemplate();
         }
 
         /// <summary>

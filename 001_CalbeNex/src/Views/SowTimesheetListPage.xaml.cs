@@ -175,5 +175,98 @@ namespace CalbeNex.Views
                 FooterButtons = footerView
             };
         }
+
+        /// <summary>
+        /// Builds one timesheet row; field bindings resolve against the row's SOWTimesheetList,
+        /// command bindings go through this page's BindingContext with the row as parameter.
+        /// </summary>
+        private object LoadDataTemplate()
+        {
+            var rowGrid = new Grid
+            {
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition { Width = new GridLength(22) },
+                    new ColumnDefinition { Width = GridLength.Star },
+                    new ColumnDefinition { Width = GridLength.Auto }
+                },
+                ColumnSpacing = 10,
+                Style = (Style)Application.Current.Resources["panelContainer_grid_2"]
+            };
+
+            var selectCheck = new CheckUncheckedGreenCircle { VerticalOptions = LayoutOptions.Start };
+            selectCheck.SetBinding(CheckUncheckedGreenCircle.IsCheckedProperty, "IsSelected");
+            selectCheck.SetBinding(IsVisibleProperty, "IsCheckboxVisible");
+            selectCheck.GestureRecognizers.Add(CreateCommandGesture("BindingContext.SelectCommand"));
+            rowGrid.Children.Add(selectCheck);
+
+            var fieldsLayout = new StackLayout { Spacing = 4 };
+            fieldsLayout.GestureRecognizers.Add(CreateCommandGesture("BindingContext.DetailPageCommand"));
+            fieldsLayout.Children.Add(CreateFieldLabel("Timesheet_ID", "TimesheetID", null));
+            fieldsLayout.Children.Add(CreateFieldLabel("Resource_Name", "Resource", null));
+            fieldsLayout.Children.Add(CreateFieldLabel("Engagement_Name", "EngagementName", null));
+            fieldsLayout.Children.Add(CreateFieldLabel("Period_Ending_Date", "TimesheetEndingDate", "{0:dd-MMM-yyyy}"));
+            fieldsLayout.Children.Add(CreateFieldLabel("Status", "TimesheetStatusName", null));
+            var totalUnitsLabel = CreateFieldLabel("SOW_TOT_UNIT", "TotalUnits", null);
+            totalUnitsLabel.GestureRecognizers.Add(CreateCommandGesture("BindingContext.TotalUnitCommand"));
+            fieldsLayout.Children.Add(totalUnitsLabel);
+            Grid.SetColumn(fieldsLayout, 1);
+            rowGrid.Children.Add(fieldsLayout);
+
+            var moreButton = new Button
+            {
+                Style = (Style)Application.Current.Resources["formPage_buttonBlueReverse"],
+                VerticalOptions = LayoutOptions.Start,
+                Text = (string)((IMarkupExtension)new TranslateExtension { Text = "More" }).ProvideValue(null)
+            };
+            moreButton.SetBinding(IsVisibleProperty, "IsMoreActionVisible");
+            moreButton.SetBinding(Button.CommandProperty, new Binding("BindingContext.MoreActionsCommand", source: ViewTimesheetPage));
+            moreButton.SetBinding(Button.CommandParameterProperty, ".");
+            Grid.SetColumn(moreButton, 2);
+            rowGrid.Children.Add(moreButton);
+
+            return new ContentView
+            {
+                Style = (Style)Application.Current.Resources["collectionLayout"],
+                Content = new Frame
+                {
+                    Style = (Style)Application.Current.Resources["panelContainer_frameWhite"],
+                    Content = rowGrid
+                }
+            };
+        }
+
+        /// <summary>
+        /// A "title: value" label of the row, as in the other timesheet lists.
+        /// </summary>
+        private Label CreateFieldLabel(string titleKey, string valuePath, string stringFormat)
+        {
+            var valueSpan = new Span();
+            valueSpan.SetBinding(Span.TextProperty, new Binding(valuePath, stringFormat: stringFormat));
+            return new Label
+            {
+                Style = (Style)Application.Current.Resources["panelDataTextLabel"],
+                FormattedText = new FormattedString
+                {
+                    Spans =
+                    {
+                        new Span
+                        {
+                            Text = (string)((IMarkupExtension)new TranslateExtension { Text = titleKey, IsTitle = true }).ProvideValue(null),
+                            Style = (Style)Application.Current.Resources["ApproveSpan"]
+                        },
+                        valueSpan
+                    }
+                }
+            };
+        }
+
+        private TapGestureRecognizer CreateCommandGesture(string commandPath)
+        {
+            var tap = new TapGestureRecognizer();
+            tap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(commandPath, source: ViewTimesheetPage));
+            tap.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
+            return tap;
+        }
     }
 }

@@ -18,6 +18,7 @@ namespace CalbeNex.Views
             // Builds the compiled XAML tree; this constructor sets no BindingContext for its
             // bindings.
             InitializeComponent();
+            ProjectCollectionView.ItemTemplate = new DataTemplate(LoadDataTemplate);
         }
 
         /// <summary>

@@ -512,7 +512,12 @@ namespace CalbeNex.Common.Enums
         /// <summary>
         /// BusinessUnit Radio Id as per DB.
         /// </summary>
-        BusinessUnit = 99
+        BusinessUnit = 99,
+
+        /// <summary>
+        /// No control (no list open).
+        /// </summary>
+        None = 0
     }
 
     /// <summary>

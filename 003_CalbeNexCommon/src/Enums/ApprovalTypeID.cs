@@ -2,6 +2,7 @@ namespace CalbeNex.Common.Enums
 {
     public enum ApprovalTypeID
     {
-        StaffAugRequisition = 1
+        StaffAugRequisition = 1,
+        SOWRequisition = 2
     }
 }

@@ -7,7 +7,12 @@ namespace CalbeNex.Common.Enums
     {
         EOR = 1,
         SNP = 2,
-        SOW = 3
+        SOW = 3,
+        /// <summary>
+        /// Compared by name with the signed-in user's EmpClassID.
+        /// </summary>
+        FRS = 4,
+        Military = 5
 
     }
 }

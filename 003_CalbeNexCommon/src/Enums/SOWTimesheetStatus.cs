@@ -11,6 +11,13 @@ namespace CalbeNex.Common.Enums
         Cancelled = 4,
         Closed = 5,
         Waiting_for_Manager_Approval = 6,
-        Declined=7
+        Declined=7,
+        // Names the SOW timesheet list and detail pages use for the same codes.
+        DRAFT = Saved,
+        PENDING = Waiting_for_Manager_Approval,
+        SUBMITED = Selected,
+        Submitted = SUBMITED,
+        CANCELED = Cancelled,
+        DECLINED = Declined
     }
 }

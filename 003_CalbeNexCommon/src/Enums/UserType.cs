@@ -29,7 +29,12 @@ namespace CalbeNex.Common.Enums
         BPHQ = 5,
         BPInvoice = 6,
         V3Project = 7,
-        VendorContact = VendorUserType
+        VendorContact = VendorUserType,
+        // Roles on an equipment provisioning acknowledgment (ProvisionAcknowledgment.SelectedUserType).
+        Field = 11,
+        Secondary_Authorization = 12,
+        Custodian = 13,
+        Issuer = 14
     }
 
     /// <summary>

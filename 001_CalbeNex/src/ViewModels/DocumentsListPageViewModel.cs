@@ -1,0 +1,134 @@
+namespace CalbeNex.ViewModels
+{
+    using System;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Windows.Input;
+    using CalbeNex.Models;
+    using CalbeNex.Utilities;
+    using Xamarin.Forms;
+
+    /// <summary>
+    /// Lists the supplier's documents of one documents tab (DocumentsType): required documents or
+    /// diversity certifications.
+    /// </summary>
+    public class DocumentsListPageViewModel : BaseListViewModel
+    {
+        private int _documentsTabId;
+        private ObservableCollection<DocumentsData> TempDocumentsList;
+        private ObservableCollection<DocumentsData> _documentsList;
+
+        /// <summary>
+        /// The first page is requested as soon as the view model is built.
+        /// </summary>
+        public DocumentsListPageViewModel(int documentsTabId)
+        {
+            try
+            {
+                this._documentsTabId = documentsTabId;
+                this.TempDocumentsList = new ObservableCollection<DocumentsData>();
+                this.LoadDocuments();
+                this.ItemTresholdReachedCommand = new Command((obj) =>
+                {
+                    this.LoadDocuments(true);
+                }, (obj) => !this.IsBusy);
+            }
+            catch (Exception exception)
+            {
+                LoggerService.LogException(exception, true);
+            }
+        }
+
+        /// <summary>
+        /// Gets the documents shown in the list.
+        /// </summary>
+        public ObservableCollection<DocumentsData> DocumentsList
+        {
+            get
+            {
+                return this._documentsList ?? (this._documentsList = new ObservableCollection<DocumentsData>());
+            }
+
+            set
+            {
+                this.SetProperty(ref this._documentsList, value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the command to call the service while the item threshold is reached.
+        /// </summary>
+        public ICommand ItemTresholdReachedCommand { get; set; }
+
+        /// <summary>
+        /// Loads the next page of documents; after signing (isFromDocusign) the list is rebuilt
+        /// from the first page.
+        /// </summary>
+        public void LoadDocuments(bool isFromLoadMore = false, bool isFromDocusign = false)
+        {
+            if (this.IsBusy) return;
+            IsBusy = true;
+
+            if (!isFromDocusign && this.DocumentsList.Any() && this.DocumentsList.Count == this.RecordCount)
+            {
+                IsBusy = false;
+                ItemTreshold = -1;
+                return;
+            }
+
+            if (!isFromLoadMore)
+                this.ItemTreshold = 1;
+
+            if (isFromDocusign)
+            {
+                this.DocumentsList = new ObservableCollection<DocumentsData>();
+                this.TempDocumentsList = new ObservableCollection<DocumentsData>();
+            }
+
+            ServiceCaller.CallHostService(
+                new FilterSupplierDocumentRequest()
+                {
+                    LoggedonUser = App.UserSession.LoggedonUser,
+                    VendorID = App.UserSession.CurrentUserInfo.VendorID,
+                    MasterSupplierID = App.UserSession.CurrentUserInfo.MasterSupplierId,
+                    DocumentsTabId = this._documentsTabId,
+                    PageSize = 10,
+                    Offset = this.DocumentsList.Count
+                },
+                HostServices.DOCUMENTS_LIST_REQUEST,
+                (SupplierDocumentResponse response) =>
+                {
+                    try
+                    {
+                        if (response.ResultSuccess)
+                        {
+                            this.RecordCount = response.RecordCount;
+                            if (response.Documents == null || response.Documents.Count == 0)
+                            {
+                                ItemTreshold = -1;
+                            }
+                            else
+                            {
+                                response.Documents.ForEach(x => this.TempDocumentsList.Add(x));
+                                this.DocumentsList = this.TempDocumentsList.ToObservableCollection();
+                            }
+
+                            this.IsVisibleNoRecords = this.RecordCount == 0;
+                        }
+                        else
+                        {
+                            DialogService.ShowMessage(response, string.Empty);
+                        }
+                    }
+                    catch (Exception exception)
+                    {
+                        LoggerService.LogException(exception, true);
+                    }
+                    finally
+                    {
+                        IsBusy = false;
+                    }
+                });
+        }
+    }
+}
