@@ -12,10 +12,14 @@ namespace CalbeNex.Models
         public string TimesheetEntryDateDisplay { get; set; }
         public int? PayCodeID { get; set; }
         public string PayCodeName { get; set; }
+        /// <summary>Pay code text the detail page's entry rows bind to.</summary>
+        public string PayCodeDesc { get; set; }
         public short PayCodeRateTypeID { get; set; }
         public int? TrackCodeID { get; set; }
         public string TrackCodeName { get; set; }
         public string Units { get; set; }
+        /// <summary>Units as displayed, bound by the detail page's entry rows.</summary>
+        public string Units_dv { get; set; }
         public string PayRateTotal { get; set; }
         public DateTime StartTime { get; set; }
         public DateTime EndTime { get; set; }

@@ -165,12 +165,14 @@ namespace CalbeNex.Droid
         }
 
         /// <summary>Runs one input line and returns what was printed meanwhile; a new page is shown.</summary>
-        public string Run(string line)
+        public string Run(string line) => Act(() => Execute(line));
+
+        string Act(Action action)
         {
             WaitIdle();
             int mark;
             lock (_transcript) mark = _transcript.Length;
-            Here(() => Execute(line));
+            Here(action);
             WaitIdle();
             PrintIfNew();
             lock (_transcript) return _transcript.ToString(mark, _transcript.Length - mark);

@@ -10,7 +10,7 @@ namespace CalbeNex.Droid
 {
     public partial class AndroidHost
     {
-        public const string Usage = "commands: tap NAME-or-TEXT | type NAME TEXT (end TEXT with \\n to press Return) | pick NAME INDEX | back | show";
+        public const string Usage = "commands: tap NAME-or-TEXT | type NAME-or-PLACEHOLDER TEXT (end TEXT with \\n to press Return) | pick NAME INDEX | menu | back | show";
 
         void Execute(string line)
         {
@@ -29,14 +29,15 @@ namespace CalbeNex.Droid
             {
                 case "show": Print(Render()); break;
                 case "tap": Tap(rest); break;
-                case "type": Type(args[0], args.Length > 1 ? args[1] : ""); break;
+                case "type": Type(rest); break;
                 case "pick": Pick(args[0], args.Length > 1 ? args[1].Trim() : ""); break;
+                case "menu": Menu(); break;
                 case "back": Back(); break;
                 default: Print("? " + Usage); break;
             }
         }
 
-        /// <summary>The shown control named so (x:Name or AutomationId), else the one showing that text, else a list item containing it.</summary>
+        /// <summary>The shown control named so (x:Name or AutomationId) or with that placeholder, else the one showing that text, else a list item containing it.</summary>
         static Shown Find(PageText text, string query, bool byName = false)
         {
             var items = text.Items.Where(i => i.Kind != "==").ToList();
@@ -44,6 +45,7 @@ namespace CalbeNex.Droid
             if (popup >= 0)
                 items = text.Items.Skip(popup + 1).ToList();
             return items.FirstOrDefault(i => Is(query, i.Name))
+                ?? items.FirstOrDefault(i => Is(query, (i.Element as Entry)?.Placeholder ?? (i.Element as Editor)?.Placeholder ?? (i.Element as SearchBar)?.Placeholder))
                 ?? (byName ? null : items.FirstOrDefault(i => i.Kind != "Item" && Is(query, i.Text))
                     ?? items.FirstOrDefault(i => i.Kind == "Item" && Is(query, i.Text))
                     ?? items.FirstOrDefault(i => i.Kind == "Item" && i.Text?.IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0));
@@ -63,10 +65,27 @@ namespace CalbeNex.Droid
             var text = PageText.Of(TopPage, _popups);
             var hit = Find(text, query);
             if (hit == null)
-            {
                 Print("? nothing shown is named or reads \"" + query + "\"");
-                return;
-            }
+            else
+                Tap(text, hit);
+        }
+
+        /// <summary>Taps the first shown control that <paramref name="which"/> picks (as `tap` does); returns what was printed, or null when none is shown.</summary>
+        public string Tap(Func<Shown, bool> which)
+        {
+            Shown hit = null;
+            string printed = Act(() =>
+            {
+                var text = PageText.Of(TopPage, _popups);
+                hit = text.Items.FirstOrDefault(which);
+                if (hit != null)
+                    Tap(text, hit);
+            });
+            return hit == null ? null : printed;
+        }
+
+        void Tap(PageText text, Shown hit)
+        {
             if (hit.Element is VisualElement visual && !visual.IsEnabled)
             {
                 Print("(disabled)");
@@ -74,10 +93,11 @@ namespace CalbeNex.Droid
             }
             switch (hit.Element)
             {
-                case Button button: button.SendClicked(); return;
-                case ImageButton imageButton: imageButton.SendClicked(); return;
+                case Button button when !button.InputTransparent: button.SendClicked(); return;
+                case ImageButton imageButton when !imageButton.InputTransparent: imageButton.SendClicked(); return;
                 case Switch toggle: toggle.IsToggled = !toggle.IsToggled; return;
                 case CheckBox check: check.IsChecked = !check.IsChecked; return;
+                case RadioButton radio: radio.IsChecked = true; return;
                 case ToolbarItem item: ((IMenuItemController)item).Activate(); return;
             }
             // Like a touch: the innermost view with a tap gesture takes it, else the list item around it.
@@ -125,11 +145,25 @@ namespace CalbeNex.Droid
         }
         #endregion
 
-        void Type(string name, string value)
+        /// <summary>The longest leading words that name a shown control (or its placeholder) are the name, the rest the text.</summary>
+        void Type(string rest)
         {
-            var hit = FindOrSay(name, true);
-            if (hit == null)
-                return;
+            var words = rest.Split(' ');
+            var text = PageText.Of(TopPage, _popups);
+            for (int n = words.Length; n > 0; n--)
+            {
+                var hit = Find(text, string.Join(" ", words.Take(n)), true);
+                if (hit != null)
+                {
+                    Type(hit, words[0], string.Join(" ", words.Skip(n)));
+                    return;
+                }
+            }
+            Print("? nothing shown is named or reads \"" + words[0] + "\"");
+        }
+
+        void Type(Shown hit, string name, string value)
+        {
             bool pressReturn = value.EndsWith("\\n");
             if (pressReturn)
                 value = value.Substring(0, value.Length - 2);
@@ -176,6 +210,18 @@ namespace CalbeNex.Droid
                 picker.SelectedIndex = index;
             else
                 Print("(disabled)");
+        }
+
+        /// <summary>The navigation bar's menu button: opens the flyout.</summary>
+        void Menu()
+        {
+            var chain = new System.Collections.Generic.List<Page>();
+            AddChain(chain, Application?.MainPage);
+            var flyout = chain.OfType<FlyoutPage>().LastOrDefault();
+            if (flyout == null)
+                Print("(no menu)");
+            else
+                flyout.IsPresented = true;
         }
 
         /// <summary>The back key: closes a popup (when light dismiss is on), pops a modal page, closes the flyout, pops navigation.</summary>

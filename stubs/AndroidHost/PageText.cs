@@ -36,6 +36,8 @@ namespace CalbeNex.Droid
         static readonly FieldInfo s_scopeNames = typeof(NameScope).GetField("_names", BindingFlags.Instance | BindingFlags.NonPublic);
         readonly Dictionary<object, string> _names = new Dictionary<object, string>(ReferenceEqualityComparer.Instance);
         readonly HashSet<object> _scanned = new HashSet<object>(ReferenceEqualityComparer.Instance);
+        /// <summary>Controls held in a field of a composite control (a View of the app's own built in code), with that composite.</summary>
+        readonly Dictionary<object, View> _composites = new Dictionary<object, View>(ReferenceEqualityComparer.Instance);
 
         public readonly List<Shown> Items = new List<Shown>();
         /// <summary>The root element of each list item (a Cell or a realized template view).</summary>
@@ -74,15 +76,27 @@ namespace CalbeNex.Droid
             for (var type = owner.GetType(); type != null && type != typeof(object) && type.Assembly != typeof(Element).Assembly; type = type.BaseType)
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (typeof(Element).IsAssignableFrom(field.FieldType) && field.GetValue(owner) is Element value && value != owner)
-                        _names.TryAdd(value, field.Name.StartsWith("<") ? field.Name.Substring(1, field.Name.IndexOf('>') - 1) : field.Name);
+                    {
+                        if (_names.TryAdd(value, field.Name.StartsWith("<") ? field.Name.Substring(1, field.Name.IndexOf('>') - 1) : field.Name) && owner is View control && NameScope.GetNameScope(control) == null)
+                            _composites.TryAdd(value, control);
+                    }
         }
 
+        /// <summary>
+        /// The page's name for a control: the input inside a composite control (TelnotraEntry's
+        /// _standardEntry...) goes by the name the page gave the composite, where it gave one.
+        /// </summary>
         string NameOf(Element element)
         {
             Scan(element);
+            if (IsInput(element) && _composites.TryGetValue(element, out var composite) && NameOf(composite) is string outer)
+                return outer;
             return _names.TryGetValue(element, out var name) ? name
                 : element is VisualElement ve && !string.IsNullOrEmpty(ve.AutomationId) ? ve.AutomationId : null;
         }
+
+        static bool IsInput(Element element) =>
+            element is InputView || element is SearchBar || element is Picker || element is DatePicker || element is TimePicker || element is Switch || element is CheckBox;
         #endregion
 
         Shown Add(string kind, Element element, string text, int depth)
@@ -114,6 +128,9 @@ namespace CalbeNex.Droid
                 case SearchBar search: Add("SearchBar", search, Input(search.Text, search.Placeholder), depth); return;
                 case Switch toggle: Add("Switch", toggle, toggle.IsToggled ? "on" : "off", depth); return;
                 case CheckBox check: Add("CheckBox", check, check.IsChecked ? "[x]" : "[ ]", depth); return;
+                case RadioButton radio: Add("RadioButton", radio, radio.IsChecked ? "(o)" : "( )", depth); return;
+                // A web view shows its page's text (tags and styles left out) or its address.
+                case WebView web: Add("WebView", web, web.Source is HtmlWebViewSource html ? System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html.Html ?? "", "<style[\\s\\S]*?</style>|<[^>]+>", " "), "\\s+", " ").Trim() : (web.Source as UrlWebViewSource)?.Url, depth); return;
                 case DatePicker date: Add("DatePicker", date, date.Date.ToString(date.Format), depth); return;
                 case Picker picker:
                     Add("Picker", picker, (picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "(" + picker.Title + ")")

@@ -1,4 +1,8 @@
 // Sign-in jobs from the app's start, through the host stand-in.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using CalbeNex.Droid;
 using Xunit;
 
@@ -17,6 +21,66 @@ namespace CalbeNex.Tests
             Assert.Contains("== SelectDataCentrePage", page);
             Assert.Contains("SelectDataCentreUS: United States", page);
             Assert.Contains("SelectDataCentreEU: Europe", page);
+        }
+
+        [Fact]
+        public void PickedDataCentre_IsKeptAndUsedFromTheNextStart()
+        {
+            var store = Path.Combine(Path.GetTempPath(), "calbenex-store-" + Guid.NewGuid().ToString("N") + ".json");
+            var host = AndroidHost.Start(new HostSettings { StoreFile = store });
+            Assert.Contains("== SelectLoginTypePage", host.Run("tap Europe"));
+            host.Stop();
+
+            var next = AndroidHost.Start(new HostSettings { StoreFile = store }).Show();
+
+            Assert.Contains("== LoginPage", next);
+            Assert.Equal("http://127.0.0.1:" + TestSession.Port + "/eu/", App.UserSession.DataCenterUrl);
+            File.Delete(store);
+        }
+
+        [Fact]
+        public void SignIn_ReachesTheDashboardWithItsCountsAndTheLeftMenu()
+        {
+            int sent = TestSession.Server.Received.Count;
+            var host = TestSession.SignIn();
+
+            var received = TestSession.Server.Received.Skip(sent).ToList();
+            var login = Assert.Single(received, r => r.Operation == "loginrequest");
+            Assert.Contains("\"EmailAddress\":\"alice.walker@example.com\"", login.Body);
+            Assert.Contains("\"Password\":\"" + TestSession.Password + "\"", login.Body);
+            Assert.Contains(received, r => r.Operation == "GetDivisionsRequest" && r.Body.Contains("\"ContactID\":4102"));
+            Assert.Contains(received, r => r.Operation == "GetNotificationsRequest");
+
+            // Tiles with the sums of their sections' counts (GetNotificationsRequest.json), each once.
+            var dashboard = host.Show();
+            Assert.Contains("== TelnotraMasterDetailPageDetail", dashboard);
+            Assert.Matches(@"Label: Requisitions\s+Label: 14\b", dashboard);
+            Assert.Matches(@"Label: Engagements\s+Label: 3\b", dashboard);
+            Assert.Single(Regex.Matches(dashboard, @"Label: Invoices\s+Label: 5\b"));
+
+            var menu = host.Run("menu");
+            Assert.Matches(@"Label: Message Center\s+Label: 3\b", menu);
+            Assert.Contains("Label: Alice Walker", menu);
+            host.Run("tap Requisitions");
+            var requisitions = host.Show();
+            Assert.Contains("Label: Approve Staff Aug Requisitions", requisitions);
+            Assert.Contains("Label: Manage Submissions", requisitions);
+        }
+
+        [Fact]
+        public void SignIn_WithAnEmptyPassword_IsStoppedByTheAppsCheck()
+        {
+            int sent = TestSession.Server.Received.Count;
+            var host = AndroidHost.Start(new HostSettings { StoreFile = null });
+            host.Run("tap United States");
+            host.Run("tap E-mail and Password");
+            host.Run("type E-mail or Username alice.walker@example.com");
+
+            var shown = host.Run("tap Log In");
+
+            Assert.Contains("Alert \"Alert\": Please Provide Password", shown);
+            Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "loginrequest");
+            Assert.Contains("== LoginPage", host.Show());
         }
     }
 }

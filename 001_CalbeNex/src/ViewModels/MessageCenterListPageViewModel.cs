@@ -41,6 +41,8 @@ namespace CalbeNex.ViewModels
                 this.messageCenterData = messageCenterData;
                 MessageCenterHeaderGrid = new Label { Text = CultureUtility.GetResxNameByValue("Message_Center"), AutomationId = "MessageCenterListHeaderLabel" };
                 ItemTresholdReachedCommand = new Command(() => LoadItemList(_isFromLoadMore: true));
+                // The footer holds the quick filters and the New Message button.
+                IsFooterContentButtonsVisible = true;
                 LoadItemList();
             }
             catch (Exception ex)
@@ -311,6 +313,8 @@ namespace CalbeNex.ViewModels
                     finally
                     {
                         IsBusy = false;
+                        // The button bound while the list was loading; it asks CanExecute again.
+                        ((Command)NewMessageCommand).ChangeCanExecute();
                     }
                 });
             }

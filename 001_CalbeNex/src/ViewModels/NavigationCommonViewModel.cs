@@ -1401,7 +1401,9 @@ namespace CalbeNex.ViewModels
                         main.HeaderBubbleText = GetBubbleString(count);
                         main.IsBubbleVisible = count > 0;
 
-                        NavigationItems.Add(main);
+                        // The invoice header may already be in the list from the invoice counts.
+                        if (!NavigationItems.Contains(main))
+                            NavigationItems.Add(main);
                     }
                 }
 

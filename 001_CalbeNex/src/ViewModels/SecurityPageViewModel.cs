@@ -655,7 +655,7 @@ namespace CalbeNex.ViewModels
         {
             MFAResetTabVisibilityRequest request = new MFAResetTabVisibilityRequest
             {
-                UniqueIdentityMappingID = App.UserSession.CurrentUserInfo.MFADetails.UniqueIdentityMappingID,
+                UniqueIdentityMappingID = App.UserSession.CurrentUserInfo.MFADetails?.UniqueIdentityMappingID ?? 0,
                 LoggedonUser = App.UserSession.LoggedonUser
             };
             ServiceCaller.CallHostService<MFAResetTabVisibilityRequest, MFAResetTabVisibilityResponse>(request, "MFAResetTabVisibilityRequest", (response) =>

@@ -389,6 +389,8 @@ namespace CalbeNex.ViewModels
             IsFooterContentButtonsVisible = false;//To turn off submit and decline buttons
             switch (nmiOption)
             {
+                // The primary tab and the constructor pass 0 for the header tab.
+                case 0:
                 case (int)NMIOptions.NMIHeader:
                     DetailContentView.Content = ReqDetailsContentScrollview;
                     SecondaryClicked = false;

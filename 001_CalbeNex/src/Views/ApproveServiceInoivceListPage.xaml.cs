@@ -20,6 +20,9 @@ namespace CalbeNex.Views
             // Builds the list and popup from XAML; bindings stay empty until a BindingContext is
             // set.
             InitializeComponent();
+            // The XAML's DataTemplate is empty; each item is built by ItemTemplateLoader.
+            var itemTemplate = ApproveSOWEngagementList.ItemTemplate;
+            ((IDataTemplate)itemTemplate).LoadTemplate = new ItemTemplateLoader { parentValues = new object[] { itemTemplate, ApproveSOWEngagementList, this } }.LoadDataTemplate;
         }
 
         private sealed partial class ItemTemplateLoader

@@ -7,5 +7,9 @@ namespace CalbeNex.Views
 {
     public partial class SowViewTimesheetListPage : Xamarin.Forms.ContentPage
     {
+        public SowViewTimesheetListPage()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,0 +1,125 @@
+// Timesheet jobs from the left menu, through the host stand-in (data: Filter/Get...Timesheet*.json).
+using System.Linq;
+using Xunit;
+
+namespace CalbeNex.Tests
+{
+    [Collection("Forms")]
+    public class TimesheetTests
+    {
+        static (string Operation, string Body) Sent(int from, string operation) =>
+            TestSession.Server.Received.Skip(from).Last(r => r.Operation == operation);
+
+        [Fact]
+        public void ViewTimesheets_ListsTheDataAndOpensADetailWithItsEntries()
+        {
+            var host = TestSession.OpenMenu("viewtimesheet");
+            var list = host.Show();
+            Assert.Contains("== ViewTimesheetPage", list);
+            Assert.Contains("Resource: Dana Reyes | Period End: 12/05/2026 | Customer: Acme Corp | Project: Data Migration | Status: Submitted", list);
+            Assert.Contains("Resource: Omar Haddad", list);
+
+            int sent = TestSession.Server.Received.Count;
+            var detail = host.Run("tap ViewTimesheetPageRightArrowImageButton");
+            Assert.Contains("\"TimesheetID\":7001", Sent(sent, "GetTimesheetDetailsRequest").Body);
+            Assert.Contains("dataLabel: PO-4411", detail);
+            host.Run("tap Entries");
+            var entries = host.Show();
+            Assert.Contains("Pay Code: Overtime", entries);
+            Assert.Contains("Units: 8.00", entries);
+        }
+
+        [Fact]
+        public void ApproveTimesheets_ApprovesOneAndDeclinesOneWithAReason()
+        {
+            var host = TestSession.OpenMenu("approvetimesheet");
+            Assert.Contains("Timesheet ID: 7102 | Resource Code: R-101 | Resource: Omar Haddad", host.Show());
+            host.Run("tap Select Decision");
+            host.Run("tap Approve_Option_Button");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap ApproveApplyDecisionButton");
+            var approve = Sent(sent, "ApproveOrDeclineTimesheetRequest").Body;
+            Assert.Contains("\"TimeSheetID\":7101", approve);
+            Assert.Contains("\"ActionTypeID\":1", approve);
+
+            host.Run("tap ApprovalPopupFooterDeclineButton");
+            host.Run("tap Decline Reason");
+            host.Run("tap Wrong project");
+            host.Run("type editor Not my project");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap footerButtonDecline");
+            var decline = Sent(sent, "ApproveOrDeclineTimesheetRequest").Body;
+            Assert.Contains("\"TimeSheetID\":7102", decline);
+            Assert.Contains("\"Note\":\"Not my project\",\"RejectionReasonID\":12", decline);
+            Assert.Contains("\"ActionTypeID\":2", decline);
+        }
+
+        [Fact]
+        public void ApproveTimesheets_DeclineWithNoReason_IsRefused()
+        {
+            var host = TestSession.OpenMenu("approvetimesheet");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            int sent = TestSession.Server.Received.Count;
+            var shown = host.Run("tap footerButtonDecline") + host.Show();
+            Assert.Contains("ValidationErrorLabel: Required Fields Validation", shown);
+            Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "ApproveOrDeclineTimesheetRequest");
+        }
+        [Fact]
+        public void CreateTimesheet_SavesAnEntryWithTheDatePayCodeTrackCodeAndHoursPicked()
+        {
+            var host = TestSession.OpenMenu("viewtimesheet", "resource");
+            host.Run("tap ViewTimesheetListAddTimeFrame");
+            host.Run("tap North Division");
+            host.Run("tap Data Migration");
+            Assert.Contains("dataLabel: PO-4411", host.Run("tap 12/12/2026"));
+            host.Run("tap Entries");
+            host.Run("tap Add Entry");
+            host.Run("tap TimesheetEntryPageEntryDropDown");
+            host.Run("tap 12/08/2026");
+            host.Run("tap TimesheetEntryPageEntryPayEntryDropDown");
+            host.Run("tap Regular");
+            host.Run("tap TimesheetEntryPageEntryTrackEntryDropDown");
+            host.Run("tap Migration build");
+            host.Run("type TimesheetEntryPageEntryUnits 7.5");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap TimesheetDetailSaveButton");
+            var save = Sent(sent, "SaveOrSubmitTimesheetRequest").Body;
+            Assert.Contains("\"ActionTypeID\":1,\"ProjectID\":301", save);
+            Assert.Contains("\"EndDate\":\"2026-12-12T00:00:00\"", save);
+            Assert.Contains("{\"TimesheetEntryDate\":\"2026-12-08T00:00:00\"", save);
+            Assert.Contains("\"PayCodeID\":1,", save);
+            Assert.Contains("\"TrackCodeID\":91,", save);
+            Assert.Contains("\"Units\":\"7.5\"", save);
+        }
+
+        [Fact]
+        public void ApproveSowTimesheets_ApprovesOneAndDeclinesOneWithAReason()
+        {
+            var host = TestSession.OpenMenu("approvesowtimesheet");
+            Assert.Contains("Timesheet ID: 8102 | Resource Name: Tom Becker | Resource Code: S-201", host.Show());
+            host.Run("tap Select Decision");
+            host.Run("tap Approve_Option_Button");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap ApproveApplyDecisionButton");
+            var approve = Sent(sent, "ApproveOrDeclineSOWTimesheetsRequest").Body;
+            Assert.Contains("\"ActionTypeID\":1,\"SOWTimesheets\":[{\"TimesheetID\":8101,\"ApprovalStepID\":1801", approve);
+
+            host.Run("tap ApprovalPopupFooterDeclineButton");
+            host.Run("tap Decline Reason");
+            host.Run("tap Wrong project");
+            host.Run("type editor Hours not agreed");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap footerButtonDecline");
+            var decline = Sent(sent, "ApproveOrDeclineSOWTimesheetsRequest").Body;
+            Assert.Contains("\"ActionTypeID\":2", decline);
+            Assert.Contains("\"TimesheetID\":8102,\"ApprovalStepID\":1802", decline);
+            Assert.Contains("\"ReasonsID\":12,\"ReasonText\":\"Hours not agreed\"", decline);
+        }
+    }
+}
