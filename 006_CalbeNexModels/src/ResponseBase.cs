@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace CalbeNex.Models
 {
@@ -14,8 +15,12 @@ namespace CalbeNex.Models
             // Starts empty so callers can read messages without a null check.
             resultMessages = new List<ResultMessage>();
         }
+        // JsonProperty keeps both members read for the [DataContract] responses, whose other
+        // members are read only when marked.
+        [JsonProperty]
         public bool ResultSuccess { get; set; }
 
+        [JsonProperty]
         public List<ResultMessage> ResultMessages
         {
             get { return resultMessages; }

@@ -82,7 +82,6 @@ namespace CalbeNex.Droid
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (p, a) => Open(new Dialog { Prompt = a }));
             StandInHost.PopupShown = popup => _popups.Add(popup);
             StandInHost.PopupDismissed = popup => _popups.Remove(popup);
-            StandInHost.Toast = text => { Print("Toast: " + text); return Task.CompletedTask; };
             _loop.Crashed = ex => Print("! " + ex);
             _loop.Drained = SyncPages;
             _loop.Post(_ =>

@@ -27,6 +27,13 @@ namespace CalbeNex.Tests
             var lines = host.Show();
             Assert.Contains("Business Purpose: Workshop travel", lines);
             Assert.Contains("Amount: 233.20", lines);
+
+            host.Run("back");
+            host.Run("tap searchButton");
+            host.Run("type FilterExpenseProjectNameEntry Payroll");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap Search");
+            Assert.Contains("\"ProjectName\":\"Payroll\"", Sent(sent, "FilterExpensesForSearchRequest").Body);
         }
 
         [Fact]

@@ -10,9 +10,6 @@ namespace CalbeNex.Tests
         static string LastBody(string operation) =>
             TestSession.Server.Received.LastOrDefault(r => r.Operation == operation).Body ?? "";
 
-        static void Dump(CalbeNex.Droid.AndroidHost host, string name) =>
-            System.IO.File.WriteAllText("/tmp/inv/" + name + ".txt", host.Transcript + string.Join("\n", TestSession.Server.Received.Where(r => r.Operation == "LogErrorRequest").Select(r => r.Body)));
-
         [Fact]
         public void ViewInvoices_ListsThemAndSavesAnEditedSupplierInvoiceNumber()
         {
@@ -23,21 +20,18 @@ namespace CalbeNex.Tests
             host.Run("tap Edit");
             host.Run("type entry SUP-999");
             host.Run("tap Save");
-            Dump(host, "viewinvoices");
             Assert.Contains("\"InvoiceID\":7001", LastBody("UpdateVendorInvoiceRequest"));
             Assert.Contains("\"VendorInvNum\":\"SUP-999\"", LastBody("UpdateVendorInvoiceRequest"));
         }
-    
+
         [Fact]
         public void SupplierPayHistory_ListsPaymentsAndAPaymentsReferences()
         {
             var host = TestSession.OpenMenu("supplierpayhistory", "supplier");
             var page = host.Show();
-            Dump(host, "supplierpay");
             Assert.Contains("CHK-10451", page);
             host.Run("tap ViewSupPayHistPageRightArrowImageButton");
             page = host.Show();
-            Dump(host, "supplierpay");
             Assert.Contains("INV-6801", page);
             Assert.Contains("\"CheckID\":901", LastBody("GetSupplierPaymentReferencesRequest"));
         }
@@ -47,7 +41,6 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("resourcepayhistory", "resource");
             var page = host.Show();
-            Dump(host, "resourcepay");
             Assert.Contains("55012", page);
             Assert.Contains("2,150.00 USD", page);
         }
@@ -57,10 +50,12 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("workorders", "msp");
             var page = host.Show();
-            Dump(host, "workorders");
-            Assert.Contains("Data Center Move", page);
+            Assert.Contains("Project: Data Center Move | Version: 1 | Project Amendment: 0 | Status: Active | Resource: Rita Chen | Signed: Yes", page);
             host.Run("tap searchButton");
-            Dump(host, "workorders");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap FilterCommonSearchButton");
+            Assert.Contains(TestSession.Server.Received.Skip(sent), r => r.Operation == "FilterWorkOrdersRequest" && r.Body.Contains("\"Offset\":0"));
+            Assert.Contains("== ViewWorkOrderPage", host.Show());
         }
 
         [Fact]
@@ -68,13 +63,10 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("approveinvoices");
             var page = host.Show();
-            Dump(host, "approveinvoices");
             Assert.Contains("CI-3301", page);
             host.Run("tap Select Decision");
             host.Run("tap Approve_Option_Button");
             host.Run("tap ApproveApplyDecisionButton");
-            host.Run("show");
-            Dump(host, "approveinvoices");
             Assert.Contains("CI-3301", LastBody("ApproveOrDeclineInvoiceRequest"));
         }
 
@@ -83,12 +75,10 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("approvemiscdocs", "supplier");
             var page = host.Show();
-            Dump(host, "miscdocs");
             Assert.Contains("6601", page);
             host.Run("tap Select Decision");
             host.Run("tap Approve_Option_Button");
             host.Run("tap ApproveApplyDecisionButton");
-            Dump(host, "miscdocs");
             Assert.Contains("6601", LastBody("ApproveOrDeclineMiscDocRequest"));
         }
 
@@ -97,22 +87,34 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("approverebatemiscdocs");
             var page = host.Show();
-            Dump(host, "rebates");
             Assert.Contains("Volume Rebate 2026", page);
             host.Run("tap Select Decision");
             host.Run("tap Approve_Option_Button");
             host.Run("tap ApproveApplyDecisionButton");
-            Dump(host, "rebates");
             Assert.Contains("8801", LastBody("ApproveOrDeclineManagerRebatesRequest"));
         }
 
         [Fact]
-        public void ApproveServiceInvoices_Explore()
+        public void ApproveServiceInvoices_ListsThemAndApprovesOne()
         {
             var host = TestSession.OpenMenu("approveserviceinvoices");
-            Dump(host, "serviceinvoices");
-            host.Run("tap Details");
-            Dump(host, "serviceinvoices");
+            var page = host.Show();
+            Assert.Contains("Engagement: Network Upgrade (7301)", page);
+            Assert.Contains("MSP Invoice ID: 4402 - Final invoice", page);
+            host.Run("tap Select Decision");
+            host.Run("tap Approve_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            Assert.Contains("4401", LastBody("ApproveOrDeclineOrNMIServiceInvoiceRequest"));
         }
-}
+
+        [Fact]
+        public void EquipmentAcknowledgment_ListsTheItemsAndOpensOne()
+        {
+            var host = TestSession.OpenMenu("provisioningequipmentacknowledgement", "resource");
+            var page = host.Show();
+            Assert.Contains("Equipment: Laptop | Model Number: LT-5540", page);
+            host.Run("tap Details");
+            Assert.Contains("LT-5540", host.Show());
+        }
+    }
 }

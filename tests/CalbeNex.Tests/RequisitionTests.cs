@@ -7,6 +7,8 @@ namespace CalbeNex.Tests
     [Collection("Forms")]
     public class RequisitionTests
     {
+        static (string Operation, string Body)[] SentSince(int count) => TestSession.Server.Received.Skip(count).ToArray();
+
         [Fact]
         public void OpenRequisitions_ListTheSuppliersRequisitions()
         {
@@ -17,6 +19,81 @@ namespace CalbeNex.Tests
             Assert.Contains("Requisition ID: 1201 | Requisition: Senior Java Developer", page);
             Assert.Contains("Requisition ID: 1202 | Requisition: Business Analyst", page);
             Assert.Contains(TestSession.Server.Received, r => r.Operation == "FilterOpenRequisitionsRequest" && r.Body.Contains("\"ContactID\":5210"));
+        }
+
+        [Fact]
+        public void OpenRequisitionDetail_ShowsTheSummaryAndTheCandidates()
+        {
+            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+            int sent = TestSession.Server.Received.Count;
+
+            var page = host.Run("tap Details");
+            Assert.Contains("Senior Java Developer (1201)", page);
+            Assert.Contains("01/04/2027 - 12/31/2027", page);
+            Assert.Contains(SentSince(sent), r => r.Operation == "GetRequisitionSummaryForSupplierRequest" && r.Body.Contains("\"RequisitionID\":1201"));
+
+            page = host.Run("tap View All Candidates");
+            Assert.Contains("Name: John Carter", page);
+            Assert.Contains("Name: Priya Nair", page);
+        }
+
+        [Fact]
+        public void MatchingCandidates_ListThem_AndACandidateShowsDetailAndResume()
+        {
+            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+            host.Run("tap Details");
+            var page = host.Run("tap RequisitionDetailCompareButton");
+            Assert.Contains("Name: John Carter | Date Available: 01/02/2027", page);
+            Assert.Contains("Name: Priya Nair", page);
+
+            page = host.Run("tap Details");
+            Assert.Contains("Ten years of Java and Spring.", page);
+            host.Run("tap moreTabsImageButton");
+            Assert.Contains("John Carter - Senior Java Developer, 10 years.", host.Run("tap Resume"));
+        }
+
+        [Fact]
+        public void SubmitCandidate_SendsThePriceAndTheAssignedAttachment()
+        {
+            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+            host.Run("tap Details");
+            host.Run("tap View All Candidates");
+            var page = host.Run("tap Submit");
+            Assert.Contains("Label valueLabel: Sam Ortiz", page);
+            int sent = TestSession.Server.Received.Count;
+
+            host.Run("type OpenRequisitionCandidateSupplierRateEntry 82.50");
+            Assert.Contains("Candidate submitted successfully", host.Run("tap SubmitCandidateDetailSaveButton"));
+            host.Run("OK");
+            var submit = Assert.Single(SentSince(sent), r => r.Operation == "SubmitCandidateToRequisitionRequest");
+            Assert.Contains("\"ReqCandID\":9001", submit.Body);
+            Assert.Contains("\"BillRate\":\"82.50\"", submit.Body);
+            Assert.Contains("\"ActualFileName\":\"john_carter_resume.pdf\"", submit.Body);
+        }
+
+        [Fact]
+        public void WithdrawCandidate_IsRefusedWithoutAComment_AndSendsTheReason()
+        {
+            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+            host.Run("tap Details");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Submissions");
+            Assert.Contains("Name: Mark Lee | Submit Date: 12/02/2026 | Status: Submitted", host.Show());
+            int sent = TestSession.Server.Received.Count;
+
+            host.Run("tap Withdraw Candidate");
+            Assert.Contains("Please enter necessary comment", host.Run("tap ReasonPopupFooterSubmitButton"));
+            host.Run("OK");
+            Assert.DoesNotContain(SentSince(sent), r => r.Operation == "WithdrawCandidateFromRequisitionRequest");
+
+            host.Run("tap Withdraw Candidate");
+            host.Run("tap ReasonPopupReasonDropdownEntry");
+            host.Run("tap Accepted another offer");
+            host.Run("type editor Took a permanent role");
+            host.Run("tap ReasonPopupFooterSubmitButton");
+            host.Run("OK");
+            var withdraw = Assert.Single(SentSince(sent), r => r.Operation == "WithdrawCandidateFromRequisitionRequest");
+            Assert.Contains("\"StatusChangeID\":32,\"StatusReasonComment\":\"Took a permanent role\",\"ReqSubID\":7010", withdraw.Body);
         }
 
         [Fact]
@@ -31,13 +108,57 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
-        public void ApproveSARequisitions_ListTheRequisitionsToDecide()
+        public void ManageSubmittals_ListTheCandidates_AndTheFilterSendsTheName()
         {
-            var page = TestSession.OpenMenu("saapprovallist").Show();
+            var host = TestSession.OpenMenu("submissionsapproval");
+            var page = host.Run("tap Comp Cand");
+            Assert.Contains("Candidate: John Carter | Submitted: 12/01/2026 | Submission Status: Submitted", page);
+            Assert.Contains("Candidate: Priya Nair", page);
+            int sent = TestSession.Server.Received.Count;
 
-            Assert.Contains("== ApproveSARequisitionListPage", page);
-            Assert.Contains("Network Engineer | Business Unit:  | IT North", page);
-            Assert.Contains("Max Bill Rate:  | 70.00", page);
+            host.Run("tap searchButton");
+            host.Run("type FilterManageSubmittalsListNameEntry Priya");
+            host.Run("tap FilterCommonSearchButton");
+            Assert.Contains(SentSince(sent), r => r.Operation == "FilterRequisitionSubmittalsRequest" && r.Body.Contains("\"RequisitionID\":2301") && r.Body.Contains("\"Name\":\"Priya\""));
+        }
+
+        [Fact]
+        public void ApproveSARequisition_SendsTheApprovalOfThePickedRow()
+        {
+            var host = TestSession.OpenMenu("saapprovallist");
+            Assert.Contains("Network Engineer | Business Unit:  | IT North", host.Show());
+            int sent = TestSession.Server.Received.Count;
+
+            host.Run("tap Select Decision");
+            host.Run("tap Approve");
+            host.Run("tap Apply Decision");
+
+            var approval = Assert.Single(SentSince(sent), r => r.Operation == "ApproveOrDeclineRequisitionRequest");
+            Assert.Contains("\"ActionID\":3", approval.Body);
+            Assert.Contains("\"RequisitionID\":2301", approval.Body);
+        }
+
+        [Fact]
+        public void DeclineSARequisition_SendsTheReasonAndNote_AndIsRefusedWithoutAReason()
+        {
+            var host = TestSession.OpenMenu("saapprovallist");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Select Decision");
+            host.Run("tap Decline");
+            host.Run("tap Apply Decision");
+
+            host.Run("tap footerButtonDecline");
+            Assert.Contains("Required Fields Validation", host.Show());
+            Assert.DoesNotContain(SentSince(sent), r => r.Operation == "ApproveOrDeclineRequisitionRequest");
+
+            host.Run("tap Select Reason");
+            host.Run("tap Position on hold");
+            host.Run("type editor Budget moved to Q3");
+            host.Run("tap footerButtonDecline");
+            var decline = Assert.Single(SentSince(sent), r => r.Operation == "ApproveOrDeclineRequisitionRequest");
+            Assert.Contains("\"ActionID\":4", decline.Body);
+            Assert.Contains("\"DeclineReasonID\":12", decline.Body);
+            Assert.Contains("\"ReasonNotes\":\"Budget moved to Q3\"", decline.Body);
         }
     }
 }

@@ -205,7 +205,8 @@ namespace CalbeNex.Tests
             {
                 var host = TestSession.OpenMenu("security", "mfaenrolled");
                 host.Run("tap moreTabsImageButton");
-                Assert.Contains("SecurityMFAResetPasswrodEntry", host.Run("tap MFA Reset"));
+                host.Run("tap MFA Reset");
+                Assert.Contains("Entry SecurityMFAResetPasswrodEntry", host.Show());
                 host.Run("type SecurityMFAResetPasswrodEntry " + TestSession.Password);
                 int mark = TestSession.Server.Received.Count;
 

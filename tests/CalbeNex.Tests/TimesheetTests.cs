@@ -27,6 +27,26 @@ namespace CalbeNex.Tests
             var entries = host.Show();
             Assert.Contains("Pay Code: Overtime", entries);
             Assert.Contains("Units: 8.00", entries);
+
+            host.Run("back");
+            host.Run("tap searchButton");
+            host.Run("type FilterTimesheetProjectNameEntry Payroll");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap Search");
+            Assert.Contains("\"ProjectName\":\"Payroll\"", Sent(sent, "FilterTimesheetsForSearchRequest").Body);
+            Assert.Contains("== ViewTimesheetPage", host.Show());
+        }
+
+        [Fact]
+        public void SowTimesheets_ListsTheDataAndOpensADetail()
+        {
+            var host = TestSession.OpenMenu("sowviewtimesheet");
+            var list = host.Show();
+            Assert.Contains("Timesheet ID: 8202 | Resource Name: Tom Becker | Engagement Name: Mobile App SOW | Period Ending Date: 05-Dec-2026 | Status: Approved", list);
+            int sent = TestSession.Server.Received.Count;
+            var detail = host.Run("tap Tom Becker");
+            Assert.Contains("\"TimesheetID\":8202", Sent(sent, "SOWTimesheetDetailsRequest").Body);
+            Assert.Contains("dataLabel: Northwind Services", detail);
         }
 
         [Fact]

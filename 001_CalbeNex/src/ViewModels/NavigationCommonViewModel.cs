@@ -2725,6 +2725,8 @@ namespace CalbeNex.ViewModels
                             }
                             else
                             {
+                                // The single type (or none) is the selected one, as on the other list paths; modify and close read it.
+                                App.UserSession.SelectedRequisionType = (response.reqTypes.Count() == 0) ? null : response.reqTypes[0];
                                 AppNavigationService.NavigateTo(new ManageEngagementListPageViewModel(false, 0, 0, false), false);
                             }
                         }

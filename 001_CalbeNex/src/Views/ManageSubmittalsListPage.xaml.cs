@@ -107,7 +107,7 @@ namespace CalbeNex.Views
             bodyGrid.Children.Add(headerGrid);
 
             Grid.SetRow(noResultLabel, 1);
-            noResultLabel.FormattedText = (FormattedString)Translate("No_Result");
+            noResultLabel.FormattedText = (FormattedString)(string)Translate("No_Result");
             noResultLabel.SetDynamicResource(StyleProperty, "noRecordFoundLabel");
             noResultLabel.AutomationId = "NotResultLabel";
             noResultLabel.SetBinding(IsVisibleProperty, "NoRecordsFoundLableVisible");

@@ -2,7 +2,8 @@ namespace CalbeNex.Common.Enums
 {
     public enum NmiOptionType
     {
-        Question = 1,
+        // The security page opens its question tab with the literal 55.
+        Question = 55,
         Password,
         MFAReset
     }

@@ -1,0 +1,199 @@
+// Engagement jobs (JOBS.md #21, 22, 44) from the app's start, through the host stand-in.
+using System.Linq;
+using Xunit;
+
+namespace CalbeNex.Tests
+{
+    [Collection("Forms")]
+    public class EngagementTests
+    {
+        static string LastBody(string operation) => TestSession.Server.Received.Last(r => r.Operation == operation).Body;
+
+        /// <summary>The left-menu entry asks first about the engagement awaiting review; Cancel opens the list.</summary>
+        static Droid.AndroidHost OpenEngagements()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("Btn_CANCEL");
+            return host;
+        }
+
+        [Fact]
+        public void ViewEngagements_ListAndFilter()
+        {
+            var host = OpenEngagements();
+            var page = host.Show();
+            Assert.Contains("== ManageEngagementListPage", page);
+            Assert.Contains("Engagement ID: 8801 | Engagement:  | Data Platform Migration | Engagement Owner: Alice Walker", page);
+            Assert.Contains("Engagement ID: 8802 | Engagement:  | Office Fit-out Phase 1", page);
+
+            host.Run("tap searchButton");
+            Assert.Contains("== FilterManageEngagementsPage", host.Show());
+            host.Run("type FilterManageEngagementsEngagementNameEntry Data");
+            host.Run("tap Search");
+            Assert.Contains("\"EngagementName\":\"Data\"", LastBody("FilterManagerEngagementListRequest"));
+        }
+
+        [Fact]
+        public void SupplierEngagements_ListAndFilter()
+        {
+            var host = TestSession.OpenMenu("viewengagement", "supplier");
+            host.Run("Btn_CANCEL");
+            var page = host.Show();
+            Assert.Contains("== SupplierManageEngagementListPage", page);
+            Assert.Contains("Engagement ID: 8801 | Engagement: Data Platform Migration | Starts: 01/04/2027", page);
+            Assert.Contains("Engagement ID: 8805 | Engagement: Security Operations Support", page);
+
+            host.Run("tap searchButton");
+            host.Run("type FilterSupplierManageEngagementsEngagementNameEntry Security");
+            host.Run("tap Search");
+            Assert.Contains("\"EngagementName\":\"Security\"", LastBody("FilterSupplierEngagementRequest"));
+        }
+
+        [Fact]
+        public void EngagementDetail_SummaryAndTabs()
+        {
+            var host = OpenEngagements();
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            var page = host.Show();
+            Assert.Contains("== EngagementDetailsPage", page);
+            Assert.Contains("Move the warehouse to the new platform", page);
+            Assert.Contains("\"EngagementID\":8801", LastBody("GetSOWEngagementDetailsRequest"));
+
+            (string Tab, string Shows)[] tabs =
+            {
+                ("Spend Summary", "Invoiced   $25,000.00"),
+                ("Workers", "Worker: Priya Nair"),
+                ("Engagement Owners", "Role: Financial Approver | Engagement Owner: Ben Ortiz"),
+                ("Service Provider Contacts", "sam.lee@contoso.example"),
+                ("Track Codes", "Track Code: CC-4410 | Track Code Name: Data Warehouse"),
+                ("Attachments", "File Name: Statement of Work.pdf"),
+                ("Notes", "Note: Budget increase approved"),
+                ("History", "Field Name: Approved Budget | New Value: $120,000.00"),
+                ("Change Request", "Justification: Timeline extension"),
+            };
+            foreach (var (tab, shows) in tabs)
+            {
+                host.Run("tap moreTabsImageButton");
+                host.Run("tap " + tab);
+                Assert.Contains(shows, host.Show());
+            }
+        }
+
+        [Fact]
+        public void UpdateServiceProviderContact_SendsThePickedContact()
+        {
+            var host = OpenEngagements();
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Service Provider Contacts");
+            host.Run("tap Update");
+            Assert.Contains("== UpdateServiceProviderContactPage", host.Show());
+            host.Run("tap EngagementUpdateSPContactDropdown");
+            host.Run("tap Rita Gomez");
+            host.Run("tap Save");
+            var update = LastBody("UpdateEngagementVendorContactIDRequest");
+            Assert.Contains("\"EngagementID\":8801", update);
+            Assert.Contains("\"VendorContactID\":6121", update);
+        }
+
+        [Fact]
+        public void ModifyEngagement_NeedsAJustification()
+        {
+            var host = OpenEngagements();
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap EngagmentDetailsMoreButton");
+            host.Run("tap Modify Engagement");
+            Assert.Contains("== ModifyEngagementPage", host.Show());
+            Assert.Contains("\"EngagementID\":8801", LastBody("SOWEngagementModifyRequest"));
+
+            Assert.Contains("Justification required", host.Run("tap Submit"));
+        }
+
+        [Fact]
+        public void CloseEngagement_NeedsAReasonThenSendsIt()
+        {
+            var host = OpenEngagements();
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap EngagmentDetailsMoreButton");
+            host.Run("tap Cancel Engagement");
+            host.Run("OK");
+            Assert.Contains("== CloseEngagementPage", host.Show());
+
+            Assert.Contains("Please select reason for engagement closure", host.Run("tap Submit"));
+            host.Run("OK");
+            host.Run("tap Engagement_CloseEngagement_CancelReasonName_Entry");
+            host.Run("tap Work completed");
+            host.Run("tap Submit");
+            var close = LastBody("SubmitCloseEngagementRequest");
+            Assert.Contains("\"EngagementId\":8801", close);
+            Assert.Contains("\"CloseEngagementReason\":\"Work completed\"", close);
+        }
+
+        [Fact]
+        public void ApproveEngagements_ApproveTheFirst()
+        {
+            var host = TestSession.OpenMenu("approveengagement");
+            var page = host.Show();
+            Assert.Contains("== ApproveEngagementListPage", page);
+            Assert.Contains("Help Desk Outsourcing | Change Request Date: 12/08/2026", page);
+            Assert.Contains("Marketing Website Rebuild", page);
+
+            host.Run("tap Select Decision");
+            host.Run("tap Approve");
+            host.Run("tap Apply Decision");
+            var approve = LastBody("ApproveOrDeclineSOWEngagementRequest");
+            Assert.Contains("\"ActionTypeID\":1", approve);
+            Assert.Contains("\"EngagementID\":8803", approve);
+            Assert.Contains("\"EngagementChangeRequestID\":61", approve);
+        }
+
+        /// <summary>Touches the star row giving <paramref name="stars"/> on the review detail page (the rows have no name or text).</summary>
+        static void TapStars(Droid.AndroidHost host, string stars)
+        {
+            System.Collections.Generic.IEnumerable<Xamarin.Forms.Element> All(Xamarin.Forms.Element e) =>
+                new[] { e }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren.SelectMany(All));
+            var row = All(host.TopPage).OfType<Xamarin.Forms.View>()
+                .First(v => v.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().Any(g => (string)g.CommandParameter == stars));
+            row.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().First().SendTapped(row);
+            host.Run("show");
+        }
+
+        [Fact]
+        public void ReviewEngagement_RateTheThreeQuestionsAndSend()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("OK");
+            var page = host.Show();
+            Assert.Contains("== EngagementReviewPage", page);
+            Assert.Contains("EngagementReviewNameValueLabel: Data Platform Migration", page);
+            Assert.Contains("Timeliness when completing deliverables", page);
+
+            foreach (var (question, stars) in new[] { ("EngagementReviewQualityContentView", "4"), ("EngagementReviewTimelinessContentView", "5"), ("EngagementReviewSelectionContentView", "3") })
+            {
+                host.Run("tap " + question);
+                Assert.Contains("== EngagementReviewDetailPage", host.Show());
+                TapStars(host, stars);
+            }
+            Assert.Contains("== EngagementReviewPage", host.Show());
+            host.Run("tap Send");
+            host.Run("Confirm");
+            var save = LastBody("SaveReviewScoreQuestionsRequest");
+            Assert.Contains("\"ReviewScoreQuestionID\":5,\"ScoreNumeric\":\"4\"", save);
+            Assert.Contains("\"ReviewScoreQuestionID\":6,\"ScoreNumeric\":\"5\"", save);
+            Assert.Contains("\"ReviewScoreQuestionID\":7,\"ScoreNumeric\":\"3\"", save);
+        }
+
+        [Fact]
+        public void Reviews_ShowTheSuppliersScoresAndSaveTheVisibility()
+        {
+            var host = TestSession.OpenMenu("reviewratings", "supplier");
+            var page = host.Show();
+            Assert.Contains("== ReviewsPage", page);
+            Assert.Contains("DossierReviewsEngagementCountValueLabel: 3", page);
+            Assert.Contains("DossierReviewsReviewScoreCountLabel: 6", page);
+
+            Assert.Contains("Review settings saved", host.Run("tap DossierReviewsVisibletoCustomersSwitch"));
+            Assert.Contains("\"ManagersViewEngagementStarRating\":false", LastBody("UpdateGlobalSupplierCompanyProfileSettingsRequest"));
+        }
+    }
+}

@@ -1,0 +1,158 @@
+// SOW requisition, request-for-proposal and interview jobs (JOBS.md #14, 17, 19, 20) from the app's start, through the host stand-in.
+using System.Linq;
+using Xunit;
+
+namespace CalbeNex.Tests
+{
+    [Collection("Forms")]
+    public class SowRfpInterviewTests
+    {
+        static string LastBody(string operation) => TestSession.Server.Received.Last(r => r.Operation == operation).Body;
+
+        [Fact]
+        public void SowRequisitions_ListFilterAndDetailWithItsSteps()
+        {
+            var host = TestSession.OpenMenu("sowrequisitions");
+            var page = host.Show();
+            Assert.Contains("== SowRequisitionsListPage", page);
+            Assert.Contains("Requisition ID: 4101 | Requisition Name: Data Platform Migration", page);
+            Assert.Contains("Requisition ID: 4102 | Requisition Name: Office Fit-out Phase 2", page);
+
+            host.Run("tap searchButton");
+            host.Run("type FilterApproveSOWRequisionsNameEntry Data");
+            host.Run("tap Search");
+            Assert.Contains("\"ReqName\":\"Data\"", LastBody("FilterSOWRequisitionsListRequest"));
+
+            host.Run("tap SowRequisitionsListPagePageRightArrowImageButton");
+            page = host.Show();
+            Assert.Contains("== SowRequisitionViewDetailPage", page);
+            Assert.Contains("Evaluation Status", page);
+            Assert.Contains("In Evaluation", page);
+            Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionDetailRequest"));
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Requisitions Steps");
+            Assert.Contains("Step 4: ", host.Show());
+            Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionStepsRequest"));
+        }
+
+        [Fact]
+        public void ApproveSowRequisitions_ApproveAndDeclineWithAReason()
+        {
+            var host = TestSession.OpenMenu("sowapprovallist");
+            var page = host.Show();
+            Assert.Contains("== ApproveSOWRequisitionListPage", page);
+            Assert.Contains("Requisition: Office Fit-out Phase 2 | Business Unit:  | Facilities", page);
+            Assert.Contains("Requisition: Security Audit 2027", page);
+
+            host.Run("tap Select Decision");
+            host.Run("tap Approve");
+            host.Run("tap Apply Decision");
+            Assert.Contains("Office Fit-out Phase 2 .. 4102 (12/13/2026).", host.Show());
+            var approve = LastBody("ApproveOrDeclineSOWRequisitionRequest");
+            Assert.Contains("\"ActionTypeID\":1", approve);
+            Assert.Contains("\"RequisitionID\":4102", approve);
+        }
+
+        [Fact]
+        public void ApproveSowRequisitions_DeclineWithoutAReasonIsRefused()
+        {
+            var host = TestSession.OpenMenu("sowapprovallist");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline");
+            host.Run("tap Apply Decision");
+            var sent = TestSession.Server.Received.Count(r => r.Operation == "ApproveOrDeclineSOWRequisitionRequest");
+
+            host.Run("tap footerButtonDecline");
+            Assert.Contains("ValidationErrorLabel", host.Show());
+            Assert.Equal(sent, TestSession.Server.Received.Count(r => r.Operation == "ApproveOrDeclineSOWRequisitionRequest"));
+
+            host.Run("tap Select Reason");
+            host.Run("tap Budget not approved");
+            host.Run("type editor Over budget this year");
+            host.Run("tap footerButtonDecline");
+            var decline = LastBody("ApproveOrDeclineSOWRequisitionRequest");
+            Assert.Contains("\"ActionTypeID\":2", decline);
+            Assert.Contains("\"DeclineReasonID\":11", decline);
+            Assert.Contains("\"Note\":\"Over budget this year\"", decline);
+        }
+
+        [Fact]
+        public void ApproveSowRequisitions_DetailShowsEngagementManagersAndServiceProvider()
+        {
+            var host = TestSession.OpenMenu("sowapprovallist");
+            host.Run("tap Details");
+            var page = host.Show();
+            Assert.Contains("== SowRequisitionDetailPage", page);
+            Assert.Contains("Northwind Builders", page);
+
+            host.Run("tap Engagement Details");
+            Assert.Contains("Fit out floors 3 and 4", host.Show());
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Managers");
+            Assert.Contains("Manager: Ben Ortiz | Role: Financial Approver", host.Show());
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap 24");
+            Assert.Contains("lena.park@northwind.example", host.Show());
+            Assert.Contains("\"ReqID\":\"4102\"", LastBody("GetSOWRequisitionServiceProviderRequest"));
+        }
+
+        [Fact]
+        public void RequestsForProposal_ListFilterAndDetail()
+        {
+            var host = TestSession.OpenMenu("requestforproposal");
+            var page = host.Show();
+            Assert.Contains("== RFPListPage", page);
+            Assert.Contains("ID: 7301 | Name: Network Refresh RFP | Primary Manager: Alice Walker", page);
+            Assert.Contains("ID: 7302 | Name: Payroll Audit RFP", page);
+
+            host.Run("tap searchButton");
+            host.Run("type FilterRFPListPageVMNameLabelEntry Network");
+            host.Run("tap Search");
+            Assert.Contains("\"RFPName\":\"Network\"", LastBody("FilterSOWRFPApprovalRequest"));
+
+            host.Run("tap Details");
+            page = host.Show();
+            Assert.Contains("== RFPDetailPage", page);
+            Assert.Contains("Network Refresh RFP", page);
+            Assert.Contains("RFPDetailApproveButton", page);
+        }
+
+        [Fact]
+        public void Interviews_ListFilterDetailHistoryAndRequest()
+        {
+            var host = TestSession.OpenMenu("sainterview");
+            var page = host.Show();
+            Assert.Contains("== InterviewListPage", page);
+            Assert.Contains("Candidate: Maria Chen | Requisition: Senior Java Developer", page);
+            Assert.Contains("Candidate: Tom Baker | Requisition: QA Analyst", page);
+
+            host.Run("tap searchButton");
+            host.Run("type FilterInterviewCandidataLastNameEntry Chen");
+            host.Run("tap Search");
+            Assert.Contains("\"CandidateLast\":\"Chen\"", LastBody("FilterInterviewForSearchRequest"));
+
+            host.Run("tap Details");
+            page = host.Show();
+            Assert.Contains("== InterviewRequestPage", page);
+            Assert.Contains("45 Minutes", page);
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Interview History");
+            Assert.Contains("Interviewer Name: Ben Ortiz | Date Time: 12/10/2026 09:00 AM", host.Show());
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Latest Interview");
+            Assert.Contains("Latest Interview Status", host.Show());
+
+            host.Run("tap primaryLabel");
+            host.Run("tap InterviewDetailNewButton");
+            Assert.Contains("== SupplierInterviewRequestPage", host.Show());
+            host.Run("type SupplierInterviewRequestDurationEntry 60");
+            host.Run("tap Send");
+            var send = LastBody("SendInterviewDetailsRequest");
+            Assert.Contains("\"ReqSubActIntrvDuration\":\"60\"", send);
+            Assert.Contains("\"ReqSubID\":6101", send);
+        }
+    }
+}
