@@ -65,6 +65,11 @@ namespace CalbeNex.Tests
             var requisitions = host.Show();
             Assert.Contains("Label: Approve Staff Aug Requisitions", requisitions);
             Assert.Contains("Label: Manage Submissions", requisitions);
+
+            // An entry opens its page; back returns to the dashboard.
+            Assert.Contains("== ApproveSARequisitionListPage", host.Run("tap Approve Staff Aug Requisitions"));
+            host.Run("back");
+            Assert.Contains("== TelnotraMasterDetailPageDetail", host.Show());
         }
 
         [Fact]
