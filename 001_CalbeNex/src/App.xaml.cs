@@ -46,7 +46,11 @@ namespace CalbeNex
                 {
                     if (UserSession.SelectedDataCenter == "US")
                     {
-                        if (Properties.ContainsKey("LoginBySSOUS") && (string)Properties["LoginBySSOUS"] == "true")
+                        if (Properties.ContainsKey("LobinByPinUS") && (string)Properties["LobinByPinUS"] == "true")
+                        {
+                            Current.MainPage = new PinLoginPage { BindingContext = new PinLoginPageViewModel() };
+                        }
+                        else if (Properties.ContainsKey("LoginBySSOUS") && (string)Properties["LoginBySSOUS"] == "true")
                         {
                             Current.MainPage = new SsoLoginPage { BindingContext = new SsoLoginPageViewModel() };
                         }
@@ -57,7 +61,11 @@ namespace CalbeNex
                     }
                     else if (UserSession.SelectedDataCenter == "EU")
                     {
-                        if (Properties.ContainsKey("LoginBySSOEU") && (string)Properties["LoginBySSOEU"] == "true")
+                        if (Properties.ContainsKey("LobinByPinEU") && (string)Properties["LobinByPinEU"] == "true")
+                        {
+                            Current.MainPage = new PinLoginPage { BindingContext = new PinLoginPageViewModel() };
+                        }
+                        else if (Properties.ContainsKey("LoginBySSOEU") && (string)Properties["LoginBySSOEU"] == "true")
                         {
                             Current.MainPage = new SsoLoginPage { BindingContext = new SsoLoginPageViewModel() };
                         }

@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json;
 using CalbeNex.Droid;
 using Xunit;
@@ -20,18 +19,16 @@ namespace CalbeNex.Tests
         static void Answer(string operation, string file)
         {
             _ = TestSession.Server;
-            var served = (string)typeof(TestSession).GetField("Served", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            File.Copy(Path.Combine(TestSession.Data, file), Path.Combine(served, operation + ".json"), true);
+            File.Copy(Path.Combine(TestSession.Data, file), Path.Combine(TestSession.Served, operation + ".json"), true);
         }
 
         /// <summary>Serves data/<paramref name="operation"/>.json again, or the default answer where there is none.</summary>
         static void Restore(string operation)
         {
-            var served = (string)typeof(TestSession).GetField("Served", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             if (File.Exists(Path.Combine(TestSession.Data, operation + ".json")))
                 Answer(operation, operation + ".json");
             else
-                File.Delete(Path.Combine(served, operation + ".json"));
+                File.Delete(Path.Combine(TestSession.Served, operation + ".json"));
         }
 
         /// <summary>A first start: the data centre, E-mail and Password, Log In with the sign-in answer data/loginrequest.<paramref name="user"/>.json.</summary>
@@ -67,6 +64,31 @@ namespace CalbeNex.Tests
             Assert.Contains(sent, r => r.Operation == "SSOUserConfigurationRequest" && r.Body.Contains("\"Upn\":\"" + User + "\""));
             Assert.Contains(sent, r => r.Operation == "SSOLoginRequest" && r.Body.Contains("\"Upn\":\"" + User + "\"") && r.Body.Contains("\"Provider\":\"northwind-saml\""));
             Assert.True(OnDashboard(host), host.Transcript);
+        }
+
+        [Fact]
+        public void Pin_RegistersTheDeviceThenTheNextStartSignsInWithThePin()
+        {
+            _ = TestSession.Server;
+            var store = Path.Combine(Path.GetTempPath(), "calbenex-pin-" + Guid.NewGuid() + ".json");
+            int mark = TestSession.Server.Received.Count;
+            var host = AndroidHost.Start(new HostSettings { StoreFile = store });
+            host.Run("tap United States");
+            Assert.Contains("PinRegistrationPageRegistrationCodeLabel: K7Q2-9XM4", host.Run("tap PIN"));
+            host.Run("tap PinRegistrationPageSwitch");
+            Assert.Contains("== PinLoginPage ==", host.Run("tap Continue"));
+            host.Stop();
+
+            host = AndroidHost.Start(new HostSettings { StoreFile = store });
+            Assert.Contains("== PinLoginPage ==", host.Show());
+            host.Run("type PinLoginPageUserPinEntry 4821");
+
+            var sent = SentSince(mark);
+            Assert.Contains(sent, r => r.Operation == "RegistrationCodeRequest");
+            Assert.Contains(sent, r => r.Operation == "DeviceRegisteredRequest");
+            Assert.Contains(sent, r => r.Operation == "LoginPinRequest" && r.Body.Contains("\"Pin\":\"4821\""));
+            Assert.True(OnDashboard(host), host.Transcript);
+            File.Delete(store);
         }
 
         [Fact]

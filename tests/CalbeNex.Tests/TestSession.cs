@@ -22,7 +22,7 @@ namespace CalbeNex.Tests
         /// <summary>The data folder copied to the test output.</summary>
         public static readonly string Data = Path.Combine(AppContext.BaseDirectory, "data");
         /// <summary>What the server serves: a copy of <see cref="Data"/> whose loginrequest.json is the signing-in user's.</summary>
-        static readonly string Served = Path.Combine(Path.GetTempPath(), "calbenex-tests-data-" + Environment.ProcessId);
+        public static readonly string Served = Path.Combine(Path.GetTempPath(), "calbenex-tests-data-" + Environment.ProcessId);
 
         /// <summary>Before any app code reads the settings: the app's service URLs point at the tests' port.</summary>
         [ModuleInitializer]

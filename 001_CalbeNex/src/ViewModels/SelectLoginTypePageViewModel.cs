@@ -51,9 +51,13 @@ namespace CalbeNex.ViewModels
                 // is not persisted.
                 if (logintype.ToLower() == "loginsso")
                 {
-                    // SSO sets MainPage directly; every other value uses the normal login page
-                    // through the navigation service.
+                    // SSO sets MainPage directly; PIN opens the device registration and every
+                    // other value the normal login page, through the navigation service.
                     Application.Current.MainPage = new SsoLoginPage { BindingContext = new SsoLoginPageViewModel() };
+                }
+                else if (logintype.ToLower() == "loginpin")
+                {
+                    AppNavigationService.PresentAsMainPage(new PinRegistrationPageViewModel());
                 }
                 else
                 {
