@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Input;
 using CalbeNex.CoreServices;
+using CalbeNex.Utilities;
 using Xamarin.Forms;
 
 namespace CalbeNex.Controls
@@ -8,7 +9,7 @@ namespace CalbeNex.Controls
     /// <summary>
     /// In-page confirmation panel that a view model puts into its popup content view: a title row
     /// with a close button, the message and/or a caller's view, then the footer buttons. OK shows
-    /// when it has a text, Cancel when isCancelButtonVisbile is true and it has a text. Each
+    /// when it has a text, both when isCancelButtonVisbile is true (an empty text is OK or Cancel). Each
     /// button runs its command, read at tap time; hiding the panel is the commands' work.
     /// </summary>
     public class TelnotraConfirmDiloagPopup : ContentView
@@ -80,15 +81,15 @@ namespace CalbeNex.Controls
             }
 
             var footerGrid = new Grid { ColumnSpacing = 16 };
-            if (isCancelButtonVisbile && !string.IsNullOrEmpty(cancelButtonText))
+            if (isCancelButtonVisbile)
             {
-                var cancelButton = new Button { Text = cancelButtonText, AutomationId = "ConfirmPopupCancelButton" };
+                var cancelButton = new Button { Text = string.IsNullOrEmpty(cancelButtonText) ? CultureUtility.GetResxNameByValue("Btn_CANCEL") : cancelButtonText, AutomationId = "ConfirmPopupCancelButton" };
                 cancelButton.Clicked += (sa, ea) => ExecuteCommand(CancelButtonCommand);
                 footerGrid.Children.Add(cancelButton, footerGrid.Children.Count, 0);
             }
-            if (!string.IsNullOrEmpty(okButtonText))
+            if (isCancelButtonVisbile || !string.IsNullOrEmpty(okButtonText))
             {
-                var okButton = new Button { Text = okButtonText, AutomationId = "ConfirmPopupOkButton" };
+                var okButton = new Button { Text = string.IsNullOrEmpty(okButtonText) ? CultureUtility.GetResxNameByValue("Btn_OK") : okButtonText, AutomationId = "ConfirmPopupOkButton" };
                 if (isColorChange)
                 {
                     okButton.BackgroundColor = Color.FromHex("#3267B0");

@@ -22,6 +22,7 @@ namespace CalbeNex.Controls
            typeof(string),
            typeof(TelnotraDatePickerWithCaption),
            default(string),
+           BindingMode.TwoWay,
            propertyChanged: (bindable, oldValue, newValue) =>
            {
                ((TelnotraDatePickerWithCaption)bindable).dateValueLabel.Text = ((TelnotraDatePickerWithCaption)bindable).Text;

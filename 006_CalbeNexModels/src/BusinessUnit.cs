@@ -7,5 +7,6 @@ namespace CalbeNex.Models
     {
         public int OrgLevelChildID { get; set; }
         public string OrgLevelName { get; set; }
+        public string DummyOrgLevelName { get; set; }
     }
 }

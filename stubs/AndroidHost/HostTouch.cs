@@ -1,4 +1,4 @@
-// Stands in for the touch screen and the back key: input lines `tap`, `type`, `pick`, `back`, `show`
+// Stands in for the touch screen, the back key and the web view's browsing: input lines `tap`, `type`, `pick`, `back`, `show`, `browse`
 // become what the Android renderers send to Forms when the user touches the controls.
 using System;
 using System.Globalization;
@@ -10,7 +10,7 @@ namespace CalbeNex.Droid
 {
     public partial class AndroidHost
     {
-        public const string Usage = "commands: tap NAME-or-TEXT | type NAME-or-PLACEHOLDER TEXT (end TEXT with \\n to press Return) | pick NAME INDEX | menu | back | show";
+        public const string Usage = "commands: tap NAME-or-TEXT | type NAME-or-PLACEHOLDER TEXT (end TEXT with \\n to press Return) | pick NAME INDEX | menu | back | show | browse URL";
 
         void Execute(string line)
         {
@@ -33,6 +33,7 @@ namespace CalbeNex.Droid
                 case "pick": Pick(args[0], args.Length > 1 ? args[1].Trim() : ""); break;
                 case "menu": Menu(); break;
                 case "back": Back(); break;
+                case "browse": Browse(rest); break;
                 default: Print("? " + Usage); break;
             }
         }
@@ -44,7 +45,9 @@ namespace CalbeNex.Droid
             int popup = text.Items.FindLastIndex(i => i.Kind == "==" && i.Element is Xamarin.CommunityToolkit.UI.Views.BasePopup);
             if (popup >= 0)
                 items = text.Items.Skip(popup + 1).ToList();
-            return items.FirstOrDefault(i => Is(query, i.Name))
+            // By name (type, pick): a caption label sharing its input's AutomationId gives way to the input.
+            return (byName ? items.FirstOrDefault(i => Is(query, i.Name) && !(i.Element is Label)) : null)
+                ?? items.FirstOrDefault(i => Is(query, i.Name))
                 ?? items.FirstOrDefault(i => Is(query, (i.Element as Entry)?.Placeholder ?? (i.Element as Editor)?.Placeholder ?? (i.Element as SearchBar)?.Placeholder))
                 ?? (byName ? null : items.FirstOrDefault(i => i.Kind != "Item" && Is(query, i.Text))
                     ?? items.FirstOrDefault(i => i.Kind == "Item" && Is(query, i.Text))
@@ -196,6 +199,22 @@ namespace CalbeNex.Droid
                     Print("? " + hit.Kind + " " + name + " takes no text");
                     break;
             }
+        }
+
+        /// <summary>The shown web view goes to URL as a followed link or a site's redirect would take it (e.g. the signing
+        /// service's return URL once the signer finishes): Navigating is raised first and may cancel.</summary>
+        void Browse(string url)
+        {
+            var web = PageText.Of(TopPage, _popups).Items.Select(i => i.Element).OfType<WebView>().FirstOrDefault();
+            if (web == null)
+            {
+                Print("? no web view is shown");
+                return;
+            }
+            var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, web.Source, url);
+            web.SendNavigating(navigating);
+            if (!navigating.Cancel)
+                web.Source = url;
         }
 
         void Pick(string name, string choice)

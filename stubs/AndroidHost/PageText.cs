@@ -139,8 +139,9 @@ namespace CalbeNex.Droid
                 case ListView list: WalkList(list, depth); return;
                 case ItemsView items: WalkItems(items, depth); return;
             }
-            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && NameOf(view) != null)
-                Add("Tappable", view, null, depth);
+            // An unnamed tap target (a composite control's frame...) is left out of the text; a test's Tap(which) still finds it.
+            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                Add("Tappable", view, null, depth).Hidden = NameOf(view) == null;
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                 Walk(child, depth);
         }

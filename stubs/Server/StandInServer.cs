@@ -1,11 +1,13 @@
 // Stand-in for the product's backend servers, which can't be had here: a plain HTTP server on 127.0.0.1.
 // It answers operation X (the last segment of the path) with the file X.json of its data folder, and with
 // {"ResultSuccess":true,"ResultMessages":[]} where there is none. It prints each operation with the body it got.
+// A variant file X@Name=Value.json answers X instead where the body holds "Name":Value (or "Name":"Value").
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace CalbeNex.Server
@@ -60,6 +62,11 @@ namespace CalbeNex.Server
             lock (received) { received.Add((operation, body)); }
             Log?.Invoke($"{operation} {body}");
             string file = Path.Combine(dataFolder, operation + ".json");
+            foreach (var variant in Directory.GetFiles(dataFolder, operation + "@*=*.json"))
+            {
+                string[] pair = Path.GetFileNameWithoutExtension(variant).Substring(operation.Length + 1).Split('=', 2);
+                if (Regex.IsMatch(body, "\"" + Regex.Escape(pair[0]) + "\":\"?" + Regex.Escape(pair[1]) + "\"?[,}]")) { file = variant; break; }
+            }
             byte[] answer = Encoding.UTF8.GetBytes(File.Exists(file) ? File.ReadAllText(file) : NoFileAnswer);
             context.Response.ContentType = "application/json";
             context.Response.ContentLength64 = answer.Length;

@@ -96,17 +96,52 @@ namespace CalbeNex.Tests
             Assert.Contains("\"VendorContactID\":6121", update);
         }
 
-        [Fact]
-        public void ModifyEngagement_NeedsAJustification()
+        static Droid.AndroidHost OpenModifyEngagement()
         {
             var host = OpenEngagements();
             host.Run("tap ManageEngagementListSRightArrowImageButton");
             host.Run("tap EngagmentDetailsMoreButton");
             host.Run("tap Modify Engagement");
+            return host;
+        }
+
+        [Fact]
+        public void ModifyEngagement_NeedsAJustificationThenSendsThePickedApprover()
+        {
+            var host = OpenModifyEngagement();
             Assert.Contains("== ModifyEngagementPage", host.Show());
             Assert.Contains("\"EngagementID\":8801", LastBody("SOWEngagementModifyRequest"));
-
             Assert.Contains("Justification required", host.Run("tap Submit"));
+            host.Run("OK");
+
+            host.Run("type ModifyEngagementJustificationForChangeEditor Timeline extension");
+            host.Run("type ModifyEngagementAdditionalFundRequestedEntry 5000");
+            host.Run("tap ModifyEngagementApprovalManagerEntry");
+            host.Run("type Search Ber\\n");
+            Assert.Contains("\"SearchText\":\"Ber\"", LastBody("AvailableClientManagersRequest"));
+            host.Run("tap Bernice Hale");
+            Assert.Contains("valueLabel: Bernice Hale", host.Show());
+            Assert.Contains("Data Saved Successfully", host.Run("tap Submit"));
+            var save = LastBody("SaveModifyEngagementRequest");
+            Assert.Contains("\"JustificationForChange\":\"Timeline extension\"", save);
+            Assert.Contains("\"AdditionalApproverId\":4107", save);
+            Assert.Contains("\"AdditionalFundRequested\":\"5000\"", save);
+        }
+
+        /// <summary>The server asks to confirm inserting the change request (data: SaveModifyEngagementRequest@AdditionalFundRequested=50000); OK resends it confirmed.</summary>
+        [Fact]
+        public void ChangeRequest_ConfirmedInsertIsResent()
+        {
+            var host = OpenModifyEngagement();
+            host.Run("type ModifyEngagementJustificationForChangeEditor Scope change");
+            host.Run("type ModifyEngagementAdditionalFundRequestedEntry 50000");
+            host.Run("tap Submit");
+            Assert.Contains("ConfirmPopupMessageLabel: This change request will be approved automatically. Continue?", host.Show());
+            Assert.Contains("Data Saved Successfully", host.Run("tap ConfirmPopupOkButton"));
+            var confirmed = LastBody("SaveModifyEngagementRequest");
+            Assert.Contains("\"AutoApprovalConfirmed\":true", confirmed);
+            Assert.Contains("\"IsFromConfirm\":true,\"ConfirmForMessage\":\"insertChangeRequest\"", confirmed);
+            Assert.Contains("\"JustificationForChange\":\"Scope change\"", confirmed);
         }
 
         [Fact]
@@ -145,6 +180,21 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ActionTypeID\":1", approve);
             Assert.Contains("\"EngagementID\":8803", approve);
             Assert.Contains("\"EngagementChangeRequestID\":61", approve);
+        }
+
+        [Fact]
+        public void ApproveEngagements_DeclineTheFirst()
+        {
+            var host = TestSession.OpenMenu("approveengagement");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline");
+            Assert.Contains("Justification: New support contract | Decline | Details", host.Show());
+            host.Run("tap Apply Decision");
+            Assert.Contains("ApprovalPopupMessageLabel: Help Desk Outsourcing", host.Show());
+            var decline = LastBody("ApproveOrDeclineSOWEngagementRequest");
+            Assert.Contains("\"ActionTypeID\":2", decline);
+            Assert.Contains("\"EngagementID\":8803", decline);
+            Assert.Contains("\"EngagementChangeRequestID\":61", decline);
         }
 
         /// <summary>Touches the star row giving <paramref name="stars"/> on the review detail page (the rows have no name or text).</summary>

@@ -1,4 +1,7 @@
-// Expense jobs from the left menu, through the host stand-in (data: FilterExpenses*.json, GetExpenseDetailsRequest.json).
+// Expense jobs from the left menu, through the host stand-in (data: FilterExpenses*.json, GetExpenseDetailsRequest*.json,
+// GetValuesRequiredToCreateExpensesRequest*.json, GetExpenseItemFieldsRequest.json, SaveOrSubmitExpenseReportRequest.json).
+using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -58,6 +61,84 @@ namespace CalbeNex.Tests
             host.Run("type editor Receipts missing");
             host.Run("tap footerButtonDecline");
             Assert.Contains("{\"ApprovalStepID\":902,\"ExpRptID\":5102,\"ActionID\":4,\"DeclineReason\":\"Receipts missing\"", Sent(sent, "ApproveDeclineExpenseRequest").Body);
+        }
+
+        [Fact]
+        public void CreateExpense_TwoLinesNotesAndAnAttachment_SavedAndSubmitted()
+        {
+            var host = TestSession.OpenMenu("viewexpense", "resource");
+            host.Run("tap ViewExpenseListAddExpenseFrame");
+            host.Run("tap North Division");
+            host.Run("tap Data Migration");
+            host.Run("type entry Boston trip");
+            host.Run("tap Entries");
+
+            int sent = TestSession.Server.Received.Count;
+            AddLine(host, "Airfare", "12/01/2026", "612.00", "Workshop travel");
+            var first = Sent(sent, "SaveOrSubmitExpenseReportRequest").Body;
+            Assert.Contains("\"ExpRptDesc\":\"Boston trip\"", first);
+            Assert.Contains("\"ExpItemTypeID\":3,\"ProjID\":301", first);
+            Assert.Contains("\"ExpenseDt\":\"2026-12-01T00:00:00\"", first);
+            Assert.Contains("\"BusinessPurpose\":\"Workshop travel\"", first);
+            Assert.Contains("\"OrigAmt\":\"612.00\"", first);
+            Assert.Contains("Amount: 612.00", host.Show());
+
+            sent = TestSession.Server.Received.Count;
+            AddLine(host, "Hotel", "12/02/2026", "233.20", "Workshop stay");
+            var second = Sent(sent, "SaveOrSubmitExpenseReportRequest").Body;
+            Assert.Contains("\"ExpRptID\":5301", second);
+            Assert.Contains("\"OrigAmt\":\"612.00\"", second);
+            Assert.Contains("\"ExpItemTypeID\":4", second);
+            Assert.Contains("\"BusinessPurpose\":\"Workshop stay\"", second);
+            Assert.Contains("\"OrigAmt\":\"233.20\"", second);
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Notes");
+            host.Run("type _editor Receipts attached");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap secondaryButton");
+            host.Run("OK");
+            Assert.Contains("\"Note\":\"Receipts attached\"", Sent(sent, "SaveOrSubmitExpenseReportRequest").Body);
+
+            var receipt = Path.Combine(Path.GetTempPath(), "boston-receipt.pdf");
+            File.WriteAllText(receipt, "receipt");
+            Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", receipt);
+            try
+            {
+                host.Run("tap moreTabsImageButton");
+                host.Run("tap Attachments");
+                sent = TestSession.Server.Received.Count;
+                host.Run("tap Add_Attachment");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+            }
+            var upload = Sent(sent, "UploadAttachmentRequest").Body;
+            Assert.Contains("\"ObjectPKID\":5301", upload);
+            Assert.Contains("\"FileContent\":\"" + Convert.ToBase64String(File.ReadAllBytes(receipt)) + "\"", upload);
+            Assert.Contains("\"Description\":\"boston-receipt.pdf\"", upload);
+
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap ExpenseDetailEditButton");
+            Assert.Contains("Expense report submitted", host.Run("Confirm"));
+            var submit = Sent(sent, "SaveOrSubmitExpenseReportRequest").Body;
+            Assert.Contains("\"ExpRptID\":5301", submit);
+            Assert.Contains("\"Note\":\"Receipts attached\"", submit);
+            Assert.Contains("\"IsSubmit\":true", submit);
+            Assert.Contains("\"ActionTypeID\":2", submit);
+        }
+
+        static void AddLine(Droid.AndroidHost host, string type, string date, string amount, string purpose)
+        {
+            host.Run("tap ExpenseDetailAddEntryButton");
+            host.Run("tap ExpenseEntryExpenseTypeTelnotraDropDownEntry");
+            host.Run("tap " + type);
+            host.Run("type ExpenseEntryDateTimeexpenseDt " + date);
+            host.Run("type ExpenseDetailEntryorigAmtEntry " + amount);
+            host.Run("type ExpenseDetailEntrybusinessPurposeEntry " + purpose);
+            host.Run("tap ExpenseDetailSaveButton");
+            host.Run("OK");
         }
     }
 }

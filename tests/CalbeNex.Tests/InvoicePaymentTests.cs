@@ -116,5 +116,115 @@ namespace CalbeNex.Tests
             host.Run("tap Details");
             Assert.Contains("LT-5540", host.Show());
         }
+
+        [Fact]
+        public void ViewServiceInvoices_ListsAnEngagementsInvoices()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("Btn_CANCEL");
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Service Invoice");
+            var page = host.Show();
+            Assert.Contains("== ViewServiceInvoicePage", page);
+            Assert.Contains("22,200.00 USD", page);
+            host.Run("tap Invoices");
+            page = host.Show();
+            Assert.Contains("Service Invoice ID:  | 4401 | Total Amount:  | 14,000.00 USD", page);
+            Assert.Contains("Status:  | Approved | Adjustments: 0 | Line Item Vetos: 1", page);
+            Assert.Contains("\"EngagementID\":8801", LastBody("ServiceInvoiceActivitListRequest"));
+        }
+
+        [Fact]
+        public void ServiceInvoiceDetail_TabsLineItemAndVetoWithAReason()
+        {
+            var host = TestSession.OpenMenu("approveserviceinvoices");
+            host.Run("tap Details");
+            Assert.Contains("Ortiz Staffing", host.Show());
+            host.Run("tap Attachments");
+            Assert.Contains("Invoice SP-22.pdf", host.Show());
+            (string Tab, string Shows)[] tabs = { ("Approvals", "Finance Review"), ("Approval History", "sam.lee@contoso.example"), ("Fixed", "Access layer rollout") };
+            foreach (var (tab, shows) in tabs)
+            {
+                host.Run("tap moreTabsImageButton");
+                host.Run("tap " + tab);
+                Assert.Contains(shows, host.Show());
+            }
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            Assert.Contains("Core switch install", host.Show());
+            host.Run("tap ServiceInvoiceLineItemDetailAssignTrackCodeButton");
+            Assert.Contains("TC-100 Network Core", host.Show());
+            host.Run("back");
+            host.Run("tap ServiceInvoiceLineItemDetailVetoButton");
+            host.Run("tap ServiceInvoiceVetoCancelReasonNameDropdown");
+            host.Run("tap Duplicate charge");
+            Assert.Contains("Successfully updated", host.Run("tap Submit"));
+            var veto = LastBody("SubmitVetoLineItemRequest");
+            Assert.Contains("\"ReasonForVetoValue\":32", veto);
+            Assert.Contains("\"ServieInvoiceDetailID\":5501", veto);
+        }
+
+        [Fact]
+        public void EquipmentAcknowledgment_SendsTheItemsAnsweredYes()
+        {
+            var host = TestSession.OpenMenu("provisioningequipmentacknowledgement", "resource");
+            host.Run("tap btnSelectDecision");
+            host.Run("tap Yes_Option_Button");
+            Assert.Contains("Provising Action First Text Yes", host.Show());
+            host.Run("tap ProvisionAcknowledgmentListAcknowledgementButton");
+            Assert.Contains("Laptop(LT-5540)", host.Show());
+            Assert.Contains("Successfully updated", host.Run("tap secondaryButton"));
+            Assert.Contains("\"AcknowledgeIDs\":{\"71\":71},\"NotReturnedIDs\":{}", LastBody("AcknowledgeDecisionRequest"));
+        }
+
+        [Fact]
+        public void ApproveInvoices_DeclineNeedsAComment()
+        {
+            var host = TestSession.OpenMenu("approveinvoices");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap footerButtonDecline");
+            Assert.Contains("Required Fields Validation", host.Show());
+            Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "ApproveOrDeclineInvoiceRequest");
+            host.Run("type editor Amounts do not match the PO");
+            host.Run("tap footerButtonDecline");
+            var decline = LastBody("ApproveOrDeclineInvoiceRequest");
+            Assert.Contains("\"ActionTypeID\":2", decline);
+            Assert.Contains("\"InvoiceNum\":\"CI-3301\"", decline);
+            Assert.Contains("\"ReasonText\":\"Amounts do not match the PO\"", decline);
+        }
+
+        [Fact]
+        public void ApproveRebates_DeclinesWithAReason()
+        {
+            var host = TestSession.OpenMenu("approverebatemiscdocs");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            host.Run("tap Select Reason");
+            host.Run("tap Rate not agreed");
+            host.Run("type editor Rate differs from contract");
+            host.Run("tap footerButtonDecline");
+            var decline = LastBody("ApproveOrDeclineManagerRebatesRequest");
+            Assert.Contains("\"ActionTypeID\":2", decline);
+            Assert.Contains("\"RebateID\":8801", decline);
+            Assert.Contains("\"ReasonsID\":41,\"ReasonText\":\"Rate differs from contract\"", decline);
+        }
+
+        [Fact]
+        public void ApproveMiscDocuments_DeclinesWithAReason()
+        {
+            var host = TestSession.OpenMenu("approvemiscdocs", "supplier");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            host.Run("tap Select Reason");
+            host.Run("tap Missing backup");
+            host.Run("type editor Backup not attached");
+            host.Run("tap footerButtonDecline");
+            Assert.Contains("{\"MiscDocID\":6601,\"Note\":\"Backup not attached\",\"RejectionReasonID\":52", LastBody("ApproveOrDeclineMiscDocRequest"));
+        }
     }
 }

@@ -1,5 +1,9 @@
 // Message center, notifications, security, contact us and settings jobs (JOBS.md #10-12, 41-43).
+using System;
+using System.IO;
 using System.Linq;
+using CalbeNex.Controls;
+using CalbeNex.Droid;
 using Xunit;
 
 namespace CalbeNex.Tests
@@ -149,6 +153,49 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void AddProxyApprover_SavesTheDatesPicked()
+        {
+            var host = TestSession.OpenMenu("settings");
+            host.Run("tap Proxy Approvers");
+            host.Run("tap Add Proxy Approver");
+            host.Run("tap Carol Diaz");
+            int sent = TestSession.Server.Received.Count;
+
+            // The end date is picked first: a new picker opens on today, and `type customDatePicker` types into the first one.
+            Func<string, Func<Shown, bool>> dateBox = caption => s => s.Kind == "Tappable" && s.Element.Parent is TelnotraDatePickerWithCaption box && box.Caption == caption;
+            host.Tap(dateBox("End Date"));
+            host.Run("type customDatePicker 12/31/2026");
+            host.Tap(dateBox("Start Date"));
+            host.Run("tap secondaryButton");
+
+            Assert.Contains(SentSince(sent), r => r.Operation == "InsertOrUpdateProxyManagerRequest"
+                && r.Body.Contains("\"StartDate\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "T00:00:00\"") && r.Body.Contains("\"EndDate\":\"2026-12-31T00:00:00\""));
+        }
+
+        [Fact]
+        public void PushNotifications_TheConsentAtSignInSubscribesThisDevice()
+        {
+            _ = TestSession.Server;
+            File.Copy(Path.Combine(TestSession.Data, "loginrequest.push.json"), Path.Combine(TestSession.Served, "loginrequest.json"), true);
+            var store = Path.Combine(Path.GetTempPath(), "calbenex-push-" + Guid.NewGuid() + ".json");
+            File.WriteAllText(store, "{\"DEVICETOEKN\":[\"System.String\",\"fcm-token-7d21\"]}");
+            int sent = TestSession.Server.Received.Count;
+            var host = AndroidHost.Start(new HostSettings { StoreFile = store });
+            host.Run("tap United States");
+            host.Run("tap E-mail and Password");
+            host.Run("type LoginPageUserNameEntry alice.walker@example.com");
+            host.Run("type LoginPagePasswordEntry " + TestSession.Password);
+
+            host.Run("tap Log In");
+            Assert.Contains("ConfirmPopupMessageLabel: Confirm Push Notification", host.Show());
+            host.Run("tap ConfirmPopupOkButton");
+            Assert.Contains(SentSince(sent), r => r.Operation == "AddorEditPushNotificationSubscribedUserRequest"
+                && r.Body.Contains("\"DeviceToken\":\"fcm-token-7d21\"") && r.Body.Contains("\"IsSubscribed\":true"));
+            Assert.True(host.Application.MainPage is CalbeNex.Views.MainPage, host.Transcript);
+            File.Delete(store);
+        }
+
+        [Fact]
         public void AddProxyApprover_ShowsTheRights_AndIsRefusedWithoutAStartDate()
         {
             var host = TestSession.OpenMenu("settings");
@@ -162,6 +209,114 @@ namespace CalbeNex.Tests
             Assert.Contains("Start Date Required", host.Run("tap secondaryButton"), System.StringComparison.OrdinalIgnoreCase);
             host.Run("OK");
             Assert.DoesNotContain(SentSince(sent), r => r.Operation == "InsertOrUpdateProxyManagerRequest");
+        }
+
+        [Fact]
+        public void MessageCenter_ASupplierWritesToTheAgreementChosen()
+        {
+            var host = TestSession.OpenMenu("Message Center", "supplier");
+            Assert.Contains("Ortiz Staffing - Acme Corp | 2", host.Show());
+            int sent = TestSession.Server.Received.Count;
+
+            Assert.Contains("Interview scheduled", host.Run("tap Ortiz Staffing - Globex"));
+            host.Run("tap New Message");
+            host.Run("tap NewMessageMessageTypeEntry");
+            host.Run("tap Candidate Update");
+            host.Run("tap NewMessageMessageCandidateResourceEntry");
+            host.Run("tap Priya Nair (1202)");
+            host.Run("type _editor Start date moved to Monday.");
+            host.Run("tap secondaryButton");
+
+            var agreement = "\"ClientID\":320,\"VendorID\":881";
+            Assert.Contains(SentSince(sent), r => r.Operation == "FilterMessageCenterDataRequest" && r.Body.Contains("\"VendorId\":881,\"ClientId\":320"));
+            Assert.Contains(SentSince(sent), r => r.Operation == "GetInAppResourcesRequest" && r.Body.Contains(agreement));
+            var message = Assert.Single(SentSince(sent), r => r.Operation == "SaveInAppMessageRequest").Body;
+            Assert.Contains("\"ReqID\":1202", message);
+            Assert.Contains("\"ReqSubID\":7002", message);
+            Assert.Contains("\"MessageBody\":\"Start date moved to Monday.\"", message);
+        }
+
+        [Fact]
+        public void Security_ShowsThePasswordFormat_AndANewPasswordBreakingItIsRefused()
+        {
+            var host = TestSession.OpenMenu("security");
+            host.Run("tap Password");
+            host.Run("tap SecurityPasswordNewShowHidePasswordImage");
+            var page = host.Show();
+            Assert.Contains("ConfirmPopupTitleLabel: Password Format", page);
+            Assert.Contains("Eight characters", page);
+            host.Run("tap ConfirmPopupCloseButton");
+            int sent = TestSession.Server.Received.Count;
+
+            host.Run("type SecurityPasswordCurrentPasswordEntry Walker#2026");
+            host.Run("type SecurityPasswordNewPasswordEntry walker");
+            host.Run("type SecurityPasswordConfirmNewPasswordEntry walker");
+            // The app checks only that both match; the format is the server's check, and its refusal is shown.
+            page = host.Run("tap SecurityUpdatePasswordButton");
+            Assert.Contains("The new password does not meet the password format.", page);
+            host.Run("OK");
+            Assert.Contains(SentSince(sent), r => r.Operation == "UpdateUserPasswordRequest" && r.Body.Contains("\"NewPassword\":\"walker\""));
+            Assert.Contains("SecurityPasswordNewPasswordEntry: \"******\"", host.Show());
+        }
+
+        [Fact]
+        public void Notes_AnEngagementNoteIsSharedWithAGroupAndEmailed()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("Btn_CANCEL");
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Notes");
+            var page = host.Run("tap NotesListPageRightArrowImageButton");
+            Assert.Contains("NotesDetailsNoteLabelValue: Kick-off held with the supplier", page);
+            Assert.Contains("Service Providers", page);
+            host.Run("back");
+            int sent = TestSession.Server.Received.Count;
+
+            host.Run("tap NotesListPageAddNoteFrame");
+            host.Run("tap NotesAddNoteShareWithEntry");
+            host.Tap(Switch("Service Providers"));
+            host.Run("tap SecondaryButton");
+            host.Run("type _editor Scope change agreed with the provider.");
+            Assert.Contains("Rita Gomez", host.Run("tap NotesAddNoteEmailWithEntry"));
+            host.Tap(Switch("Sam Lee"));
+            host.Run("tap SecondaryButton");
+            host.Run("tap secondaryButton");
+
+            Assert.Contains(SentSince(sent), r => r.Operation == "GetEmailShareWithRequest" && r.Body.Contains("\"ShareWith\":\"5\""));
+            var note = Assert.Single(SentSince(sent), r => r.Operation == "SaveNotesDataRequest").Body;
+            Assert.Contains("\"EmailList\":\"sam.lee@contoso.example\"", note);
+            Assert.Contains("\"Notes\":\"Scope change agreed with the provider.\"", note);
+            Assert.Contains("\"ShareWith\":\"5\"", note);
+            Assert.Contains("\"PkID\":8801", note);
+            // The list is loaded again after the save and shows each note once.
+            host.Run("OK");
+            page = host.Show();
+            Assert.Equal(1, page.Split("Kick-off held with the supplier").Length - 1);
+        }
+
+        static Func<Shown, bool> Switch(string name) =>
+            s => s.Element is Xamarin.Forms.Switch && s.Element.BindingContext is CalbeNex.Models.DropDownItem item && item.Name == name;
+
+        [Fact]
+        public void Notifications_OpeningANotesNotificationShowsTheNotes()
+        {
+            var host = TestSession.SignIn();
+            int sent = TestSession.Server.Received.Count;
+            var payload = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["title"] = "A note was added to submission 7001", ["eventID"] = "57", ["userID"] = "3f2504e04f8911d39a0c0305e82c3301",
+                ["reqSubID"] = "7001", ["reqID"] = "1201", ["objectID"] = "14", ["reqTypeId"] = "1", ["isPIReq"] = "false", ["isSOWReq"] = "false"
+            };
+            // As MainActivity hands a tapped notification to the app.
+            Xamarin.Forms.MessagingCenter.Send<object, System.Collections.Generic.Dictionary<string, string>>(host.Application, "NotificationReceived", payload);
+            Assert.Contains("NotificationPopupMessageLabel: A note was added to submission 7001", host.Show());
+
+            var page = host.Run("tap NotificationPopupCloseButton");
+            Assert.Contains("== NotesListPage", page);
+            Assert.Contains("Budget increase approved", page);
+            Assert.DoesNotContain("NotesListPageAddNoteFrame", page);
+            Assert.Contains(SentSince(sent), r => r.Operation == "GetNotesHistoryRequest" && r.Body.Contains("\"PKID\":7001") && r.Body.Contains("\"ObjectID\":14"));
         }
     }
 }

@@ -1,5 +1,6 @@
 // My information, enrollment and documents jobs (JOBS.md #13, 40, 45, 46), each from sign-in and its left-menu entry.
 using System.Linq;
+using CalbeNex.Droid;
 using Xunit;
 
 namespace CalbeNex.Tests
@@ -10,17 +11,89 @@ namespace CalbeNex.Tests
         static string LastBody(string operation) =>
             TestSession.Server.Received.LastOrDefault(r => r.Operation == operation).Body ?? "";
 
+        static string CurrentStep(AndroidHost host) =>
+            ((CalbeNex.ViewModels.BaseEnrollmentPageViewModel)host.TopPage.BindingContext).EnrollmentStepInfoList.Single(s => s.IsCurrentStep).Caption;
+
         [Fact]
-        public void Enrollment_GoesFromWelcomeToContactInformationAndSavesIt()
+        public void Enrollment_GoesThroughEveryStepInOrderSavingEach()
         {
             var host = TestSession.OpenMenu("enrollment", "resource");
-            Assert.Contains("Welcome to Northwind Health, Rita", host.Show());
+            var page = host.Show();
+            Assert.Contains("Welcome to Northwind Health, Rita", page);
+            Assert.Contains("Label: Offer Letter", page);
+            Assert.Equal("Welcome", CurrentStep(host));
             host.Run("tap BaseEnrollmentNextButton");
             Assert.Contains("ContactInfoLastNameEntry: \"Chen\"", host.Show());
             host.Run("type ContactInfoCityEntry Boston");
             host.Run("type ContactInfoCountyEntry Suffolk");
-            host.Run("tap BaseEnrollmentNextButton");
+            // Each Next saves the step shown and opens the next one, whose item moves the left menu on.
+            var steps = new[]
+            {
+                ("SaveContactInfoRequest", "Personal Information", "PerosnalInfoSSNLabel: Social Security Number"),
+                ("SavePersonalInfoRequest", "Employment Verification", "A citizen of the United States"),
+                ("SaveEmployeeVerificationInfoRequest", "Emergency Contact", "EmergencyInfoFirstNameEntry: \"Mark\""),
+                ("SaveEmergencyInfoRequest", "Tax Information", "TAX Information"),
+                ("SaveTaxInfoRequest", "Payment Information", "PaymentInfoDirectDepositLabel: First Bank | Checking | ****6789"),
+                ("SavePaymentInfoRequest", "Background Information", "Backgroundinfo Acknowledgmenttext"),
+                ("ValidateBackgroundInfoSectionRequest", "Sign Documents", "PendingDocumentCaptionLabel: Pending Documents"),
+                ("BenefitsAcknowledgementInfoRequest", "Benefits Acknowledgement", "I waive health insurance"),
+                ("SaveBenefitsAcknowledgementInfoRequest", "Personal Documents", "PersonalDocumentFileNameLabel: Passport scan"),
+                ("OfferLetterInfoRequest", "Offer Letter", "dataLabel: Data Center Move"),
+            };
+            foreach (var (saved, step, shows) in steps)
+            {
+                host.Run("tap BaseEnrollmentNextButton");
+                Assert.Contains(shows, host.Show());
+                Assert.Equal(step, CurrentStep(host));
+                Assert.Contains("\"EnrollmentID\":455", LastBody(saved));
+            }
             Assert.Contains("Boston", LastBody("SaveContactInfoRequest"));
+            Assert.Contains("Mark", LastBody("SaveEmergencyInfoRequest"));
+        }
+
+        [Fact]
+        public void MyInformation_ShowsEachSectionAndSavesTheValuesEntered()
+        {
+            var host = TestSession.OpenMenu("information", "resource");
+            Assert.Contains("headerLabel: Information", host.Show());
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Equal("Contact Information", CurrentStep(host));
+            host.Run("type ContactInfoCityEntry Albany");
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Contains("\"FieldValue\":\"Albany\"", LastBody("SaveContactInfoRequest"));
+            Assert.Contains("Date of Birth", host.Show());
+            host.Run("tap BaseEnrollmentNextButton");
+            host.Run("tap BaseEnrollmentNextButton");
+            host.Run("type EmergencyInfoLastNameEntry Okafor");
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Contains("Okafor", LastBody("SaveEmergencyInfoRequest"));
+            Assert.Equal("Tax Information", CurrentStep(host));
+        }
+
+        [Fact]
+        public void MyInformation_BackgroundSectionsRefuseAnEmptySchoolAndSaveAnEditedEducation()
+        {
+            var host = TestSession.OpenMenu("information", "resource");
+            for (int step = 1; step < 8; step++)
+                host.Run("tap BaseEnrollmentNextButton");
+            var page = host.Show();
+            Assert.Equal("Background Information", CurrentStep(host));
+            foreach (var shown in new[] { "MotorVehicalNameLabel: D1234567", "EducationHisotrySchoolLabel: State University", "EducationHisotrySchoolLabel: Contoso Ltd",
+                                          "LicencesCertificationsSchoolLabel: Certified Accountant", "RefrenceHisotryRefrenceNaameLabel: Ann Lee" })
+                Assert.Contains(shown, page);
+            int saves = TestSession.Server.Received.Count(r => r.Operation == "EducationHistoryActionsRequest");
+            host.Run("tap Add Education");
+            host.Run("type EducationHistoryDetailCityEntry Albany");
+            host.Run("tap EducationHistoryDetailSaveButton");
+            Assert.Contains("School is required", host.Show());
+            host.Run("OK");
+            Assert.Equal(saves, TestSession.Server.Received.Count(r => r.Operation == "EducationHistoryActionsRequest"));
+            host.Run("tap EducationHistoryDetailCancelButton");
+            host.Run("tap State University");
+            host.Run("type EducationHistoryDetailMajorLabelEntry Finance");
+            host.Run("tap EducationHistoryDetailSaveButton");
+            Assert.Contains("\"FieldValue\":\"Finance\"", LastBody("EducationHistoryActionsRequest"));
+            Assert.Contains("Education history saved", host.Show());
         }
 
         [Fact]
@@ -29,6 +102,82 @@ namespace CalbeNex.Tests
             var page = TestSession.OpenMenu("personaldocuments", "resource").Show();
             Assert.Contains("Document: passport.pdf", page);
             Assert.Contains("Description: University degree", page);
+        }
+
+        [Fact]
+        public void PersonalDocuments_AddsViewsAndDownloadsAnAttachment()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "permit.pdf");
+            System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
+            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
+            try
+            {
+                var host = TestSession.OpenMenu("personaldocuments", "resource");
+                host.Run("tap Add Document");
+                host.Run("type PersonalDocumentDescriptionEntry Work permit");
+                host.Run("tap PersonalDocumentDescriptionDropdown");
+                host.Run("tap Work Permit");
+                host.Run("tap PersonalDocumentAttachFileButton");
+                host.Run("tap Save");
+                var saved = LastBody("SaveDocsInfoRequest");
+                Assert.Contains("\"Description\":\"Work permit\"", saved);
+                Assert.Contains("filename=permit.pdf", saved);
+                host.Run("tap ResourcePersonalDocumentListPageDetailPageCommand");
+                Assert.Contains("dataLabel: passport.pdf", host.Show());
+                host.Run("tap PersonalDocumentDownloadFileButton");
+                Assert.Contains("\"AttachmentID\":9101", LastBody("DownloadAttachmentRequest"));
+                Assert.Contains("WebView AttachmentHelper_WebView", host.Show());
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+            }
+        }
+
+        [Fact]
+        public void DocumentsToSign_ListsSowAndChangeRequestDocumentsAndSignsOne()
+        {
+            var host = TestSession.SignIn();
+            host.Run("tap leftNavHeaderDocusign");
+            host.Run("tap Change Request");
+            Assert.Contains("Statement of Work - Data Migration.pdf | ENG-5102 Data Migration | Change Request | 03/09/2026", host.Show());
+            Assert.Contains("\"DocumentTab\":5", LastBody("DocumentDashletDataRequest"));
+            host.Run("back");
+            host.Run("tap leftNavHeaderDocusign");
+            host.Run("tap Statement of Work");
+            Assert.Contains("Statement of Work - Network Upgrade.pdf | SOW-4101 Network Upgrade | 03/02/2026", host.Show());
+            host.Run("tap DocusignListSignButton");
+            Assert.Contains("WebView: https://signing.example/envelopes/6a1f0c2e", host.Show());
+            // The signer finishes: the signing service sends the web view to the return URL.
+            host.Run("browse https://app.example/docusign/return?event=signing_complete");
+            var signed = LastBody("ProcessSOWDocuSignStatusRequest");
+            Assert.Contains("\"DocuSignEvent\":\"SIGNCOMPLETE\"", signed);
+            Assert.Contains("\"EnvelopID\":\"6a1f0c2e-3b4d-4e5f-8a9b-0c1d2e3f4a5b\"", signed);
+            Assert.Contains("DocusignListPage", host.Show());
+        }
+
+        [Fact]
+        public void Acknowledgement_PendingAtSignInAsksToConfirmADeclineAndSavesTheAcknowledgement()
+        {
+            _ = TestSession.Server;
+            System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "loginrequest.acknowledging.json"), System.IO.Path.Combine(TestSession.Served, "loginrequest.json"), true);
+            var host = AndroidHost.Start(new HostSettings { StoreFile = null });
+            host.Run("tap United States");
+            host.Run("tap E-mail and Password");
+            host.Run("type LoginPageUserNameEntry rita.chen@example.com");
+            host.Run("type LoginPagePasswordEntry " + TestSession.Password);
+            host.Run("tap Log In");
+            Assert.Contains("WebView: I confirm that I have read the Northwind Health code of conduct.", host.Show());
+            int saves = TestSession.Server.Received.Count(r => r.Operation == "SaveResourceAcknowledgementAcceptanceRequest");
+            host.Run("tap declineRadioButton");
+            host.Run("tap Acknowldege_Continue_Button");
+            Assert.Contains("Declining means you cannot work on Northwind Health projects.", host.Show());
+            host.Run("Btn_CANCEL");
+            Assert.Equal(saves, TestSession.Server.Received.Count(r => r.Operation == "SaveResourceAcknowledgementAcceptanceRequest"));
+            host.Run("tap ackRadioButton");
+            host.Run("tap Acknowldege_Continue_Button");
+            Assert.Contains("\"Acknowledged\":true", LastBody("SaveResourceAcknowledgementAcceptanceRequest"));
+            Assert.True(host.Application.MainPage is CalbeNex.Views.MainPage);
         }
 
         [Fact]

@@ -71,5 +71,137 @@ namespace CalbeNex.Tests
             host.Run("tap footerButtonDecline");
             Assert.Contains("{\"ApprovalStepID\":702,\"ActionID\":4,\"DeclineReason\":\"Duplicate of credit 5990\",\"AdjustmentID\":6002", Sent(sent, "ApproveOrDeclineAdjustmentRequest").Body);
         }
+
+        /// <summary>Milestones are an engagement's: its detail's Milestones tab (the project detail has none).</summary>
+        static Droid.AndroidHost OpenMilestone()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("Btn_CANCEL");
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Milestones");
+            Assert.Contains("Purchase Order ID:  | 9102 | Title:  | Cut-over", host.Show());
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            return host;
+        }
+
+        [Fact]
+        public void Milestones_DetailWithLineItemsTrackCodeAndCustomFields()
+        {
+            var host = OpenMilestone();
+            Assert.Contains("== MilestoneDetailsPage", host.Show());
+            Assert.Contains("_valueLabel: Data model and migration plan", host.Show());
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap View Track Code");
+            Assert.Contains("_valueLabel: CC-4410 Data Warehouse", host.Show());
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap View Custom Fields");
+            var fields = host.Show();
+            Assert.Contains("Label: Cost Center", fields);
+            Assert.Contains("Label: Ben Ortiz", fields);
+            host.Run("tap moreTabsImageButton");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Line Items");
+            Assert.Contains("\"PurchaseOrderID\":9101,\"EngagementID\":8801", Sent(sent, "GetEngagementMilestonePOLineItemsRequest").Body);
+            Assert.Contains("Line Item ID:  | 9202 | Title:  | Migration plan | Estimated Completion:  | 05/31/2027", host.Show());
+        }
+
+        [Fact]
+        public void MilestonePOLineItem_DetailAndHistory()
+        {
+            var host = OpenMilestone();
+            host.Run("tap secondaryLabel");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            var detail = host.Show();
+            Assert.Contains("== MilestonePOLineItemDetailPage", detail);
+            Assert.Contains("_valueLabel: Warehouse schema", detail);
+
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap secondaryLabel");
+            Assert.Contains("\"PurchaseOrderLineItemID\":9201", Sent(sent, "GetPOLineItemHistoryRequest").Body);
+            Assert.Contains("Field Name: Amount | User Name: Alice Walker | Impersonated By User:  | Prior Value: $20,000.00 | New Value: $25,000.00", host.Show());
+        }
+
+        [Fact]
+        public void ApproveAdjustments_FilterByIdAndBusinessUnit()
+        {
+            var host = TestSession.OpenMenu("approveadjustments");
+            host.Run("tap searchButton");
+            host.Run("type FilterApproveAdjustmentAdjustmentIDEntry 6001");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap FilterApproveAdjustmentBusinessUnitEntry");
+            Sent(sent, "BusinessUnitRequest");
+            Assert.Contains("- South Division", host.Show());
+            host.Run("tap Field Services");
+            Assert.Contains("valueLabel: Field Services", host.Show());
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap FilterCommonSearchButton");
+            var filter = Sent(sent, "FilterAdjustmentsForApprovalRequest").Body;
+            Assert.Contains("\"AdjustmentID\":6001", filter);
+            Assert.Contains("\"OrgLevelID\":42", filter);
+            Assert.Contains("== ApproveAdjustmentPage", host.Show());
+        }
+
+        [Fact]
+        public void AdjustmentDetail_DetailsApprovalHistoryAndDeclineWithAReason()
+        {
+            var host = TestSession.OpenMenu("approveadjustments");
+            host.Run("tap Details");
+            var summary = host.Show();
+            Assert.Contains("== AdjustmentDetailPage", summary);
+            Assert.Contains("AdjustmentDetailOriginalDocumentValue: Timesheet 7001 12/05/2026", summary);
+
+            host.Run("tap secondaryLabel");
+            Assert.Contains("Pay Code: Overtime | Pay Unit: Hours | Units: 4.00", host.Show());
+            host.Run("tap moreTabsImageButton");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Approval History");
+            Assert.Contains("\"ObjectID\":7,\"ObjectPKID\":6001", Sent(sent, "GetApprovalHistoryRequest").Body);
+            Assert.Contains("Step Name: Engagement Manager Review | Approver: Alice Walker", host.Show());
+
+            host.Run("tap primaryLabel");
+            host.Run("tap AdjustmentDetailDeclineButton");
+            host.Run("type editor Rate already corrected");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap footerButtonDecline");
+            Assert.Contains("{\"ApprovalStepID\":701,\"ActionID\":4,\"DeclineReason\":\"Rate already corrected\",\"AdjustmentID\":6001", Sent(sent, "ApproveOrDeclineAdjustmentRequest").Body);
+        }
+
+        [Fact]
+        public void AdjustmentTrack_FromATimesheetOpensAnAdjustmentsDetail()
+        {
+            var host = TestSession.OpenMenu("viewtimesheet");
+            host.Run("tap ViewTimesheetPageRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Adjustment Track");
+            Assert.Contains("\"AdjDocumentType\":\"T\",\"AdjTimesheetID\":7001", Sent(sent, "GetAdjustmentTracksForTimesheetRequest").Body);
+            Assert.Contains("Create Date: 11/20/2026 | Status: Approved | Type: T | Hours: -2.00", host.Show());
+
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap NotesListPageRightArrowImageButton");
+            Assert.Contains("\"TimeSheetAdjustmentID\":6001", Sent(sent, "GetTimesheetAdjustmentDetailsRequest").Body);
+            Assert.Contains("== AdjustmentDetailPage", host.Show());
+        }
+
+        [Fact]
+        public void AdjustmentHistory_OfAServiceInvoiceLineItem()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("Btn_CANCEL");
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Service Invoice");
+            host.Run("tap Invoices");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Fixed");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap secondaryLabel");
+            Assert.Contains("\"ServiceInvoiceID\":4401", Sent(sent, "GetAdjustmentHistoryRequest").Body);
+            Assert.Contains("Adjustment ID: 6102 | Approver: 12/04/2026 | Notes: Extra cabling | Adjustment Reason: Scope change", host.Show());
+        }
     }
 }

@@ -160,5 +160,125 @@ namespace CalbeNex.Tests
             Assert.Contains("\"DeclineReasonID\":12", decline.Body);
             Assert.Contains("\"ReasonNotes\":\"Budget moved to Q3\"", decline.Body);
         }
+
+        [Fact]
+        public void NeedMoreInformation_SendsTheQuestionToThePickedApprover()
+        {
+            var host = TestSession.OpenMenu("approveprojects");
+            host.Run("tap Details");
+            host.Run("tap secondaryLabel");
+            host.Run("tap ProjectsNeedMoreInformation_Recipient_Entry");
+            Assert.Contains("- Brian Cole", host.Show());
+            host.Run("tap Maria Lopez");
+            host.Run("type editor What is the go-live date?");
+            int sent = TestSession.Server.Received.Count;
+
+            Assert.Contains("Successfully sent request for more information", host.Run("tap Send"));
+            var nmi = Assert.Single(SentSince(sent), r => r.Operation == "NeedMoreInformationRequest");
+            Assert.Contains("\"NeedMoreInfoText\":\"What is the go-live date?\",\"ProjectID\":311", nmi.Body);
+            Assert.Contains("\"ApprovalStepID\":801,\"RecipientNMIEmail\":\"Maria Lopez\"", nmi.Body);
+        }
+
+        [Fact]
+        public void ManageSubmissions_TheFilterSendsTheNameHiringManagerAndStatus()
+        {
+            var host = TestSession.OpenMenu("submissionsapproval");
+            host.Run("tap searchButton");
+            host.Run("type FilterManageSubmissionRequisitionNameEntry Network");
+            host.Run("type FilterManageSubmissionHiringManagerEntry Walker");
+            host.Run("tap FilterManageSubmissionStatusTextEntry");
+            host.Run("tap Under Review");
+            int sent = TestSession.Server.Received.Count;
+
+            Assert.Contains("== ManageSubmissionPage", host.Run("tap FilterCommonSearchButton"));
+            var filter = Assert.Single(SentSince(sent), r => r.Operation == "FilterRequisitionsRequest");
+            Assert.Contains("\"ReqName\":\"Network\"", filter.Body);
+            Assert.Contains("\"HiringManager\":\"Walker\"", filter.Body);
+            Assert.Contains("\"Status\":3", filter.Body);
+        }
+
+        [Fact]
+        public void RequisitionDetail_ShowsTheSummaryTheAssignedManagersAndTheAttachments()
+        {
+            var host = TestSession.OpenMenu("submissionsapproval");
+            var page = host.Run("tap Details");
+            Assert.Contains("Label RequisitonDetailStatusValueLabel: Open", page);
+            Assert.Contains("Label _valueLabel: 12/31/2027", page);
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Managers");
+            page = host.Show();
+            Assert.Contains("Manager: Alice Walker | Division:  | Role: Primary Manager | Visible to Suppliers: Yes | Active: Yes", page);
+            Assert.Contains("Manager: Ben Ortiz | Division:  | Role: Financial Approver | Visible to Suppliers: No", page);
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Attachments");
+            page = host.Show();
+            Assert.Contains("File Name: network_engineer_jd.pdf | Uploaded By: Alice Walker", page);
+            Assert.Contains("File Name: site_access_policy.docx | Uploaded By: Ben Ortiz", page);
+            Assert.Contains(TestSession.Server.Received, r => r.Operation == "GetRequisitionAttachmentsRequest" && r.Body.Contains("\"RequisitionID\":2301"));
+        }
+
+        [Fact]
+        public void SubmissionHistory_ListsTheSubmissionsStatusChanges()
+        {
+            var host = TestSession.OpenMenu("sainterview");
+            host.Run("tap Details");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Submission History");
+            var page = host.Show();
+            Assert.Contains("Prior Status: Submitted | New Status: Interview Requested | Updated By: Alice Walker | Updated On: 12/05/2026", page);
+            Assert.Contains("New Status: Interview Scheduled | Updated By: Ben Ortiz", page);
+            Assert.Contains(TestSession.Server.Received, r => r.Operation == "GetSubmissionHistoryRequest" && r.Body.Contains("\"ReqSubID\":6101"));
+        }
+
+        static void TickForComparison(Droid.AndroidHost host, string candidate) =>
+            Assert.NotNull(host.Tap(s => s.Element is Xamarin.Forms.Label label && label.Text == "Compare"
+                && label.BindingContext is Models.RequisitionSubmittal row && row.Name == candidate));
+
+        [Fact]
+        public void CompareCandidates_RefusesOneTicked_ComparesTwoAndOpensAScore()
+        {
+            var host = TestSession.OpenMenu("submissionsapproval");
+            host.Run("tap Comp Cand");
+            TickForComparison(host, "Priya Nair");
+            Assert.Contains("Validation Candidates For Comparision", host.Run("tap SubmittalsListPageCompareCandidateButton"));
+            host.Run("OK");
+
+            TickForComparison(host, "John Carter");
+            int sent = TestSession.Server.Received.Count;
+            var page = host.Run("tap SubmittalsListPageCompareCandidateButton");
+            Assert.Contains("== CompareCandidatePage", page);
+            Assert.Contains("Candidate: John Carter | Submission Status: Submitted | Agreement: Acme Staffing | Candidate Score: 87%", page);
+            Assert.Contains("Candidate: Priya Nair | Submission Status: Under Review | Agreement: Beta Talent | Candidate Score: 91%", page);
+            var compare = Assert.Single(SentSince(sent), r => r.Operation == "GetCandidatesCompareRequest");
+            Assert.Contains("\"ReqID\":2301,\"ReqSubIDs\":[7001,7002]", compare.Body);
+
+            page = host.Run("tap CompareCandidateViewScoreLabel");
+            Assert.Contains("Competency: Cisco Routing | Required: Yes | Req Minimum Experience: 3", page);
+            Assert.Contains("Competency: Firewall Management", page);
+            Assert.Contains(SentSince(sent), r => r.Operation == "GetCandidateCompetenciesForCandidateScoreRequest" && r.Body.Contains("\"ReqID\":2301,\"ReqCandID\":9001"));
+        }
+
+        [Fact]
+        public void OfferLetter_TheLastEnrollmentStepShowsTheProjectAndDownloadsTheLetter()
+        {
+            var host = TestSession.OpenMenu("enrollment", "resource");
+            var page = host.Show();
+            for (int step = 1; step < 12 && !page.Contains("OfferLetterDownloadButton"); step++)
+            {
+                host.Run("tap BaseEnrollmentNextButton");
+                page = host.Show();
+            }
+            Assert.Contains("Label dataLabel: Data Center Move", page);
+            Assert.Contains("Label dataLabel: $85.00/hr", page);
+            Assert.Contains("Button OfferLetterDownloadButton: Download Offer Letter", page);
+            int sent = TestSession.Server.Received.Count;
+
+            host.Run("tap OfferLetterDownloadButton");
+            var download = Assert.Single(SentSince(sent), r => r.Operation == "ResourceDocumentDownloadRequest");
+            Assert.Contains("\"DocId\":821", download.Body);
+            Assert.Contains("\"IsSigned\":1", download.Body);
+        }
     }
 }

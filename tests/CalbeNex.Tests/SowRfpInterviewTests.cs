@@ -143,7 +143,9 @@ namespace CalbeNex.Tests
 
             host.Run("tap moreTabsImageButton");
             host.Run("tap Latest Interview");
-            Assert.Contains("Latest Interview Status", host.Show());
+            page = host.Show();
+            Assert.Contains("Latest Interview Status", page);
+            Assert.Contains("12/20/2026 10:00 AM UTC", page);
 
             host.Run("tap primaryLabel");
             host.Run("tap InterviewDetailNewButton");
@@ -153,6 +155,73 @@ namespace CalbeNex.Tests
             var send = LastBody("SendInterviewDetailsRequest");
             Assert.Contains("\"ReqSubActIntrvDuration\":\"60\"", send);
             Assert.Contains("\"ReqSubID\":6101", send);
+        }
+
+        [Fact]
+        public void Interviews_ReinterviewOpensTheEditorAndSendsTheEdit()
+        {
+            var host = TestSession.OpenMenu("sainterview");
+            host.Run("tap Details");
+            host.Run("tap InterviewDetailSMoreButton");
+            host.Run("tap Reinterview");
+            Assert.Contains("\"Action\":6", LastBody("UpdateInterviewDetailsRequest"));
+            var page = host.Show();
+            Assert.Contains("== AddEditInterviewPage", page);
+            Assert.Contains("Label headerLabel: Edit Interview", page);
+            Assert.Contains("Label valueLabel: Video", page);
+            Assert.Contains("Entry AddEditInterviewDurationEntry: \"45\"", page);
+
+            host.Run("type AddEditInterviewDurationEntry 90");
+            host.Run("tap Send");
+            var send = LastBody("SendInterviewDetailsRequest");
+            Assert.Contains("\"ReqSubActIntrvDuration\":\"90\"", send);
+            Assert.Contains("\"InterviewTypeName\":\"Video\"", send);
+            Assert.Contains("\"IsEditMode\":true", send);
+            Assert.Contains("== InterviewRequestPage", host.Show());
+        }
+
+        [Fact]
+        public void Interviews_SupplierRequestsAnInterviewTime()
+        {
+            var host = TestSession.OpenMenu("sainterview", "supplier");
+            host.Run("tap Details");
+            host.Run("tap InterviewDetailSMoreButton");
+            host.Run("tap Request Interview Time");
+            Assert.Contains("\"Action\":4", LastBody("GetInterviewDetailsRequest"));
+            var page = host.Show();
+            Assert.Contains("== SupplierInterviewRequestPage", page);
+            Assert.Contains("Maria Chen", page);
+
+            host.Run("type SupplierInterviewRequestDurationEntry 30");
+            host.Run("tap Send");
+            var send = LastBody("SendInterviewDetailsRequest");
+            Assert.Contains("\"ReqSubActIntrvDuration\":\"30\"", send);
+            Assert.Contains("\"ContactID\":5210", send);
+        }
+
+        [Fact]
+        public void RequestsForProposal_ApproveAndDeclineWithAReasonFromTheDetail()
+        {
+            var host = TestSession.OpenMenu("requestforproposal");
+            host.Run("tap Details");
+            host.Run("tap RFPDetailApproveButton");
+            Assert.Contains("Network Refresh RFP .. 7301", host.Show());
+            var approve = LastBody("ApproveOrDeclineSOWRFPRequest");
+            Assert.Contains("\"ActionTypeID\":3", approve);
+            Assert.Contains("\"ProposalRequestID\":7301", approve);
+            host.Run("tap Close");
+            Assert.Contains("== RFPListPage", host.Show());
+
+            host.Run("tap Details");
+            host.Run("tap RFPDetailDeclineButton");
+            host.Run("tap Select Reason");
+            host.Run("tap Requirements changed");
+            host.Run("type editor Scope moved to 2028");
+            host.Run("tap footerButtonDecline");
+            var decline = LastBody("ApproveOrDeclineSOWRFPRequest");
+            Assert.Contains("\"ActionTypeID\":2", decline);
+            Assert.Contains("\"IsDeclineReasonsAvailable\":true", decline);
+            Assert.Contains("\"ReasonsID\":22,\"ReasonText\":\"Scope moved to 2028\"", decline);
         }
     }
 }

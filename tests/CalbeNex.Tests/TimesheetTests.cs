@@ -50,6 +50,42 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void SowTimesheets_CreatesOneWithTheHoursEntered()
+        {
+            var host = TestSession.OpenMenu("sowviewtimesheet", "resource");
+            host.Run("tap ViewTimesheetListAddTimeFrame");
+            host.Run("tap SowCreateTimesheetTELNOTRADropDownEngagement");
+            host.Run("tap Warehouse Automation SOW");
+            host.Run("tap SowCreateTimesheetTELNOTRADropDownPeriodEnding");
+            Assert.Contains("TimesheetheaderCaptionLabel: Mon 12/07", host.Run("tap 12-Dec-2026"));
+            host.Run("type TimesheetEntryPageEntryUnits 8");
+            int sent = TestSession.Server.Received.Count;
+            Assert.Contains("Timesheet saved successfully", host.Run("tap Save"));
+            var save = Sent(sent, "SaveSOWTimesheetRequest").Body;
+            Assert.Contains("{\"TimesheetID\":0,\"ResourceID\":6120,\"EngagementID\":5101,\"TimesheetEndingDate\":\"2026-12-12T00:00:00\"", save);
+            Assert.Contains("\"EngagementPaycodeID\":711,\"TimesheetDate\":\"2026-12-07T00:00:00\",\"BillableUnits\":0.0,\"PaycodeRateTypeID\":0,\"Multiplier\":0.0,\"TimesheetDetailID\":0,\"Units\":8.0", save);
+            host.Run("OK");
+            Assert.Contains("dataLabel: 8203", host.Show());
+        }
+
+        [Fact]
+        public void SowTimesheets_ShowsTheAdjustmentHistoryAndAdjustsTheHours()
+        {
+            var host = TestSession.OpenMenu("sowviewtimesheet");
+            host.Run("tap Tom Becker");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Adjustment History SOW Timesheet");
+            Assert.Contains("Adjustment ID: 9302 | Status: Pending Approval | Totalhours: -1", host.Show());
+            Assert.Contains("Entry TimesheetEntryPageEntryUnits: \"8.0\"", host.Run("tap Edit"));
+            host.Run("type TimesheetEntryPageEntryUnits 6");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Save");
+            var save = Sent(sent, "SaveSOWTimesheetRequest").Body;
+            Assert.Contains("{\"TimesheetID\":8202,", save);
+            Assert.Contains("\"EngagementPaycodeID\":721,\"TimesheetDate\":\"2026-11-30T00:00:00\",\"BillableUnits\":0.0,\"PaycodeRateTypeID\":0,\"Multiplier\":0.0,\"TimesheetDetailID\":0,\"Units\":6.0", save);
+        }
+
+        [Fact]
         public void ApproveTimesheets_ApprovesOneAndDeclinesOneWithAReason()
         {
             var host = TestSession.OpenMenu("approvetimesheet");
@@ -89,7 +125,7 @@ namespace CalbeNex.Tests
             Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "ApproveOrDeclineTimesheetRequest");
         }
         [Fact]
-        public void CreateTimesheet_SavesAnEntryWithTheDatePayCodeTrackCodeAndHoursPicked()
+        public void CreateTimesheet_SavesAnEntryWithTheDatePayCodeTrackCodeAndHoursPicked_ThenSubmits()
         {
             var host = TestSession.OpenMenu("viewtimesheet", "resource");
             host.Run("tap ViewTimesheetListAddTimeFrame");
@@ -114,6 +150,35 @@ namespace CalbeNex.Tests
             Assert.Contains("\"PayCodeID\":1,", save);
             Assert.Contains("\"TrackCodeID\":91,", save);
             Assert.Contains("\"Units\":\"7.5\"", save);
+
+            // The saved draft (data: GetTimesheetDetailsRequest@TimesheetID=7201) offers Submit.
+            host.Run("OK");
+            sent = TestSession.Server.Received.Count;
+            Assert.Contains("Timesheet submitted", host.Run("tap Submit"));
+            var submit = Sent(sent, "SaveOrSubmitTimesheetRequest").Body;
+            Assert.Contains("{\"TimesheetID\":7201,\"ActionTypeID\":2,\"ProjectID\":301", submit);
+            Assert.Contains("\"PayCodeID\":1,", submit);
+            Assert.Contains("\"TrackCodeID\":91,", submit);
+            Assert.Contains("\"Units\":\"7.5\"", submit);
+        }
+
+        [Fact]
+        public void CreateTimesheet_ListsTheProjectsTrackCodesAndAddsOne()
+        {
+            var host = TestSession.OpenMenu("viewtimesheet", "resource");
+            host.Run("tap ViewTimesheetListAddTimeFrame");
+            host.Run("tap North Division");
+            host.Run("tap Data Migration");
+            host.Run("tap 12/12/2026");
+            host.Run("tap moreTabsImageButton");
+            Assert.Contains("Track Code: MIG-03 | Name: Migration cutover | Assignment Status: No", host.Run("tap Track Codes") + host.Show());
+            host.Run("tap Add Track Code");
+            host.Run("type AddTrackCodeEntry MIG-04");
+            host.Run("type AddTrackCodeNameEntry Migration support");
+            int sent = TestSession.Server.Received.Count;
+            Assert.Contains("Track Code added successfully", host.Run("tap Submit"));
+            Assert.Contains("{\"ProjectID\":301,\"TrackCodeID\":0,\"TrackCode\":\"MIG-04\",\"TrackCodeName\":\"Migration support\"", Sent(sent, "AddorEditProjectTrackCodeRequest").Body);
+            Assert.Contains(TestSession.Server.Received.Skip(sent), r => r.Operation == "FilterUnAssignedTrackCodesToProjectRequest");
         }
 
         [Fact]

@@ -95,9 +95,10 @@ namespace CalbeNex.ViewModels
                 SelectedInterviewType = InterviewDetailsResponse.InterviewTypeSelectList.FirstOrDefault();
             }
 
-            if (!string.IsNullOrEmpty(InterviewType) && InterviewDetailsResponse.InterviewTypeSelectList != null && InterviewDetailsResponse.InterviewTypeSelectList.Any(x => x.InterviewTypeName.Contains(InterviewType)))
+            // The fallback above has already set InterviewType to the first name, so the stored name is read from the response.
+            if (!string.IsNullOrEmpty(InterviewDetailsResponse.InterviewTypeName) && InterviewDetailsResponse.InterviewTypeSelectList != null && InterviewDetailsResponse.InterviewTypeSelectList.Any(x => x.InterviewTypeName.Contains(InterviewDetailsResponse.InterviewTypeName)))
             {
-                SelectedInterviewType = InterviewDetailsResponse.InterviewTypeSelectList.FirstOrDefault(x => x.InterviewTypeName.Equals(InterviewType, StringComparison.OrdinalIgnoreCase));
+                SelectedInterviewType = InterviewDetailsResponse.InterviewTypeSelectList.FirstOrDefault(x => x.InterviewTypeName.Equals(InterviewDetailsResponse.InterviewTypeName, StringComparison.OrdinalIgnoreCase));
             }
 
             if (string.IsNullOrEmpty(ReqSubActIntrvBy) && InterviewDetailsResponse.InterviewerNameSelectList != null && InterviewDetailsResponse.InterviewerNameSelectList.Any())

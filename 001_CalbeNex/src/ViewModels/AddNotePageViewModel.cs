@@ -1344,6 +1344,7 @@ namespace CalbeNex.ViewModels
                                     // Refreshing note history page for updated note.
                                     NotesListPageViewModel.TotalNotesHisotryList = new List<NoteHistory>();
                                     NotesListPageViewModel.NotesHisotryList = new ObservableCollection<NoteHistory>();
+                                    NotesListPageViewModel.TempNotesHisotryList = new List<NoteHistory>();
                                     NotesListPageViewModel.LoadNotesHistory(false);
 
                                     AppNavigationService.GoBack();

@@ -585,8 +585,11 @@ namespace CalbeNex.ViewModels
                             if (response.ResultSuccess)
                             {
                                 LoadEnrollmentStepsPanelAndFotterButtons(response.EnrollmentTemplateInfo, response.PreviousNextInfo, response.ProceedButtonInfo);
-                                DetailContentView.Content = AppNavigationService.GetContentView(
-                                                            new CalbeNex.ViewModels.BackgroundInfoScoutLogicPageViewModel(response, this));
+                                // My information (InformationPageViewModel) shows the background sections themselves:
+                                // education, employment, references, licences and motor vehicle.
+                                DetailContentView.Content = AppNavigationService.GetContentView(this is InformationPageViewModel
+                                                            ? new CalbeNex.ViewModels.BackgroundInfoPageViewModel(response, this)
+                                                            : (BaseViewModel)new CalbeNex.ViewModels.BackgroundInfoScoutLogicPageViewModel(response, this));
                             }
                             else
                             {

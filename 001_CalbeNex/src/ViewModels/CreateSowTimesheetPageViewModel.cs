@@ -93,13 +93,14 @@ namespace CalbeNex.ViewModels
                     PrepareAddEditTimesheetData(sOWTimesheetDetailModel);
                     SOWAddLineItemEntryGroupList = new ObservableCollection<SOWAddLineItemEntryGroup>();
                     numberOfSowPanel = 0;
-                    // Saved rows are grouped by the pair of track code and pay code, and each
-                    // distinct pair becomes one line-item panel.
+                    // In track-code mode saved rows are grouped by the pair of track code and pay
+                    // code, and each distinct pair becomes one line-item panel; otherwise the
+                    // per-day grid built above stays.
                     var groupByDashboardTypeData =
                         from detailList in sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel
                         group detailList by new { detailList.TrackCodeID,detailList.EngagementPaycodeID } into groupList
                         select groupList;
-                    if (groupByDashboardTypeData != null)
+                    if (IsAddLineItemUIVisible && groupByDashboardTypeData != null)
                     {
                         foreach (var item in groupByDashboardTypeData.ToList())
                         {
@@ -110,8 +111,7 @@ namespace CalbeNex.ViewModels
                             foreach (var subitem in item)
                             {
                                 // PayCodesList and TrackCodesListUI are filled by
-                                // PrepareAddEditTimesheetData above, but only when track codes are
-                                // required. Otherwise these lookups find nothing.
+                                // PrepareAddEditTimesheetData above in track-code mode.
                                 sowAddline.PayCodes = PayCodesList.FirstOrDefault(x => x.EngagementPaycodeID == subitem.EngagementPaycodeID);
                                 if (sowAddline.PayCodes != null)
                                 {

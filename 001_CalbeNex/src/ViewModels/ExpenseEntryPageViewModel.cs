@@ -519,8 +519,8 @@ namespace CalbeNex.ViewModels
             get { return _expenseAmount; }
             set
             {
-                // Throws on null input, because Length is read before any check.
-                if (value.Length <= 30)
+                // Null comes in from the entry's binding when the field is first shown.
+                if (value == null || value.Length <= 30)
                 {
                     SetNumericProperty(ref _expenseAmount, value.AllowNumeric());
                 }

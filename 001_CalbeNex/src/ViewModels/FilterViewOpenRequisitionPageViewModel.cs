@@ -152,6 +152,12 @@ namespace CalbeNex.ViewModels
 
         public string MatchingCandidateCount { get => _matchingCandidateCount; set => SetProperty(ref _matchingCandidateCount, value); }
 
+        /// <summary>
+        /// The operation that returns the sort columns; the manage submission filter asks for the
+        /// requisition ones.
+        /// </summary>
+        protected virtual string SortColumnsRequestName => "GetOpenRequisitionColumnsToSortRequest";
+
         private ICommand _sortByCommand;
         public ICommand SortByCommand
         {
@@ -159,7 +165,7 @@ namespace CalbeNex.ViewModels
             // columns. IsBusy is released in the finally block below.
             get => _sortByCommand ??= new Command(
                 obj => SortColumnMethod(
-                    "GetOpenRequisitionColumnsToSortRequest",
+                    SortColumnsRequestName,
                     sortResponse =>
                         {
                             try
@@ -199,7 +205,7 @@ namespace CalbeNex.ViewModels
         }
 
         private ICommand _divisionCommand;
-        public ICommand DivisionCommand
+        public virtual ICommand DivisionCommand
         {
             get => _divisionCommand ??= new Command(obj =>
             {
@@ -369,7 +375,7 @@ namespace CalbeNex.ViewModels
             });
         }
 
-        private void HandleClearCommand(string fieldName)
+        protected virtual void HandleClearCommand(string fieldName)
         {
             try
             {
@@ -414,7 +420,7 @@ namespace CalbeNex.ViewModels
             }
         }
 
-        private void HandleItemSelectedCommand(string fieldName)
+        protected virtual void HandleItemSelectedCommand(string fieldName)
         {
             try
             {

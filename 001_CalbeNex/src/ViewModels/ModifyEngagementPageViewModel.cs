@@ -366,7 +366,7 @@ namespace CalbeNex.ViewModels
 
         /// <summary>
         /// A selected contact is copied into SelectedApprovalManager with ContactID stored as
-        /// ClientID and no Value. That also sets the displayed approver name.
+        /// ClientID and as the Value the submit sends. That also sets the displayed approver name.
         /// </summary>
         ContactLightResponse _selectedAdditionalApprovalManager;
         public ContactLightResponse SelectedAdditionalApprovalManager
@@ -381,6 +381,7 @@ namespace CalbeNex.ViewModels
                         SelectedApprovalManager = new DropDownItem
                         {
                             ClientID = value.ContactID,
+                            Value = Convert.ToString(value.ContactID),
                             Name = value.ContactName,
                         };
                     }

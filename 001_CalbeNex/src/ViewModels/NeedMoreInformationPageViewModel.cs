@@ -146,7 +146,7 @@ namespace CalbeNex.ViewModels
         /// <param name="approvalStepId">Approval step identifier.</param>
         public NeedMoreInformationPageViewModel(int projId, int approvalStepId)
         {
-            IsFooterButtonsVisible = true;
+            IsFooterContentButtonsVisible = true;
             // The ids are stored before the load, because LoadRecepientList puts projectID into
             // its request.
             projectID = projId;

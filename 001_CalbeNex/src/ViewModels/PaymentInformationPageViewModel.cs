@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
+using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
@@ -30,6 +32,7 @@ namespace CalbeNex.ViewModels
                 {
                     EnableEditMode = false;
                 }
+                LoadPaymentInfoGrids();
             }
             catch (Exception ex)
             {
@@ -51,9 +54,39 @@ namespace CalbeNex.ViewModels
             set { SetProperty(ref _enableEditMode, value); }
         }
 
+        /// <summary>The payment type and distribution (PaymentInformationPage's first section).</summary>
+        public StackLayout CommonGrid { get; } = new StackLayout();
+
+        /// <summary>The bank accounts of the direct deposit (PaymentInformationPage's second section).</summary>
+        public StackLayout PaymentInfoGrid { get; } = new StackLayout();
+
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Fills the two sections from the response: the selected payment type and distribution,
+        /// then one row a direct deposit record (bank, account type, account, remainder).
+        /// </summary>
+        private void LoadPaymentInfoGrids()
+        {
+            var paymentInfo = PaymentInfoDetails?.PaymentInfo;
+            if (paymentInfo == null)
+            {
+                return;
+            }
+            CommonGrid.Children.Add(new Label { Text = PaymentInfoDetails.EnrollmentTemplateInfo?.EnrollmentPanelInfoList?.FirstOrDefault()?.Caption, AutomationId = "PaymentInfoCaptionLabel" });
+            CommonGrid.Children.Add(new Label { Text = paymentInfo.PaymentTypeID?.Caption + ": " + paymentInfo.PaymentTypes?.FirstOrDefault(x => x.Value == paymentInfo.PaymentTypeID?.FieldValue)?.Text, AutomationId = "PaymentInfoPaymentTypeLabel" });
+            CommonGrid.Children.Add(new Label { Text = paymentInfo.PaymentDistributionTypeID?.Caption + ": " + paymentInfo.PaymentDistributionTypes?.FirstOrDefault(x => x.Value == paymentInfo.PaymentDistributionTypeID?.FieldValue)?.Text, AutomationId = "PaymentInfoDistributionTypeLabel" });
+            foreach (var deposit in paymentInfo.DirectDepositRecords ?? new System.Collections.Generic.List<DirectDeposit>())
+            {
+                PaymentInfoGrid.Children.Add(new Label
+                {
+                    Text = string.Join(" | ", deposit.BankName, deposit.BankAcctTypeDesc, deposit.AcctNum, deposit.PaymentDistributionTypeDesc),
+                    AutomationId = "PaymentInfoDirectDepositLabel"
+                });
+            }
+        }
 
         /// <summary>
         /// The callback gets true on success or when the page is read-only, and false after a

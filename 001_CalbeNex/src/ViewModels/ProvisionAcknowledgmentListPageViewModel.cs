@@ -1,6 +1,9 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
+using CalbeNex.Common.Enums;
+using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
 using Xamarin.Forms;
@@ -9,7 +12,8 @@ namespace CalbeNex.ViewModels
 {
     /// <summary>
     /// Lists the provisioning acknowledgments of the signed-in user (ProvisionAcknowledgmentListPage)
-    /// and opens the detail page of a row.
+    /// opens the detail page of a row, and sends the Yes / will-not-return decisions once the user
+    /// confirms them.
     /// </summary>
     public class ProvisionAcknowledgmentListPageViewModel : BaseListViewModel
     {
@@ -19,6 +23,11 @@ namespace CalbeNex.ViewModels
         private ProvisionAcknowledgment _selectedProvisionAck;
         private string _provisioningItemCountString;
         private ICommand _detailPageNavigationCommand;
+        private ContentView _approveDeclineSelectDecisonContent;
+        private ObservableCollection<ProvisionAcknowledgment> _selectedNoOrYesProvisionAck;
+        private bool _isConfirmationPopUpVisible;
+        private double _confimationPopUpHeight;
+        private Thickness _popupMargin;
 
         #endregion
 
@@ -29,6 +38,10 @@ namespace CalbeNex.ViewModels
             try
             {
                 DetailPageHeader = CultureUtility.GetResxNameByValue("LBL_PROVISIONING");
+                // The confirmation's No button closes the popup instead of leaving the page.
+                CancelCommand = PopupCancelTapped;
+                IsFooterContentButtonsVisible = true;
+                PopupMargin = Device.Idiom == TargetIdiom.Phone ? new Thickness(16, 130, 16, 30) : new Thickness(IsPortrait ? 160 : 200);
                 LoadProvisionAcknowledgments();
             }
             catch (Exception ex)
@@ -87,9 +100,136 @@ namespace CalbeNex.ViewModels
                 }, _ => !IsBusy));
         }
 
+        /// <summary>
+        /// Gets or sets the decision options shown over the list.
+        /// </summary>
+        public ContentView ApproveDeclineSelectDecisonContent
+        {
+            get { return _approveDeclineSelectDecisonContent; }
+            set { SetProperty(ref _approveDeclineSelectDecisonContent, value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the items the confirmation lists: those answered Yes or will-not-return.
+        /// </summary>
+        public ObservableCollection<ProvisionAcknowledgment> SelectedNoOrYesProvisionAck
+        {
+            get { return _selectedNoOrYesProvisionAck; }
+            set { SetProperty(ref _selectedNoOrYesProvisionAck, value); }
+        }
+
+        public bool IsConfirmationPopUpVisible
+        {
+            get { return _isConfirmationPopUpVisible; }
+            set { SetProperty(ref _isConfirmationPopUpVisible, value); }
+        }
+
+        /// <summary>
+        /// The project-name dates popup of the list stays closed; its parts share the popup stack
+        /// with the confirmation.
+        /// </summary>
+        public bool IsProvisiongingPopUpVisible => false;
+
+        public double ConfimationPopUpHeight
+        {
+            get { return _confimationPopUpHeight; }
+            set { SetProperty(ref _confimationPopUpHeight, value); }
+        }
+
+        public Thickness PopupMargin
+        {
+            get { return _popupMargin; }
+            set { SetProperty(ref _popupMargin, value); }
+        }
+
+        /// <summary>
+        /// Opens the Yes / No (/ will-not-return for an issuer) options for the tapped item.
+        /// </summary>
+        public ICommand SetDecisionCommand => new Command<ProvisionAcknowledgment>((item) =>
+        {
+            try
+            {
+                SelectedProvisionAck = item;
+                ApproveDeclineSelectDecisonContent = new ProvisioningYesNoReturnSelectDecision
+                {
+                    UserTypeValue = item.SelectedUserType,
+                    YesCommand = new Command(() => SetDecision(ApprovalActionType.Yes)),
+                    NoCommand = new Command(() => SetDecision(ApprovalActionType.No)),
+                    WillNotReturnedCommand = new Command(() => SetDecision(ApprovalActionType.WillNotReturn))
+                };
+                IsVisibleOverlay = true;
+            }
+            catch (Exception ex)
+            {
+                LoggerService.LogException(ex);
+            }
+        }, _ => !IsBusy);
+
+        public ICommand RemoveOverlayCommand => new Command(() => IsVisibleOverlay = false);
+
+        /// <summary>
+        /// Asks the user to confirm the items answered Yes or will-not-return.
+        /// </summary>
+        public ICommand AcknowledgeButtonCommand => new Command(() =>
+        {
+            SelectedNoOrYesProvisionAck = ProvisionAcknowledgments.Where(x => x.SelectedActionType == ApprovalActionType.Yes || x.SelectedActionType == ApprovalActionType.WillNotReturn).ToObservableCollection();
+            ConfimationPopUpHeight = 156 + 150;
+            IsConfirmationPopUpVisible = IsConfirmPopupVisible = true;
+        });
+
+        public ICommand PopupCancelTapped => new Command(() => IsConfirmationPopUpVisible = IsConfirmPopupVisible = false);
+
+        /// <summary>
+        /// Sends the confirmed decisions and reloads the list.
+        /// </summary>
+        public ICommand ContinueCommand => new Command(() =>
+        {
+            IsConfirmationPopUpVisible = IsConfirmPopupVisible = false;
+            if (IsBusy) return;
+            IsBusy = true;
+            ServiceCaller.CallHostService<AcknowledgeDecisionRequest, AcknowledgeDecisionResponse>(
+                new AcknowledgeDecisionRequest
+                {
+                    AcknowledgeIDs = SelectedNoOrYesProvisionAck.Where(x => x.SelectedActionType == ApprovalActionType.Yes).ToDictionary(x => x.ProvisioningID.ToString(), x => x.ProvisioningID),
+                    NotReturnedIDs = SelectedNoOrYesProvisionAck.Where(x => x.SelectedActionType == ApprovalActionType.WillNotReturn).ToDictionary(x => x.ProvisioningID.ToString(), x => x.ProvisioningID),
+                    LoggedonUser = App.UserSession.LoggedonUser
+                },
+                "AcknowledgeDecisionRequest",
+                (response) =>
+                {
+                    try
+                    {
+                        if (response.ResultSuccess)
+                        {
+                            IsBusy = false;
+                            DialogService.InfoDailog(CultureUtility.GetResxNameByValue("Successfully_updated"), "Alert");
+                            LoadProvisionAcknowledgments();
+                        }
+                        else
+                        {
+                            DialogService.ShowMessage(response);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerService.LogException(ex);
+                    }
+                    finally
+                    {
+                        IsBusy = false;
+                    }
+                });
+        });
+
         #endregion
 
         #region Methods
+
+        private void SetDecision(ApprovalActionType actionType)
+        {
+            SelectedProvisionAck.SelectedActionType = actionType;
+            IsVisibleOverlay = false;
+        }
 
         /// <summary>
         /// Loads the acknowledgments; the request has no paging, so the whole list comes at once.

@@ -555,7 +555,8 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        if (response.DeclineReasons.Any())
+                        isDeclineReasonsAvailable = response.DeclineReasons.Any();
+                        if (isDeclineReasonsAvailable)
                         {
                             CancelReasons = new List<DropDownItem>();
                             foreach (var reason in response.DeclineReasons)

@@ -17,6 +17,9 @@ namespace CalbeNex.Utilities
 
         public static string EncryptStringIncludeIV(string plainText)
         {
+            // Callers pass fields the selected option leaves unset (null), e.g. the alien number of a citizen.
+            if (plainText == null)
+                return null;
             using (Aes aes = CreateAes())
             {
                 aes.GenerateIV();
