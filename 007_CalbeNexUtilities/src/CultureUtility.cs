@@ -18,8 +18,9 @@ namespace CalbeNex.Utilities
         /// </summary>
         public static CultureInfo currentCulture;
 
+        // The code spells some keys in several cases ("Btn_CANCEL", "BTN_CANCEL"); a .resx holds each name once.
         private static readonly ResourceManager resourceManager =
-            new ResourceManager("CalbeNex.Utilities.Resources.AppResources", typeof(CultureUtility).Assembly);
+            new ResourceManager("CalbeNex.Utilities.Resources.AppResources", typeof(CultureUtility).Assembly) { IgnoreCase = true };
         #endregion
 
         #region Strings

@@ -175,6 +175,9 @@ namespace CalbeNex.Droid
                 Print("(disabled)");
                 return;
             }
+            // As a user types: the input takes the focus, gets the text, and loses the focus as they move on.
+            if (hit.Element is InputView typed)
+                ((IVisualElementController)typed).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             switch (hit.Element)
             {
                 case Entry entry:
@@ -199,6 +202,8 @@ namespace CalbeNex.Droid
                     Print("? " + hit.Kind + " " + name + " takes no text");
                     break;
             }
+            if (hit.Element is InputView left)
+                ((IVisualElementController)left).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
 
         /// <summary>The shown web view goes to URL as a followed link or a site's redirect would take it (e.g. the signing

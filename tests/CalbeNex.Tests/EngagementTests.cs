@@ -13,7 +13,7 @@ namespace CalbeNex.Tests
         static Droid.AndroidHost OpenEngagements()
         {
             var host = TestSession.OpenMenu("viewengagement");
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             return host;
         }
 
@@ -37,7 +37,7 @@ namespace CalbeNex.Tests
         public void SupplierEngagements_ListAndFilter()
         {
             var host = TestSession.OpenMenu("viewengagement", "supplier");
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             var page = host.Show();
             Assert.Contains("== SupplierManageEngagementListPage", page);
             Assert.Contains("Engagement ID: 8801 | Engagement: Data Platform Migration | Starts: 01/04/2027", page);

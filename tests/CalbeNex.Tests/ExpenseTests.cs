@@ -108,7 +108,7 @@ namespace CalbeNex.Tests
                 host.Run("tap moreTabsImageButton");
                 host.Run("tap Attachments");
                 sent = TestSession.Server.Received.Count;
-                host.Run("tap Add_Attachment");
+                host.Run("tap Add Attachment");
             }
             finally
             {

@@ -121,7 +121,7 @@ namespace CalbeNex.Tests
         public void ViewServiceInvoices_ListsAnEngagementsInvoices()
         {
             var host = TestSession.OpenMenu("viewengagement");
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             host.Run("tap ManageEngagementListSRightArrowImageButton");
             host.Run("tap moreTabsImageButton");
             host.Run("tap Service Invoice");

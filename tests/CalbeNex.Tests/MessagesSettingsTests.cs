@@ -263,7 +263,7 @@ namespace CalbeNex.Tests
         public void Notes_AnEngagementNoteIsSharedWithAGroupAndEmailed()
         {
             var host = TestSession.OpenMenu("viewengagement");
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             host.Run("tap ManageEngagementListSRightArrowImageButton");
             host.Run("tap moreTabsImageButton");
             host.Run("tap Notes");

@@ -14,6 +14,10 @@ namespace CalbeNex.Tests
         static string CurrentStep(AndroidHost host) =>
             ((CalbeNex.ViewModels.BaseEnrollmentPageViewModel)host.TopPage.BindingContext).EnrollmentStepInfoList.Single(s => s.IsCurrentStep).Caption;
 
+        static string Decrypted(string body, string field) =>
+            CalbeNex.Utilities.CryptographyHelper.DecryptStringIVAppended(
+                System.Text.RegularExpressions.Regex.Match(body, "\"" + field + "\":\\{[^}]*\"FieldValue\":\"([^\"]+)\"").Groups[1].Value);
+
         [Fact]
         public void Enrollment_GoesThroughEveryStepInOrderSavingEach()
         {
@@ -49,6 +53,31 @@ namespace CalbeNex.Tests
             }
             Assert.Contains("Boston", LastBody("SaveContactInfoRequest"));
             Assert.Contains("Mark", LastBody("SaveEmergencyInfoRequest"));
+            // The closing Proceed asks first, then sends the enrollment for review and reloads the documents step.
+            host.Run("tap BaseEnrollmentProceedButton");
+            Assert.Contains("ConfirmPopupMessageLabel: Send your enrollment for review?", host.Show());
+            host.Run("tap ConfirmPopupOkButton");
+            Assert.Contains("\"EnrollmentID\":455", LastBody("UpdateEnrollStatusToPendingReviewRequest"));
+            Assert.Contains("PendingDocumentCaptionLabel: Pending Documents", host.Show());
+        }
+
+        [Fact]
+        public void Enrollment_SignsAPendingDocumentThroughDocuSign()
+        {
+            var host = TestSession.OpenMenu("enrollment", "resource");
+            for (int step = 1; step < 9; step++)
+                host.Run("tap BaseEnrollmentNextButton");
+            Assert.Equal("Sign Documents", CurrentStep(host));
+            host.Run("tap Employee Handbook Acknowledgement");
+            // The envelope is made from the document's PDF at the signing service (the server stand-in's /docusign).
+            Assert.Contains("\"documentBase64\":\"JVBERi0xLjQKJSVFT0YK\"", LastBody("envelopes"));
+            Assert.Contains("\"clientUserId\":\"6120\"", LastBody("recipient"));
+            Assert.Contains("WebView: https://signing.example/envelopes/c41d5e7a", host.Show());
+            host.Run("browse http://127.0.0.1:" + TestSession.Port + "/docusign/return?event=signing_complete");
+            var signed = LastBody("ProcessDocuSignStatusRequest");
+            Assert.Contains("\"DocuSignEvent\":\"SIGNCOMPLETE\"", signed);
+            Assert.Contains("\"EnvelopID\":\"c41d5e7a-2f3b-4c6d-9e8f-1a2b3c4d5e6f\"", signed);
+            Assert.Equal("Sign Documents", CurrentStep(host));
         }
 
         [Fact]
@@ -94,6 +123,70 @@ namespace CalbeNex.Tests
             host.Run("tap EducationHistoryDetailSaveButton");
             Assert.Contains("\"FieldValue\":\"Finance\"", LastBody("EducationHistoryActionsRequest"));
             Assert.Contains("Education history saved", host.Show());
+        }
+
+        [Fact]
+        public void MyInformation_PersonalInfoAndBackgroundRecordsAreEditedAndSaved()
+        {
+            var host = TestSession.OpenMenu("information", "resource");
+            host.Run("tap BaseEnrollmentNextButton");
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Equal("Personal Information", CurrentStep(host));
+            host.Run("type PerosnalInfoSSNEntry 123456789");
+            host.Run("type ContactInfoPreferredNameEntry 123456789");
+            host.Run("tap BaseEnrollmentNextButton");
+            // The SSN travels encrypted with the app's key.
+            Assert.Equal("123456789", Decrypted(LastBody("SavePersonalInfoRequest"), "SSN"));
+            for (int step = 4; step < 8; step++)
+                host.Run("tap BaseEnrollmentNextButton");
+            Assert.Equal("Background Information", CurrentStep(host));
+
+            host.Run("tap D1234567");
+            host.Run("type MoterVehicleLicenseNumbEntry D7654321");
+            host.Run("tap MoterVehicleDetailSaveButton");
+            Assert.Contains("\"FieldValue\":\"D7654321\"", LastBody("MotorVehiclesActionRequest"));
+            Assert.Contains("Driver license saved", host.Show());
+            host.Run("OK");
+            Assert.Contains("MotorVehicalNameLabel: D7654321", host.Show());
+
+            host.Run("tap Certified Accountant");
+            Assert.Contains("AddEditLicenseCertificationPageLicenseNumberEntry: \"CPA-22814\"", host.Show());
+            host.Run("type AddEditLicenseCertificationPageLicenseNumberEntry CPA-30001");
+            host.Run("tap EducationHistoryDetailSaveButton");
+            Assert.Equal("CPA-30001", Decrypted(LastBody("ResourceLicenseActionRequest"), "LicenseNumber"));
+            Assert.Contains("License saved", host.Show());
+            host.Run("OK");
+
+            host.Run("tap Ann Lee");
+            Assert.Contains("ReferenceDetailphonunmberEntry: \"6175550100\"", host.Show());
+            host.Run("type ReferenceDetaiCityEntry Cambridge");
+            host.Run("tap EducationHistoryDetailSaveButton");
+            Assert.Contains("\"FieldValue\":\"Cambridge\"", LastBody("ResourceReferencesActionRequest"));
+            Assert.Contains("Reference saved", host.Show());
+        }
+
+        [Fact]
+        public void MyInformation_TheDiversityQuestionsOpenAtTheirLink()
+        {
+            var host = TestSession.OpenMenu("information", "resource");
+            host.Run("tap BaseEnrollmentNextButton");
+            host.Run("tap BaseEnrollmentNextButton");
+            host.Run("tap Diversity Question");
+            Assert.Contains("WebView: https://diversity.example/survey?resource=6120", host.Show());
+            host.Run("tap DiversityDetailCancelButton");
+            Assert.Equal("Personal Information", CurrentStep(host));
+        }
+
+        [Fact]
+        public void ProjectDocuments_AProjectsDetailListsItsDocumentsBySection()
+        {
+            var host = TestSession.OpenMenu("projectdocuments", "resource");
+            host.Run("tap ProjectDocumentsListPagePageRightArrowImageButton");
+            var page = host.Show();
+            Assert.Contains("dataLabel: Data Center Move", page);
+            Assert.Contains("PendingDocumentLabel: Confidentiality Agreement", page);
+            Assert.Contains("PendingDocumentLabel: Benefits Guide 2026", page);
+            Assert.Contains("\"EnrollmentID\":455", LastBody("GetOtherDocumentsAndDocumentSectionsRequest"));
         }
 
         [Fact]
@@ -172,7 +265,7 @@ namespace CalbeNex.Tests
             host.Run("tap declineRadioButton");
             host.Run("tap Acknowldege_Continue_Button");
             Assert.Contains("Declining means you cannot work on Northwind Health projects.", host.Show());
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             Assert.Equal(saves, TestSession.Server.Received.Count(r => r.Operation == "SaveResourceAcknowledgementAcceptanceRequest"));
             host.Run("tap ackRadioButton");
             host.Run("tap Acknowldege_Continue_Button");
@@ -200,7 +293,7 @@ namespace CalbeNex.Tests
             var page = TestSession.OpenMenu("projectdocuments", "resource").Show();
             Assert.Contains("Project: Data Center Move | Version: 1 | Status: Active", page);
             page = TestSession.OpenMenu("pendingdocuments", "resource").Show();
-            Assert.Contains("Project: Data Center Move | Version: 1 | Status: Active | COM_ENROLLSTATUS: In Progress | 2 | Pending Documents", page);
+            Assert.Contains("Project: Data Center Move | Version: 1 | Status: Active | Enroll Status: In Progress | 2 | Pending Documents", page);
             Assert.Contains("\"IsPendingDocuments\":true", LastBody("GetEnrollmentListByDivisionRequest"));
         }
     }

@@ -76,7 +76,7 @@ namespace CalbeNex.Tests
         static Droid.AndroidHost OpenMilestone()
         {
             var host = TestSession.OpenMenu("viewengagement");
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             host.Run("tap ManageEngagementListSRightArrowImageButton");
             host.Run("tap moreTabsImageButton");
             host.Run("tap Milestones");
@@ -189,7 +189,7 @@ namespace CalbeNex.Tests
         public void AdjustmentHistory_OfAServiceInvoiceLineItem()
         {
             var host = TestSession.OpenMenu("viewengagement");
-            host.Run("Btn_CANCEL");
+            host.Run("Cancel");
             host.Run("tap ManageEngagementListSRightArrowImageButton");
             host.Run("tap moreTabsImageButton");
             host.Run("tap Service Invoice");

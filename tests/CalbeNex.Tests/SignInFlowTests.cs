@@ -310,7 +310,7 @@ namespace CalbeNex.Tests
             try
             {
                 var host = TestSession.OpenMenu("viewengagement");
-                var page = host.Run("Btn_CANCEL");
+                var page = host.Run("Cancel");
                 Assert.Contains("North Division", page);
                 Assert.Contains("West Division", page);
                 int mark = TestSession.Server.Received.Count;

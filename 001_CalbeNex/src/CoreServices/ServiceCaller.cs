@@ -98,7 +98,16 @@ namespace CalbeNex.CoreServices
                 LoggerService?.LogException(ex, false);
                 response = Failed<TResponse>(ex.Message);
             }
-            Device.BeginInvokeOnMainThread(() => callback?.Invoke(response));
+            // Called on the main thread, the await came back to it: the callback runs before the call ends,
+            // so a caller awaiting the call can use what the callback set.
+            if (Device.IsInvokeRequired)
+            {
+                Device.BeginInvokeOnMainThread(() => callback?.Invoke(response));
+            }
+            else
+            {
+                callback?.Invoke(response);
+            }
         }
 
         private static async Task<string> Post(string url, HttpContent content)
