@@ -166,6 +166,29 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void MyInformation_TaxAndBankDetailsAreShownEditedAndSaved()
+        {
+            var host = TestSession.OpenMenu("information", "resource");
+            for (int step = 1; step < 6; step++)
+                host.Run("tap BaseEnrollmentNextButton");
+            Assert.Equal("Tax Information", CurrentStep(host));
+            var page = host.Show();
+            Assert.Contains("Enrollment_TaxInforPage_Federal_Number_Dependents_Entry: \"2\"", page);
+            Assert.Contains("valueLabel: Single or married filing separately", page);
+            host.Run("type Enrollment_TaxInforPage_Federal_Number_Dependents_Entry 3");
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Contains("\"FedNumberofDependents\":3", LastBody("SaveTaxInfoRequest"));
+            Assert.Equal("Payment Information", CurrentStep(host));
+            // A direct deposit row opens its bank details; the edit travels with the step's save.
+            host.Run("tap PaymentInfoDirectDepositLabel");
+            Assert.Contains("PaymentDetailBankNameEntry: \"First Bank\"", host.Show());
+            host.Run("type PaymentDetailRoutingNumEntry 021000021");
+            host.Run("tap PaymentDetailSaveButton");
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Contains("\"RoutingNum\":\"021000021\"", LastBody("SavePaymentInfoRequest"));
+        }
+
+        [Fact]
         public void MyInformation_TheDiversityQuestionsOpenAtTheirLink()
         {
             var host = TestSession.OpenMenu("information", "resource");

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
@@ -88,6 +89,9 @@ namespace CalbeNex.CoreServices
         private async Task Send<TResponse>(string url, HttpContent content, Action<TResponse> callback)
         {
             TResponse response;
+            // The calling thread's context counts the call as work under way until its answer is back.
+            var context = SynchronizationContext.Current;
+            context?.OperationStarted();
             try
             {
                 var json = await Post(url, content);
@@ -97,6 +101,10 @@ namespace CalbeNex.CoreServices
             {
                 LoggerService?.LogException(ex, false);
                 response = Failed<TResponse>(ex.Message);
+            }
+            finally
+            {
+                context?.OperationCompleted();
             }
             // Called on the main thread, the await came back to it: the callback runs before the call ends,
             // so a caller awaiting the call can use what the callback set.

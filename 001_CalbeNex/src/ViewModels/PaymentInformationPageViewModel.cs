@@ -67,24 +67,29 @@ namespace CalbeNex.ViewModels
         /// <summary>
         /// Fills the two sections from the response: the selected payment type and distribution,
         /// then one row a direct deposit record (bank, account type, account, remainder).
+        /// Also refills them after a record is edited on AddPaymentDetailPage (a tap on a row opens it).
         /// </summary>
-        private void LoadPaymentInfoGrids()
+        public void LoadPaymentInfoGrids()
         {
             var paymentInfo = PaymentInfoDetails?.PaymentInfo;
             if (paymentInfo == null)
             {
                 return;
             }
+            CommonGrid.Children.Clear();
+            PaymentInfoGrid.Children.Clear();
             CommonGrid.Children.Add(new Label { Text = PaymentInfoDetails.EnrollmentTemplateInfo?.EnrollmentPanelInfoList?.FirstOrDefault()?.Caption, AutomationId = "PaymentInfoCaptionLabel" });
             CommonGrid.Children.Add(new Label { Text = paymentInfo.PaymentTypeID?.Caption + ": " + paymentInfo.PaymentTypes?.FirstOrDefault(x => x.Value == paymentInfo.PaymentTypeID?.FieldValue)?.Text, AutomationId = "PaymentInfoPaymentTypeLabel" });
             CommonGrid.Children.Add(new Label { Text = paymentInfo.PaymentDistributionTypeID?.Caption + ": " + paymentInfo.PaymentDistributionTypes?.FirstOrDefault(x => x.Value == paymentInfo.PaymentDistributionTypeID?.FieldValue)?.Text, AutomationId = "PaymentInfoDistributionTypeLabel" });
             foreach (var deposit in paymentInfo.DirectDepositRecords ?? new System.Collections.Generic.List<DirectDeposit>())
             {
-                PaymentInfoGrid.Children.Add(new Label
+                var row = new Label
                 {
                     Text = string.Join(" | ", deposit.BankName, deposit.BankAcctTypeDesc, deposit.AcctNum, deposit.PaymentDistributionTypeDesc),
                     AutomationId = "PaymentInfoDirectDepositLabel"
-                });
+                };
+                row.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => AppNavigationService.NavigateTo(new AddPaymentDetailPageViewModel(this, deposit))) });
+                PaymentInfoGrid.Children.Add(row);
             }
         }
 

@@ -60,9 +60,83 @@ namespace CalbeNex.ViewModels
             set { SetProperty(ref _enableEditMode, value); }
         }
 
+        /// <summary>
+        /// The W-4 details the page edits; null when the server sends no W-4 section.
+        /// </summary>
+        private ResourceTaxInfo TaxDetail => TaxInfoDetails.TaxInformationForNonCandianEORResource?.ResourceTaxInfoDetail;
+
+        public bool EnrollmentInProgress => TaxDetail != null;
+
+        public bool EnrollmentNotInProgress => !EnrollmentInProgress;
+
+        public bool ShowStateRelatedFields => TaxDetail?.HasStateTax ?? false;
+
+        public SelectListItem SelectedMaritalStatus => Selected(TaxInfoDetails.TaxInformationForNonCandianEORResource?.MaritalStatusList, TaxDetail?.MaritalStatusID);
+
+        public SelectListItem SelectedFederalFillingStatus => Selected(TaxInfoDetails.TaxInformationForNonCandianEORResource?.FederalFilingStatusList, TaxDetail?.FedFilingStatusID);
+
+        public SelectListItem SelectedSpecialWithHoldingTaxStatusFedral => Selected(TaxInfoDetails.TaxInformationForNonCandianEORResource?.SpecialWithholdingsTaxStatusFederal, TaxDetail?.FedSpecialWithholdingTaxStatusID);
+
+        public SelectListItem SelectedStateOfResistance => TaxInfoDetails.TaxInformationForNonCandianEORResource?.StateOfResidenceList?.FirstOrDefault(s => s.Value == TaxDetail?.StateofResidence);
+
+        public SelectListItem SelectedStateFillingStatus => Selected(TaxInfoDetails.TaxInformationForNonCandianEORResource?.StateFilingStatus, TaxDetail?.StateFilingStatusID);
+
+        public SelectListItem SpecialWithHoldingTaxStatusState => Selected(TaxInfoDetails.TaxInformationForNonCandianEORResource?.SpecialWithholdingTaxStatusState, TaxDetail?.StateSpecialWithholdingTaxStatusID);
+
+        public bool IsMultipleJobs
+        {
+            get { return TaxDetail?.FedMultipleJobs ?? false; }
+            set { if (TaxDetail != null) TaxDetail.FedMultipleJobs = value; }
+        }
+
+        public string FederalNumberDependents
+        {
+            get { return TaxDetail?.FedNumberofDependents.ToString(); }
+            set { if (TaxDetail != null && int.TryParse(value, out int number)) TaxDetail.FedNumberofDependents = number; }
+        }
+
+        public string FederalNumberOtherDependents
+        {
+            get { return TaxDetail?.FedNumberofOtherDependents.ToString(); }
+            set { if (TaxDetail != null && int.TryParse(value, out int number)) TaxDetail.FedNumberofOtherDependents = number; }
+        }
+
+        public string FederalOtherIncome
+        {
+            get { return TaxDetail?.FedOtherIncome.ToString(); }
+            set { if (TaxDetail != null && double.TryParse(value, out double amount)) TaxDetail.FedOtherIncome = amount; }
+        }
+
+        public string Deductions
+        {
+            get { return TaxDetail?.FedDeductions.ToString(); }
+            set { if (TaxDetail != null && double.TryParse(value, out double amount)) TaxDetail.FedDeductions = amount; }
+        }
+
+        public string ExtraWithOlding
+        {
+            get { return TaxDetail?.FedExtraWithholding.ToString(); }
+            set { if (TaxDetail != null && double.TryParse(value, out double amount)) TaxDetail.FedExtraWithholding = amount; }
+        }
+
+        public string WithHoldingAllowance
+        {
+            get { return TaxDetail?.StateWithholdingAllowances?.ToString(); }
+            set { if (TaxDetail != null && double.TryParse(value, out double amount)) TaxDetail.StateWithholdingAllowances = amount; }
+        }
+
+        public string AdditionalWithhoutholdingAmount
+        {
+            get { return TaxDetail?.StateAdditionalWitholdingAmount?.ToString(); }
+            set { if (TaxDetail != null && double.TryParse(value, out double amount)) TaxDetail.StateAdditionalWitholdingAmount = amount; }
+        }
+
         #endregion
 
         #region Methods
+
+        private static SelectListItem Selected(System.Collections.Generic.IEnumerable<SelectListItem> list, int? id) =>
+            list?.FirstOrDefault(s => s.Value == id?.ToString());
 
         /// <summary>
         /// The callback gets true on success or when the page is read-only, and false after a
@@ -75,6 +149,8 @@ namespace CalbeNex.ViewModels
                 if (EnableEditMode)
                 {
                     BaseEnrollmentPageViewModel.IsBusy = true;
+                    // The W-4 edits travel inside TaxInfo; the response carries them beside it.
+                    TaxInfoDetails.TaxInfo.TaxInformationForNonCandianEORResource = TaxInfoDetails.TaxInformationForNonCandianEORResource ?? TaxInfoDetails.TaxInfo.TaxInformationForNonCandianEORResource;
                     SaveTaxInfoRequest request = new SaveTaxInfoRequest()
                     {
                         EnrollmentID = App.UserSession.CurrentUserInfo.EnrollmentID,
