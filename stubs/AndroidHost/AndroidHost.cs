@@ -31,6 +31,8 @@ namespace CalbeNex.Droid
                 App.IsUSerLoggedIn = false;
                 App.IsProductionLive = true;
                 App.IsEmailSupressedOrNot = true;
+                // Nor does it run the periodic tasks an earlier start left running.
+                Matcha.BackgroundService.BackgroundAggregatorService.StopBackgroundService();
 
                 DependencyService.RegisterSingleton<ILocalization>(new CultureImplementation());
                 DependencyService.RegisterSingleton<IFileHelper>(new FileHelper(host.Settings.FilesFolder, host.Print));
