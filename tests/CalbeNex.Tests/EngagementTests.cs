@@ -1,14 +1,13 @@
 // Engagement jobs (JOBS.md #21, 22, 44) from the app's start, through the host stand-in.
 using System.Linq;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class EngagementTests
     {
-        static string LastBody(string operation) => TestSession.Server.Received.Last(r => r.Operation == operation).Body;
-
         /// <summary>The left-menu entry asks first about the engagement awaiting review; Cancel opens the list.</summary>
         static Droid.AndroidHost OpenEngagements()
         {

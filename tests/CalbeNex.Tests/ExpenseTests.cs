@@ -4,15 +4,13 @@ using System;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class ExpenseTests
     {
-        static (string Operation, string Body) Sent(int from, string operation) =>
-            TestSession.Server.Received.Skip(from).Last(r => r.Operation == operation);
-
         [Fact]
         public void ViewExpenses_ListsTheDataAndOpensADetailWithItsLines()
         {

@@ -1,15 +1,13 @@
 // Invoice and payment jobs (JOBS.md #33-39), each from sign-in and its left-menu entry.
 using System.Linq;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class InvoicePaymentTests
     {
-        static string LastBody(string operation) =>
-            TestSession.Server.Received.LastOrDefault(r => r.Operation == operation).Body ?? "";
-
         [Fact]
         public void ViewInvoices_ListsThemAndSavesAnEditedSupplierInvoiceNumber()
         {

@@ -5,14 +5,13 @@ using System.Linq;
 using CalbeNex.Controls;
 using CalbeNex.Droid;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class MessagesSettingsTests
     {
-        static (string Operation, string Body)[] SentSince(int count) => TestSession.Server.Received.Skip(count).ToArray();
-
         [Fact]
         public void MessageCenter_ListsTheMessages_AndTheUnreadFilterAsksForUnread()
         {

@@ -2,15 +2,13 @@
 using System.Linq;
 using CalbeNex.Droid;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class ProfileDocumentTests
     {
-        static string LastBody(string operation) =>
-            TestSession.Server.Received.LastOrDefault(r => r.Operation == operation).Body ?? "";
-
         static string CurrentStep(AndroidHost host) =>
             ((CalbeNex.ViewModels.BaseEnrollmentPageViewModel)host.TopPage.BindingContext).EnrollmentStepInfoList.Single(s => s.IsCurrentStep).Caption;
 

@@ -1,14 +1,13 @@
 // Requisition jobs (JOBS.md #15, 16, 18) from the app's start, through the host stand-in.
 using System.Linq;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class RequisitionTests
     {
-        static (string Operation, string Body)[] SentSince(int count) => TestSession.Server.Received.Skip(count).ToArray();
-
         [Fact]
         public void OpenRequisitions_ListTheSuppliersRequisitions()
         {

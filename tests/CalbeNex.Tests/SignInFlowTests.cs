@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.Json;
 using CalbeNex.Droid;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
@@ -45,7 +46,6 @@ namespace CalbeNex.Tests
             return host;
         }
 
-        static (string Operation, string Body)[] SentSince(int mark) => TestSession.Server.Received.Skip(mark).ToArray();
 
         static bool OnDashboard(AndroidHost host) => host.Application.MainPage is CalbeNex.Views.MainPage;
 

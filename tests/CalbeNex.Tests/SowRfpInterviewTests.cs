@@ -1,14 +1,13 @@
 // SOW requisition, request-for-proposal and interview jobs (JOBS.md #14, 17, 19, 20) from the app's start, through the host stand-in.
 using System.Linq;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class SowRfpInterviewTests
     {
-        static string LastBody(string operation) => TestSession.Server.Received.Last(r => r.Operation == operation).Body;
-
         [Fact]
         public void SowRequisitions_ListFilterAndDetailWithItsSteps()
         {

@@ -65,6 +65,15 @@ namespace CalbeNex.Tests
             return host;
         }
 
+        /// <summary>What the server got after the first <paramref name="mark"/> requests (a count of Received taken before an action).</summary>
+        public static (string Operation, string Body)[] SentSince(int mark) => Server.Received.Skip(mark).ToArray();
+
+        /// <summary>The last <paramref name="operation"/> the server got after the first <paramref name="mark"/> requests.</summary>
+        public static (string Operation, string Body) Sent(int mark, string operation) => Server.Received.Skip(mark).Last(r => r.Operation == operation);
+
+        /// <summary>The body of the last <paramref name="operation"/> the server got.</summary>
+        public static string LastBody(string operation) => Server.Received.Last(r => r.Operation == operation).Body;
+
         /// <summary>
         /// Signs in, opens the flyout and taps the left-menu entry whose menu ID is
         /// <paramref name="menuId"/> (opening its section first), as a user does.

@@ -1,15 +1,13 @@
 // Timesheet jobs from the left menu, through the host stand-in (data: Filter/Get...Timesheet*.json).
 using System.Linq;
 using Xunit;
+using static CalbeNex.Tests.TestSession;
 
 namespace CalbeNex.Tests
 {
     [Collection("Forms")]
     public class TimesheetTests
     {
-        static (string Operation, string Body) Sent(int from, string operation) =>
-            TestSession.Server.Received.Skip(from).Last(r => r.Operation == operation);
-
         [Fact]
         public void ViewTimesheets_ListsTheDataAndOpensADetailWithItsEntries()
         {
