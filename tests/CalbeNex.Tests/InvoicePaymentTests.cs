@@ -16,10 +16,13 @@ namespace CalbeNex.Tests
             Assert.Contains("INV-7001", page);
             Assert.Contains("Contoso Retail", page);
             host.Run("tap Edit");
+            Assert.Contains("4,320.00 USD", host.Show());
+            Assert.Contains("Unpaid", host.Show());
             host.Run("type entry SUP-999");
             host.Run("tap Save");
             Assert.Contains("\"InvoiceID\":7001", LastBody("UpdateVendorInvoiceRequest"));
             Assert.Contains("\"VendorInvNum\":\"SUP-999\"", LastBody("UpdateVendorInvoiceRequest"));
+            Assert.Contains("Supplier Invoice: SUP-999", host.Show());
         }
 
         [Fact]
@@ -41,6 +44,15 @@ namespace CalbeNex.Tests
             var page = host.Show();
             Assert.Contains("55012", page);
             Assert.Contains("2,150.00 USD", page);
+            host.Run("tap ViewResPayHistPageRightArrowImageButton");
+            Assert.Contains("Label: Pay Statement", host.Show());
+            host.Run("back");
+            host.Run("tap searchButton");
+            host.Run("type ResourcePayHistoryFilterMinWageEntry 1800");
+            host.Run("type ResourcePayHistoryFilterMaxPayTotalEntry 2500");
+            host.Run("tap FilterCommonSearchButton");
+            Assert.Contains("\"MinWage\":\"1800\"", LastBody("FilterPayHistoriesRequest"));
+            Assert.Contains("\"MaxPayTotal\":\"2500\"", LastBody("FilterPayHistoriesRequest"));
         }
 
         [Fact]
@@ -66,6 +78,11 @@ namespace CalbeNex.Tests
             host.Run("tap Approve_Option_Button");
             host.Run("tap ApproveApplyDecisionButton");
             Assert.Contains("CI-3301", LastBody("ApproveOrDeclineInvoiceRequest"));
+            host.Run("tap ApprovalPopupFooterCloseButton");
+            host.Run("tap ApproveMoreButton");
+            host.Run("tap Approve_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            Assert.Matches("CI-3301.*CI-3302", LastBody("ApproveOrDeclineInvoiceRequest"));
         }
 
         [Fact]
