@@ -76,6 +76,15 @@ namespace CalbeNex.Tests
                 host.Run("tap " + tab);
                 Assert.Contains(shows, host.Show());
             }
+
+            // An attachment opens with its stored "Visible to Service Provider"; the save sends what the switch shows.
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Attachments");
+            Assert.Contains("Label: Visible to Service Provider\nSwitch: on", host.Run("tap EngagementAttachmentListPageAttchmentOpenCommand"));
+            host.Tap(s => s.Element is Xamarin.Forms.Switch && s.Element.Parent.Parent is Xamarin.Forms.Grid g
+                && g.Children.Any(c => c is Xamarin.Forms.Label l && l.Text == "Visible to Service Provider"));
+            host.Run("tap AttachmentDetailEditButton");
+            Assert.Contains("\"AttachmentID\":501,\"IsSowAttachment\":false,\"IsStatementOfWork\":true,\"VisibleByServiceProvider\":false", LastBody("UpdateAttachmentRequest"));
         }
 
         [Fact]

@@ -57,12 +57,15 @@ namespace CalbeNex.Tests
             var host = AndroidHost.Start(new HostSettings { StoreFile = null });
             host.Run("tap United States");
             Assert.Contains("== SsoLoginPage", host.Run("tap Single Sign On"));
+            Assert.Contains("Invalid Email/Upn.", host.Run("tap SSOLoginPageLoginButton"));
+            host.Run("OK");
             host.Run("type SSOLoginPageUserNameEntry " + User);
             host.Run("tap SSOLoginPageLoginButton");
 
             var sent = SentSince(mark);
-            Assert.Contains(sent, r => r.Operation == "SSOUserConfigurationRequest" && r.Body.Contains("\"Upn\":\"" + User + "\""));
-            Assert.Contains(sent, r => r.Operation == "SSOLoginRequest" && r.Body.Contains("\"Upn\":\"" + User + "\"") && r.Body.Contains("\"Provider\":\"northwind-saml\""));
+            Assert.Contains(sent, r => r.Operation == "SSOUserConfigurationRequest" && r.Body.Contains("\"Upn\":\"" + User + "\"") && r.Body.Contains("\"BuildVersionNo\":\"1.0.0\""));
+            Assert.Contains(sent, r => r.Operation == "SSOLoginRequest" && r.Body.Contains("\"Upn\":\"" + User + "\"") && r.Body.Contains("\"Provider\":\"northwind-saml\"")
+                && r.Body.Contains("\"BuildVersionNo\":\"1.0.0\""));
             Assert.True(OnDashboard(host), host.Transcript);
         }
 
@@ -144,6 +147,7 @@ namespace CalbeNex.Tests
             var page = host.Show();
             Assert.Contains("== MFAChallangePage", page);
             Assert.Contains("A verification code was sent to +1 ***-***-0142", page);
+            Assert.DoesNotContain("A new version is available", page);
 
             host.Run("type MFAChallangeCodeEntry 12345");
             Assert.Contains("Alert", host.Run("tap Verify"));
@@ -354,6 +358,7 @@ namespace CalbeNex.Tests
                 var login = host.Run("tap Logout");
                 Assert.Contains("== LoginPage", login);
                 Assert.Equal(i == 4, login.Contains("RatingAppRateNowButton"));
+                Assert.DoesNotContain("A new version is available", login);
             }
             Assert.Contains(TestSession.Server.Received, r => r.Operation == "LogoutRequest");
 

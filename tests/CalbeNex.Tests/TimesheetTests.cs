@@ -129,7 +129,9 @@ namespace CalbeNex.Tests
             host.Run("tap ViewTimesheetListAddTimeFrame");
             host.Run("tap North Division");
             host.Run("tap Data Migration");
+            int sent = TestSession.Server.Received.Count;
             Assert.Contains("dataLabel: PO-4411", host.Run("tap 12/12/2026"));
+            Assert.Contains("\"ResourceID\":6120,", Sent(sent, "GetSickTimeAccrualBalanceRequest").Body);
             host.Run("tap Entries");
             host.Run("tap Add Entry");
             host.Run("tap TimesheetEntryPageEntryDropDown");
@@ -139,7 +141,7 @@ namespace CalbeNex.Tests
             host.Run("tap TimesheetEntryPageEntryTrackEntryDropDown");
             host.Run("tap Migration build");
             host.Run("type TimesheetEntryPageEntryUnits 7.5");
-            int sent = TestSession.Server.Received.Count;
+            sent = TestSession.Server.Received.Count;
             host.Run("tap TimesheetDetailSaveButton");
             var save = Sent(sent, "SaveOrSubmitTimesheetRequest").Body;
             Assert.Contains("\"ActionTypeID\":1,\"ProjectID\":301", save);

@@ -48,6 +48,7 @@ namespace CalbeNex.ViewModels
         {
 
         }
+        public bool IsNewAppVersionAvailableVisible => App.UserSession.IsNewAppVersionVisible;
         public ContentView ConfirmPopUpContentView
         {
             get

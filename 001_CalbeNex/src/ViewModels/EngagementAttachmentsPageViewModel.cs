@@ -787,6 +787,7 @@ namespace CalbeNex.ViewModels
                                     IsServicesProviderVisible =
                                         attachmentsResponse.IsVisibleBySuppilerVisible
                                         && App.UserSession.CurrentUserInfo.UserTypeID == 2;
+                                    IsEditServicesProviderToggle = SelectedAttachment.IsVisibleToServiceProvider;
                                     IsEditServicesProviderToggleEnabled =
                                         !SelectedAttachment.IsDisabled;
                                     IsDisplayonTopToggleEnabled = !SelectedAttachment.IsDisabled;
@@ -2326,7 +2327,7 @@ namespace CalbeNex.ViewModels
                 AttachmentID = SelectedAttachment.AttachmentID,
                 IsSowAttachment = attachmentsResponse.IsSowAttachment,
                 IsStatementOfWork = IsEditSowToggle,
-                VisibleByServiceProvider = App.UserSession.CurrentUserInfo.UserTypeID == 2,
+                VisibleByServiceProvider = IsEditServicesProviderToggle,
                 DisplayOnTop = IsDisplayonTopToggle,
             };
 

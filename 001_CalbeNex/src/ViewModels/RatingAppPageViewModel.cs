@@ -26,6 +26,7 @@ namespace CalbeNex.ViewModels
             get { return _isRatingVisible; }
             set { SetProperty(ref _isRatingVisible, value); }
         }
+        public bool IsNewAppVersionAvailableVisible => App.UserSession.IsNewAppVersionVisible;
         #endregion
         #region Constructors
         public RatingAppPageViewModel()

@@ -210,8 +210,6 @@ namespace CalbeNex.ViewModels
             try
             {
                 var errorMessage = string.Empty;
-                // The second empty check repeats what ValidateSSOUsername already tests; on
-                // failure the error message is never shown.
                 if (ValidateSSOUsername(out errorMessage) && !string.IsNullOrEmpty(SsoUserName))
                 {
                     IsBusy = true;
@@ -242,7 +240,7 @@ namespace CalbeNex.ViewModels
                     var ssoUserConfigurationRequest = new SSOUserConfigurationRequest
                     {
                         Upn = SsoUserName,
-                        BuildVersionNo = this.Version
+                        BuildVersionNo = Xamarin.Essentials.AppInfo.Version.ToString()
                     };
 
                     await ServiceCaller.CallHostService<SSOUserConfigurationRequest, SSOUserConfigurationResponse>(
@@ -300,6 +298,8 @@ namespace CalbeNex.ViewModels
                             await App.Current.SavePropertiesAsync();
                         });
                 }
+                else
+                    DialogService.InfoDailog(errorMessage, "Alert");
             }
             catch (Exception)
             { 
@@ -393,7 +393,7 @@ namespace CalbeNex.ViewModels
                 ssoLoginRequest.Provider = keys[3];
                 ssoLoginRequest.DeviceID = (string)Application.Current.Properties["SSODeviceFootprint"];
                 ssoLoginRequest.DeviceToken = App.DeviceToken;
-                ssoLoginRequest.BuildVersionNo = this.Version;
+                ssoLoginRequest.BuildVersionNo = Xamarin.Essentials.AppInfo.Version.ToString();
 
                 await ServiceCaller.CallHostService<SSOLoginRequest, LoginResponse>(ssoLoginRequest,
                      "SSOLoginRequest",

@@ -1335,7 +1335,7 @@ namespace CalbeNex.ViewModels
             {
                 LoggedonUser = UserSession.LoggedonUser,
                 ClientID = TimesheetDetailData.ClientID > 0 ? TimesheetDetailData.ClientID : UserSession.CurrentUserInfo.ClientID,
-                ResourceID = UserSession.CurrentUserInfo.UserTypeID == 2 ? TimesheetDetailData.ResourceID : UserSession.CurrentUserInfo.UserTypeID,
+                ResourceID = UserSession.CurrentUserInfo.UserTypeID == 2 ? TimesheetDetailData.ResourceID : UserSession.CurrentUserInfo.ResourceID,
                 TimesheetID = selectedTimesheet != null ? selectedTimesheet.TimesheetID : 0,
                 TimesheetEndDate = TimesheetDetailData.EndDt,
                 ProjectID = TimesheetDetailData.ProjectID
