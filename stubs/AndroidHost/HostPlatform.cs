@@ -101,11 +101,12 @@ namespace CalbeNex.Droid
     }
 
     /// <summary>
-    /// The store behind Application.Properties: kept in memory for one host, and in a file when the
-    /// settings name one, so a next start sees what was saved.
+    /// The store behind Application.Properties and the device's secure storage (entries "SecureStorage.KEY"): kept in memory
+    /// for one host, and in a file when the settings name one, so a next start sees what was saved.
     /// </summary>
     class HostPropertiesStore : IDeserializer
     {
+        const string Secure = "SecureStorage";
         readonly string _file;
         IDictionary<string, object> _saved;
 
@@ -113,10 +114,15 @@ namespace CalbeNex.Droid
         {
             _file = file;
             _saved = new Dictionary<string, object>();
+            Xamarin.Essentials.SecureStorage.Values = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
+            Xamarin.Essentials.SecureStorage.Saved = Write;
             if (!string.IsNullOrEmpty(file) && File.Exists(file))
                 foreach (var pair in JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(file)))
-                    _saved[pair.Key] = pair.Value[0] == "null" ? null
-                        : Convert.ChangeType(pair.Value[1], Type.GetType(pair.Value[0]), CultureInfo.InvariantCulture);
+                    if (pair.Value[0] == Secure)
+                        Xamarin.Essentials.SecureStorage.Values[pair.Key.Substring(Secure.Length + 1)] = pair.Value[1];
+                    else
+                        _saved[pair.Key] = pair.Value[0] == "null" ? null
+                            : Convert.ChangeType(pair.Value[1], Type.GetType(pair.Value[0]), CultureInfo.InvariantCulture);
         }
 
         public Task<IDictionary<string, object>> DeserializePropertiesAsync() =>
@@ -125,11 +131,18 @@ namespace CalbeNex.Droid
         public Task SerializePropertiesAsync(IDictionary<string, object> properties)
         {
             _saved = new Dictionary<string, object>(properties);
+            Write();
+            return Task.CompletedTask;
+        }
+
+        void Write()
+        {
             if (!string.IsNullOrEmpty(_file))
                 File.WriteAllText(_file, JsonSerializer.Serialize(_saved.ToDictionary(p => p.Key, p => p.Value == null
                     ? new[] { "null", "" }
-                    : new[] { p.Value.GetType().FullName, Convert.ToString(p.Value, CultureInfo.InvariantCulture) })));
-            return Task.CompletedTask;
+                    : new[] { p.Value.GetType().FullName, Convert.ToString(p.Value, CultureInfo.InvariantCulture) })
+                    .Concat(Xamarin.Essentials.SecureStorage.Values.ToDictionary(p => Secure + "." + p.Key, p => new[] { Secure, p.Value }))
+                    .ToDictionary(p => p.Key, p => p.Value)));
         }
     }
 }

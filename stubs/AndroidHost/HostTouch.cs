@@ -10,7 +10,7 @@ namespace CalbeNex.Droid
 {
     public partial class AndroidHost
     {
-        public const string Usage = "commands: tap NAME-or-TEXT | type NAME-or-PLACEHOLDER TEXT (end TEXT with \\n to press Return) | pick NAME INDEX | menu | back | show | browse URL";
+        public const string Usage = "commands: tap NAME-or-TEXT[#N] | type NAME-or-PLACEHOLDER[#N] TEXT (end TEXT with \\n to press Return) | pick NAME[#N] INDEX | menu | back | show | browse URL";
 
         void Execute(string line)
         {
@@ -38,20 +38,33 @@ namespace CalbeNex.Droid
             }
         }
 
-        /// <summary>The shown control named so (x:Name or AutomationId) or with that placeholder, else the one showing that text, else a list item containing it.</summary>
+        /// <summary>The shown control named so (x:Name or AutomationId) or with that placeholder, else the one showing that text, else a list item containing it,
+        /// else one with neither name nor text by its kind; QUERY#N (where QUERY alone names none so) is the N-th shown of them.</summary>
         static Shown Find(PageText text, string query, bool byName = false)
         {
             var items = text.Items.Where(i => i.Kind != "==").ToList();
             int popup = text.Items.FindLastIndex(i => i.Kind == "==" && i.Element is Xamarin.CommunityToolkit.UI.Views.BasePopup);
             if (popup >= 0)
                 items = text.Items.Skip(popup + 1).ToList();
+            var nth = System.Text.RegularExpressions.Regex.Match(query, "^(.+)#([0-9]+)$");
+            return Matches(items, query, byName).FirstOrDefault()
+                ?? (nth.Success ? Matches(items, nth.Groups[1].Value, byName).Skip(int.Parse(nth.Groups[2].Value) - 1).FirstOrDefault() : null);
+        }
+
+        static System.Collections.Generic.IEnumerable<Shown> Matches(System.Collections.Generic.List<Shown> items, string query, bool byName)
+        {
+            var none = Enumerable.Empty<Shown>();
             // By name (type, pick): a caption label sharing its input's AutomationId gives way to the input.
-            return (byName ? items.FirstOrDefault(i => Is(query, i.Name) && !(i.Element is Label)) : null)
-                ?? items.FirstOrDefault(i => Is(query, i.Name))
-                ?? items.FirstOrDefault(i => Is(query, (i.Element as Entry)?.Placeholder ?? (i.Element as Editor)?.Placeholder ?? (i.Element as SearchBar)?.Placeholder))
-                ?? (byName ? null : items.FirstOrDefault(i => i.Kind != "Item" && Is(query, i.Text))
-                    ?? items.FirstOrDefault(i => i.Kind == "Item" && Is(query, i.Text))
-                    ?? items.FirstOrDefault(i => i.Kind == "Item" && i.Text?.IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0));
+            return new[]
+            {
+                byName ? items.Where(i => Is(query, i.Name) && !(i.Element is Label)) : none,
+                items.Where(i => Is(query, i.Name)),
+                items.Where(i => Is(query, (i.Element as Entry)?.Placeholder ?? (i.Element as Editor)?.Placeholder ?? (i.Element as SearchBar)?.Placeholder)),
+                byName ? none : items.Where(i => i.Kind != "Item" && Is(query, i.Text)),
+                byName ? none : items.Where(i => i.Kind == "Item" && Is(query, i.Text)),
+                byName ? none : items.Where(i => i.Kind == "Item" && i.Text?.IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0),
+                items.Where(i => !i.Hidden && i.Name == null && i.Text == null && Is(query, i.Kind)),
+            }.FirstOrDefault(m => m.Any()) ?? none;
         }
 
         Shown FindOrSay(string query, bool byName = false)

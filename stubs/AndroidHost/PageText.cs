@@ -139,11 +139,14 @@ namespace CalbeNex.Droid
                 case ListView list: WalkList(list, depth); return;
                 case ItemsView items: WalkItems(items, depth); return;
             }
-            // An unnamed tap target (a composite control's frame...) is left out of the text; a test's Tap(which) still finds it.
-            if (element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
-                Add("Tappable", view, null, depth).Hidden = NameOf(view) == null;
+            // An unnamed tap target (a composite control's frame...) is left out of the text where a text inside it reaches it;
+            // with none (a row of star images, an empty date box) it shows by its kind.
+            var target = element is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any() ? Add("Tappable", view, null, depth) : null;
+            int start = Items.Count;
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
                 Walk(child, depth);
+            if (target != null)
+                target.Hidden = target.Name == null && Items.Skip(start).Any(i => i.Text != null);
         }
 
         static string Input(string text, string placeholder) =>

@@ -65,6 +65,7 @@ namespace CalbeNex.Tests
                 ("Engagement Owners", "Role: Financial Approver | Engagement Owner: Ben Ortiz"),
                 ("Service Provider Contacts", "sam.lee@contoso.example"),
                 ("Track Codes", "Track Code: CC-4410 | Track Code Name: Data Warehouse"),
+                ("Custom Fields", "Data Classification"),
                 ("Attachments", "File Name: Statement of Work.pdf"),
                 ("Notes", "Note: Budget increase approved"),
                 ("History", "Field Name: Approved Budget | New Value: $120,000.00"),
@@ -76,6 +77,23 @@ namespace CalbeNex.Tests
                 host.Run("tap " + tab);
                 Assert.Contains(shows, host.Show());
             }
+
+            var scan = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "signed-scope.pdf");
+            System.IO.File.WriteAllText(scan, "scope");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Attachments");
+            host.Run("tap Add Attachment");
+            host.Run("type AddAttachmentDescriptionEntry Signed scope");
+            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", scan);
+            try
+            {
+                host.Run("tap Attach File");
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+            }
+            Assert.Contains("Attachment uploaded", host.Run("tap Save"));
         }
 
         [Fact]
@@ -196,17 +214,6 @@ namespace CalbeNex.Tests
             Assert.Contains("\"EngagementChangeRequestID\":61", decline);
         }
 
-        /// <summary>Touches the star row giving <paramref name="stars"/> on the review detail page (the rows have no name or text).</summary>
-        static void TapStars(Droid.AndroidHost host, string stars)
-        {
-            System.Collections.Generic.IEnumerable<Xamarin.Forms.Element> All(Xamarin.Forms.Element e) =>
-                new[] { e }.Concat(((Xamarin.Forms.IElementController)e).LogicalChildren.SelectMany(All));
-            var row = All(host.TopPage).OfType<Xamarin.Forms.View>()
-                .First(v => v.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().Any(g => (string)g.CommandParameter == stars));
-            row.GestureRecognizers.OfType<Xamarin.Forms.TapGestureRecognizer>().First().SendTapped(row);
-            host.Run("show");
-        }
-
         [Fact]
         public void ReviewEngagement_RateTheThreeQuestionsAndSend()
         {
@@ -221,7 +228,8 @@ namespace CalbeNex.Tests
             {
                 host.Run("tap " + question);
                 Assert.Contains("== EngagementReviewDetailPage", host.Show());
-                TapStars(host, stars);
+                // The star rows have no name or text: the N-th row of images gives N stars.
+                host.Run("tap Tappable#" + stars);
             }
             Assert.Contains("== EngagementReviewPage", host.Show());
             host.Run("tap Send");

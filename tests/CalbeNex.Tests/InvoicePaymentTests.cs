@@ -99,10 +99,12 @@ namespace CalbeNex.Tests
             var page = host.Show();
             Assert.Contains("Engagement: Network Upgrade (7301)", page);
             Assert.Contains("MSP Invoice ID: 4402 - Final invoice", page);
-            host.Run("tap Select Decision");
+            host.Run("tap Select Decision#2");
             host.Run("tap Approve_Option_Button");
             host.Run("tap ApproveApplyDecisionButton");
-            Assert.Contains("4401", LastBody("ApproveOrDeclineOrNMIServiceInvoiceRequest"));
+            var approve = LastBody("ApproveOrDeclineOrNMIServiceInvoiceRequest");
+            Assert.Contains("\"ServiceInvoiceID\":4402", approve);
+            Assert.DoesNotContain("\"ServiceInvoiceID\":4401", approve);
         }
 
         [Fact]
@@ -152,7 +154,15 @@ namespace CalbeNex.Tests
             Assert.Contains("Core switch install", host.Show());
             host.Run("tap ServiceInvoiceLineItemDetailAssignTrackCodeButton");
             Assert.Contains("TC-100 Network Core", host.Show());
-            host.Run("back");
+            host.Run("tap ServiceInvoiceTrackCodesTrackCodeNameDropdown");
+            host.Run("tap TC-200 Access Layer");
+            Assert.Contains("Track code assigned", host.Run("tap Submit"));
+            host.Run("OK");
+            Assert.Contains("\"TrackCodeID\":9102", LastBody("UpdateServiceInvoiceLineItemTrackCodeRequest"));
+            host.Run("tap Details");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Fixed");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
             host.Run("tap ServiceInvoiceLineItemDetailVetoButton");
             host.Run("tap ServiceInvoiceVetoCancelReasonNameDropdown");
             host.Run("tap Duplicate charge");

@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using CalbeNex.Controls;
 using CalbeNex.Droid;
 using Xunit;
 using static CalbeNex.Tests.TestSession;
@@ -160,15 +159,16 @@ namespace CalbeNex.Tests
             host.Run("tap Carol Diaz");
             int sent = TestSession.Server.Received.Count;
 
-            // The end date is picked first: a new picker opens on today, and `type customDatePicker` types into the first one.
-            Func<string, Func<Shown, bool>> dateBox = caption => s => s.Kind == "Tappable" && s.Element.Parent is TelnotraDatePickerWithCaption box && box.Caption == caption;
-            host.Tap(dateBox("End Date"));
-            host.Run("type customDatePicker 12/31/2026");
-            host.Tap(dateBox("Start Date"));
+            // An empty date box has no name or text; a tap opens a new picker (on today) under the boxes, typed into in turn.
+            DateTime start = DateTime.Today.AddDays(7), end = DateTime.Today.AddDays(21);
+            host.Run("tap Tappable");
+            host.Run("type customDatePicker " + start.ToString("MM/dd/yyyy"));
+            host.Run("tap Tappable");
+            host.Run("type customDatePicker#2 " + end.ToString("MM/dd/yyyy"));
             host.Run("tap secondaryButton");
 
             Assert.Contains(SentSince(sent), r => r.Operation == "InsertOrUpdateProxyManagerRequest"
-                && r.Body.Contains("\"StartDate\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "T00:00:00\"") && r.Body.Contains("\"EndDate\":\"2026-12-31T00:00:00\""));
+                && r.Body.Contains("\"StartDate\":\"" + start.ToString("yyyy-MM-dd") + "T00:00:00\"") && r.Body.Contains("\"EndDate\":\"" + end.ToString("yyyy-MM-dd") + "T00:00:00\""));
         }
 
         [Fact]

@@ -22,6 +22,9 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ProjectID\":301", Sent(sent, "GetProjectHeaderInfoRequest").Body);
             Assert.Contains("_valueLabel: PO-4411", detail);
             Assert.Contains("dataLabel: Alice Walker", detail);
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Track Codes");
+            Assert.Contains("- Migration testing", host.Show());
         }
 
         [Fact]

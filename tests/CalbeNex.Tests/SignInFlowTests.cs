@@ -84,9 +84,10 @@ namespace CalbeNex.Tests
             host.Run("type PinLoginPageUserPinEntry 4821");
 
             var sent = SentSince(mark);
-            Assert.Contains(sent, r => r.Operation == "RegistrationCodeRequest");
+            // The next start sends the device footprint the PIN was registered with, kept in the device's secure storage.
+            var footprint = System.Text.RegularExpressions.Regex.Match(sent.First(r => r.Operation == "RegistrationCodeRequest").Body, "\"DeviceFootPrint\":\"[^\"]+\"").Value;
             Assert.Contains(sent, r => r.Operation == "DeviceRegisteredRequest");
-            Assert.Contains(sent, r => r.Operation == "LoginPinRequest" && r.Body.Contains("\"Pin\":\"4821\""));
+            Assert.Contains(sent, r => r.Operation == "LoginPinRequest" && r.Body.Contains("\"Pin\":\"4821\"") && footprint != "" && r.Body.Contains(footprint));
             Assert.True(OnDashboard(host), host.Transcript);
             File.Delete(store);
         }
