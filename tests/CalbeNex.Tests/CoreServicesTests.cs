@@ -56,7 +56,7 @@ namespace CalbeNex.Tests
             var (request, method) = Assert.Single(caller.Calls);
             Assert.Equal("LogErrorRequest", method);
             Assert.Contains("broken list", ((LogErrorRequest)request).ErrorMessage);
-            Assert.Equal("Technical Problem", Assert.Single(alerts).Message);
+            Assert.Equal("A technical problem occurred. Please try again later.", Assert.Single(alerts).Message);
         }
 
         class RecordingServiceCaller : IServiceCaller

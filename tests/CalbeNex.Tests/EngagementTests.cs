@@ -153,7 +153,7 @@ namespace CalbeNex.Tests
             host.Run("OK");
             Assert.Contains("== CloseEngagementPage", host.Show());
 
-            Assert.Contains("Please select reason for engagement closure", host.Run("tap Submit"));
+            Assert.Contains("Please select a reason for closing the engagement.", host.Run("tap Submit"));
             host.Run("OK");
             host.Run("tap Engagement_CloseEngagement_CancelReasonName_Entry");
             host.Run("tap Work completed");

@@ -53,7 +53,7 @@ namespace CalbeNex.Tests
             host.Run("tap ApprovalPopupFooterDeclineButton");
             sent = TestSession.Server.Received.Count;
             host.Run("tap footerButtonDecline");
-            Assert.Contains("ValidationErrorLabel: Required Fields Validation", host.Show());
+            Assert.Contains("ValidationErrorLabel: Please fill in all required fields.", host.Show());
             Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "ApproveDeclineExpenseRequest");
 
             host.Run("type editor Receipts missing");

@@ -129,7 +129,7 @@ namespace CalbeNex.Tests
             host.Run("tap Invoices");
             page = host.Show();
             Assert.Contains("Service Invoice ID:  | 4401 | Total Amount:  | 14,000.00 USD", page);
-            Assert.Contains("Status:  | Approved | Adjustments: 0 | Line Item Vetos: 1", page);
+            Assert.Contains("Status:  | Approved | Adjustments: 0 | Line Item Vetoes: 1", page);
             Assert.Contains("\"EngagementID\":8801", LastBody("ServiceInvoiceActivitListRequest"));
         }
 
@@ -156,7 +156,7 @@ namespace CalbeNex.Tests
             host.Run("tap ServiceInvoiceLineItemDetailVetoButton");
             host.Run("tap ServiceInvoiceVetoCancelReasonNameDropdown");
             host.Run("tap Duplicate charge");
-            Assert.Contains("Successfully updated", host.Run("tap Submit"));
+            Assert.Contains("Your changes have been saved.", host.Run("tap Submit"));
             var veto = LastBody("SubmitVetoLineItemRequest");
             Assert.Contains("\"ReasonForVetoValue\":32", veto);
             Assert.Contains("\"ServieInvoiceDetailID\":5501", veto);
@@ -168,10 +168,10 @@ namespace CalbeNex.Tests
             var host = TestSession.OpenMenu("provisioningequipmentacknowledgement", "resource");
             host.Run("tap btnSelectDecision");
             host.Run("tap Yes_Option_Button");
-            Assert.Contains("Provising Action First Text Yes", host.Show());
+            Assert.Contains("Equipment Returned Yes", host.Show());
             host.Run("tap ProvisionAcknowledgmentListAcknowledgementButton");
             Assert.Contains("Laptop(LT-5540)", host.Show());
-            Assert.Contains("Successfully updated", host.Run("tap secondaryButton"));
+            Assert.Contains("Your changes have been saved.", host.Run("tap secondaryButton"));
             Assert.Contains("\"AcknowledgeIDs\":{\"71\":71},\"NotReturnedIDs\":{}", LastBody("AcknowledgeDecisionRequest"));
         }
 
@@ -184,7 +184,7 @@ namespace CalbeNex.Tests
             host.Run("tap ApproveApplyDecisionButton");
             int sent = TestSession.Server.Received.Count;
             host.Run("tap footerButtonDecline");
-            Assert.Contains("Required Fields Validation", host.Show());
+            Assert.Contains("Please fill in all required fields.", host.Show());
             Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "ApproveOrDeclineInvoiceRequest");
             host.Run("type editor Amounts do not match the PO");
             host.Run("tap footerButtonDecline");

@@ -53,7 +53,7 @@ namespace CalbeNex.Tests
             int sent = TestSession.Server.Received.Count;
 
             host.Run("tap secondaryButton");
-            Assert.Contains("Required Fields Validation", host.Show());
+            Assert.Contains("Please fill in all required fields.", host.Show());
             Assert.DoesNotContain(SentSince(sent), r => r.Operation == "SaveInAppMessageRequest");
 
             host.Run("tap NewMessageMessageTypeEntry");
@@ -205,7 +205,7 @@ namespace CalbeNex.Tests
             Assert.Contains("Expenses", page);
             int sent = TestSession.Server.Received.Count;
 
-            Assert.Contains("Start Date Required", host.Run("tap secondaryButton"), System.StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("Please select a start date.", host.Run("tap secondaryButton"), System.StringComparison.OrdinalIgnoreCase);
             host.Run("OK");
             Assert.DoesNotContain(SentSince(sent), r => r.Operation == "InsertOrUpdateProxyManagerRequest");
         }

@@ -34,7 +34,7 @@ namespace CalbeNex.Tests
                 ("SaveContactInfoRequest", "Personal Information", "PerosnalInfoSSNLabel: Social Security Number"),
                 ("SavePersonalInfoRequest", "Employment Verification", "A citizen of the United States"),
                 ("SaveEmployeeVerificationInfoRequest", "Emergency Contact", "EmergencyInfoFirstNameEntry: \"Mark\""),
-                ("SaveEmergencyInfoRequest", "Tax Information", "TAX Information"),
+                ("SaveEmergencyInfoRequest", "Tax Information", "Enrollment_TaxInforPage_Caption_Lable: Tax Information"),
                 ("SaveTaxInfoRequest", "Payment Information", "PaymentInfoDirectDepositLabel: First Bank | Checking | ****6789"),
                 ("SavePaymentInfoRequest", "Background Information", "Backgroundinfo Acknowledgmenttext"),
                 ("ValidateBackgroundInfoSectionRequest", "Sign Documents", "PendingDocumentCaptionLabel: Pending Documents"),

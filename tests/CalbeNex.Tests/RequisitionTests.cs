@@ -81,7 +81,7 @@ namespace CalbeNex.Tests
             int sent = TestSession.Server.Received.Count;
 
             host.Run("tap Withdraw Candidate");
-            Assert.Contains("Please enter necessary comment", host.Run("tap ReasonPopupFooterSubmitButton"));
+            Assert.Contains("Please enter a comment.", host.Run("tap ReasonPopupFooterSubmitButton"));
             host.Run("OK");
             Assert.DoesNotContain(SentSince(sent), r => r.Operation == "WithdrawCandidateFromRequisitionRequest");
 
@@ -147,7 +147,7 @@ namespace CalbeNex.Tests
             host.Run("tap Apply Decision");
 
             host.Run("tap footerButtonDecline");
-            Assert.Contains("Required Fields Validation", host.Show());
+            Assert.Contains("Please fill in all required fields.", host.Show());
             Assert.DoesNotContain(SentSince(sent), r => r.Operation == "ApproveOrDeclineRequisitionRequest");
 
             host.Run("tap Select Reason");
@@ -172,7 +172,7 @@ namespace CalbeNex.Tests
             host.Run("type editor What is the go-live date?");
             int sent = TestSession.Server.Received.Count;
 
-            Assert.Contains("Successfully sent request for more information", host.Run("tap Send"));
+            Assert.Contains("Your request for more information has been sent.", host.Run("tap Send"));
             var nmi = Assert.Single(SentSince(sent), r => r.Operation == "NeedMoreInformationRequest");
             Assert.Contains("\"NeedMoreInfoText\":\"What is the go-live date?\",\"ProjectID\":311", nmi.Body);
             Assert.Contains("\"ApprovalStepID\":801,\"RecipientNMIEmail\":\"Maria Lopez\"", nmi.Body);
@@ -241,7 +241,7 @@ namespace CalbeNex.Tests
             var host = TestSession.OpenMenu("submissionsapproval");
             host.Run("tap Comp Cand");
             TickForComparison(host, "Priya Nair");
-            Assert.Contains("Validation Candidates For Comparision", host.Run("tap SubmittalsListPageCompareCandidateButton"));
+            Assert.Contains("Select at least 2 candidates to compare.", host.Run("tap SubmittalsListPageCompareCandidateButton"));
             host.Run("OK");
 
             TickForComparison(host, "John Carter");
@@ -254,7 +254,7 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ReqID\":2301,\"ReqSubIDs\":[7001,7002]", compare.Body);
 
             page = host.Run("tap CompareCandidateViewScoreLabel");
-            Assert.Contains("Competency: Cisco Routing | Required: Yes | Req Minimum Experience: 3", page);
+            Assert.Contains("Competency: Cisco Routing | Required: Yes | Minimum Years of Experience: 3", page);
             Assert.Contains("Competency: Firewall Management", page);
             Assert.Contains(SentSince(sent), r => r.Operation == "GetCandidateCompetenciesForCandidateScoreRequest" && r.Body.Contains("\"ReqID\":2301,\"ReqCandID\":9001"));
         }

@@ -108,7 +108,7 @@ namespace CalbeNex.Tests
             host.Run("OK");
             host.Run("type ForgotPasswordPageUserNameEntry ");
             mark = TestSession.Server.Received.Count;
-            Assert.Contains("Please Provide Username", host.Run("tap Submit"), StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("Please enter your user name.", host.Run("tap Submit"), StringComparison.OrdinalIgnoreCase);
             Assert.DoesNotContain(SentSince(mark), r => r.Operation == "ResetPasswordRequest");
         }
 
@@ -180,7 +180,7 @@ namespace CalbeNex.Tests
             Assert.Contains("== MFASetupMessagePage", host.Show());
             host.Run("tap Continue");
             host.Run("tap MFAAddtionalSetupSelectTypeEntry");
-            host.Run("tap ZCW PHONE SMS");
+            host.Run("tap Text message (SMS)");
             var countries = host.Run("tap MFAAddtionalSetupCountryEntry");
             Assert.Contains("United Kingdom (+44)", countries);
             Assert.Contains("Germany (+49)", countries);
@@ -207,7 +207,7 @@ namespace CalbeNex.Tests
             var host = LogIn("mfasetup");
             host.Run("tap Continue");
             host.Run("tap MFAAddtionalSetupSelectTypeEntry");
-            host.Run("tap ZCW AUTH APP");
+            host.Run("tap Authentication app");
             Assert.Contains("lblAuthCode: JBSWY3DPEHPK3PXP", host.Run("tap Next"));
             host.Run("tap MFAAuthSetupNextButton");
             int mark = TestSession.Server.Received.Count;
@@ -227,7 +227,7 @@ namespace CalbeNex.Tests
             {
                 var host = TestSession.OpenMenu("security", "mfaenrolled");
                 host.Run("tap moreTabsImageButton");
-                host.Run("tap MFA Reset");
+                host.Run("tap Reset Authentication");
                 Assert.Contains("Entry SecurityMFAResetPasswrodEntry", host.Show());
                 host.Run("type SecurityMFAResetPasswrodEntry " + TestSession.Password);
                 int mark = TestSession.Server.Received.Count;
@@ -357,7 +357,7 @@ namespace CalbeNex.Tests
             }
             Assert.Contains(TestSession.Server.Received, r => r.Operation == "LogoutRequest");
 
-            host.Run("tap Rate Now Label");
+            host.Run("tap Rate Now");
             Assert.DoesNotContain("RatingAppRateNowButton", host.Show());
             Assert.Equal("true", host.Application.Properties["NeverRemind"]);
         }

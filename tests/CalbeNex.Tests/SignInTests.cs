@@ -83,7 +83,7 @@ namespace CalbeNex.Tests
 
             var shown = host.Run("tap Log In");
 
-            Assert.Contains("Alert \"Alert\": Please Provide Password", shown);
+            Assert.Contains("Alert \"Alert\": Please enter your password.", shown);
             Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "loginrequest");
             Assert.Contains("== LoginPage", host.Show());
         }

@@ -30,7 +30,7 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionDetailRequest"));
 
             host.Run("tap moreTabsImageButton");
-            host.Run("tap Requisitions Steps");
+            host.Run("tap Requisition Steps");
             Assert.Contains("Step 4: ", host.Show());
             Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionStepsRequest"));
         }

@@ -73,7 +73,7 @@ namespace CalbeNex.Tests
             host.Run("tap Tom Becker");
             host.Run("tap moreTabsImageButton");
             host.Run("tap Adjustment History SOW Timesheet");
-            Assert.Contains("Adjustment ID: 9302 | Status: Pending Approval | Totalhours: -1", host.Show());
+            Assert.Contains("Adjustment ID: 9302 | Status: Pending Approval | Total Hours: -1", host.Show());
             Assert.Contains("Entry TimesheetEntryPageEntryUnits: \"8.0\"", host.Run("tap Edit"));
             host.Run("type TimesheetEntryPageEntryUnits 6");
             int sent = TestSession.Server.Received.Count;
@@ -119,7 +119,7 @@ namespace CalbeNex.Tests
             host.Run("tap ApproveApplyDecisionButton");
             int sent = TestSession.Server.Received.Count;
             var shown = host.Run("tap footerButtonDecline") + host.Show();
-            Assert.Contains("ValidationErrorLabel: Required Fields Validation", shown);
+            Assert.Contains("ValidationErrorLabel: Please fill in all required fields.", shown);
             Assert.DoesNotContain(TestSession.Server.Received.Skip(sent), r => r.Operation == "ApproveOrDeclineTimesheetRequest");
         }
         [Fact]
@@ -152,7 +152,7 @@ namespace CalbeNex.Tests
             // The saved draft (data: GetTimesheetDetailsRequest@TimesheetID=7201) offers Submit.
             host.Run("OK");
             sent = TestSession.Server.Received.Count;
-            Assert.Contains("Timesheet submitted", host.Run("tap Submit"));
+            Assert.Contains("The timesheet has been submitted.", host.Run("tap Submit"));
             var submit = Sent(sent, "SaveOrSubmitTimesheetRequest").Body;
             Assert.Contains("{\"TimesheetID\":7201,\"ActionTypeID\":2,\"ProjectID\":301", submit);
             Assert.Contains("\"PayCodeID\":1,", submit);
