@@ -17,6 +17,11 @@ namespace CalbeNex.Models
         public string ExpectedStartDate { get; set; }
         public string ExpectedEndDate { get; set; }
         public string EstimatedBudget { get; set; }
+        public int ReqID { get; set; }
+        public string ReqName { get; set; }
+        public string Division { get; set; }
+        public string DueDate { get; set; }
+        public string SubmittedDate { get; set; }
         public int? ReasonsID { get; set; }
         public string ReasonText { get; set; }
         private ApprovalActionType _selectedActionType;

@@ -119,6 +119,18 @@ namespace CalbeNex.Tests
             host.Run("type FilterManageSubmittalsListNameEntry Priya");
             host.Run("tap FilterCommonSearchButton");
             Assert.Contains(SentSince(sent), r => r.Operation == "FilterRequisitionSubmittalsRequest" && r.Body.Contains("\"RequisitionID\":2301") && r.Body.Contains("\"Name\":\"Priya\""));
+
+            Assert.Contains("Ten years of Java and Spring.", host.Run("tap Details"));
+            Assert.Contains("\"ReqCandID\":9001,\"ClientID\":310,\"ReqID\":2301", LastBody("GetCandidateDetailsRequest"));
+            host.Run("tap More");
+            host.Run("tap Decline");
+            host.Run("tap ReasonPopupReasonDropdownEntry");
+            host.Run("tap Skills do not match");
+            host.Run("type editor No Cisco certification");
+            sent = TestSession.Server.Received.Count;
+            Assert.Contains("== ManageSubmittalsListContentPage", host.Run("tap ReasonPopupFooterSubmitButton"));
+            Assert.Contains("\"ReqSubID\":7001,\"ReqCandID\":9001,\"DeclineReasonID\":32,\"DeclineReason\":\"No Cisco certification\"", Sent(sent, "DeclineCandidateRequest").Body);
+            Assert.Contains(SentSince(sent), r => r.Operation == "FilterRequisitionSubmittalsRequest");
         }
 
         [Fact]
@@ -135,6 +147,11 @@ namespace CalbeNex.Tests
             var approval = Assert.Single(SentSince(sent), r => r.Operation == "ApproveOrDeclineRequisitionRequest");
             Assert.Contains("\"ActionID\":3", approval.Body);
             Assert.Contains("\"RequisitionID\":2301", approval.Body);
+
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap ApprovalPopupFooterCloseButton");
+            Assert.Contains("\"Offset\":0", Sent(sent, "FilterRequisitionsRequest").Body);
+            Assert.Contains("== RequisitionDetailPage", host.Run("tap Details"));
         }
 
         [Fact]

@@ -30,6 +30,12 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionDetailRequest"));
 
             host.Run("tap moreTabsImageButton");
+            host.Run("tap Attachments");
+            page = host.Show();
+            Assert.Contains("File Name: migration_plan.pdf", page);
+            Assert.DoesNotContain("No Result", page);
+
+            host.Run("tap moreTabsImageButton");
             host.Run("tap Requisitions Steps");
             Assert.Contains("Step 4: ", host.Show());
             Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionStepsRequest"));
@@ -114,6 +120,9 @@ namespace CalbeNex.Tests
             page = host.Show();
             Assert.Contains("== RFPDetailPage", page);
             Assert.Contains("Network Refresh RFP", page);
+            Assert.Contains("Label dataLabel: 4410", page);
+            Assert.Contains("Label dataLabel: Campus Network Upgrade", page);
+            Assert.Contains("Label dataLabel: 12/02/2026", page);
             Assert.Contains("RFPDetailApproveButton", page);
         }
 

@@ -224,8 +224,8 @@ namespace CalbeNex.ViewModels
 
                               IsFromFilter = true;
                               // A null requisition type is sent as "0" so the reload still has a
-                              // type to filter by.
-                              DisplayManageSubmissionListPage(App.UserSession.SelectedRequisionType == null ? "0" : App.UserSession.SelectedRequisionType.Value, false, IsFromApproveSA);
+                              // type to filter by. Reloaded as a filter is, from the first row.
+                              DisplayManageSubmissionListPage(App.UserSession.SelectedRequisionType == null ? "0" : App.UserSession.SelectedRequisionType.Value, true, IsFromApproveSA);
                           }
                           // The popup host is emptied after the flags are cleared, so the next
                           // decision starts from a blank popup instead of the previous result.

@@ -364,6 +364,11 @@ namespace CalbeNex.ViewModels
                     }
                 });
             }
+            else
+            {
+                // Nothing to send: the busy mark is cleared here, as no callback will.
+                IsBusy = false;
+            }
         }
 
         /// <summary>
