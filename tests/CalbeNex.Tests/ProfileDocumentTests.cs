@@ -263,11 +263,14 @@ namespace CalbeNex.Tests
             host.Run("tap DocusignListSignButton");
             Assert.Contains("WebView: https://signing.example/envelopes/6a1f0c2e", host.Show());
             // The signer finishes: the signing service sends the web view to the return URL.
+            int mark = TestSession.Server.Received.Count;
             host.Run("browse https://app.example/docusign/return?event=signing_complete");
             var signed = LastBody("ProcessSOWDocuSignStatusRequest");
             Assert.Contains("\"DocuSignEvent\":\"SIGNCOMPLETE\"", signed);
             Assert.Contains("\"EnvelopID\":\"6a1f0c2e-3b4d-4e5f-8a9b-0c1d2e3f4a5b\"", signed);
             Assert.Contains("DocusignListPage", host.Show());
+            // The list is asked for again, so the signed document leaves it.
+            Assert.Contains(SentSince(mark), r => r.Operation == "DocumentDashletDataRequest");
         }
 
         [Fact]
@@ -297,15 +300,29 @@ namespace CalbeNex.Tests
         [Fact]
         public void RequiredDocuments_ListsTheSuppliersDocuments()
         {
-            var page = TestSession.OpenMenu("requireddocuments", "supplier").Show();
+            var host = TestSession.OpenMenu("requireddocuments", "supplier");
+            var page = host.Show();
+            Assert.Contains("headerLabel: Dashletcaption Required Documents", page);
             Assert.Contains("Document: Certificate of Insurance | Entity: Ortiz Staffing | Signed Date: 02/14/2026 | Status: Approved", page);
+            Assert.Contains("dataLabel: Certificate of Insurance", host.Run("tap View"));
+            host.Run("back");
+            // Sign asks for the supplier's document and opens its signing.
+            Assert.Contains("WebView: https://signing.example/envelopes/c41d5e7a", host.Run("tap ViewDocusignPageDocumentSignButton"));
+            Assert.Contains("\"DocId\":302,", LastBody("ResourceDocumentInfoRequest"));
+            host.Run("back");
+            // The left menu answers again.
+            host.Run("menu");
+            Assert.Contains("== DiversityCertificationListPage", host.Run("tap Diversity Certifications"));
         }
 
         [Fact]
         public void DiversityCertifications_ListsThem()
         {
-            var page = TestSession.OpenMenu("diversitycertifications", "supplier").Show();
+            var host = TestSession.OpenMenu("diversitycertifications", "supplier");
+            var page = host.Show();
+            Assert.Contains("headerLabel: Diversity Certifications", page);
             Assert.Contains("Document: Minority Business Certificate | Description: Uploaded for review | Selected: Pending", page);
+            Assert.Contains("dataLabel: Renew yearly", host.Run("tap DocumentsListPagePageRightArrowImageButton"));
         }
 
         [Fact]

@@ -4,6 +4,7 @@ namespace CalbeNex.ViewModels
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Windows.Input;
+    using CalbeNex.Common;
     using CalbeNex.Models;
     using CalbeNex.Utilities;
     using Xamarin.Forms;
@@ -26,6 +27,7 @@ namespace CalbeNex.ViewModels
             try
             {
                 this._documentsTabId = documentsTabId;
+                this.DetailPageHeader = CultureUtility.GetResxNameByValue(documentsTabId == 1 ? "DASHLETCAPTION_REQUIRED_DOCUMENTS" : "DIVERSITY_CERTIFICATIONS");
                 this.TempDocumentsList = new ObservableCollection<DocumentsData>();
                 this.LoadDocuments();
                 this.ItemTresholdReachedCommand = new Command((obj) =>
@@ -59,6 +61,107 @@ namespace CalbeNex.ViewModels
         /// Gets or sets the command to call the service while the item threshold is reached.
         /// </summary>
         public ICommand ItemTresholdReachedCommand { get; set; }
+
+        /// <summary>
+        /// Command to navigate the Detail page
+        /// </summary>
+        private ICommand _detailPageCommand { get; set; }
+        public ICommand DetailPageCommand
+        {
+            get
+            {
+                return this._detailPageCommand ?? (this._detailPageCommand = new Command<DocumentsData>(
+                    (DocumentsData selectedDocument) =>
+                    {
+                        try
+                        {
+                            if (IsBusy) return;
+
+                            IsBusy = true;
+                            AppNavigationService.NavigateTo(new DocumentsDetailsPageViewModel(selectedDocument, this._documentsTabId), false);
+                        }
+                        catch (Exception exception)
+                        {
+                            LoggerService.LogException(exception, true);
+                        }
+                        finally
+                        {
+                            IsBusy = false;
+                        }
+                    }));
+            }
+
+            set
+            {
+                this._detailPageCommand = value;
+            }
+        }
+
+        /// <summary>
+        /// Command to sign the document: asks for its signing info and opens the signing page.
+        /// </summary>
+        private ICommand _signCommand { get; set; }
+        public ICommand SignCommand
+        {
+            get
+            {
+                return this._signCommand ?? (this._signCommand = new Command<DocumentsData>(
+                    (DocumentsData selectedDocument) =>
+                    {
+                        try
+                        {
+                            IsBusy = true;
+                            ServiceCaller.CallHostService(
+                                new ResourceDocumentInfoRequest()
+                                {
+                                    LoggedonUser = App.UserSession.LoggedonUser,
+                                    ClientDocId = selectedDocument.ClientDocID,
+                                    DocId = selectedDocument.DocID,
+                                    TemplateID = selectedDocument.TemplateID,
+                                    EnvelopId = selectedDocument.EnvelopeID,
+                                    VendorId = App.UserSession.CurrentUserInfo.VendorID,
+                                    MasterSupplierId = App.UserSession.CurrentUserInfo.MasterSupplierId
+                                },
+                                "ResourceDocumentInfoRequest",
+                                (ResourceDocumentInfoResponse response) =>
+                                {
+                                    try
+                                    {
+                                        if (response.ResultSuccess)
+                                        {
+                                            var docusignPageViewModel = new DocusignPageViewModel(response.DocumentInfo, 0, GlobalConstant.REQUIRED_DOCUMENT_DASHLATE);
+                                            if (!docusignPageViewModel.isError)
+                                            {
+                                                AppNavigationService.NavigateTo(docusignPageViewModel, false);
+                                            }
+                                        }
+                                        else
+                                        {
+                                            DialogService.ShowMessage(response, string.Empty);
+                                        }
+                                    }
+                                    catch (Exception exception)
+                                    {
+                                        LoggerService.LogException(exception, true);
+                                    }
+                                    finally
+                                    {
+                                        IsBusy = false;
+                                    }
+                                });
+                        }
+                        catch (Exception exception)
+                        {
+                            LoggerService.LogException(exception, true);
+                        }
+                    }));
+            }
+
+            set
+            {
+                this._signCommand = value;
+            }
+        }
 
         /// <summary>
         /// Loads the next page of documents; after signing (isFromDocusign) the list is rebuilt

@@ -513,9 +513,9 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
 
             // Once the shown count equals the server total, further loads stop and a threshold of
-            // -1 turns off incremental loading. Before the first response RecordCount is unset, so
-            // an empty list always loads.
-            if (this.SOWDocuments.Any() && this.SOWDocuments.Count == this.RecordCount)
+            // -1 turns off incremental loading, unless a reload after signing forces a refresh.
+            // Before the first response RecordCount is unset, so an empty list always loads.
+            if (this.SOWDocuments.Any() && this.SOWDocuments.Count == this.RecordCount && !isFromDocusign)
             {
                 IsBusy = false;
                 ItemTreshold = -1;
@@ -523,7 +523,7 @@ namespace CalbeNex.ViewModels
             }
             else
             {
-                if (this.SOWDocuments.Count <= 0 || this.SOWDocuments.Count < this.RecordCount)
+                if (this.SOWDocuments.Count <= 0 || this.SOWDocuments.Count < this.RecordCount || isFromDocusign)
                 {
                     {
                         // A fresh load (not load-more) re-arms incremental loading with a

@@ -2966,6 +2966,7 @@ namespace CalbeNex.ViewModels
                 };
                 ServiceCaller.CallHostService<GetVendorContactsByContactIDRequest, GetVendorContactsByContactIDResponse>(req, "GetVendorContactsByContactIDRequest", (r) =>
                 {
+                    IsBusy = false;
                     if (r.ResultSuccess)
                     {
                         // Several vendor contacts lead to the agreement picker before the required
