@@ -310,6 +310,11 @@ namespace CalbeNex.Tests
             Assert.Contains("WebView: https://signing.example/envelopes/c41d5e7a", host.Run("tap ViewDocusignPageDocumentSignButton"));
             Assert.Contains("\"DocId\":302,", LastBody("ResourceDocumentInfoRequest"));
             host.Run("back");
+            // The search icon opens the filter; its Search reloads the list with the filter's values.
+            host.Run("tap searchButton");
+            host.Run("type FilterTimesheetMinStartDateEntry 2026-01-15");
+            host.Run("tap FilterCommonSearchButton");
+            Assert.Contains("\"MinSignDate\":\"2026-01-15T00:00:00\"", LastBody("FilterSupplierDocumentRequest"));
             // The left menu answers again.
             host.Run("menu");
             Assert.Contains("== DiversityCertificationListPage", host.Run("tap Diversity Certifications"));

@@ -18,6 +18,10 @@ namespace CalbeNex.ViewModels
         private int _documentsTabId;
         private ObservableCollection<DocumentsData> TempDocumentsList;
         private ObservableCollection<DocumentsData> _documentsList;
+        private FilterDocumentPageViewModel _filterDocumentPageVM;
+        private ICommand _searchCommand;
+        private ICommand _resetCommand;
+        private ICommand _applyCommand;
 
         /// <summary>
         /// The first page is requested as soon as the view model is built.
@@ -54,6 +58,91 @@ namespace CalbeNex.ViewModels
             set
             {
                 this.SetProperty(ref this._documentsList, value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the filter that FilterDocumentPage shows; only documents show the signed date and status.
+        /// </summary>
+        public FilterDocumentPageViewModel FilterDocumentPageVM
+        {
+            get
+            {
+                return this._filterDocumentPageVM ?? (this._filterDocumentPageVM = new FilterDocumentPageViewModel() { SupplierDocumentsTabId = this._documentsTabId, IsVisible = this._documentsTabId == 1 });
+            }
+
+            set
+            {
+                this.SetProperty(ref this._filterDocumentPageVM, value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the search command: opens the filter page.
+        /// </summary>
+        public ICommand SearchCommand
+        {
+            get
+            {
+                return this._searchCommand ?? (this._searchCommand = new Command(() =>
+                {
+                    try
+                    {
+                        AppNavigationService.NavigateTo(this, FilterDocumentPageVM, false);
+                    }
+                    catch (Exception exception)
+                    {
+                        LoggerService.LogException(exception, true);
+                    }
+                }));
+            }
+
+            set
+            {
+                this._searchCommand = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the reset command: a new filter (built by FilterDocumentPageVM) clears every field.
+        /// </summary>
+        public ICommand ResetCommand
+        {
+            get
+            {
+                return this._resetCommand ?? (this._resetCommand = new Command(() => this.FilterDocumentPageVM = null));
+            }
+
+            set
+            {
+                this._resetCommand = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the apply command: reloads the list from the first page with the filter.
+        /// </summary>
+        public ICommand ApplyCommand
+        {
+            get
+            {
+                return this._applyCommand ?? (this._applyCommand = new Command(() =>
+                {
+                    try
+                    {
+                        this.LoadDocuments(false, true);
+                        AppNavigationService.GoBack();
+                    }
+                    catch (Exception exception)
+                    {
+                        LoggerService.LogException(exception, true);
+                    }
+                }));
+            }
+
+            set
+            {
+                this._applyCommand = value;
             }
         }
 
@@ -164,8 +253,8 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// Loads the next page of documents; after signing (isFromDocusign) the list is rebuilt
-        /// from the first page.
+        /// Loads the next page of documents that the filter selects; after signing or a filter search
+        /// (isFromDocusign) the list is rebuilt from the first page.
         /// </summary>
         public void LoadDocuments(bool isFromLoadMore = false, bool isFromDocusign = false)
         {
@@ -196,7 +285,14 @@ namespace CalbeNex.ViewModels
                     MasterSupplierID = App.UserSession.CurrentUserInfo.MasterSupplierId,
                     DocumentsTabId = this._documentsTabId,
                     PageSize = 10,
-                    Offset = this.DocumentsList.Count
+                    Offset = this.DocumentsList.Count,
+                    Status = FilterDocumentPageVM.DocStatusValue,
+                    MinSignDate = string.IsNullOrEmpty(FilterDocumentPageVM.MinSignDate) ? DateTime.MinValue : CultureUtility.GetDateValueInEnglish(FilterDocumentPageVM.MinSignDate),
+                    MaxSignDate = string.IsNullOrEmpty(FilterDocumentPageVM.MaxSignDate) ? DateTime.MinValue : CultureUtility.GetDateValueInEnglish(FilterDocumentPageVM.MaxSignDate),
+                    MinAttachExpDate = string.IsNullOrEmpty(FilterDocumentPageVM.MinAttachmentExpiredDate) ? DateTime.MinValue : CultureUtility.GetDateValueInEnglish(FilterDocumentPageVM.MinAttachmentExpiredDate),
+                    MaxAttachExpDate = string.IsNullOrEmpty(FilterDocumentPageVM.MaxAttachmentExpiredDate) ? DateTime.MinValue : CultureUtility.GetDateValueInEnglish(FilterDocumentPageVM.MaxAttachmentExpiredDate),
+                    SortColumnName = FilterDocumentPageVM.SortBy,
+                    IsSortInAscendingOrder = FilterDocumentPageVM.IsSortInAscendingOrder
                 },
                 HostServices.DOCUMENTS_LIST_REQUEST,
                 (SupplierDocumentResponse response) =>
