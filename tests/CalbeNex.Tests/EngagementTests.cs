@@ -110,7 +110,7 @@ namespace CalbeNex.Tests
             var host = OpenModifyEngagement();
             Assert.Contains("== ModifyEngagementPage", host.Show());
             Assert.Contains("\"EngagementID\":8801", LastBody("SOWEngagementModifyRequest"));
-            Assert.Contains("Justification required", host.Run("tap Submit"));
+            Assert.Contains("Justification is required.", host.Run("tap Submit"));
             host.Run("OK");
 
             host.Run("type ModifyEngagementJustificationForChangeEditor Timeline extension");
@@ -120,7 +120,7 @@ namespace CalbeNex.Tests
             Assert.Contains("\"SearchText\":\"Ber\"", LastBody("AvailableClientManagersRequest"));
             host.Run("tap Bernice Hale");
             Assert.Contains("valueLabel: Bernice Hale", host.Show());
-            Assert.Contains("Data Saved Successfully", host.Run("tap Submit"));
+            Assert.Contains("Your changes have been saved.", host.Run("tap Submit"));
             var save = LastBody("SaveModifyEngagementRequest");
             Assert.Contains("\"JustificationForChange\":\"Timeline extension\"", save);
             Assert.Contains("\"AdditionalApproverId\":4107", save);
@@ -136,7 +136,7 @@ namespace CalbeNex.Tests
             host.Run("type ModifyEngagementAdditionalFundRequestedEntry 50000");
             host.Run("tap Submit");
             Assert.Contains("ConfirmPopupMessageLabel: This change request will be approved automatically. Continue?", host.Show());
-            Assert.Contains("Data Saved Successfully", host.Run("tap ConfirmPopupOkButton"));
+            Assert.Contains("Your changes have been saved.", host.Run("tap ConfirmPopupOkButton"));
             var confirmed = LastBody("SaveModifyEngagementRequest");
             Assert.Contains("\"AutoApprovalConfirmed\":true", confirmed);
             Assert.Contains("\"IsFromConfirm\":true,\"ConfirmForMessage\":\"insertChangeRequest\"", confirmed);

@@ -119,7 +119,7 @@ namespace CalbeNex.Tests
 
             sent = TestSession.Server.Received.Count;
             host.Run("tap ExpenseDetailEditButton");
-            Assert.Contains("Expense report submitted", host.Run("Confirm"));
+            Assert.Contains("The expense report has been submitted.", host.Run("Confirm"));
             var submit = Sent(sent, "SaveOrSubmitExpenseReportRequest").Body;
             Assert.Contains("\"ExpRptID\":5301", submit);
             Assert.Contains("\"Note\":\"Receipts attached\"", submit);

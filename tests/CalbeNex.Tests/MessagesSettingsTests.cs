@@ -102,7 +102,7 @@ namespace CalbeNex.Tests
             host.Run("type SecurityPasswordCurrentPasswordEntry Walker#2026");
             host.Run("type SecurityPasswordNewPasswordEntry Walker#2027");
             host.Run("type SecurityPasswordConfirmNewPasswordEntry Walker#2028");
-            Assert.Contains("CM Password Not Match", host.Run("tap SecurityUpdatePasswordButton"));
+            Assert.Contains("The new password and its confirmation do not match.", host.Run("tap SecurityUpdatePasswordButton"));
             host.Run("OK");
             Assert.DoesNotContain(SentSince(sent), r => r.Operation == "UpdateUserPasswordRequest");
 
@@ -186,7 +186,7 @@ namespace CalbeNex.Tests
             host.Run("type LoginPagePasswordEntry " + TestSession.Password);
 
             host.Run("tap Log In");
-            Assert.Contains("ConfirmPopupMessageLabel: Confirm Push Notification", host.Show());
+            Assert.Contains("ConfirmPopupMessageLabel: Do you want to receive push notifications about items that need your attention?", host.Show());
             host.Run("tap ConfirmPopupOkButton");
             Assert.Contains(SentSince(sent), r => r.Operation == "AddorEditPushNotificationSubscribedUserRequest"
                 && r.Body.Contains("\"DeviceToken\":\"fcm-token-7d21\"") && r.Body.Contains("\"IsSubscribed\":true"));
@@ -243,7 +243,7 @@ namespace CalbeNex.Tests
             host.Run("tap SecurityPasswordNewShowHidePasswordImage");
             var page = host.Show();
             Assert.Contains("ConfirmPopupTitleLabel: Password Format", page);
-            Assert.Contains("Eight characters", page);
+            Assert.Contains("8 characters", page);
             host.Run("tap ConfirmPopupCloseButton");
             int sent = TestSession.Server.Received.Count;
 

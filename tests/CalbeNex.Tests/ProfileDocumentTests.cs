@@ -36,7 +36,7 @@ namespace CalbeNex.Tests
                 ("SaveEmployeeVerificationInfoRequest", "Emergency Contact", "EmergencyInfoFirstNameEntry: \"Mark\""),
                 ("SaveEmergencyInfoRequest", "Tax Information", "TAX Information"),
                 ("SaveTaxInfoRequest", "Payment Information", "PaymentInfoDirectDepositLabel: First Bank | Checking | ****6789"),
-                ("SavePaymentInfoRequest", "Background Information", "Backgroundinfo Acknowledgmenttext"),
+                ("SavePaymentInfoRequest", "Background Information", "I have read the information above and I agree to a background check."),
                 ("ValidateBackgroundInfoSectionRequest", "Sign Documents", "PendingDocumentCaptionLabel: Pending Documents"),
                 ("BenefitsAcknowledgementInfoRequest", "Benefits Acknowledgement", "I waive health insurance"),
                 ("SaveBenefitsAcknowledgementInfoRequest", "Personal Documents", "PersonalDocumentFileNameLabel: Passport scan"),
@@ -314,7 +314,7 @@ namespace CalbeNex.Tests
             var page = TestSession.OpenMenu("projectdocuments", "resource").Show();
             Assert.Contains("Project: Data Center Move | Version: 1 | Status: Active", page);
             page = TestSession.OpenMenu("pendingdocuments", "resource").Show();
-            Assert.Contains("Project: Data Center Move | Version: 1 | Status: Active | Enroll Status: In Progress | 2 | Pending Documents", page);
+            Assert.Contains("Project: Data Center Move | Version: 1 | Status: Active | Enrollment Status: In Progress | 2 | Pending Documents", page);
             Assert.Contains("\"IsPendingDocuments\":true", LastBody("GetEnrollmentListByDivisionRequest"));
         }
     }

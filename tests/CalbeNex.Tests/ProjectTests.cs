@@ -173,7 +173,7 @@ namespace CalbeNex.Tests
             host.Run("tap ViewTimesheetPageRightArrowImageButton");
             host.Run("tap moreTabsImageButton");
             int sent = TestSession.Server.Received.Count;
-            host.Run("tap Adjustment Track");
+            host.Run("tap Adjustment Tracking");
             Assert.Contains("\"AdjDocumentType\":\"T\",\"AdjTimesheetID\":7001", Sent(sent, "GetAdjustmentTracksForTimesheetRequest").Body);
             Assert.Contains("Create Date: 11/20/2026 | Status: Approved | Type: T | Hours: -2.00", host.Show());
 

@@ -62,7 +62,7 @@ namespace CalbeNex.Tests
             int sent = TestSession.Server.Received.Count;
 
             host.Run("type OpenRequisitionCandidateSupplierRateEntry 82.50");
-            Assert.Contains("Candidate submitted successfully", host.Run("tap SubmitCandidateDetailSaveButton"));
+            Assert.Contains("The candidate has been submitted.", host.Run("tap SubmitCandidateDetailSaveButton"));
             host.Run("OK");
             var submit = Assert.Single(SentSince(sent), r => r.Operation == "SubmitCandidateToRequisitionRequest");
             Assert.Contains("\"ReqCandID\":9001", submit.Body);
@@ -110,7 +110,7 @@ namespace CalbeNex.Tests
         public void ManageSubmittals_ListTheCandidates_AndTheFilterSendsTheName()
         {
             var host = TestSession.OpenMenu("submissionsapproval");
-            var page = host.Run("tap Comp Cand");
+            var page = host.Run("tap Compare Candidates");
             Assert.Contains("Candidate: John Carter | Submitted: 12/01/2026 | Submission Status: Submitted", page);
             Assert.Contains("Candidate: Priya Nair", page);
             int sent = TestSession.Server.Received.Count;
@@ -239,7 +239,7 @@ namespace CalbeNex.Tests
         public void CompareCandidates_RefusesOneTicked_ComparesTwoAndOpensAScore()
         {
             var host = TestSession.OpenMenu("submissionsapproval");
-            host.Run("tap Comp Cand");
+            host.Run("tap Compare Candidates");
             TickForComparison(host, "Priya Nair");
             Assert.Contains("Validation Candidates For Comparision", host.Run("tap SubmittalsListPageCompareCandidateButton"));
             host.Run("OK");

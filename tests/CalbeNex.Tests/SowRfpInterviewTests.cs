@@ -138,7 +138,7 @@ namespace CalbeNex.Tests
 
             host.Run("tap moreTabsImageButton");
             host.Run("tap Interview History");
-            Assert.Contains("Interviewer Name: Ben Ortiz | Date Time: 12/10/2026 09:00 AM", host.Show());
+            Assert.Contains("Interviewer Name: Ben Ortiz | Date and Time: 12/10/2026 09:00 AM", host.Show());
 
             host.Run("tap moreTabsImageButton");
             host.Run("tap Latest Interview");

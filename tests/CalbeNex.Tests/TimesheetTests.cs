@@ -72,7 +72,7 @@ namespace CalbeNex.Tests
             var host = TestSession.OpenMenu("sowviewtimesheet");
             host.Run("tap Tom Becker");
             host.Run("tap moreTabsImageButton");
-            host.Run("tap Adjustment History SOW Timesheet");
+            host.Run("tap Adjustment History");
             Assert.Contains("Adjustment ID: 9302 | Status: Pending Approval | Totalhours: -1", host.Show());
             Assert.Contains("Entry TimesheetEntryPageEntryUnits: \"8.0\"", host.Run("tap Edit"));
             host.Run("type TimesheetEntryPageEntryUnits 6");
@@ -174,7 +174,7 @@ namespace CalbeNex.Tests
             host.Run("type AddTrackCodeEntry MIG-04");
             host.Run("type AddTrackCodeNameEntry Migration support");
             int sent = TestSession.Server.Received.Count;
-            Assert.Contains("Track Code added successfully", host.Run("tap Submit"));
+            Assert.Contains("The track code has been added.", host.Run("tap Submit"));
             Assert.Contains("{\"ProjectID\":301,\"TrackCodeID\":0,\"TrackCode\":\"MIG-04\",\"TrackCodeName\":\"Migration support\"", Sent(sent, "AddorEditProjectTrackCodeRequest").Body);
             Assert.Contains(TestSession.Server.Received.Skip(sent), r => r.Operation == "FilterUnAssignedTrackCodesToProjectRequest");
         }
