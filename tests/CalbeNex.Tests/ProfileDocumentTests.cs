@@ -302,7 +302,7 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("requireddocuments", "supplier");
             var page = host.Show();
-            Assert.Contains("headerLabel: Dashletcaption Required Documents", page);
+            Assert.Contains("headerLabel: Required Documents", page);
             Assert.Contains("Document: Certificate of Insurance | Entity: Ortiz Staffing | Signed Date: 02/14/2026 | Status: Approved", page);
             Assert.Contains("dataLabel: Certificate of Insurance", host.Run("tap View"));
             host.Run("back");

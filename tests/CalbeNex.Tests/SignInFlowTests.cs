@@ -57,7 +57,7 @@ namespace CalbeNex.Tests
             var host = AndroidHost.Start(new HostSettings { StoreFile = null });
             host.Run("tap United States");
             Assert.Contains("== SsoLoginPage", host.Run("tap Single Sign On"));
-            Assert.Contains("Invalid Email/Upn.", host.Run("tap SSOLoginPageLoginButton"));
+            Assert.Contains("Enter a valid email address or UPN.", host.Run("tap SSOLoginPageLoginButton"));
             host.Run("OK");
             host.Run("type SSOLoginPageUserNameEntry " + User);
             host.Run("tap SSOLoginPageLoginButton");
