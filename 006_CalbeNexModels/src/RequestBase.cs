@@ -1,3 +1,5 @@
+using Newtonsoft.Json;
+
 namespace CalbeNex.Models
 {
 	/// <summary>
@@ -5,6 +7,8 @@ namespace CalbeNex.Models
 	/// </summary>
 	public class RequestBase
     {
+        // JsonProperty sends it for the [DataContract] requests too, whose other members are sent only when marked.
+        [JsonProperty]
         public UserInfo LoggedonUser { get; set; }
     }
 }

@@ -25,6 +25,16 @@ namespace CalbeNex.Tests
 
             host.Run("tap MessageCenterListUnreadButton");
             Assert.Contains(SentSince(sent), r => r.Operation == "FilterMessageCenterDataRequest" && r.Body.Contains("\"IsRead\":false"));
+
+            // The search filter lists the candidates and sort columns the server gives and searches by those picked.
+            host.Run("tap searchButton");
+            host.Run("tap FilterMessageCenterCandidateNameEntry");
+            host.Run("tap John Carter");
+            host.Run("tap FilterApproveAdjustmentSortByEntry");
+            host.Run("tap Subject");
+            host.Run("tap FilterCommonSearchButton");
+            Assert.Contains("\"SortColumnName\":\"Subject\"", LastBody("FilterMessageCenterDataRequest"));
+            Assert.Contains("\"CandidateName\":\"John Carter\"", LastBody("FilterMessageCenterDataRequest"));
         }
 
         [Fact]
@@ -50,6 +60,7 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("Message Center");
             host.Run("tap New Message");
+            Assert.Contains("\"LoggedonUser\":{", LastBody("CreateNewInAppMessageRequest"));
             int sent = TestSession.Server.Received.Count;
 
             host.Run("tap secondaryButton");

@@ -48,9 +48,13 @@ namespace CalbeNex.Tests
                 Assert.Contains(shows, host.Show());
                 Assert.Equal(step, CurrentStep(host));
                 Assert.Contains("\"EnrollmentID\":455", LastBody(saved));
+                if (step == "Emergency Contact")
+                    host.Run("type EmergencyInfoPhoneEntry 5035550199");
             }
             Assert.Contains("Boston", LastBody("SaveContactInfoRequest"));
             Assert.Contains("Mark", LastBody("SaveEmergencyInfoRequest"));
+            // The phone passes the digit count the server gives for its calling code.
+            Assert.Contains("\"FieldValue\":\"5035550199\"", LastBody("SaveEmergencyInfoRequest"));
             // The closing Proceed asks first, then sends the enrollment for review and reloads the documents step.
             host.Run("tap BaseEnrollmentProceedButton");
             Assert.Contains("ConfirmPopupMessageLabel: Send your enrollment for review?", host.Show());
@@ -86,8 +90,10 @@ namespace CalbeNex.Tests
             host.Run("tap BaseEnrollmentNextButton");
             Assert.Equal("Contact Information", CurrentStep(host));
             host.Run("type ContactInfoCityEntry Albany");
+            host.Run("type ContactInfoPhoneEntry 2535550199");
             host.Run("tap BaseEnrollmentNextButton");
             Assert.Contains("\"FieldValue\":\"Albany\"", LastBody("SaveContactInfoRequest"));
+            Assert.Equal("2535550199", Decrypted(LastBody("SaveContactInfoRequest"), "Phone"));
             Assert.Contains("Date of Birth", host.Show());
             host.Run("tap BaseEnrollmentNextButton");
             host.Run("tap BaseEnrollmentNextButton");

@@ -68,6 +68,7 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ReqCandID\":9001", submit.Body);
             Assert.Contains("\"BillRate\":\"82.50\"", submit.Body);
             Assert.Contains("\"ActualFileName\":\"john_carter_resume.pdf\"", submit.Body);
+            Assert.Contains("\"LoggedonUser\":{", submit.Body);
         }
 
         [Fact]

@@ -18,7 +18,7 @@ namespace CalbeNex.CoreServices
     /// Calls the backend: each operation is a POST of the request as JSON to
     /// App.UserSession.DataCenterUrl + the operation name. The session cookies the backend sets are
     /// kept in App.GetSetCookie and sent with every later call. The answer is deserialised into
-    /// the response type and handed to the callback on the main thread.
+    /// the response type and handed to the callback on the main thread (a call made off it: where its answer arrives).
     /// </summary>
     public class ServiceCaller : IServiceCaller
     {
@@ -91,6 +91,7 @@ namespace CalbeNex.CoreServices
             TResponse response;
             // The calling thread's context counts the call as work under way until its answer is back.
             var context = SynchronizationContext.Current;
+            var onMainThread = !Device.IsInvokeRequired;
             context?.OperationStarted();
             try
             {
@@ -107,8 +108,9 @@ namespace CalbeNex.CoreServices
                 context?.OperationCompleted();
             }
             // Called on the main thread, the await came back to it: the callback runs before the call ends,
-            // so a caller awaiting the call can use what the callback set.
-            if (Device.IsInvokeRequired)
+            // so a caller awaiting the call can use what the callback set. A call that did not start on the
+            // main thread runs its callback where its answer arrived, so a caller waiting there gets it.
+            if (onMainThread && Device.IsInvokeRequired)
             {
                 Device.BeginInvokeOnMainThread(() => callback?.Invoke(response));
             }

@@ -282,7 +282,7 @@ namespace CalbeNex.ViewModels
         {
             get => _sortByCommand ?? (_sortByCommand = new Command(obj =>
             {
-                SortColumnMethod(nameof(HostServices.GET_IN_APP_MESSAGE_COLUMNS_SORT_REQUEST), response =>
+                SortColumnMethod(HostServices.GET_IN_APP_MESSAGE_COLUMNS_SORT_REQUEST, response =>
                 {
                     try
                     {
@@ -500,7 +500,7 @@ namespace CalbeNex.ViewModels
                 ServiceCaller.CallHostService<MultiSelectDropDownsRequest, MultiSelectDropDownsResponse>
                 (
                      multiSelectDropDownsRequest,
-                    nameof(HostServices.MULTI_SELECT_DROPDOWNS_REQUEST),
+                    HostServices.MULTI_SELECT_DROPDOWNS_REQUEST,
                     (response) =>
                     {
                         try

@@ -184,7 +184,8 @@ namespace CalbeNex.ViewModels
                     var newInAppMessage = new NewInAppMessage
                     {
                         VendorId = messageCenterData?.VendorId ?? 0,
-                        ClientID = messageCenterData?.ClientId ?? 0
+                        ClientID = messageCenterData?.ClientId ?? 0,
+                        LoggedonUser = UserSession.LoggedonUser
                     };
                     AppNavigationService.NavigateTo(new NewMessagePageViewModel(this, newInAppMessage));
                 }
