@@ -95,6 +95,9 @@ namespace CalbeNex.CoreServices
             context?.OperationStarted();
             try
             {
+                // The callback never runs inside the call: an answer back at once would reach it before what
+                // the caller sets up after the call (the enrollment makes its step panel after the Welcome call).
+                await Task.Yield();
                 var json = await Post(url, content);
                 response = JsonConvert.DeserializeObject<TResponse>(json);
             }
