@@ -108,6 +108,9 @@ namespace CalbeNex.Tests
             Assert.Contains("\"TimeSheetID\":7102", decline);
             Assert.Contains("\"Note\":\"Not my project\",\"RejectionReasonID\":12", decline);
             Assert.Contains("\"ActionTypeID\":2", decline);
+
+            host.Run("tap ApprovalPopupFooterCloseButton");
+            Assert.Contains("captionLabel: Project Version\nLabel dataLabel: 2\n", host.Run("tap Details#2"));
         }
 
         [Fact]

@@ -1583,7 +1583,7 @@ namespace CalbeNex.ViewModels
                 {
                     var lblProjectVersion = new SmartContentPageLabel
                     {
-                        Text = TimesheetDetailData.ResourceFullName,
+                        Text = selectedTimesheet.ProjectVersion,
                         Caption = CultureUtility.GetResxNameByValue("Project_Version"),
                         AutomationId = "TimesheetDetailPageProjectVersion" 
                     };
