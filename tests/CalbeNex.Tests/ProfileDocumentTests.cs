@@ -167,6 +167,13 @@ namespace CalbeNex.Tests
             host.Run("tap EducationHistoryDetailSaveButton");
             Assert.Contains("\"FieldValue\":\"Cambridge\"", LastBody("ResourceReferencesActionRequest"));
             Assert.Contains("Reference saved", host.Show());
+            host.Run("OK");
+
+            // Next Step validates the background sections and goes on to Sign Documents.
+            int mark = TestSession.Server.Received.Count;
+            host.Run("tap BaseEnrollmentNextButton");
+            Assert.Contains("\"EnrollmentID\":455", Sent(mark, "ResourceDocumentListInfoRequest").Body);
+            Assert.Equal("Sign Documents", CurrentStep(host));
         }
 
         [Fact]

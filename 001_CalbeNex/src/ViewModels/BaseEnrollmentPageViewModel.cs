@@ -1207,6 +1207,21 @@ namespace CalbeNex.ViewModels
                                 }
                             }
                         }
+                        // My information shows BackgroundInfoPageViewModel here, which validates the same way.
+                        using (var vm = this.DetailContentView.Content.BindingContext as BackgroundInfoPageViewModel)
+                        {
+                            if (vm != null)
+                            {
+                                try
+                                {
+                                    vm.ValidateBackgroundInfoSection(callBack);
+                                }
+                                catch (Exception ex)
+                                {
+                                    LoggerService.LogException(ex);
+                                }
+                            }
+                        }
                     }
                     break;
                 case (int)TelnotraConstants.EnrollmentSteps.DocuSign:
