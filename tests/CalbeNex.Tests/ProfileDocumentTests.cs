@@ -334,6 +334,11 @@ namespace CalbeNex.Tests
             Assert.Contains("headerLabel: Diversity Certifications", page);
             Assert.Contains("Document: Minority Business Certificate | Description: Uploaded for review | Selected: Pending", page);
             Assert.Contains("dataLabel: Renew yearly", host.Run("tap DocumentsListPagePageRightArrowImageButton"));
+            // Its Attachments tab lists the document's attachments under the Add button.
+            Assert.DoesNotContain("technical problem", host.Run("tap Attachments"));
+            page = host.Show();
+            Assert.Contains("Button: Add Attachment", page);
+            Assert.Contains("File Name: Insurance Certificate.pdf", page);
         }
 
         [Fact]

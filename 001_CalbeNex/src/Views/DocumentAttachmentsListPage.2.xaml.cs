@@ -61,7 +61,7 @@ namespace CalbeNex.Views {
             noResultView.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisibleNoAttachments", BindingMode.OneWay));
 
             var noResultLabel = new Label();
-            noResultLabel.FormattedText = (FormattedString)((IMarkupExtension)new TranslateExtension { Text = "No_Result" }).ProvideValue(null);
+            noResultLabel.Text = (string)((IMarkupExtension)new TranslateExtension { Text = "No_Result" }).ProvideValue(null);
             noResultLabel.Style = (Style)Application.Current.Resources["noRecordFoundLabel"];
             noResultLabel.AutomationId = "NotResultLabel";
             noResultLabel.Margin = new Thickness(0);
