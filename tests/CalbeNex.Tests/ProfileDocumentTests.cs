@@ -339,6 +339,7 @@ namespace CalbeNex.Tests
             page = host.Show();
             Assert.Contains("Button: Add Attachment", page);
             Assert.Contains("File Name: Insurance Certificate.pdf", page);
+            Assert.DoesNotContain("NotResultLabel", page);
         }
 
         [Fact]

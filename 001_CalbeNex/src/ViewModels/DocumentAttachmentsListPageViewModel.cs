@@ -64,6 +64,12 @@ namespace CalbeNex.ViewModels
 
         public bool IsVisibleNoAttachments { get => _isVisibleNoAttachments; set => SetProperty(ref _isVisibleNoAttachments, value); }
 
+        /// <summary>
+        /// The base list view's "No Result"; stays hidden, as the page shows its own through
+        /// IsVisibleNoAttachments.
+        /// </summary>
+        public bool IsVisibleNoRecords { get; set; }
+
         #endregion
 
         #region Commands
