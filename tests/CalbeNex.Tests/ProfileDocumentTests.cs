@@ -347,6 +347,41 @@ namespace CalbeNex.Tests
             Assert.Contains("Button: Add Attachment", page);
             Assert.Contains("File Name: Insurance Certificate.pdf", page);
             Assert.DoesNotContain("NotResultLabel", page);
+
+            // A row's Edit opens the attachment form filled from it; Submit saves it under its AttachmentID.
+            var mark = TestSession.Server.Received.Count;
+            Assert.Contains("AddAttachmentFileNameValueLabel: Insurance Certificate.pdf", host.Run("tap Edit"));
+            host.Run("type AddAttachmentIssuingAuthorityEntry WBENC Region 4");
+            host.Run("tap Submit");
+            var saved = Sent(mark, "SaveDocumentAttachmentRequest").Body;
+            Assert.Contains("\"AttachmentID\":611", saved);
+            Assert.Contains("\"IssuingAuthority\":\"WBENC Region 4\"", saved);
+
+            // Add Attachment opens it empty; a new attachment is refused without a file.
+            mark = TestSession.Server.Received.Count;
+            host.Run("tap Add Attachment");
+            Assert.Contains("Attach a file before you save.", host.Run("tap Submit"));
+            host.Run("OK");
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "certificate.pdf");
+            System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
+            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
+            try
+            {
+                host.Run("tap Attach File");
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+            }
+            host.Run("type AddAttachmentDescriptionTelnotraEditor Renewed certificate");
+            host.Run("tap Submit");
+            saved = Sent(mark, "SaveDocumentAttachmentRequest").Body;
+            Assert.Contains("\"AttachmentID\":0", saved);
+            Assert.Contains("\"ActualFileName\":\"certificate.pdf\"", saved);
+            Assert.Contains("\"Description\":\"Renewed certificate\"", saved);
+
+            // A row's Cancel goes back to the list.
+            Assert.Contains("== DiversityCertificationListPage", host.Run("tap Cancel"));
         }
 
         [Fact]

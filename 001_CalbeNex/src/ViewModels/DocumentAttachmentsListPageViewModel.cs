@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common;
+using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
 using CalbeNex.Models;
 using CalbeNex.Utilities;
+using CalbeNex.Views;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -14,7 +16,8 @@ namespace CalbeNex.ViewModels
 {
     /// <summary>
     /// The attachments tab of a supplier document (DocumentAttachmentsListPage): lists the
-    /// document's attachments, adds, opens and removes them.
+    /// document's attachments, opens and removes them, and adds and edits them through
+    /// DocumentAddAttachmentPage, whose binding context it is.
     /// </summary>
     public class DocumentAttachmentsListPageViewModel : BaseViewModel
     {
@@ -29,6 +32,22 @@ namespace CalbeNex.ViewModels
         private ICommand _addAttachmentCommand;
         private ICommand _downloadAttachmentCommand;
         private ICommand _removeAttachmentCommand;
+        private ICommand _editAttachmentCommand;
+        private ICommand _uploadAttachmentCommand;
+        private ICommand _clearCommand;
+        private ICommand _cancelCommand;
+        private ICommand _saveCommand;
+        private DocumentAttachment _selectedAttachment;
+        private string _docType;
+        private string _diversityCertificationName;
+        private string _issuingAuthority;
+        private string _issuedDate;
+        private string _expirationDate;
+        private string _description;
+        private string _fileName;
+        private byte[] _fileContent;
+        private bool _isVisibleByVendorSwitchValue;
+        private bool _showDownloadFileButton;
 
         #endregion
 
@@ -70,12 +89,54 @@ namespace CalbeNex.ViewModels
         /// </summary>
         public bool IsVisibleNoRecords { get; set; }
 
+        /// <summary>The attachment the form edits; null when it adds one.</summary>
+        public DocumentAttachment SelectedAttachment { get => _selectedAttachment; set => SetProperty(ref _selectedAttachment, value); }
+
+        public bool IsDiversityDocument => _supplierDocumentsTabId == (int)SupplierDocumentsTabEnum.DiversityCertificationsTab;
+
+        public bool IsRequiredDocument => _supplierDocumentsTabId == (int)SupplierDocumentsTabEnum.DocumentsTab;
+
+        /// <summary>The Visible By Vendor switch is shown to users other than the vendor.</summary>
+        public bool IsVisibleByVendor => App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Vendor;
+
+        public string ExpiredDateCaption => CultureUtility.GetResxNameByValue("Expiration_Date");
+
+        public string DescriptionCaption => CultureUtility.GetResxNameByValue("Description");
+
+        /// <summary>An expiration date is picked from today on.</summary>
+        public bool IsMinExiprationDateSet => true;
+
+        public string DocType { get => _docType; set => SetProperty(ref _docType, value); }
+
+        public string DiversityCertificationName { get => _diversityCertificationName; set => SetProperty(ref _diversityCertificationName, value); }
+
+        public string IssuingAuthority { get => _issuingAuthority; set => SetProperty(ref _issuingAuthority, value); }
+
+        public string IssuedDate { get => _issuedDate; set => SetProperty(ref _issuedDate, value); }
+
+        public string ExpirationDate { get => _expirationDate; set => SetProperty(ref _expirationDate, value); }
+
+        public string Description { get => _description; set => SetProperty(ref _description, value); }
+
+        public string FileName { get => _fileName; set => SetProperty(ref _fileName, value); }
+
+        public bool IsVisibleByVendorSwitchValue { get => _isVisibleByVendorSwitchValue; set => SetProperty(ref _isVisibleByVendorSwitchValue, value); }
+
+        /// <summary>An edited attachment shows its file name and Download File.</summary>
+        public bool ShowDownloadFileButton { get => _showDownloadFileButton; set => SetProperty(ref _showDownloadFileButton, value); }
+
         #endregion
 
         #region Commands
 
-        /// <summary>Picks a file and saves it as an attachment of the document.</summary>
-        public ICommand AddAttachmentCommand => _addAttachmentCommand ??= new Command(async () =>
+        /// <summary>Opens the attachment form empty.</summary>
+        public ICommand AddAttachmentCommand => _addAttachmentCommand ??= new Command(() => OpenAttachmentForm(null), () => !IsBusy);
+
+        /// <summary>Opens the attachment form filled from the tapped attachment.</summary>
+        public ICommand EditAttachmentCommand => _editAttachmentCommand ??= new Command<DocumentAttachment>(OpenAttachmentForm, _ => !IsBusy);
+
+        /// <summary>Picks the file the form saves.</summary>
+        public ICommand UploadAttachmentCommand => _uploadAttachmentCommand ??= new Command(async () =>
         {
             try
             {
@@ -91,7 +152,8 @@ namespace CalbeNex.ViewModels
                     await stream.CopyToAsync(memory);
                     content = memory.ToArray();
                 }
-                SaveAttachment(fileResult.FileName, content);
+                _fileContent = content;
+                FileName = fileResult.FileName;
             }
             catch (Exception ex)
             {
@@ -122,9 +184,90 @@ namespace CalbeNex.ViewModels
             }
         }, _ => !IsBusy);
 
+        /// <summary>Empties the form's field its parameter names.</summary>
+        public ICommand ClearCommand => _clearCommand ??= new Command<string>(HandleClearCommand);
+
+        /// <summary>Goes back (a row's Cancel, the form's Cancel).</summary>
+        public ICommand CancelCommand => _cancelCommand ??= new Command(() =>
+        {
+            AppNavigationService.GoBack();
+        });
+
+        /// <summary>Saves the form's attachment; a new one needs a file.</summary>
+        public ICommand SaveCommand => _saveCommand ??= new Command(() =>
+        {
+            try
+            {
+                if (SelectedAttachment == null && _fileContent == null)
+                {
+                    DialogService.InfoDailog(CultureUtility.GetResxNameByValue("FilesAttach", false), CultureUtility.GetResxNameByValue(Constants.ALERT));
+                    return;
+                }
+                SaveAttachment();
+            }
+            catch (Exception ex)
+            {
+                LoggerService.LogException(ex, true);
+            }
+        });
+
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Fills the form from <paramref name="attachment"/> (empty when null) and opens it with
+        /// this view model as its binding context.
+        /// </summary>
+        private void OpenAttachmentForm(DocumentAttachment attachment)
+        {
+            try
+            {
+                SelectedAttachment = attachment;
+                DetailPageHeader = CultureUtility.GetResxNameByValue(attachment == null ? "Add_Attachment" : "Edit_Attachment", false);
+                DocType = attachment?.DocType ?? _selectedDocument.DocumentName;
+                DiversityCertificationName = attachment?.DiversityCertificationName;
+                IssuingAuthority = attachment?.IssuingAuthority;
+                IssuedDate = attachment?.IssuedDateString;
+                ExpirationDate = attachment?.ExpirationDateString;
+                Description = attachment?.Description;
+                IsVisibleByVendorSwitchValue = attachment?.IsVendorVisible ?? false;
+                FileName = attachment?.ActualFileName;
+                _fileContent = null;
+                ShowDownloadFileButton = attachment != null;
+                IsFooterButtonsVisible = true;
+                AppNavigationService.NavigateTo(new DocumentAddAttachmentPage(), this);
+            }
+            catch (Exception ex)
+            {
+                LoggerService.LogException(ex, true);
+            }
+        }
+
+        private void HandleClearCommand(string fieldName)
+        {
+            try
+            {
+                switch (fieldName)
+                {
+                    case "diversitycertificationname":
+                        DiversityCertificationName = string.Empty;
+                        break;
+                    case "issuingauthority":
+                        IssuingAuthority = string.Empty;
+                        break;
+                    case "description":
+                        Description = string.Empty;
+                        break;
+                    default:
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                LoggerService.LogException(ex);
+            }
+        }
 
         /// <summary>Loads the attachments of the selected document.</summary>
         public void GetDocumentAttachments()
@@ -207,18 +350,26 @@ namespace CalbeNex.ViewModels
             });
         }
 
-        private void SaveAttachment(string fileName, byte[] content)
+        private void SaveAttachment()
         {
             IsBusy = true;
             var request = new SaveDocumentAttachmentRequest
             {
                 LoggedonUser = App.UserSession.LoggedonUser,
                 UserType = App.UserSession.CurrentUserInfo.UserTypeID,
-                FileContent = content,
-                ActualFileName = fileName,
-                Description = fileName,
+                FileContent = _fileContent,
+                ActualFileName = FileName,
+                Description = Description,
                 DocID = _selectedDocument.DocID,
-                DocumentName = _selectedDocument.DocumentName
+                DocumentName = _selectedDocument.DocumentName,
+                AttachmentID = SelectedAttachment?.AttachmentID ?? 0,
+                ExpirationDate = ExpirationDate,
+                IsVendorVisible = IsVisibleByVendorSwitchValue,
+                DiversityCertificationName = DiversityCertificationName,
+                IssuingAuthority = IssuingAuthority,
+                IssuedDate = IssuedDate,
+                DocType = DocType,
+                IsRequiredDocument = IsRequiredDocument
             };
             ServiceCaller.CallHostService<SaveDocumentAttachmentRequest, SaveDocumentAttachmentResponse>(request, HostServices.SAVE_DOCUMENT_ATTACHMENT_REQUEST, response =>
             {
@@ -227,6 +378,7 @@ namespace CalbeNex.ViewModels
                     IsBusy = false;
                     if (response.ResultSuccess)
                     {
+                        AppNavigationService.GoBack();
                         GetDocumentAttachments();
                     }
                     else
