@@ -146,6 +146,7 @@ namespace CalbeNex.Tests
             Assert.Equal("Background Information", CurrentStep(host));
 
             host.Run("tap D1234567");
+            Assert.Contains("valueLabel: New York", host.Show());
             host.Run("type MoterVehicleLicenseNumbEntry D7654321");
             host.Run("tap MoterVehicleDetailSaveButton");
             Assert.Contains("\"FieldValue\":\"D7654321\"", LastBody("MotorVehiclesActionRequest"));
@@ -187,16 +188,37 @@ namespace CalbeNex.Tests
             Assert.Contains("Enrollment_TaxInforPage_Federal_Number_Dependents_Entry: \"2\"", page);
             Assert.Contains("valueLabel: Single or married filing separately", page);
             host.Run("type Enrollment_TaxInforPage_Federal_Number_Dependents_Entry 3");
+            // Each dropdown opens its list; the choice is saved as its ID.
+            host.Run("tap Enrollment_TaxInforPage_MaritalStatus_DropDownEntry");
+            Assert.Contains("List TaxInfoCommonList", host.Show());
+            host.Run("tap Married");
+            host.Run("tap Enrollment_TaxInforPage_StateFilingStatus_DropDownEntry");
+            host.Run("tap Married");
+            var console = System.Console.Out;
+            var opened = new System.IO.StringWriter();
+            System.Console.SetOut(opened);
+            try { host.Run("tap Preview the official form"); }
+            finally { System.Console.SetOut(console); }
+            Assert.Contains("[launcher] open https://forms.example/w4-2026.pdf", opened.ToString());
             host.Run("tap BaseEnrollmentNextButton");
             Assert.Contains("\"FedNumberofDependents\":3", LastBody("SaveTaxInfoRequest"));
+            Assert.Contains("\"MaritalStatusID\":2", LastBody("SaveTaxInfoRequest"));
+            Assert.Contains("\"StateFilingStatusID\":1", LastBody("SaveTaxInfoRequest"));
             Assert.Equal("Payment Information", CurrentStep(host));
             // A direct deposit row opens its bank details; the edit travels with the step's save.
             host.Run("tap PaymentInfoDirectDepositLabel");
             Assert.Contains("PaymentDetailBankNameEntry: \"First Bank\"", host.Show());
             host.Run("type PaymentDetailRoutingNumEntry 021000021");
+            // A fixed amount distribution takes the deposit's amount.
+            host.Run("tap PaymentInfoPaymentDistributionTypeID");
+            host.Run("tap Fixed Amount");
+            host.Run("type PaymentDetailDepositAmtEntry 150");
             host.Run("tap PaymentDetailSaveButton");
+            Assert.Contains("PaymentInfoDirectDepositLabel: First Bank | Checking | ****6789 | Fixed Amount", host.Show());
             host.Run("tap BaseEnrollmentNextButton");
             Assert.Contains("\"RoutingNum\":\"021000021\"", LastBody("SavePaymentInfoRequest"));
+            Assert.Contains("\"DepositAmt\":150", LastBody("SavePaymentInfoRequest"));
+            Assert.Contains("\"PaymentDistributionTypeID\":3", LastBody("SavePaymentInfoRequest"));
         }
 
         [Fact]
