@@ -130,6 +130,11 @@ namespace CalbeNex.Tests
             var host = TestSession.OpenMenu("provisioningequipmentacknowledgement", "resource");
             var page = host.Show();
             Assert.Contains("Equipment: Laptop | Model Number: LT-5540", page);
+            Assert.DoesNotContain("End Date:   12/31/2026", page);
+            host.Run("tap Data Center Move");
+            Assert.Contains("End Date:   12/31/2026", host.Show());
+            host.Run("tap ProvisionAcknowledgmentListPopupCancelButton");
+            Assert.DoesNotContain("End Date:   12/31/2026", host.Show());
             host.Run("tap Details");
             Assert.Contains("LT-5540", host.Show());
         }

@@ -28,6 +28,16 @@ namespace CalbeNex.ViewModels
         private bool _isConfirmationPopUpVisible;
         private double _confimationPopUpHeight;
         private Thickness _popupMargin;
+        private string _nameCaption;
+        private string _startDate;
+        private string _effectStartDate;
+        private string _endDate;
+        private bool _isNotRootProject;
+        private int _rowHeight;
+        private int _boxViewHeight;
+        private double _provisioningPopUpHeight;
+        private bool _isProvisiongingPopUpVisible;
+        private ICommand _projectNameClickedCommand;
 
         #endregion
 
@@ -125,10 +135,62 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// The project-name dates popup of the list stays closed; its parts share the popup stack
-        /// with the confirmation.
+        /// Gets or sets whether the project-name dates popup shows; it shares the popup stack with
+        /// the confirmation.
         /// </summary>
-        public bool IsProvisiongingPopUpVisible => false;
+        public bool IsProvisiongingPopUpVisible
+        {
+            get { return _isProvisiongingPopUpVisible; }
+            set { SetProperty(ref _isProvisiongingPopUpVisible, value); }
+        }
+
+        public string NameCaption
+        {
+            get { return _nameCaption; }
+            set { SetProperty(ref _nameCaption, value); }
+        }
+
+        public string StartDate
+        {
+            get { return _startDate; }
+            set { SetProperty(ref _startDate, value); }
+        }
+
+        public string EffectStartDate
+        {
+            get { return _effectStartDate; }
+            set { SetProperty(ref _effectStartDate, value); }
+        }
+
+        public string EndDate
+        {
+            get { return _endDate; }
+            set { SetProperty(ref _endDate, value); }
+        }
+
+        public bool IsNotRootProject
+        {
+            get { return _isNotRootProject; }
+            set { SetProperty(ref _isNotRootProject, value); }
+        }
+
+        public int RowHeight
+        {
+            get { return _rowHeight; }
+            set { SetProperty(ref _rowHeight, value); }
+        }
+
+        public int BoxViewHeight
+        {
+            get { return _boxViewHeight; }
+            set { SetProperty(ref _boxViewHeight, value); }
+        }
+
+        public double ProvisioningPopUpHeight
+        {
+            get { return _provisioningPopUpHeight; }
+            set { SetProperty(ref _provisioningPopUpHeight, value); }
+        }
 
         public double ConfimationPopUpHeight
         {
@@ -177,7 +239,36 @@ namespace CalbeNex.ViewModels
             IsConfirmationPopUpVisible = IsConfirmPopupVisible = true;
         });
 
-        public ICommand PopupCancelTapped => new Command(() => IsConfirmationPopUpVisible = IsConfirmPopupVisible = false);
+        /// <summary>
+        /// Opens the dates popup of the tapped row's project.
+        /// </summary>
+        public ICommand ProjectNameClickedCommand
+        {
+            get => _projectNameClickedCommand ?? (_projectNameClickedCommand = new Command<ProvisionAcknowledgment>(
+                (item) =>
+                {
+                    try
+                    {
+                        NameCaption = item.NameCaption;
+                        StartDate = item.StartDate;
+                        EffectStartDate = item.EffectStartDate;
+                        EndDate = item.EndDate;
+                        // The effective-start row and its separator show only for a project that is
+                        // not a root project: 253 units tall with them, 202 without.
+                        IsNotRootProject = item.IsProject && !item.IsRootProject;
+                        RowHeight = IsNotRootProject ? 50 : 0;
+                        BoxViewHeight = IsNotRootProject ? 1 : 0;
+                        ProvisioningPopUpHeight = 202 + RowHeight + BoxViewHeight;
+                        IsProvisiongingPopUpVisible = IsConfirmPopupVisible = true;
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerService.LogException(ex);
+                    }
+                }, _ => !IsBusy));
+        }
+
+        public ICommand PopupCancelTapped => new Command(() => IsProvisiongingPopUpVisible = IsConfirmationPopUpVisible = IsConfirmPopupVisible = false);
 
         /// <summary>
         /// Sends the confirmed decisions and reloads the list.
