@@ -122,6 +122,12 @@ namespace CalbeNex.Tests
             var approve = LastBody("ApproveOrDeclineOrNMIServiceInvoiceRequest");
             Assert.Contains("\"ServiceInvoiceID\":4402", approve);
             Assert.DoesNotContain("\"ServiceInvoiceID\":4401", approve);
+            host.Run("tap Close");
+            host.Run("tap Details");
+            host.Run("tap ServiceInvoiceDetailApproveButton");
+            approve = LastBody("ApproveOrDeclineOrNMIServiceInvoiceRequest");
+            Assert.Contains("\"ServiceInvoiceID\":4401", approve);
+            Assert.Contains("\"IsFromDetailPage\":true", approve);
         }
 
         [Fact]

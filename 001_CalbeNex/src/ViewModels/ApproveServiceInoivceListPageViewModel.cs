@@ -940,8 +940,9 @@ namespace CalbeNex.ViewModels
         /// <param name="approveDeclines">list of service invoices to process</param>
         /// <param name="actionTypeID">id of action type approved or declined</param>
         /// <param name="callback">returns callback on process completion</param>
-        private void CallApproveDeclineServices(List<ApproveOrDeclineOrNMIServiceInvoice> approveDeclines, int actionTypeID, 
-            Action<ApproveOrDeclineOrNMIServiceInvoiceResponse> callback)
+        /// <param name="isFromDetailPage">whether the decision was taken on the service invoice detail page</param>
+        public void CallApproveDeclineServices(List<ApproveOrDeclineOrNMIServiceInvoice> approveDeclines, int actionTypeID, 
+            Action<ApproveOrDeclineOrNMIServiceInvoiceResponse> callback, bool isFromDetailPage = false)
         {
             // A second submit while a request is in flight is dropped silently, and its callback
             // never runs.
@@ -954,7 +955,7 @@ namespace CalbeNex.ViewModels
             var request = new ApproveOrDeclineOrNMIServiceInvoiceRequest
             {
                 ActionTypeID = actionTypeID,
-                IsFromDetailPage = false,
+                IsFromDetailPage = isFromDetailPage,
                 ServiceInvoices = approveDeclines,
                 LoggedonUser = App.UserSession.LoggedonUser
             };

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows.Input;
 using CalbeNex.Common.Enums;
 using CalbeNex.Controls;
@@ -64,6 +65,70 @@ namespace CalbeNex.ViewModels
                         LoggerService.LogException(ex);
                     }
                 }, _ => !IsBusy);
+                ApproveCommand = new Command((obj) =>
+                {
+                    try
+                    {
+                        SetApproveOrDecline(ApprovalActionType.Approve);
+                        CallApproveDeclineServices("Btn_Approve");
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerService.LogException(ex);
+                    }
+                });
+                // Decline first asks its reason in the decline popup; the request is sent from
+                // DeclineProcessPopupCommand.
+                DeclineCommand = new Command((obj) =>
+                {
+                    try
+                    {
+                        SetApproveOrDecline(ApprovalActionType.Decline);
+                        DeclineReasons = new ObservableCollection<DeclineReason>
+                        {
+                            new DeclineReason { PkID = approveOrDecline.ServiceInvoiceID, Title = $"{approveOrDecline.ServiceInvoiceID} .. {approveOrDecline.EngagementName}", ReasonText = CultureUtility.GetResxNameByValue("Select_Reason") }
+                        };
+                        IsApprovePopupVisible = true;
+                        ApprovePopOverConentview.Content = new TelnotraDeclinePopup(false) { DeclineReasons = DeclineReasons, DeclineProccessCommand = DeclineProcessPopupCommand, CloseActionPopupCommand = CloseActionPopupCommand };
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerService.LogException(ex);
+                    }
+                });
+                DeclineProcessPopupCommand = new Command((obj) =>
+                {
+                    try
+                    {
+                        approveOrDecline.Note = DeclineReasons[0].Note;
+                        CallApproveDeclineServices("Btn_Decline");
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerService.LogException(ex);
+                    }
+                }, _ => !IsBusy);
+                CloseActionPopupCommand = new Command((obj) =>
+                {
+                    try
+                    {
+                        IsApprovePopupVisible = false;
+                        ApprovePopOverConentview.Content = new ContentView();
+                        // After a decision was taken, the approve list is shown again and reloaded.
+                        if (isBackToList)
+                        {
+                            AppNavigationService.GoBack();
+                            var approveServiceInvoiceList = AppNavigationService.GetPageViewModel("approveserviceinoivcelist") as ApproveServiceInoivceListPageViewModel;
+                            approveServiceInvoiceList.IsFromFilter = true;
+                            approveServiceInvoiceList.IsReloadRequired = true;
+                            approveServiceInvoiceList.FilterApproveServiceInvoice();
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        LoggerService.LogException(ex);
+                    }
+                }, _ => !IsBusy);
                 LoadServiceInvoiceDetails();
             }
             catch (Exception ex)
@@ -78,6 +143,10 @@ namespace CalbeNex.ViewModels
 
         private MoreInfoTab secondaryTab;
         private ContentView detailsContent;
+        private ApproveOrDeclineOrNMIServiceInvoice approveOrDecline;
+        private bool isBackToList;
+        private Grid _footerButtonsContent;
+        private ContentView _approvePopOverConentview = new ContentView();
 
         #endregion
 
@@ -104,6 +173,26 @@ namespace CalbeNex.ViewModels
         public ICommand MoreTabsCloseCommand { get; set; }
 
         public ICommand NavigateToMoreInfoPageCommand { get; set; }
+
+        public ICommand ApproveCommand { get; set; }
+
+        public ICommand DeclineCommand { get; set; }
+
+        public ICommand DeclineProcessPopupCommand { get; set; }
+
+        public ICommand CloseActionPopupCommand { get; set; }
+
+        public Grid FooterButtonsContent
+        {
+            get => _footerButtonsContent ?? (_footerButtonsContent = new Grid());
+            set => SetProperty(ref _footerButtonsContent, value);
+        }
+
+        public ContentView ApprovePopOverConentview
+        {
+            get => _approvePopOverConentview;
+            set => SetProperty(ref _approvePopOverConentview, value);
+        }
 
         #endregion
 
@@ -134,6 +223,10 @@ namespace CalbeNex.ViewModels
                             BindDetails();
                             LoadMoreInfoOptions();
                             DetailContentView = detailsContent;
+                            if (IsFromApproval && ApproveServiceInvoice != null)
+                            {
+                                LoadFooterButtons();
+                            }
                         }
                         else
                         {
@@ -235,6 +328,77 @@ namespace CalbeNex.ViewModels
                     DetailContentView = AppNavigationService.GetContentView(new ServicesInvoiceApprovalHistoryPageViewModel(ApproveServiceInvoice));
                     break;
             }
+        }
+
+        /// <summary>
+        /// From the approve list the footer offers Cancel, Decline and Approve, as an expense's
+        /// detail does in approval mode.
+        /// </summary>
+        private void LoadFooterButtons()
+        {
+            FooterButtonsContent = new Grid { ColumnSpacing = 16, HorizontalOptions = LayoutOptions.FillAndExpand };
+            FooterButtonsContent.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            var buttons = new List<Button>
+            {
+                new Button { Text = CultureUtility.GetResxNameByValue("Cancel"), Style = (Style)Application.Current.Resources["formPage_button"], Command = new Command(() => AppNavigationService.GoBack()), AutomationId = "ServiceInvoiceDetailCancelButton" },
+                new Button { Text = CultureUtility.GetResxNameByValue("Btn_Decline"), Style = (Style)Application.Current.Resources["formPage_buttonBlueReverse"], Command = DeclineCommand, AutomationId = "ServiceInvoiceDetailDeclineButton" },
+                new Button { Text = CultureUtility.GetResxNameByValue("Btn_Approve"), Style = (Style)Application.Current.Resources["formPage_buttonPrimary"], Command = ApproveCommand, AutomationId = "ServiceInvoiceDetailApproveButton" }
+            };
+            foreach (var button in buttons)
+            {
+                Grid.SetColumn(button, FooterButtonsContent.Children.Count);
+                FooterButtonsContent.Children.Add(button);
+            }
+            IsFooterButtonsVisible = true;
+        }
+
+        /// <summary>
+        /// The decision for this one invoice, with the approval row's values as the list sends them.
+        /// </summary>
+        private void SetApproveOrDecline(ApprovalActionType actionType)
+        {
+            approveOrDecline = new ApproveOrDeclineOrNMIServiceInvoice
+            {
+                ApprovalStepID = ApproveServiceInvoice.ApprovalStepID,
+                ServiceInvoiceID = ApproveServiceInvoice.ServiceInvoiceID,
+                EngagementName = ApproveServiceInvoice.EngagementName,
+                UpdatedDate = CultureUtility.GetDateValueInEnglish(ApproveServiceInvoice.UpdatedDate),
+                BusinessUnit = ApproveServiceInvoice.BusinessUnit,
+                DefaultApprover = ApproveServiceInvoice.DefaultApprover,
+                DivisionID = ApproveServiceInvoice.DivisionID,
+                Division = ApproveServiceInvoice.Division,
+                EngagementID = ApproveServiceInvoice.EngagementID,
+                InvoiceAmount = ApproveServiceInvoice.InvoiceAmount,
+                IsFinalInvoice = ApproveServiceInvoice.IsFinalInvoice,
+                PrimaryManager = ApproveServiceInvoice.PrimaryManager,
+                ServiceProviderInvoiceID = ApproveServiceInvoice.ServiceProviderInvoiceID,
+                ServiceInvoiceStatusID = ApproveServiceInvoice.ServiceInvoiceStatusID,
+                ServiceProvider = ApproveServiceInvoice.ServiceProvider,
+                SelectedActionType = actionType
+            };
+        }
+
+        /// <summary>
+        /// Sends the decision through the approve list's own call, marked as taken on the detail
+        /// page, and shows its result in the page's popup.
+        /// </summary>
+        private void CallApproveDeclineServices(string title)
+        {
+            var approveServiceInvoiceList = AppNavigationService.GetPageViewModel("approveserviceinoivcelist") as ApproveServiceInoivceListPageViewModel;
+            approveServiceInvoiceList.CallApproveDeclineServices(new List<ApproveOrDeclineOrNMIServiceInvoice> { approveOrDecline }, Convert.ToInt32(approveOrDecline.SelectedActionType), (response) =>
+            {
+                var popup = new TelnotraApprovalPopup(false) { HeaderCaption = CultureUtility.GetResxNameByValue(title), CloseActionPopupCommand = CloseActionPopupCommand };
+                IsApprovePopupVisible = true;
+                ApprovePopOverConentview.Content = popup;
+                // As on the list: with nothing succeeded, the service's messages are the errors.
+                if (response.SuccessInvoices.Count == 0 && response.ResultMessages.Count > 0)
+                {
+                    popup.ErrorMessages = response.ResultMessages.Select(message => new MessageApprove { Title = message.Message.ToString(), IsSuccess = false }).ToList();
+                    return;
+                }
+                isBackToList = response.SuccessInvoices.Any(item => item.ServiceInvoiceID == approveOrDecline.ServiceInvoiceID) && !response.FailedInvoices.Any(item => item.ServiceInvoiceID == approveOrDecline.ServiceInvoiceID);
+                popup.SuccessMessages = new List<MessageApprove> { new MessageApprove { PkID = approveOrDecline.ServiceInvoiceID.ToString(), Title = $"{approveOrDecline.ServiceInvoiceID} .. {approveOrDecline.EngagementName}", IsSuccess = isBackToList } };
+            }, true);
         }
 
         private ContentView LineItemTypeView(List<LineItem> lineItems, string lineItemTypeName)
