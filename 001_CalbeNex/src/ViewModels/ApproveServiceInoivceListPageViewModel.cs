@@ -779,25 +779,7 @@ namespace CalbeNex.ViewModels
                 {
                     if (modifiedApproveOrDeclineServiceInvoice == null)
                     {
-                        var approveOrDecline = new ApproveOrDeclineOrNMIServiceInvoice
-                        {
-                            ApprovalStepID = SelectedServiceInvoice.ApprovalStepID,
-                            ServiceInvoiceID = SelectedServiceInvoice.ServiceInvoiceID,
-                            EngagementName = SelectedServiceInvoice.EngagementName,
-                            UpdatedDate = CultureUtility.GetDateValueInEnglish(SelectedServiceInvoice.UpdatedDate),
-                            BusinessUnit = SelectedServiceInvoice.BusinessUnit,
-                            DefaultApprover = SelectedServiceInvoice.DefaultApprover,
-                            DivisionID = SelectedServiceInvoice.DivisionID,
-                            Division = SelectedServiceInvoice.Division,
-                            EngagementID = SelectedServiceInvoice.EngagementID,
-                            InvoiceAmount = SelectedServiceInvoice.InvoiceAmount,
-                            IsFinalInvoice = SelectedServiceInvoice.IsFinalInvoice,
-                            PrimaryManager = SelectedServiceInvoice.PrimaryManager,
-                            ServiceProviderInvoiceID = SelectedServiceInvoice.ServiceProviderInvoiceID,
-                            ServiceInvoiceStatusID = SelectedServiceInvoice.ServiceInvoiceStatusID,
-                            ServiceProvider = SelectedServiceInvoice.ServiceProvider,
-                            SelectedActionType = actionType
-                        };
+                        var approveOrDecline = GetApproveOrDeclineServiceInvoice(SelectedServiceInvoice, actionType);
 
                         SelectedApproveOrDeclineServiceInvoice.Add(approveOrDecline);
                     }
@@ -831,25 +813,7 @@ namespace CalbeNex.ViewModels
                 {
                     foreach (var item in ServiceInvoiceList)
                     {
-                        SelectedApproveOrDeclineServiceInvoice.Add(new ApproveOrDeclineOrNMIServiceInvoice
-                        {
-                            ApprovalStepID = item.ApprovalStepID,
-                            ServiceInvoiceID = item.ServiceInvoiceID,
-                            EngagementName = item.EngagementName,
-                            UpdatedDate = CultureUtility.GetDateValueInEnglish(item.UpdatedDate),
-                            BusinessUnit = item.BusinessUnit,
-                            DefaultApprover = item.DefaultApprover,
-                            DivisionID = item.DivisionID,
-                            Division = item.Division,
-                            EngagementID = item.EngagementID,
-                            InvoiceAmount = item.InvoiceAmount,
-                            IsFinalInvoice = item.IsFinalInvoice,
-                            PrimaryManager = item.PrimaryManager,
-                            ServiceProviderInvoiceID = item.ServiceProviderInvoiceID,
-                            ServiceInvoiceStatusID = item.ServiceInvoiceStatusID,
-                            ServiceProvider = item.ServiceProvider,
-                            SelectedActionType = actionType
-                        });
+                        SelectedApproveOrDeclineServiceInvoice.Add(GetApproveOrDeclineServiceInvoice(item, actionType));
                     }
                 }
                 // The all-selected mode is dropped after one use, so the next popup defaults to
@@ -932,6 +896,33 @@ namespace CalbeNex.ViewModels
                     CallDeclineProcess();
                 }
             }
+        }
+
+        /// <summary>
+        /// The decision on a service invoice as ApproveOrDeclineOrNMIServiceInvoiceRequest sends it
+        /// (the list's rows and the detail page's invoice).
+        /// </summary>
+        public static ApproveOrDeclineOrNMIServiceInvoice GetApproveOrDeclineServiceInvoice(ServiceInvoice serviceInvoice, ApprovalActionType actionType)
+        {
+            return new ApproveOrDeclineOrNMIServiceInvoice
+            {
+                ApprovalStepID = serviceInvoice.ApprovalStepID,
+                ServiceInvoiceID = serviceInvoice.ServiceInvoiceID,
+                EngagementName = serviceInvoice.EngagementName,
+                UpdatedDate = CultureUtility.GetDateValueInEnglish(serviceInvoice.UpdatedDate),
+                BusinessUnit = serviceInvoice.BusinessUnit,
+                DefaultApprover = serviceInvoice.DefaultApprover,
+                DivisionID = serviceInvoice.DivisionID,
+                Division = serviceInvoice.Division,
+                EngagementID = serviceInvoice.EngagementID,
+                InvoiceAmount = serviceInvoice.InvoiceAmount,
+                IsFinalInvoice = serviceInvoice.IsFinalInvoice,
+                PrimaryManager = serviceInvoice.PrimaryManager,
+                ServiceProviderInvoiceID = serviceInvoice.ServiceProviderInvoiceID,
+                ServiceInvoiceStatusID = serviceInvoice.ServiceInvoiceStatusID,
+                ServiceProvider = serviceInvoice.ServiceProvider,
+                SelectedActionType = actionType
+            };
         }
 
         /// <summary>

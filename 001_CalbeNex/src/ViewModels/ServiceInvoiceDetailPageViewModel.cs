@@ -69,7 +69,7 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        SetApproveOrDecline(ApprovalActionType.Approve);
+                        approveOrDecline = ApproveServiceInoivceListPageViewModel.GetApproveOrDeclineServiceInvoice(ApproveServiceInvoice, ApprovalActionType.Approve);
                         CallApproveDeclineServices("Btn_Approve");
                     }
                     catch (Exception ex)
@@ -83,7 +83,7 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        SetApproveOrDecline(ApprovalActionType.Decline);
+                        approveOrDecline = ApproveServiceInoivceListPageViewModel.GetApproveOrDeclineServiceInvoice(ApproveServiceInvoice, ApprovalActionType.Decline);
                         DeclineReasons = new ObservableCollection<DeclineReason>
                         {
                             new DeclineReason { PkID = approveOrDecline.ServiceInvoiceID, Title = $"{approveOrDecline.ServiceInvoiceID} .. {approveOrDecline.EngagementName}", ReasonText = CultureUtility.GetResxNameByValue("Select_Reason") }
@@ -350,32 +350,6 @@ namespace CalbeNex.ViewModels
                 FooterButtonsContent.Children.Add(button);
             }
             IsFooterButtonsVisible = true;
-        }
-
-        /// <summary>
-        /// The decision for this one invoice, with the approval row's values as the list sends them.
-        /// </summary>
-        private void SetApproveOrDecline(ApprovalActionType actionType)
-        {
-            approveOrDecline = new ApproveOrDeclineOrNMIServiceInvoice
-            {
-                ApprovalStepID = ApproveServiceInvoice.ApprovalStepID,
-                ServiceInvoiceID = ApproveServiceInvoice.ServiceInvoiceID,
-                EngagementName = ApproveServiceInvoice.EngagementName,
-                UpdatedDate = CultureUtility.GetDateValueInEnglish(ApproveServiceInvoice.UpdatedDate),
-                BusinessUnit = ApproveServiceInvoice.BusinessUnit,
-                DefaultApprover = ApproveServiceInvoice.DefaultApprover,
-                DivisionID = ApproveServiceInvoice.DivisionID,
-                Division = ApproveServiceInvoice.Division,
-                EngagementID = ApproveServiceInvoice.EngagementID,
-                InvoiceAmount = ApproveServiceInvoice.InvoiceAmount,
-                IsFinalInvoice = ApproveServiceInvoice.IsFinalInvoice,
-                PrimaryManager = ApproveServiceInvoice.PrimaryManager,
-                ServiceProviderInvoiceID = ApproveServiceInvoice.ServiceProviderInvoiceID,
-                ServiceInvoiceStatusID = ApproveServiceInvoice.ServiceInvoiceStatusID,
-                ServiceProvider = ApproveServiceInvoice.ServiceProvider,
-                SelectedActionType = actionType
-            };
         }
 
         /// <summary>
