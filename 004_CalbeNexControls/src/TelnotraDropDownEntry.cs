@@ -358,12 +358,12 @@ namespace CalbeNex.Controls
                 clearButton.IsVisible = false;
                 clearButton.Clicked += (sa, ea) =>
                 {
-                    Text = string.Empty;
-                    // Runs after Text is emptied, as TelnotraEntry's clear button does.
+                    // Runs before Text is emptied, so the choice is dropped first and "" reaches no list item.
                     if (ClearCommand != null && ClearCommand.CanExecute(CommandParameter))
                     {
                         ClearCommand.Execute(CommandParameter);
                     }
+                    Text = string.Empty;
                 };
                 Grid.SetColumn(clearButton, 1);
                 valueGrid.Children.Add(clearButton);

@@ -188,9 +188,11 @@ namespace CalbeNex.Tests
             Assert.Contains("Enrollment_TaxInforPage_Federal_Number_Dependents_Entry: \"2\"", page);
             Assert.Contains("valueLabel: Single or married filing separately", page);
             host.Run("type Enrollment_TaxInforPage_Federal_Number_Dependents_Entry 3");
-            // Each dropdown opens its list; the choice is saved as its ID.
+            // Each dropdown opens its list; the choice is saved as its ID. Clearing one keeps its item in the list.
+            host.Run("tap clearButton#1");
             host.Run("tap Enrollment_TaxInforPage_MaritalStatus_DropDownEntry");
             Assert.Contains("List TaxInfoCommonList", host.Show());
+            Assert.Contains("  - Single", host.Show());
             host.Run("tap Married");
             host.Run("tap Enrollment_TaxInforPage_StateFilingStatus_DropDownEntry");
             host.Run("tap Married");
