@@ -9,7 +9,7 @@ namespace CalbeNex.ContentViews
 {
 	public partial class BaseDetailPage : ContentPage
 	{ 
-        public ILoggerService LoggerService => (ILoggerService)DependencyService.Get<IDialogService>();
+        public ILoggerService LoggerService => DependencyService.Get<ILoggerService>();
 
         public BaseDetailPage()
 		{
