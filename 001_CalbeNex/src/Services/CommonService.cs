@@ -216,8 +216,8 @@ namespace CalbeNex.Services
                 // After logout the interface always returns to English, whatever language the user
                 // had.
                 SetLanguageLocale((int)LanguageType.English);
-                // The sender may be null, since it defaults to null.
-                MessagingCenter.Send(sender, "ShowRating", true);
+                // The sender may be null, since it defaults to null; this service is sent in its place.
+                MessagingCenter.Send(sender ?? this, "ShowRating", true);
             }
             catch (Exception ex)
             {
