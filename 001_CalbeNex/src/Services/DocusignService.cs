@@ -394,7 +394,7 @@ namespace CalbeNex.Services
                                 {
                                     Name = signerInfo.FirstName + " " + signerInfo.LastName,
                                     RecipientId = routingOrder.ToString(),
-                                    ClientUserId = App.UserSession.CurrentUserInfo.AuthToken,
+                                    ClientUserId = documentInfo.ResourceID == null ? (documentInfo.VendorID <= 0 ? Convert.ToString(App.UserSession.CurrentUserInfo.VendorID) : Convert.ToString(documentInfo.VendorID)) : Convert.ToString(documentInfo.ResourceID),
                                     RoleName = "Signer"
                                 };
 
@@ -849,7 +849,7 @@ namespace CalbeNex.Services
                 if (string.IsNullOrEmpty(recipient.RoleName)) { return 0; }
                 // In test mode every signer's email is replaced. Otherwise only blank emails are
                 // filled with the given recipient email.
-                if (isTestMode || recipient.Email.Trim() == string.Empty)
+                if (isTestMode || string.IsNullOrWhiteSpace(recipient.Email))
                 {
                     recipient.Email = recipientEmail.Trim();
                 }
