@@ -16,6 +16,8 @@ namespace CalbeNex.Services
 
         public IViewLocator ViewLocatorService => DependencyService.Get<IViewLocator>();
 
+        private bool poppingInCode;
+
         public async Task GoBack()
         {
             if (App.RootPage.Detail.Navigation.NavigationStack.Any())
@@ -25,7 +27,15 @@ namespace CalbeNex.Services
                 // completes.
                 var dismissing = App.RootPage.Detail.Navigation.NavigationStack.Last().BindingContext as BaseViewModel;
 
-                await App.RootPage.Detail.Navigation.PopAsync();
+                poppingInCode = true;
+                try
+                {
+                    await App.RootPage.Detail.Navigation.PopAsync();
+                }
+                finally
+                {
+                    poppingInCode = false;
+                }
 
                 dismissing?.AfterDismissed();
             }
@@ -177,7 +187,7 @@ namespace CalbeNex.Services
         public void PresentAsNavigatableMainPage(BaseViewModel viewModel)
         {
             var page = new NavigationPage(ViewLocatorService.CreateAndBindPageFor(viewModel));
-            var dismissedViewModels = FindViewModelsToDismiss(Xamarin.Forms.Application.Current.MainPage);
+            var dismissedViewModels = FindViewModelsToDismiss(App.RootPage != null && App.RootPage.Detail != null ? App.RootPage.Detail : Xamarin.Forms.Application.Current.MainPage);
 
             if (Xamarin.Forms.Application.Current.MainPage is NavigationPage navPage)
             {
@@ -352,7 +362,15 @@ namespace CalbeNex.Services
             {
                 dismissing = App.RootPage.Detail.Navigation.NavigationStack.Last().BindingContext as BaseViewModel;
 
-                await App.RootPage.Detail.Navigation.PopAsync();
+                poppingInCode = true;
+                try
+                {
+                    await App.RootPage.Detail.Navigation.PopAsync();
+                }
+                finally
+                {
+                    poppingInCode = false;
+                }
 
                 dismissing?.AfterDismissed();
             }
@@ -417,8 +435,9 @@ namespace CalbeNex.Services
         private void NavPagePopRequested(object sender, NavigationRequestedEventArgs e)
         {
             // Pop events only notify the top view model of the detail stack. When there is no root
-            // or detail, nothing is notified.
-            if (App.RootPage != null && App.RootPage.Detail != null && App.RootPage.Detail.Navigation.NavigationStack.LastOrDefault()?.BindingContext is BaseViewModel dismissedViewModel)
+            // or detail, nothing is notified. Pops started by this service notify the view model
+            // themselves and are skipped here.
+            if (!poppingInCode && App.RootPage != null && App.RootPage.Detail != null && App.RootPage.Detail.Navigation.NavigationStack.LastOrDefault()?.BindingContext is BaseViewModel dismissedViewModel)
             {
                 dismissedViewModel.AfterDismissed();
             }
