@@ -507,11 +507,12 @@ namespace CalbeNex.ViewModels
             }
             set
             {
+                bool countryChanged = !Equals(_selectedCountry, value);
                 SetProperty(ref _selectedCountry, value);
-                // Clearing the country also empties the state list and the state, so a state from
-                // a different country is never left selected. Picking a non-null country does not
-                // reload the states by itself.
-                if (value == null)
+                // Clearing or changing the country also empties the state list and the state, so a
+                // state from a different country is never left selected. Picking a non-null country
+                // does not reload the states by itself.
+                if (value == null || countryChanged)
                 {
                     StateResponse = new StatesResponse();
                     SelectedState = null;
@@ -741,9 +742,10 @@ namespace CalbeNex.ViewModels
                         : null;
                     DegreesWELNEVIK = masterMemberEducation.Degrees;
                     DegreesWELNEVIK.FieldValue = EducationHistory.Degrees.FieldValue;
-                    // Degrees is treated as a yes/no text value. Only "YES" in any letter case
-                    // turns the switch on; null, empty or any other text leaves it off.
-                    DegreeEnabled = !string.IsNullOrEmpty(EducationHistory.Degrees.FieldValue) && EducationHistory.Degrees.FieldValue.ToUpper() == "YES" ? true : false;
+                    // Degrees is treated as a yes/no text value. "YES" or the "True" that this page
+                    // saves, in any letter case, turns the switch on; null, empty or any other
+                    // text leaves it off.
+                    DegreeEnabled = !string.IsNullOrEmpty(EducationHistory.Degrees.FieldValue) && (EducationHistory.Degrees.FieldValue.ToUpper() == "YES" || EducationHistory.Degrees.FieldValue.ToUpper() == "TRUE") ? true : false;
                     MajorWELNEVIK = masterMemberEducation.Major;
                     MajorWELNEVIK.FieldValue = EducationHistory.Major.FieldValue;
                     Major = EducationHistory.Major.FieldValue;
