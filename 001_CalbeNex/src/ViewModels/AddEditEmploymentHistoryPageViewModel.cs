@@ -412,7 +412,7 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// Clearing the country also drops the loaded states and the chosen state, so a state from
+        /// Clearing or changing the country also drops the loaded states and the chosen state, so a state from
         /// another country cannot be kept.
         /// </summary>
         public Country SelectedCountry
@@ -423,10 +423,11 @@ namespace CalbeNex.ViewModels
             }
             set
             {
+                var previousCountry = _selectedCountry;
                 SetProperty(ref _selectedCountry, value);
                 // Choosing a non-null country does not reload states by itself. States are fetched
                 // when the state list is opened.
-                if (value == null)
+                if (value == null || previousCountry?.CountryCode != value.CountryCode)
                 {
                     StateResponse = new StatesResponse();
                     SelectedState = null;

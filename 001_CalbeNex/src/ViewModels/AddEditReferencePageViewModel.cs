@@ -284,11 +284,12 @@ namespace CalbeNex.ViewModels
             }
             set
             {
+                var previousCountry = _selectedCountry;
                 SetProperty(ref _selectedCountry, value);
 
-                // Clearing the country clears the state, because a state only makes sense inside a
-                // country. Picking a different country does not clear the previous state.
-                if (value == null)
+                // Clearing or changing the country clears the state, because a state only makes
+                // sense inside a country.
+                if (value == null || previousCountry?.CountryCode != value.CountryCode)
                 {
                     SelectedState = null;
                 }
