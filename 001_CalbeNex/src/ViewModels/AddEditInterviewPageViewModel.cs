@@ -103,7 +103,7 @@ namespace CalbeNex.ViewModels
 
             if (string.IsNullOrEmpty(ReqSubActIntrvBy) && InterviewDetailsResponse.InterviewerNameSelectList != null && InterviewDetailsResponse.InterviewerNameSelectList.Any())
             {
-                SelectedInterviewer = InterviewDetailsResponse.InterviewerNameSelectList[1];
+                SelectedInterviewer = InterviewDetailsResponse.InterviewerNameSelectList.ElementAtOrDefault(1);
             }
 
             if (!string.IsNullOrEmpty(ReqSubActIntrvBy) && InterviewDetailsResponse.InterviewerNameSelectList != null && InterviewDetailsResponse.InterviewerNameSelectList.Any(x => x.Text.Contains(ReqSubActIntrvBy)))
@@ -375,7 +375,7 @@ namespace CalbeNex.ViewModels
                     {
                         ContactInfo = ContactInfo,
                         InterviewTypeName = SelectedInterviewType != null ?SelectedInterviewType.InterviewTypeName : InterviewType,
-                        InterviewTypeId = SelectedInterviewType.InterviewTypeID,
+                        InterviewTypeId = SelectedInterviewType != null ? SelectedInterviewType.InterviewTypeID : default,
                         IsEditMode= InterviewDetailsResponse.IsEditMode,
                         LoadInterviewDetailsGrid = InterviewDetailsResponse.LoadInterviewDetailsGrid,
                         ReqSubActIntrvBy = ReqSubActIntrvBy,
@@ -454,7 +454,7 @@ namespace CalbeNex.ViewModels
                                 {
                                     Page managePage = AppNavigationService.GetCurrentPage("managesubmittalslistpage");
                                     ManageSubmittalsListPageViewModel manageSubmittalsListViewModel = null;
-                                    if (candidateDetailPage != null && candidateDetailPage.StyleId == "candidatedetailpage")
+                                    if (managePage != null)
                                     {
                                         manageSubmittalsListViewModel = managePage.BindingContext as ManageSubmittalsListPageViewModel;
                                     }
@@ -467,7 +467,7 @@ namespace CalbeNex.ViewModels
                                             // again only after the reload completes.
                                             manageSubmittalsListViewModel.LoadSumittalList(false, () =>
                                             {
-                                                candidateDetailContext.RequestInterview(-1, candidateDetailContext.submittalsInterviewData.IsFromCompare, false);
+                                                candidateDetailContext?.RequestInterview(-1, candidateDetailContext.submittalsInterviewData.IsFromCompare, false);
                                             });
                                     }
                                 }
@@ -497,16 +497,16 @@ namespace CalbeNex.ViewModels
 
         private void HandleClearCommand(string fieldName)
         {
-            switch (selectedoption)
+            switch (fieldName)
             {
                 case "type":
-                    ReqSubActIntrvBy = string.Empty;
+                    InterviewType = string.Empty;
                     break;
                 case "interviewer":
                     ReqSubActIntrvBy = string.Empty;
                     break;
                 case "timezone":
-                    InterviewTimeZone = string.Empty;
+                    ReqSubActIntrvTimeZone = string.Empty;
                     break;
                 case "contactinfo":
                     ContactInfo = string.Empty;
