@@ -784,7 +784,7 @@ namespace CalbeNex.ViewModels
                     Relationship.FieldValue = ReferencesHistory.Relationship.FieldValue;
                     // The check is case-insensitive through ToUpper, so "yes" and "Yes" both mark
                     // the reference as a relative.
-                    IsRelative = Relationship.FieldValue.ToUpper() == "YES";
+                    IsRelative = Relationship.FieldValue != null && (Relationship.FieldValue.ToUpper() == "YES" || Relationship.FieldValue.ToUpper() == "TRUE");
                     YearsKnown.FieldValue = ReferencesHistory.TimeKnown.FieldValue;
                     PhoneNumber.FieldValue = ReferencesHistory.PhoneNumber.FieldValue;
                     EmailAddress.FieldValue = ReferencesHistory.EmailAddress.FieldValue;
@@ -794,22 +794,23 @@ namespace CalbeNex.ViewModels
                     Country.FieldValue = ReferencesHistory.Country.FieldValue;
                     State.FieldValue = ReferencesHistory.State.FieldValue;
                     Comments.FieldValue = ReferencesHistory.Comments.FieldValue;
-                    // The years-known item is matched on its Value against the stored text,
+                    // The years-known item is matched on its Text or Value against the stored text,
                     // trimmed because the stored value can carry padding. No match leaves
                     // SelectedYearsKnown null, and validation then reports the field if it is
                     // required.
-                    SelectedYearsKnown = backgroundInfoResponse?.BackgroundInfo?.ReferencesInfo?.TimeKnownList?.Where(year => year.Value == ReferencesHistory?.TimeKnown?.FieldValue?.Trim()).FirstOrDefault();
+                    SelectedYearsKnown = backgroundInfoResponse?.BackgroundInfo?.ReferencesInfo?.TimeKnownList?.Where(year => year.Text == ReferencesHistory?.TimeKnown?.FieldValue?.Trim() || year.Value == ReferencesHistory?.TimeKnown?.FieldValue?.Trim()).FirstOrDefault();
 
                     if (backgroundInfoResponse.CountriesList != null && SelectedCountry == null)
                     {
                         SelectedCountry = backgroundInfoResponse.CountriesList.Where(country => country.CountryCode == ReferencesHistory?.Country?.FieldValue?.Trim()).FirstOrDefault();
                     }
 
-                    if (ReferenceTypesList != null && SelectedReferenceType == null)
+                    var referenceTypes = backgroundInfoResponse?.BackgroundInfo?.ReferencesInfo?.ReferenceTypeList;
+                    if (referenceTypes != null && _selectedReferenceType == null)
                     {
                         // The record's numeric ReferenceTypeID is compared as a string with the
                         // item Value, so the list Values must be the plain decimal form of the id.
-                        SelectedReferenceType = ReferenceTypesList.Where(refType => refType.Value == ReferencesHistory?.ReferenceTypeID.ToString()).FirstOrDefault();
+                        SelectedReferenceType = referenceTypes.Where(refType => refType.Value == ReferencesHistory?.ReferenceTypeID.ToString()).FirstOrDefault();
                     }
 
                     // Loads the states for the preselected country without opening the picker, so
@@ -921,7 +922,7 @@ namespace CalbeNex.ViewModels
                             Country = new CustomizedField() { FieldValue = SelectedCountry != null ? SelectedCountry.CountryCode : string.Empty },
                             State = new CustomizedField() { FieldValue = SelectedState != null ? SelectedState.StateCode : string.Empty },
                             Comments = Comments,
-                            ReferenceTypeID = SelectedReferenceType != null ? Convert.ToInt32(SelectedReferenceType.Value) : 0
+                            ReferenceTypeID = _selectedReferenceType != null && !string.IsNullOrEmpty(_selectedReferenceType.Value) ? Convert.ToInt32(_selectedReferenceType.Value) : ReferencesHistory.ReferenceTypeID
                         }
                     }
                 },
