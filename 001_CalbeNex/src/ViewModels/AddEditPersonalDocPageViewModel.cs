@@ -861,7 +861,9 @@ namespace CalbeNex.ViewModels
                             // ConfirmImageResizeOptions asks how to handle the photo. A positive
                             // userAction means a resize option was picked, and the image is
                             // re-encoded from its path with that option. Zero or less keeps the
-                            // original stream.
+                            // original photo, read now because the stream is closed before the
+                            // prompt returns.
+                            byte[] photoBytes = ReadToEnd(stream);
                             ImageProcessor.ConfirmImageResizeOptions(new Action<int>(userAction =>
                             {
                                 try
@@ -887,13 +889,13 @@ namespace CalbeNex.ViewModels
                                             filePath = DateTime.Now.ToString() + FileExtenstionConstant.ImageJPG;
                                         }
                                     }
-                                    else if (stream.Length > 2621440)
+                                    else if (photoBytes.Length > 2621440)
                                     {
                                         DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.FILE_SIZE_LIMIT), Constants.ALERT);
                                     }
                                     else
                                     {
-                                        filebyteArray = ReadToEnd(stream);
+                                        filebyteArray = photoBytes;
                                         filePath = DateTime.Now.ToString() + FileExtenstionConstant.ImageJPG;
                                     }
 

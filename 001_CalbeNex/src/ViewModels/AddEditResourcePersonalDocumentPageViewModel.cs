@@ -1052,6 +1052,9 @@ namespace CalbeNex.ViewModels
                 {
                     if (stream != null)
                     {
+                        // The photo is read now, because the stream is closed before the prompt
+                        // returns.
+                        byte[] photoBytes = ReadToEnd(stream);
                         ImageProcessor.ConfirmImageResizeOptions(
                                 userAction =>
                                 {
@@ -1081,13 +1084,13 @@ namespace CalbeNex.ViewModels
                                         }
                                         else
                                         {
-                                            if (stream.Length > 2621440)
+                                            if (photoBytes.Length > 2621440)
                                             {
                                                 DialogService.InfoDailog(CultureUtility.GetResxNameByValue("FileSizeLimit", false), "Alert");
                                             }
                                             else
                                             {
-                                                filebyteArray = ReadToEnd(stream);
+                                                filebyteArray = photoBytes;
                                                 filePath = DateTime.Now.ToString() + ".jpg";
                                             }
                                         }

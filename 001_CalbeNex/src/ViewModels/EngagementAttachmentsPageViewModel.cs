@@ -1119,6 +1119,9 @@ namespace CalbeNex.ViewModels
                     {
                         if (stream != null)
                         {
+                            // The photo is read now, because the stream is closed before the
+                            // prompt returns.
+                            byte[] photoBytes = ReadToEnd(stream);
                             ImageProcessor.ConfirmImageResizeOptions(
                                 userAction =>
                                 {
@@ -1171,12 +1174,12 @@ namespace CalbeNex.ViewModels
                                         else
                                         {
                                             if (
-                                                stream.Length
+                                                photoBytes.Length
                                                 <= 2621440
                                             )
                                             {
                                                 // convert the file into the byte array
-                                                FilebyteArray = ReadToEnd(stream);
+                                                FilebyteArray = photoBytes;
                                                 FilePath = DateTime.Now.ToString()
                                                     + ".jpg";
                                             }
