@@ -1083,10 +1083,9 @@ namespace CalbeNex.ViewModels
                                         var shareWithPresent = response.EmailToList.Select(p => p.ShareWithID).Distinct().ToList();
                                         var existingEmailWith = EmailWithList.ToList();
                                         // Keeps only recipients whose group appears in the
-                                        // response. If that would leave nothing, the list is left
-                                        // untouched rather than emptied.
+                                        // response, even if that leaves the list empty.
                                         existingEmailWith.RemoveAll(p => !shareWithPresent.Any(q => q.Value == p.ShareWithID));
-                                        if (existingEmailWith.Count > 0){EmailWithList = new ObservableCollection<DropDownItem>(existingEmailWith);}
+                                        EmailWithList = new ObservableCollection<DropDownItem>(existingEmailWith);
                                         
                                         // An empty list shows the no-records message and hides
                                         // Apply.
@@ -1111,6 +1110,7 @@ namespace CalbeNex.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     EmailWithList.Clear();
                     HandleEmailWithStack();
 
