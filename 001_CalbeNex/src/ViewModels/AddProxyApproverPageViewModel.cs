@@ -229,6 +229,8 @@ namespace CalbeNex.ViewModels
                                       p.IsTranCheckedVisible = true;
                                       p.IsApprovalUncheckedVisible = false;
                                       p.IsApprovalCheckedVisible = true;
+                                      p.TransactionChecked = true;
+                                      p.ApprovalChecked = true;
                                   }
                                   else
                                   {
