@@ -652,6 +652,7 @@ namespace CalbeNex.ViewModels
              finally
              {
                  IsBusy = false;
+                 RefreshCommandStates();
              }
          });
         }
@@ -747,10 +748,10 @@ namespace CalbeNex.ViewModels
             {
                 SickTimeAccrualBalanceVisibility = true;
                 SickTimeAccrualBalanceCaption = Adjustment.SickTimeCustomizedFieldsCollection[0].Caption;
-                // DefaultValue must parse as an integer, or this throws. The exception is logged
+                // DefaultValue must parse as a number, or this throws. The exception is logged
                 // by the caller and the footer is not built. Example: "5" gives "5(Hours)". "1",
                 // "0" and negative values use the singular, e.g. "-2(Hour)".
-                SickTimeAccrualBalance = Convert.ToInt32(Adjustment.SickTimeCustomizedFieldsCollection[0].DefaultValue) > 1 ?
+                SickTimeAccrualBalance = Convert.ToDouble(Adjustment.SickTimeCustomizedFieldsCollection[0].DefaultValue) > 1 ?
                    Adjustment.SickTimeCustomizedFieldsCollection[0].DefaultValue + "(" + CultureUtility.GetResxNameByValue("Hours") + ")" :
                    Adjustment.SickTimeCustomizedFieldsCollection[0].DefaultValue + "(" + CultureUtility.GetResxNameByValue("Hour") + ")";
             }
@@ -1079,6 +1080,7 @@ namespace CalbeNex.ViewModels
             try
             {
                 IsBusy = true;
+                RefreshCommandStates();
                 approveDeclineList = approveDeclineList.Select(p => { p.ActionID = actionTypeID; return p; }).ToList();
 
                 var input = new ApproveOrDeclineAdjustmentRequest()
@@ -1100,6 +1102,7 @@ namespace CalbeNex.ViewModels
                        finally
                        {
                            IsBusy = false;
+                           RefreshCommandStates();
                        }
                    });
             }
@@ -1107,6 +1110,15 @@ namespace CalbeNex.ViewModels
             {
                 LoggerService.LogException(ex);
             }
+        }
+
+        private void RefreshCommandStates()
+        {
+            (_approveAdjustmentCommand as Command)?.ChangeCanExecute();
+            (_declineAdjustmentCommand as Command)?.ChangeCanExecute();
+            (_declineProcessCommand as Command)?.ChangeCanExecute();
+            (_openDeclinePopupCommand as Command)?.ChangeCanExecute();
+            (_closeActionPopupCommand as Command)?.ChangeCanExecute();
         }
 
         /// <summary>
