@@ -71,7 +71,7 @@ namespace CalbeNex.ViewModels
         {
             IsBusy = true;
             
-            if (ApprovalHistoryList.Any() && ApprovalHistoryList.Count == RecordCount)
+            if (ApprovalHistoryList.Any() && ApprovalHistoryList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;
@@ -109,10 +109,12 @@ namespace CalbeNex.ViewModels
                         else
                             DialogService.ShowMessage(response);
                       
-                        // RecordCount is updated even when the call fails, so a failed reply
-                        // decides whether more pages are tried.
-                        RecordCount = response.RecordCount;
-                        IsVisibleNoRecords = response.RecordCount == 0;
+                        // RecordCount is updated only from a successful reply.
+                        if (response.ResultSuccess)
+                        {
+                            RecordCount = response.RecordCount;
+                            IsVisibleNoRecords = response.RecordCount == 0;
+                        }
                     }
                     catch (Exception ex)
                     {
