@@ -35,6 +35,7 @@ namespace CalbeNex.ViewModels
         private ICommand _applyActionCommand;
         private ICommand _detailPageNavigationCommand;
         private ICommand _setDecisionCommand; 
+        private bool _isSortInAscendingOrder;
 
         public ApproveAdjustmentInfo SelectedApproveAdjustment
         {
@@ -140,6 +141,7 @@ namespace CalbeNex.ViewModels
                                }
                                catch (Exception ex)
                                {
+                                   IsBusy = false;
                                    LoggerService.LogException(ex);
                                }
                            },
@@ -419,8 +421,7 @@ namespace CalbeNex.ViewModels
             }
 
             // A fetch happens when the list is empty, partly loaded, or a filter was just applied.
-            // In any other case IsBusy stays true and is never reset here, so later loads return
-            // at once.
+            // In any other case IsBusy is released and no request is sent.
             if (AdjustmentApprovals.Count <= 0 || AdjustmentApprovals.Count < RecordCount || IsFromFilter)
             {
                 if (!isFromLoadMore)
@@ -432,7 +433,7 @@ namespace CalbeNex.ViewModels
                 {
                     LoggedonUser = UserSession.LoggedonUser,
                     PageSize = 10,
-                    IsSortInAscendingOrder = IsFromFilter && FilterApproveAdjustmentVM.IsSortInAscendingOrder,
+                    IsSortInAscendingOrder = IsFromFilter ? (_isSortInAscendingOrder = FilterApproveAdjustmentVM.IsSortInAscendingOrder) : _isSortInAscendingOrder,
                     SortColumnName = FilterApproveAdjustmentVM.SortColumnName,
                 };
 
@@ -647,6 +648,10 @@ namespace CalbeNex.ViewModels
                         }
                     });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>
@@ -855,9 +860,9 @@ namespace CalbeNex.ViewModels
                         CultureUtility.GetResxNameByValue("Btn_CANCEL"),
                         re =>
                         {
-                            // As written, the step is removed from the selection when the dialog
-                            // result is true.
-                            if (re)
+                            // The step is removed from the selection when the dialog is
+                            // cancelled.
+                            if (!re)
                             {
                                 ///remove selected adjustment from approve.
                                 var removeAdj = SelectedAdustmentsForApproval.Where(p => p.AdjustmentID == sickTimeAdjustment.AdjustmentID).FirstOrDefault();
@@ -871,7 +876,7 @@ namespace CalbeNex.ViewModels
                     }
                 }
                 // Runs after every prompt is answered, using whatever remains selected. If nothing
-                // remains, no service call is made and IsBusy is left true.
+                // remains, no service call is made.
                 CallApproveDeclienMethod();
             }
         }
@@ -922,9 +927,9 @@ namespace CalbeNex.ViewModels
             {
                 // IsBusy is set before the batch is split, which disables the other commands. Each
                 // branch clears it again in its callback or before opening the decline popup.
-                IsBusy = true;
                 if (SelectedAdustmentsForApproval != null && SelectedAdustmentsForApproval.Any())
                 {
+                    IsBusy = true;
                     var approves = SelectedAdustmentsForApproval.Where(item => item.SelectedActionType == ApprovalActionType.Approve).ToList();
                     var declines = SelectedAdustmentsForApproval.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
                     if (approves != null && approves.Any() && declines != null && declines.Any())
