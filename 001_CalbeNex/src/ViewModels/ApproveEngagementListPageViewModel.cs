@@ -319,8 +319,8 @@ namespace CalbeNex.ViewModels
 					{
 						App.ApplicationDataViewModel = item;
 						// The requisition type chosen in the filter wins; otherwise the session
-						// type is used, with a null value read as 0.
-						int selectedType = FilterApproveEngagementPageVM.SelectedRequisitionType != null && !string.IsNullOrEmpty(FilterApproveEngagementPageVM.SelectedRequisitionType.Value) ? Convert.ToInt32(FilterApproveEngagementPageVM.SelectedRequisitionType.Value) : Convert.ToInt32(App.UserSession.SelectedRequisionType.Value ?? "0");
+						// type is used, with a missing type or a null value read as 0.
+						int selectedType = FilterApproveEngagementPageVM.SelectedRequisitionType != null && !string.IsNullOrEmpty(FilterApproveEngagementPageVM.SelectedRequisitionType.Value) ? Convert.ToInt32(FilterApproveEngagementPageVM.SelectedRequisitionType.Value) : App.UserSession.SelectedRequisionType != null ? Convert.ToInt32(App.UserSession.SelectedRequisionType.Value ?? "0") : 0;
 						AppNavigationService.NavigateTo(new EngagementChangeRequestPageViewModel(selectedType));
 					}
 					catch (Exception ex)
@@ -624,10 +624,10 @@ namespace CalbeNex.ViewModels
 							
 							foreach (var item in r.SOWEngagementInfo)
 							{
-								// Items are de-duplicated by EngagementID, so a page that overlaps
-								// one already loaded adds nothing twice. Two change requests for
-								// the same engagement therefore keep only the first one.
-								if (!TempSOWEngagementsForApprovalList.Any(p => p.EngagementID == item.EngagementID))
+								// Items are de-duplicated by EngagementChangeRequestID, so a page that
+								// overlaps one already loaded adds nothing twice. Several change
+								// requests for the same engagement are all kept.
+								if (!TempSOWEngagementsForApprovalList.Any(p => p.EngagementChangeRequestID == item.EngagementChangeRequestID))
 								{
 									if (item != null)
 									{									
