@@ -448,7 +448,15 @@ namespace CalbeNex.ViewModels
                 {
                     // int.Parse throws on text that is not a whole number. The exception goes to
                     // the calling command's catch block.
-                    objFilterExpensesForApprovalRequest.ExpRptID = int.Parse(FilterApproveExpensesVM.ExpenseID);
+                    try
+                    {
+                        objFilterExpensesForApprovalRequest.ExpRptID = int.Parse(FilterApproveExpensesVM.ExpenseID);
+                    }
+                    catch
+                    {
+                        IsBusy = false;
+                        throw;
+                    }
                 }
 
                 if (!string.IsNullOrEmpty(FilterApproveExpensesVM.ResourceName) && FilterApproveExpensesVM.ResourceName != CultureUtility.GetResxNameByValue("SelectWithDots"))
@@ -552,6 +560,10 @@ namespace CalbeNex.ViewModels
                     }
                 }
                 );
+            }
+            else
+            {
+                IsBusy = false;
             }
         }
 
@@ -666,8 +678,8 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                // Set before any check, so an empty batch returns here with the busy flag still
-                // set.
+                // Set before any check; each path below releases it or leaves that to the service
+                // call.
                 IsBusy = true;
 
                 if (SelectedExpensesForApprovals != null && SelectedExpensesForApprovals.Count > 0)
@@ -720,6 +732,14 @@ namespace CalbeNex.ViewModels
                         IsBusy = false;
                         CallDeclineProcess();
                     }
+                    else
+                    {
+                        IsBusy = false;
+                    }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             }
             catch (Exception ex)

@@ -787,6 +787,10 @@ namespace CalbeNex.ViewModels
                             }
                         });
                 }
+                else
+                {
+                    IsBusy = false;
+                }
 
             }
             catch (Exception ex)

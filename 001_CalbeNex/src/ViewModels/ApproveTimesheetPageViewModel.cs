@@ -566,6 +566,10 @@ namespace CalbeNex.ViewModels
                         }
                     });
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }
             catch (Exception ex)
             {
