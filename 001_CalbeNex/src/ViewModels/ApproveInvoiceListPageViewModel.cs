@@ -631,6 +631,8 @@ namespace CalbeNex.ViewModels
                         SelectedApproveOrDeclineInvoice.Clear();
                         InvoiceForApprovalList = new ObservableCollection<InvoiceInfo>();
                         TempInvoiceForApprovalList = new ObservableCollection<InvoiceInfo>();                        
+                        IsFromFilter = false;
+                        IsReloadRequired = false;
                     }
 
                     // A missing division is sent as 0.
@@ -806,6 +808,7 @@ namespace CalbeNex.ViewModels
             {
                 // One reason row is added for each declined invoice. Its AnotherID later links the
                 // chosen note back to the invoice.
+                reasonList.Clear();
                 foreach (ApproveOrDeclineInvoice item in SelectedApproveOrDeclineInvoice.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList())
                 {
                     DeclineReason obj = new DeclineReason();
