@@ -674,6 +674,8 @@ namespace CalbeNex.ViewModels
                         }
                     });
                 }
+                else
+                    IsBusy = false;
             }
             return;
         }
