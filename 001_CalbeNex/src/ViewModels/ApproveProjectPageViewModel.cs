@@ -471,8 +471,8 @@ namespace CalbeNex.ViewModels
                 return;
             }
             // A request goes out only when the list is empty, is shorter than RecordCount, or a
-            // filter or reload asked for a fresh first page. If none of these holds, IsBusy stays
-            // true after this method returns.
+            // filter or reload asked for a fresh first page. If none of these holds, IsBusy is
+            // released and no request is sent.
             if (ProjectApprovals.Count <= 0 || ProjectApprovals.Count < RecordCount || IsFromFilter)
             {
                 if (!isFromLoadMore)
@@ -501,14 +501,22 @@ namespace CalbeNex.ViewModels
                 // An empty date filter is sent as DateTime.MinValue. Any non-empty text goes
                 // through Convert.ToDateTime, so text it cannot parse throws here, before any
                 // request is sent.
-                ProjectApprovalRequest.MinStartDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MinStartDate))
-                                                    ? Convert.ToDateTime(FilterApproveProjectVM.MinStartDate) : DateTime.MinValue;
+                try
+                {
+                    ProjectApprovalRequest.MinStartDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MinStartDate))
+                                                        ? Convert.ToDateTime(FilterApproveProjectVM.MinStartDate) : DateTime.MinValue;
 
-                ProjectApprovalRequest.MaxStartDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MaxStartDate))
-                                                    ? Convert.ToDateTime(FilterApproveProjectVM.MaxStartDate) : DateTime.MinValue;
-                ProjectApprovalRequest.MinEndDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MinEndDate))
-                                                    ? Convert.ToDateTime(FilterApproveProjectVM.MinEndDate) : DateTime.MinValue;
-                ProjectApprovalRequest.MaxEndDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MaxEndDate)) ? Convert.ToDateTime(FilterApproveProjectVM.MaxEndDate) : DateTime.MinValue;
+                    ProjectApprovalRequest.MaxStartDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MaxStartDate))
+                                                        ? Convert.ToDateTime(FilterApproveProjectVM.MaxStartDate) : DateTime.MinValue;
+                    ProjectApprovalRequest.MinEndDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MinEndDate))
+                                                        ? Convert.ToDateTime(FilterApproveProjectVM.MinEndDate) : DateTime.MinValue;
+                    ProjectApprovalRequest.MaxEndDate = (!string.IsNullOrEmpty(FilterApproveProjectVM.MaxEndDate)) ? Convert.ToDateTime(FilterApproveProjectVM.MaxEndDate) : DateTime.MinValue;
+                }
+                catch
+                {
+                    IsBusy = false;
+                    throw;
+                }
                 ServiceCaller.CallHostService<GetApprovalItemRequest, GetApprovalItemResponse>(ProjectApprovalRequest, "GetApprovalItemRequest", (GetApprovalItemResponse r) =>
                 {
                     try
@@ -585,6 +593,10 @@ namespace CalbeNex.ViewModels
                         IsBusy = false;
                     }
                 });
+            }
+            else
+            {
+                IsBusy = false;
             }
         }
 
