@@ -997,6 +997,10 @@ namespace CalbeNex.ViewModels
                             }
                         });
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }
             catch (Exception ex)
             {
