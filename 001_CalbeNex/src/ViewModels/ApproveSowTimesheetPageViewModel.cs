@@ -1195,12 +1195,12 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// With no reasons on offer, the entire staged selection is sent under action type 2 with
+        /// With no reasons on offer, the rows staged as Decline are sent under action type 2 with
         /// no reason ids. The result popup then reports only the rows staged as Decline.
         /// </summary>
         private void CallDeclineProcessWhenZeroReason()
         {
-            List<ManagerApprovalSOWTimesheet> selectedTimesheetList = SelectedTimesheetsForApprovals.ToList();
+            List<ManagerApprovalSOWTimesheet> selectedTimesheetList = SelectedTimesheetsForApprovals.Where(item => item.SelectedActionType == ApprovalActionType.Decline).ToList();
             CallApproveDeclineServices(selectedTimesheetList, 2, (result) =>
             {
                 CallApprovePopup(result, CultureUtility.GetResxNameByValue("Btn_Decline", false), false, false);

@@ -1019,9 +1019,9 @@ namespace CalbeNex.ViewModels
         private void CallDeclineProcessWhenZeroReason()
         {
 
-            // Every pending entry is sent with the decline action, including any entry marked for
-            // approval. The result popup lists only the declined ones.
-            CallApproveDeclineServices(SelectedTimesheetsForApprovals.ToList(), (int)ApprovalActionType.Decline, (result) =>
+            // Only the entries marked for decline are sent with the decline action. The result
+            // popup lists the same entries.
+            CallApproveDeclineServices(SelectedTimesheetsForApprovals.Where((item) => item.SelectedActionType == ApprovalActionType.Decline).ToList(), (int)ApprovalActionType.Decline, (result) =>
             {
                 CallApprovePopup(result, Utilities.CultureUtility.GetResxNameByValue("Btn_Decline"), false, false);
             });
