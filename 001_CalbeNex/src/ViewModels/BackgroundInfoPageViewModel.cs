@@ -340,8 +340,8 @@ namespace CalbeNex.ViewModels
                     EnableEditMode = false;
                 }
                 // This runs before the FCRA flags are computed. LoadData builds the licence
-                // section straight away, but the other sections appear only after the countries
-                // request answers.
+                // section straight away, but the other sections appear only once the country
+                // list is available.
                 LoadData();
 
                 // In the constructor, the document section is visible when the server marks the
@@ -489,15 +489,15 @@ namespace CalbeNex.ViewModels
 
         /// <summary>
         /// Fetches the country list, then builds the driving, education, employment and reference
-        /// sections. Those sections are built only inside this callback. When CountriesList already
-        /// holds entries, no request is sent and none of these four sections is built here.
+        /// sections. When CountriesList already holds entries, no request is sent and these four
+        /// sections are built from the cached list straight away.
         /// </summary>
         void GetCountries()
         {
             try
             {
-                // The busy flag is set before the cache check, and it is cleared only in the
-                // request callback.
+                // The busy flag is set before the cache check, and it is cleared in the request
+                // callback, or once the sections are built from the cached list.
                 BaseEnrollmentPageViewModel.IsBusy = true;
 
                 CountriesRequest request = new CountriesRequest
@@ -531,9 +531,9 @@ namespace CalbeNex.ViewModels
                                 }
                                 if (BackgroundInfoResponse.BackgroundInfo.VisibleReferences)
                                 {
-                                    // References are copied from the response only at this point.
-                                    // ReferencesInfo stays null until the countries request
-                                    // succeeds.
+                                    // References are copied from the response only in GetCountries.
+                                    // ReferencesInfo stays null until the country list is
+                                    // available.
                                     ReferencesInfo = BackgroundInfoResponse.BackgroundInfo.ReferencesInfo;
                                     LoadReferences();
                                 }
@@ -548,6 +548,33 @@ namespace CalbeNex.ViewModels
                             BaseEnrollmentPageViewModel.IsBusy = false;
                         }
                     });
+                }
+                else
+                {
+                    try
+                    {
+                        if (BackgroundInfoResponse.BackgroundInfo.VisibleMotorVehicleHistory)
+                        {
+                            LoadMotorVehicleContent();
+                        }
+                        if (BackgroundInfoResponse.BackgroundInfo.VisibleEducationHistory)
+                        {
+                            LoadEducationContent();
+                        }
+                        if (BackgroundInfoResponse.BackgroundInfo.VisibleEmploymentHistory)
+                        {
+                            LoadEmploymentHisotry();
+                        }
+                        if (BackgroundInfoResponse.BackgroundInfo.VisibleReferences)
+                        {
+                            ReferencesInfo = BackgroundInfoResponse.BackgroundInfo.ReferencesInfo;
+                            LoadReferences();
+                        }
+                    }
+                    finally
+                    {
+                        BaseEnrollmentPageViewModel.IsBusy = false;
+                    }
                 }
             }
             catch (Exception ex)
@@ -633,6 +660,7 @@ namespace CalbeNex.ViewModels
                     "ResourceDocumentInfoRequest",
                     (r) =>
                     {
+                        bool downloadStarted = false;
                         try
                         {
                             if (r.ResultSuccess)
@@ -655,7 +683,9 @@ namespace CalbeNex.ViewModels
                                     }
                                     else
                                     {
+                                        BaseEnrollmentPageViewModel.IsBusy = false;
                                         DownnloadDocument(r.DocumentInfo);
+                                        downloadStarted = true;
                                     }
                                 }
                             }
@@ -670,7 +700,10 @@ namespace CalbeNex.ViewModels
                         }
                         finally
                         {
-                            BaseEnrollmentPageViewModel.IsBusy = false;
+                            if (!downloadStarted)
+                            {
+                                BaseEnrollmentPageViewModel.IsBusy = false;
+                            }
                         }
                     });
             }
@@ -741,8 +774,8 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                // Called from GetPendingDocumentDetail's callback, this check runs before that
-                // callback's finally block has cleared the busy flag.
+                // When called from GetPendingDocumentDetail's callback, that callback clears the
+                // busy flag before this check runs.
                 if (BaseEnrollmentPageViewModel.IsBusy) return;
                 BaseEnrollmentPageViewModel.IsBusy = true;
 
@@ -1586,7 +1619,7 @@ namespace CalbeNex.ViewModels
                 i++;
                 RefrenceContent.RowDefinitions.Add(new RowDefinition { Height = 10 });
                 i++;
-                // ReferencesInfo is assigned only in the countries callback, so when this runs
+                // ReferencesInfo is assigned only in GetCountries, so when this runs
                 // from anywhere else the entries may not be there yet.
                 if (ReferencesInfo != null)
                 {
