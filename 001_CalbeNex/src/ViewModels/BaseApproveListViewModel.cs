@@ -359,7 +359,7 @@ namespace CalbeNex.ViewModels
                
 
                 // Cleared before the call, so until the reply arrives the list is empty; items are
-                // then added in place without raising a change for the list.
+                // then added and the filled list is assigned again so the view is notified.
                 SortByList = new List<ColumnNamesToSort>();
                
 
@@ -378,6 +378,7 @@ namespace CalbeNex.ViewModels
                                 };
                                 SortByList.Add(columnNamestoSort);
                             }
+                            SortByList = new List<ColumnNamesToSort>(SortByList);
                             
                             callback.Invoke(response.ResultSuccess);
                         }
