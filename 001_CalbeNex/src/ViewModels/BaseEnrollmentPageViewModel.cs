@@ -542,9 +542,9 @@ namespace CalbeNex.ViewModels
                        }
                        else
                        {
-                           // On failure the confirm popup is shown with empty content before the
+                           // On failure the confirm popup is hidden with empty content before the
                            // service message appears.
-                           IsConfirmPopupVisible = true;
+                           IsConfirmPopupVisible = false;
                            ConfirmPopUpContentView = new ContentView();
                            DialogService.ShowMessage(response);
                        }
@@ -983,9 +983,9 @@ namespace CalbeNex.ViewModels
                     // is never called, so the wizard stays on the current step.
                     if (this.DetailContentView != null)
                     {
-                        // The using statement disposes the view model when this block ends, which
-                        // can happen before the asynchronous save callback runs.
-                        using (var vm = this.DetailContentView.Content.BindingContext as ContactInfoPageViewModel)
+                        // The view model is not disposed here, because the page and the
+                        // asynchronous save callback still use it.
+                        var vm = this.DetailContentView.Content.BindingContext as ContactInfoPageViewModel;
                         {
                             if (vm != null)
                             {
@@ -1012,7 +1012,7 @@ namespace CalbeNex.ViewModels
                 case (int)TelnotraConstants.EnrollmentSteps.Personal:
                     if (this.DetailContentView != null)
                     {
-                        using (var personalInfoVM = this.DetailContentView.Content.BindingContext as PersonalInfoContentPageViewModel)
+                        var personalInfoVM = this.DetailContentView.Content.BindingContext as PersonalInfoContentPageViewModel;
                         {
                             try
                             {
@@ -1079,7 +1079,7 @@ namespace CalbeNex.ViewModels
                 case (int)TelnotraConstants.EnrollmentSteps.EmploymentVerficationSelection:
                     if (this.DetailContentView != null)
                     {
-                        using (var vm = this.DetailContentView.Content.BindingContext as EmployeeVerificationPageViewModel)
+                        var vm = this.DetailContentView.Content.BindingContext as EmployeeVerificationPageViewModel;
                         {
                             if (vm != null)
                             {
@@ -1105,7 +1105,7 @@ namespace CalbeNex.ViewModels
 
                     if (this.DetailContentView != null)
                     {
-                        using (var vm = this.DetailContentView.Content.BindingContext as EmergencyInfoPageViewModel)
+                        var vm = this.DetailContentView.Content.BindingContext as EmergencyInfoPageViewModel;
                         {
                             if (vm != null)
                             {
@@ -1130,7 +1130,7 @@ namespace CalbeNex.ViewModels
                 case (int)TelnotraConstants.EnrollmentSteps.Tax:
                     if (this.DetailContentView != null)
                     {
-                        using (var vm = this.DetailContentView.Content.BindingContext as TaxInfoPageViewModel)
+                        var vm = this.DetailContentView.Content.BindingContext as TaxInfoPageViewModel;
                         {
                             if (vm != null)
                             {
@@ -1155,7 +1155,7 @@ namespace CalbeNex.ViewModels
                 case (int)TelnotraConstants.EnrollmentSteps.Payment:
                     if (this.DetailContentView != null)
                     {
-                        using (var vm = this.DetailContentView.Content.BindingContext as PaymentInformationPageViewModel)
+                        var vm = this.DetailContentView.Content.BindingContext as PaymentInformationPageViewModel;
                         {
                             if (vm != null)
                             {
@@ -1180,7 +1180,7 @@ namespace CalbeNex.ViewModels
                 case (int)TelnotraConstants.EnrollmentSteps.Background:
                     if (this.DetailContentView != null)
                     {
-                        using (var vm = this.DetailContentView.Content.BindingContext as BackgroundInfoScoutLogicPageViewModel)
+                        var vm = this.DetailContentView.Content.BindingContext as BackgroundInfoScoutLogicPageViewModel;
                         {
                             if (vm != null)
                             {
@@ -1208,13 +1208,13 @@ namespace CalbeNex.ViewModels
                             }
                         }
                         // My information shows BackgroundInfoPageViewModel here, which validates the same way.
-                        using (var vm = this.DetailContentView.Content.BindingContext as BackgroundInfoPageViewModel)
+                        var backgroundInfoVM = this.DetailContentView.Content.BindingContext as BackgroundInfoPageViewModel;
                         {
-                            if (vm != null)
+                            if (backgroundInfoVM != null)
                             {
                                 try
                                 {
-                                    vm.ValidateBackgroundInfoSection(callBack);
+                                    backgroundInfoVM.ValidateBackgroundInfoSection(callBack);
                                 }
                                 catch (Exception ex)
                                 {
@@ -1248,7 +1248,7 @@ namespace CalbeNex.ViewModels
                 case (int)TelnotraConstants.EnrollmentSteps.BenefitsAcknowledge:
                     if (this.DetailContentView != null)
                     {
-                        using (var vm = this.DetailContentView.Content.BindingContext as BenefitsAcknowledgdInfoPageViewModel)
+                        var vm = this.DetailContentView.Content.BindingContext as BenefitsAcknowledgdInfoPageViewModel;
                         {
                             if (vm != null)
                             {
