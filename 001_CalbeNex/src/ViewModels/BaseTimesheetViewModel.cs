@@ -132,8 +132,11 @@ namespace CalbeNex.ViewModels
                     {
                         // Keeps the ID the server returned so the later reload reads the stored
                         // timesheet. Copy-previous is turned off for the same reload.
-                        selectedTimesheet.TimesheetID = response.TimesheetID;
-                        selectedTimesheet.IsCopyPrevious = false;
+                        if (selectedTimesheet != null)
+                        {
+                            selectedTimesheet.TimesheetID = response.TimesheetID;
+                            selectedTimesheet.IsCopyPrevious = false;
+                        }
                         if (response.IsSickNegative)
                         {
                             DialogService.ConfirmDailog(CultureUtility.GetResxNameByValue("Warning_AccrualBalance"), CultureUtility.GetResxNameByValue("Alert"),
@@ -149,6 +152,7 @@ namespace CalbeNex.ViewModels
                                         {
                                             if (re.ResultSuccess)
                                             {
+                                                IsBusy = false;
                                                 DialogService.InfoDailog(CultureUtility.GetResxNameByValue("Timesheet_submitted"), string.Empty);
                                                 vm.SetTimesheetDetailsInitialData(selectedTimesheet, false, false);
                                             }
@@ -220,7 +224,10 @@ namespace CalbeNex.ViewModels
                                         IsBusy = false;
                                         // The ID from this response is stored before success is
                                         // checked.
-                                        selectedTimesheet.TimesheetID = reinner.TimesheetID;
+                                        if (selectedTimesheet != null)
+                                        {
+                                            selectedTimesheet.TimesheetID = reinner.TimesheetID;
+                                        }
                                         if (reinner.ResultSuccess)
                                         {
                                             DialogService.InfoDailog(CultureUtility.GetResxNameByValue("Timesheet_submitted"), string.Empty);
