@@ -539,7 +539,17 @@ namespace CalbeNex.ViewModels
         /// </summary>
         public BaseViewModel()
         {
-            Connectivity.ConnectivityChanged += Connectivity_ConnectivityChanged;
+            var weakSelf = new WeakReference<BaseViewModel>(this);
+            EventHandler<ConnectivityChangedEventArgs> handler = null;
+            handler = (s, e) =>
+            {
+                if (weakSelf.TryGetTarget(out var vm))
+                    vm.Connectivity_ConnectivityChanged(s, e);
+                else
+                    Connectivity.ConnectivityChanged -= handler;
+            };
+            _connectivityHandler = handler;
+            Connectivity.ConnectivityChanged += _connectivityHandler;
             // Any access level other than full Internet counts as not connected, e.g. Local,
             // ConstrainedInternet, None or Unknown. Seeding here keeps the flag right before the
             // first change event arrives.
@@ -554,11 +564,12 @@ namespace CalbeNex.ViewModels
 
         ~BaseViewModel()
         {
-            Connectivity.ConnectivityChanged -= Connectivity_ConnectivityChanged;
+            Connectivity.ConnectivityChanged -= _connectivityHandler;
             Dispose(false);
         }
 
 
+        private EventHandler<ConnectivityChangedEventArgs> _connectivityHandler;
         private bool _disposed;
         protected virtual void Dispose(bool disposing)
         {
@@ -567,6 +578,7 @@ namespace CalbeNex.ViewModels
             if (_disposed)
                 return;
 
+            Connectivity.ConnectivityChanged -= _connectivityHandler;
             _disposed = true;
         }
 
