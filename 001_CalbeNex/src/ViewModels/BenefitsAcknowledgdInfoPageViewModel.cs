@@ -394,6 +394,11 @@ namespace CalbeNex.ViewModels
                     HealthInsuranceSourcesList = BenefitsAcknowledgementInfoDetails.BenefitsAcknowledgementInfo.HealthInsuranceSourceTypeInfo.ToObservableCollection();
                     if (HealthInsuranceSourcesList != null)
                     {
+                        // The stored source is kept and shown selected, so a save without a tap
+                        // does not send 0.
+                        SelectedHelthInsuranceSourceOption = resourceBenefitsInfo.HealthInsuranceSourceTypeID;
+                        foreach (var source in HealthInsuranceSourcesList.Where(x => x.HealthInsuranceSourceTypeID == SelectedHelthInsuranceSourceOption))
+                            source.IsSelected = true;
                         var lstHealthInsuranceSourcesList = new StackLayout()
                         {
                             IsEnabled = EnableEditMode
@@ -481,8 +486,8 @@ namespace CalbeNex.ViewModels
             {
                 if (EnableEditMode)
                 {
-                    // IsBusy is cleared only in the response handler's finally, so a throw while
-                    // building the request leaves it set.
+                    // IsBusy is cleared in the response handler's finally, or in the outer catch
+                    // if building the request throws.
                     BaseEnrollmentPageViewModel.IsBusy = true;
                     SaveBenefitsAcknowledgementInfoRequest request = new SaveBenefitsAcknowledgementInfoRequest()
                     {
@@ -538,6 +543,10 @@ namespace CalbeNex.ViewModels
             catch (Exception ex)
             {
                 LoggerService.LogException(ex);
+                if (BaseEnrollmentPageViewModel != null)
+                {
+                    BaseEnrollmentPageViewModel.IsBusy = false;
+                }
             }
         }
     }
