@@ -220,6 +220,12 @@ namespace CalbeNex.ViewModels
                 SetProperty(ref _selectedCountry, value);
                 if (value != null)
                 {
+                    // Choosing another country also clears the state chosen for the previous one.
+                    if (!string.IsNullOrEmpty(CountryCode) && CountryCode != value.CountryCode)
+                    {
+                        SelectedState = null;
+                        StateName = string.Empty;
+                    }
                     CountryName = value.CountryName;
                     CountryCode = value.CountryCode;
                 }
@@ -309,6 +315,10 @@ namespace CalbeNex.ViewModels
             get { return _stateResponse; }
             set { SetProperty(ref _stateResponse, value); }
         }
+
+        private StatesResponse _prefStateResponse;
+
+        private string _statesCountryCode;
 
         private Country _selectedPrefCountry;
         public Country SelectedPrefCountry
@@ -546,8 +556,8 @@ namespace CalbeNex.ViewModels
 
         /// <summary>
         /// Loads the country list and resolves the stored main and preferred country and state.
-        /// IsBusy is set here but cleared only in the state callbacks, so it stays set when no
-        /// country matches.
+        /// IsBusy is set here and cleared in the state callbacks, or right away when no country
+        /// matches.
         /// </summary>
         private void GetCountryState()
         {
@@ -596,6 +606,7 @@ namespace CalbeNex.ViewModels
                                 try
                                 {
                                     StateResponse = stateResponseObject;
+                                    _statesCountryCode = statesRequest.CountryID;
                                     if (StateResponse != null)
                                     {
                                         // The stored state record id is trimmed before matching
@@ -629,12 +640,12 @@ namespace CalbeNex.ViewModels
                             {
                                 try
                                 {
-                                    StateResponse = stateResponseObject;
-                                    if (StateResponse != null)
+                                    _prefStateResponse = stateResponseObject;
+                                    if (_prefStateResponse != null)
                                     {
                                         // The preferred state is matched by PreferredStateRecID,
                                         // not by the main address's record id.
-                                        SelectedPrefState = StateResponse?.States?.FirstOrDefault(state => state.StateID == ContactInfoDetails?.ContactInfo?.AddressInfo?.PreferredStateRecID?.FieldValue.Trim());
+                                        SelectedPrefState = _prefStateResponse?.States?.FirstOrDefault(state => state.StateID == ContactInfoDetails?.ContactInfo?.AddressInfo?.PreferredStateRecID?.FieldValue.Trim());
                                     }
                                 }
                                 catch (Exception ex)
@@ -647,10 +658,16 @@ namespace CalbeNex.ViewModels
                                 }
                             });
                         }
+
+                        if (SelectedCountry == null && SelectedPrefCountry == null)
+                        {
+                            IsBusy = false;
+                        }
                     }
                     catch (Exception ex)
                     {
                         LoggerService.LogException(ex);
+                        IsBusy = false;
                     }
                 });
             }
@@ -707,13 +724,13 @@ namespace CalbeNex.ViewModels
                         ContactInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                     if (ContactInfoDetails.ContactInfo.AddressInfo.Zip != null && ContactInfoDetails.ContactInfo.AddressInfo.Zip.IsVisible)
                         ContactInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    if (ContactInfoDetails.ContactInfo.AddressInfo.City != null && ContactInfoDetails.ContactInfo.AddressInfo.City.IsVisible)
+                    if (ContactInfoDetails.ContactInfo.AddressInfo.City != null)
                         ContactInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    if (ContactInfoDetails.ContactInfo.AddressInfo.County != null && ContactInfoDetails.ContactInfo.AddressInfo.County.IsVisible)
+                    if (ContactInfoDetails.ContactInfo.AddressInfo.CountryCode != null)
                         ContactInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    if (ContactInfoDetails.ContactInfo.AddressInfo.State != null && ContactInfoDetails.ContactInfo.AddressInfo.State.IsVisible)
+                    if (ContactInfoDetails.ContactInfo.AddressInfo.State != null)
                         ContactInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                    if (ContactInfoDetails.ContactInfo.AddressInfo.County != null && ContactInfoDetails.ContactInfo.AddressInfo.County.IsVisible)
+                    if (ContactInfoDetails.ContactInfo.AddressInfo.County != null && ContactInfoDetails.ContactInfo.AddressInfo.IsCountyVisible)
                         ContactInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
                     Grid inputMainGrid;
@@ -1661,7 +1678,7 @@ namespace CalbeNex.ViewModels
                 // Nothing opens for either code until the matching country has been chosen.
                 if (commonSelection == 51 && SelectedCountry != null && SelectedCountry.CountryCode != null)
                 {
-                    if (StateResponse?.States != null && StateResponse?.States.Count > 0)
+                    if (StateResponse?.States != null && StateResponse?.States.Count > 0 && _statesCountryCode == SelectedCountry.CountryCode)
                     {
                         LoadCommonList();
                     }
@@ -1684,6 +1701,7 @@ namespace CalbeNex.ViewModels
                             try
                             {
                                 StateResponse = stateResponseObject;
+                                _statesCountryCode = request.CountryID;
                                 LoadCommonList();
                             }
                             catch (Exception ex)
@@ -1715,7 +1733,7 @@ namespace CalbeNex.ViewModels
                     {
                         try
                         {
-                            StateResponse = stateResponseObject;
+                            _prefStateResponse = stateResponseObject;
                             LoadCommonList();
                         }
                         catch (Exception ex)
@@ -1893,8 +1911,8 @@ namespace CalbeNex.ViewModels
                     case "prefaddress2": PrefAddress2 = string.Empty; break;
                     case "prefzip": PrefZip = string.Empty; break;
                     case "prefcity": PrefCity = string.Empty; break;
-                    // Clearing the preferred county also clears the preferred country selection.
-                    case "prefcounty": PrefCounty = string.Empty; SelectedPrefCountry = null; break;
+                    case "prefcounty": PrefCounty = string.Empty; break;
+                    case "prefcountry": SelectedPrefCountry = null; break;
                     case "prefstate": SelectedPrefState = null; break;
                     case "phonecallingcode": SelectedCallingCode = null; break;
                     case "altphonecallingcode": SelectedAltCallingCode = null; break;
@@ -1990,7 +2008,7 @@ namespace CalbeNex.ViewModels
                     break;
                 case 55:
                     TitleName = CultureUtility.GetResxNameByValue("State", false);
-                    CommonListView.ItemsSource = StateResponse.States;
+                    CommonListView.ItemsSource = _prefStateResponse.States;
                     CommonListView.SetBinding(ListView.SelectedItemProperty, "SelectedPrefState", BindingMode.Default);
                     break;
                 case 52:
