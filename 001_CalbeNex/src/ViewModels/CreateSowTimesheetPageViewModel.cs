@@ -137,12 +137,9 @@ namespace CalbeNex.ViewModels
                                     entrybill.TotalHours = subitem.TotalHours;
                                     entrybill.TimesheetID = subitem.TimesheetID;
                                     entrybill.TimesheetDetailID = subitem.TimesheetDetailID;
-                                    // PanelId is the count after adding, so it is one more than
-                                    // the panel's index. Rows filled from saved data therefore
-                                    // point to the following panel, and to none for the last one,
-                                    // when they are later recalculated. This differs from the
-                                    // blank rows, whose PanelId is the index.
-                                    entrybill.PanelId = numberOfSowPanel;
+                                    // PanelId is the index of the panel just added, the same as
+                                    // for the blank rows.
+                                    entrybill.PanelId = numberOfSowPanel - 1;
                                 }
                             }
                         }
@@ -716,9 +713,8 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        // Clearing sets units to zero and recalculates. In line-item mode the
-                        // panel's "Total" entry is only rewritten when the remaining sum is
-                        // positive.
+                        // Clearing sets units to zero and recalculates, including the panel's
+                        // "Total" entry in line-item mode.
                         obj.Units = decimal.Zero;
                         EntryCalculateTotalHours(obj);
                     }
@@ -892,7 +888,7 @@ namespace CalbeNex.ViewModels
                                 {
                                     IsBusy = true;
                                     AddLineItemDetailGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                                    var frame = LoadAddLineItemPanel(SOWAddLineItemEntryGroupList[numberOfSowPanel - 1]);
+                                    var frame = LoadAddLineItemPanel(item);
                                     Grid.SetRow(frame, rowCount);
                                     AddLineItemDetailGrid.Children.Add(frame);
                                     rowCount++;
@@ -2008,10 +2004,9 @@ namespace CalbeNex.ViewModels
                 {
                     if (IsAddLineItemUIVisible)
                     {
-                        // PanelId is used as a position in SOWAddLineItemEntryGroupList. It is
-                        // assigned when the panel is created, so it only lines up while the panels
-                        // keep their creation order.
-                        var panelList = SOWAddLineItemEntryGroupList[sowTimesheetEntryDetailDisplay.PanelId];
+                        // The panel is the one whose entries hold this display item, so it stays
+                        // correct after other panels are removed.
+                        var panelList = SOWAddLineItemEntryGroupList.FirstOrDefault(x => x.SOWTimesheetDetailsResponseDetailModel != null && x.SOWTimesheetDetailsResponseDetailModel.Any(e => ReferenceEquals(e, sowTimesheetEntryDetailDisplay)));
                         decimal payCodeHours;
                         payCodeHours = default(decimal);
                         foreach (var item in panelList.SOWTimesheetDetailsResponseDetailModel)
@@ -2023,11 +2018,9 @@ namespace CalbeNex.ViewModels
                                 payCodeHours += item.Units;
                             }
                             // The "Total" entry is last in the list, so the sum of every day is
-                            // complete when it is reached. It is only written when the sum is
-                            // positive. Clearing every day therefore leaves the previous total
-                            // shown. For example, 8 and 4 gives 12, and clearing both still leaves
-                            // 12.
-                            if (item.DayName == CultureUtility.GetResxNameByValue("Total") && payCodeHours > decimal.Zero)
+                            // complete when it is reached. It is always written, so clearing
+                            // every day sets it to zero.
+                            if (item.DayName == CultureUtility.GetResxNameByValue("Total"))
                             {
                                 item.Units = payCodeHours;
                             }
