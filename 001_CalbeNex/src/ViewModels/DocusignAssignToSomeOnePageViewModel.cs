@@ -110,6 +110,7 @@ namespace CalbeNex.ViewModels
                     catch (Exception ex)
                     {
                         LoggerService.LogException(ex);
+                        IsBusy = false;
                     }
                 }, _ => !IsBusy));
             }
@@ -158,8 +159,7 @@ namespace CalbeNex.ViewModels
                 // both commands keeps Submit and Cancel disabled for that whole span.
                 IsBusy = true;
                 // sOWDocument is dereferenced here, so a view model built with the default null
-                // document throws on submit; SubmitCommand logs that exception and IsBusy is
-                // already true.
+                // document throws on submit; SubmitCommand logs that exception and clears IsBusy.
                 ServiceCaller.CallHostService<AssignToSomeoneElseSOWDocumentRequest, ResponseBase>(new AssignToSomeoneElseSOWDocumentRequest()
                 {
                   LoggedonUser = App.UserSession.LoggedonUser,
