@@ -170,6 +170,7 @@ namespace CalbeNex.ViewModels
             {
                 isError = true;
                 LoggerService.LogException(ex);
+                DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.DOCUSIGN_URL_NOT_CREATED), Constants.ALERT);
             }
             finally
             {
