@@ -2050,7 +2050,7 @@ namespace CalbeNex.ViewModels
         /// sent and callback gets true. If validation fails, an error dialog is shown and callback
         /// is not called.
         /// </summary>
-        public void SaveContactInfo(Action<bool> callback)
+        public async void SaveContactInfo(Action<bool> callback)
         {
             try
             {
@@ -2059,7 +2059,7 @@ namespace CalbeNex.ViewModels
 
                 if (EnableEditMode)
                 {
-                    if (CheckValidation(out error))
+                    if (await Task.Run(() => CheckValidation(out error)))
                     {
                         BaseEnrollmentPageViewModel.IsBusy = true;
                         SaveContactInfoRequest request = new SaveContactInfoRequest

@@ -259,11 +259,12 @@ namespace CalbeNex.ViewModels
             get => _selectedCountry;
             set
             {
+                Country previousCountry = _selectedCountry;
                 SetProperty(ref _selectedCountry, value);
 
-                // Clearing the country also clears the state, since a state only has meaning
-                // within its country.
-                if(value == null)
+                // Clearing or changing the country also clears the state, since a state only has
+                // meaning within its country.
+                if(value == null || (previousCountry != null && previousCountry.CountryCode != value.CountryCode))
                 {
                     SelectedState = null;
                 }
@@ -465,17 +466,16 @@ namespace CalbeNex.ViewModels
                      AltPhoneNumberList.FirstOrDefault();
                 // The saved relation is trimmed before matching against each item's Value.
                 SelectedRelation = EmergencyInfoResponse?.EmergencyInfo?.RelationshipList
-                    .FirstOrDefault(x => x.Value == EmergencyInfoResponse?.EmergencyInfo?.EmerRelation?.FieldValue?.Trim());
+                    ?.FirstOrDefault(x => x.Value == EmergencyInfoResponse?.EmergencyInfo?.EmerRelation?.FieldValue?.Trim());
                 FirstName = EmergencyInfoResponse?.EmergencyInfo?.EmerFirstName?.FieldValue;
                 MiddleName = EmergencyInfoResponse?.EmergencyInfo?.EmerMidName?.FieldValue;
                 LastName = EmergencyInfoResponse?.EmergencyInfo?.EmerLastName?.FieldValue;
                 // This runs after the type selections above and replaces the ID their setters
-                // wrote. Without a saved type, the ID ends up 0 even though a first entry is shown
-                // as selected.
+                // wrote. Without a saved type, the ID of the preselected first entry is kept.
                 PhoneNumberTypeID = !string.IsNullOrEmpty(EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.PhoneTypeID?.FieldValue) ?
-                    Convert.ToInt32(EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.PhoneTypeID?.FieldValue) : 0;
+                    Convert.ToInt32(EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.PhoneTypeID?.FieldValue) : PhoneNumberTypeID;
                 AlternatePhoneNumberTypeID = !string.IsNullOrEmpty(EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.AltPhoneTypeID?.FieldValue) ?
-                    Convert.ToInt32(EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.AltPhoneTypeID?.FieldValue) : 0;
+                    Convert.ToInt32(EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.AltPhoneTypeID?.FieldValue) : AlternatePhoneNumberTypeID;
                 Phone = EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.Phone?.FieldValue;
                 AltPhone = EmergencyInfoResponse?.EmergencyInfo?.PhoneInfo?.AltPhone?.FieldValue;
                 Address1 = EmergencyInfoResponse?.EmergencyInfo?.AddressInfo?.Address1?.FieldValue;
@@ -958,7 +958,7 @@ namespace CalbeNex.ViewModels
         /// Validates the phone numbers, then posts every field of the screen. The callback reports
         /// whether the server accepted the save.
         /// </summary>
-        public void SaveEmergencyInfo(Action<bool> callback)
+        public async void SaveEmergencyInfo(Action<bool> callback)
         {
 
             try
@@ -966,7 +966,7 @@ namespace CalbeNex.ViewModels
                 var error = string.Empty;
                 // The request is only built when validation succeeds. If validation fails with no
                 // error text, nothing is shown at all.
-                if (CheckValidation(out error))
+                if (await Task.Run(() => CheckValidation(out error)))
                 {
                     BaseEnrollmentPageViewModel.IsBusy = true;
                     SaveEmergencyInfoRequest request = new SaveEmergencyInfoRequest
