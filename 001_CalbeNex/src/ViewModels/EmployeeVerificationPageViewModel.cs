@@ -235,7 +235,7 @@ namespace CalbeNex.ViewModels
                 SetProperty(ref _visaTypeOther, value);
                 // Changing the free-text visa type re-runs the list gate. A non-resident alien
                 // with no visa type picked needs this text.
-                VisaTypeVisibleOtherIsEditable = !string.IsNullOrEmpty(_visaTypeOther);
+                VisaTypeVisibleOtherIsEditable = string.IsNullOrEmpty(_visaTypeOther);
                 CallEnabledListGrid();
             }
         }
@@ -945,8 +945,7 @@ namespace CalbeNex.ViewModels
         string _ssnNumber;
         /// <summary>
         /// Accepts at most nine characters. A longer value is dropped and the previous one is kept.
-        /// A null or empty value is also ignored, so assigning string.Empty leaves the current SSN
-        /// in place.
+        /// A null or empty value clears the current SSN.
         /// </summary>
         public string SSNNumber
         {
@@ -966,12 +965,16 @@ namespace CalbeNex.ViewModels
                         }
                     }
                 }
+                else
+                {
+                    SetProperty(ref _ssnNumber, value);
+                }
             }
         }
 
         string _ssnConfirmNumber;
         /// <summary>
-        /// The same nine-character rule as SSNNumber applies, and a null or empty value is ignored
+        /// The same nine-character rule as SSNNumber applies, and a null or empty value clears it
         /// in the same way.
         /// </summary>
         public string SsnConfirmNumber
@@ -989,6 +992,10 @@ namespace CalbeNex.ViewModels
                         SetProperty(ref _ssnConfirmNumber, value);
                         _ssnConfirmNumber = value;
                     }
+                }
+                else
+                {
+                    SetProperty(ref _ssnConfirmNumber, value);
                 }
             }
         }
@@ -1307,17 +1314,17 @@ namespace CalbeNex.ViewModels
                                 IssuingAUthorityListC = listC.IssuingAuthority != null ? listC.IssuingAuthority : null;
 
                                 var listB = employeeVerificationRequest.ListB;
-                                NonState = listB.IsNonState;
-                                DocumentNumberListB = listB.DocumentNumber != null ? listB.DocumentNumber : null;
-                                ExpiringIssueListB = listB.ExpirationDate.HasValue ? listB.ExpirationDate.Value.ToString("dd-MMM-yyyy") : null;
-                                IssuingAUthorityListB = listB.IssuingAuthority != null ? listB.IssuingAuthority : null;
-                                SelectState = employeeVerificationRequest.StateCodeList != null && employeeVerificationRequest.ListB.IssuingAuthorityCode != null ? employeeVerificationRequest.StateCodeList.FirstOrDefault(x => x.Value == employeeVerificationRequest.ListB.IssuingAuthorityCode) : null;
+                                NonState = listB != null && listB.IsNonState;
+                                DocumentNumberListB = listB?.DocumentNumber;
+                                ExpiringIssueListB = listB?.ExpirationDate?.ToString("dd-MMM-yyyy");
+                                IssuingAUthorityListB = listB?.IssuingAuthority;
+                                SelectState = employeeVerificationRequest.StateCodeList != null && employeeVerificationRequest.ListB?.IssuingAuthorityCode != null ? employeeVerificationRequest.StateCodeList.FirstOrDefault(x => x.Value == employeeVerificationRequest.ListB.IssuingAuthorityCode) : null;
 
-                                SelectCountry = employeeVerificationRequest.CountryList != null && employeeVerificationRequest.ListA.IssuingAuthorityCode != null ? employeeVerificationRequest.CountryList.FirstOrDefault(x => x.Value == employeeVerificationRequest.ListA.IssuingAuthorityCode) : null;
+                                SelectCountry = employeeVerificationRequest.CountryList != null && employeeVerificationRequest.ListA?.IssuingAuthorityCode != null ? employeeVerificationRequest.CountryList.FirstOrDefault(x => x.Value == employeeVerificationRequest.ListA.IssuingAuthorityCode) : null;
                                 ExpiringIssueListA = employeeVerificationRequest.ListA?.ExpirationDate?.ToString("dd-MMM-yyyy");
                                 SecondExpiringIssueListA = employeeVerificationRequest.ListA?.SecondExpirationDate?.ToString("dd-MMM-yyyy");
-                                DocumentNumberListA = employeeVerificationRequest.ListA.DocumentNumber;
-                                SecondDocumentNumberForA = employeeVerificationRequest.ListA.SecondDocumentNumber;
+                                DocumentNumberListA = employeeVerificationRequest.ListA?.DocumentNumber;
+                                SecondDocumentNumberForA = employeeVerificationRequest.ListA?.SecondDocumentNumber;
                             }
                         }
                     }
