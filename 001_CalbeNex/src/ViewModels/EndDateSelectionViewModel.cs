@@ -176,8 +176,8 @@ namespace CalbeNex.ViewModels
 
         void LoadCreateTimesheet()
         {
-            // Repeated taps are ignored while a request is running. IsBusy is cleared again only
-            // in the navigation callback.
+            // Repeated taps are ignored while a request is running. IsBusy is cleared again in
+            // the navigation callback, or when the request fails.
             if (IsBusy) return;
 
             IsBusy = true;
@@ -211,11 +211,13 @@ namespace CalbeNex.ViewModels
                    else
                    {
                        DialogService.ShowMessage(response);
+                       IsBusy = false;
                    }
                }
                catch (Exception ex)
                {
                    LoggerService.LogException(ex);
+                   IsBusy = false;
                }
            });
         }
@@ -235,7 +237,7 @@ namespace CalbeNex.ViewModels
                         EndDt = SelectedEndDate.EndDateValue,
                         ProjName = EndDatesResponse.ProjectName,
                         EndDtDisp = SelectedEndDate.EndDateDisp,
-                        ResourceFullName = SelectedResource.ResourceName,
+                        ResourceFullName = SelectedResource?.ResourceName,
                         ProjectPONumber = ProjectEndDatesResponse.ProjPONum,
 
                         HasTrackCode = ProjectEndDatesResponse.HasTrackCode,
