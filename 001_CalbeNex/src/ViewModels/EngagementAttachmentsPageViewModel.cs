@@ -867,10 +867,9 @@ namespace CalbeNex.ViewModels
                             {
                                 try
                                 {
-                                    // The delete confirmation is built once and reused while the
-                                    // property still holds a view. The other popups on this view
-                                    // model replace the property, and a finished upload sets it to
-                                    // null.
+                                    // The delete confirmation is built afresh on every tap, since
+                                    // the other popups on this view model replace the property.
+                                    ConfirmPopUpContentView = null;
                                     if (ConfirmPopUpContentView == null)
                                     {
                                         ConfirmPopUpContentView = new TelnotraConfirmDiloagPopup(
@@ -1097,7 +1096,7 @@ namespace CalbeNex.ViewModels
                     status = await Permissions.RequestAsync<Permissions.Camera>();
                 }
                 // The toggle is saved in isSowToggleValue before being cleared. UploadFileToserver
-                // sends that saved value as IsStatementOfWork in the request body.
+                // sends the cleared toggle as IsStatementOfWork.
                 if (IsSowToggle)
                 {
                     isSowToggleValue = IsSowToggle;
@@ -1336,7 +1335,7 @@ namespace CalbeNex.ViewModels
                                 fileExtension
                             );
                         // The toggle value is saved before it is narrowed by file type. The
-                        // narrowed value is what the query string sends.
+                        // narrowed value is what the request sends.
                         isSowToggleValue = IsSowToggle;
                         IsSowToggle =
                             Constants.Attachment_Extenstion_doc_docx_pdf.Contains(
@@ -1597,7 +1596,7 @@ namespace CalbeNex.ViewModels
                     IsSowAttachment = attachmentsResponse.IsSowAttachment,
                     IsVisibleBySuppiler = App.UserSession.CurrentUserInfo.UserTypeID == 10
                         || IsServicesProviderToggle,
-                    IsStatementOfWork = isSowToggleValue,
+                    IsStatementOfWork = IsSowToggle,
                     FileContent = FilebyteArray,
                     LoggedonUser = App.UserSession.LoggedonUser,
                     IsVisibleBySuppilerVisible = attachmentsResponse.IsVisibleBySuppilerVisible,
@@ -1754,6 +1753,7 @@ namespace CalbeNex.ViewModels
                                 }
                                 else
                                 {
+                                    IsBusy = false;
                                     HandleAttchment();
                                 }
                             }
