@@ -17,6 +17,8 @@ namespace CalbeNex.ViewModels
 
         private int engagementID;
 
+        private bool hasMoreOwners = true;
+
         /// <summary>
         /// Holds the client name passed in, which is copied to every owner's DivisionValue.
         /// </summary>
@@ -74,10 +76,10 @@ namespace CalbeNex.ViewModels
             }
             IsBusy = true;
 
-            // A request is sent only while the list is empty, so at most one page of 10 owners is
-            // ever requested.
-            if (EngagementOwnersListObj.Count <= 0)
+            // Pages of 10 owners are requested in turn until a page comes back short.
+            if (hasMoreOwners)
             {
+                hasMoreOwners = false;
                 var requestObj = new GetSOWEngagementOwnersRequest()
                 {
                     EngagementID = engagementID,
@@ -103,6 +105,7 @@ namespace CalbeNex.ViewModels
 							// The list is replaced as a whole so the view gets one change
 							// notification.
 							EngagementOwnersListObj = TempEngagementOwnersListObj.ToObservableCollection();
+							hasMoreOwners = response.EngagementOwners.Count() == requestObj.PageSize;
 
                             IsVisibleNoRecords = EngagementOwnersListObj.Count == 0;
 
@@ -123,6 +126,10 @@ namespace CalbeNex.ViewModels
 					finally
 					{
 						IsBusy = false;
+						if (hasMoreOwners)
+						{
+							LoadList();
+						}
 					}
 				});
             }   
