@@ -544,7 +544,7 @@ namespace CalbeNex.ViewModels
                 {
                     DialogService.ConfirmDailog(CultureUtility.GetResxNameByValue("review_confirm"), string.Empty, CultureUtility.GetResxNameByValue("Confirm"), CultureUtility.GetResxNameByValue("Btn_CANCEL"), res =>
                     {
-                        if (res)
+                        if (res && EngResponse != null)
                         {
                             var scoreRequest = new ReviewScore
                             {
