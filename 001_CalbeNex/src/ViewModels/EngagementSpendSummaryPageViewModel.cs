@@ -174,7 +174,7 @@ namespace CalbeNex.ViewModels
 
                             // The rest part takes the remainder. Used at 30 gives a rest of 70, so
                             // the bar splits 30:70.
-                            remainingPerSpendUsed = 100- Convert.ToDouble(EngagementSpendSummary.PercentageSpendUsed);
+                            remainingPerSpendUsed = Math.Max(0, 100- Convert.ToDouble(EngagementSpendSummary.PercentageSpendUsed));
                             RemainingPercentageSpendUsed = new GridLength(remainingPerSpendUsed, GridUnitType.Star);
 
                             remainingPerReamining = 100 - Convert.ToDouble(EngagementSpendSummary.PercentageSpendRemaining);
