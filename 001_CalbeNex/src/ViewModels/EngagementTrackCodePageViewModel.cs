@@ -16,7 +16,7 @@ namespace CalbeNex.ViewModels
     public class EngagementTrackCodePageViewModel : BaseListViewModel
     {
         /// <summary>
-        /// Kept as a field so a paging call after a filtered load is built fresh; filter values are
+        /// Kept as a field so a paging call after a filtered load reuses the filter values; filter values are
         /// only set on the request when IsFromFilter is true.
         /// </summary>
         GetEngagementTrackCodeRequest loadTrackCodeRequest;
@@ -209,7 +209,7 @@ namespace CalbeNex.ViewModels
                     ItemTreshold = 1;
                 }
 
-                loadTrackCodeRequest = new GetEngagementTrackCodeRequest
+                loadTrackCodeRequest = (!IsFromFilter && loadTrackCodeRequest != null) ? loadTrackCodeRequest : new GetEngagementTrackCodeRequest
                 {
                     ClientID = clientID,
                     EngagementID = engagementID,
