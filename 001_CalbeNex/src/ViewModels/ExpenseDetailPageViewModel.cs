@@ -2533,9 +2533,10 @@ namespace CalbeNex.ViewModels
                                 Value = Convert.ToString(x.ManagerID)
                             };
                         }).ToObservableCollection();
-                        // The first manager is preselected and stored on the model, so a report
-                        // needing approval always has a manager once one exists.
-                        if (ApproverManagerList.Count > 0)
+                        // When no manager is chosen yet, the first manager is preselected and
+                        // stored on the model, so a report needing approval has a manager once one
+                        // exists.
+                        if (ApproverManagerList.Count > 0 && string.IsNullOrWhiteSpace(ApproverManager))
                         {
                             ApproverManager = ApproverManagerList.FirstOrDefault().ManagerName;
                             SelectedItem = SelectionList.FirstOrDefault();
