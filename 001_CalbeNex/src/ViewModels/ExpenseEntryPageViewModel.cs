@@ -471,10 +471,10 @@ namespace CalbeNex.ViewModels
             set
             {
                 SetNumericProperty(ref _distance, value.AllowNumeric());
-                if (!string.IsNullOrEmpty(_distance))
+                if (mileageData != null)
                 {
-                    // Recomputes the mileage total from rate × distance + tolls whenever distance
-                    // is non-empty. Example: rate 0.5, distance 120, tolls 4 gives 64.0.
+                    // Recomputes the mileage total from rate × distance + tolls whenever mileage
+                    // data is loaded. Example: rate 0.5, distance 120, tolls 4 gives 64.0.
                     // MileageRate must already hold a parseable number, because Convert.ToDecimal
                     // throws on text and the exception is not caught here.
                     OriginalAmountForMileage = (Convert.ToDecimal(MileageRate) * (!string.IsNullOrEmpty(value) ? Convert.ToDecimal(value) : 0) + (!string.IsNullOrEmpty(Tolls) ? Convert.ToDecimal(Tolls) : 0)).ToString();
@@ -494,7 +494,7 @@ namespace CalbeNex.ViewModels
             set
             {
                 SetNumericProperty(ref _tolls, value.AllowNumeric());
-                if (!string.IsNullOrEmpty(_tolls))
+                if (mileageData != null)
                 {
                     // Uses the same formula as the Distance setter but rounds to two decimals.
                     // Example: rate 0.575, distance 10, tolls 1.25 gives 7.00. An empty Distance
@@ -1382,6 +1382,7 @@ namespace CalbeNex.ViewModels
             catch (Exception ex)
             {
                 LoggerService.LogException(ex);
+                IsBusy = false;
             }
         }
 
@@ -1448,14 +1449,12 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
+                        IsBusy = false;
                         callback(r);
                     }
                     catch (Exception ex)
                     {
                         LoggerService.LogException(ex);
-                    }
-                    finally
-                    {
                         IsBusy = false;
                     }
                 });
@@ -1485,7 +1484,7 @@ namespace CalbeNex.ViewModels
                         List<int> expenseIdsToDelete = new List<int>();
                         // The item goes into DeletedExpenseItems and is also taken out of
                         // ExpenseItems, so the report-level save treats it as a deletion. If the
-                        // save fails, only ExpenseItems is restored.
+                        // save fails, both lists are restored.
                         expenseDetailObj.DeletedExpenseItems.Add(PreviousExpenseItemObj);
 
                         expenseDetailObj.ExpenseItems.Remove(PreviousExpenseItemObj);
@@ -1506,6 +1505,7 @@ namespace CalbeNex.ViewModels
                                 else
                                 {
                                     DialogService.ShowMessage(r);
+                                    expenseDetailObj.DeletedExpenseItems.Remove(PreviousExpenseItemObj);
                                     expenseDetailObj.ExpenseItems.Add(PreviousExpenseItemObj);
                                 }
                             }
@@ -1759,6 +1759,11 @@ namespace CalbeNex.ViewModels
         /// <summary>Adds the expense items in grid.</summary>
         private void AddExpenseItemsInGrid()
         {
+            if (ExpenseItemGrid != null)
+            {
+                ExpenseEntryGrid.Children.Remove(ExpenseItemGrid);
+            }
+
             if (ExpenseItemFields != null && ExpenseItemFields.Count > 0)
             {
                 ExpenseItemGrid = new Grid
