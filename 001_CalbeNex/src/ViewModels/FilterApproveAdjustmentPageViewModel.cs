@@ -469,8 +469,9 @@ namespace CalbeNex.ViewModels
 					}
 					else
 					{
-						// On failure IsBusy is not cleared here, so the busy-gated commands stay
-						// disabled after an error.
+						// On failure IsBusy is cleared here, so the busy-gated commands are
+						// enabled again after an error.
+						IsBusy = false;
 						DialogService.ShowMessage(r, "");
 					}
 					// Runs for both outcomes; after a failure RecordCount keeps its earlier value.
