@@ -438,6 +438,7 @@ namespace CalbeNex.ViewModels
                 }
                 else
                 {
+                    IsBusy = false;
                     DialogService.ShowMessage(r);
                 }
 
