@@ -623,10 +623,9 @@ namespace CalbeNex.ViewModels
                     try
                     {
 
-                        // This reads the command property itself, cast to MultiSelectDropDownItem.
-                        // That cast gives null, so this command assigns null to SelectedStatus,
-                        // and the getter then recreates an empty item.
-                        SelectedStatus = SelectedStatusItem as MultiSelectDropDownItem;
+                        // This reads the item passed as the command parameter. If none is passed,
+                        // the current SelectedStatus is kept.
+                        SelectedStatus = obj as MultiSelectDropDownItem ?? _selectedStatus;
                         AppNavigationService.GoBack();
                     }
                     catch (Exception ex)
