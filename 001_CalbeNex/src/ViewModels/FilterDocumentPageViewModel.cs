@@ -205,6 +205,11 @@ namespace CalbeNex.ViewModels
                      {
                          var selectedSchoolCode = DocStatusList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                          var selectedSchool = DocStatusList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
+                         if(!selectedSchoolCode.Any())
+                         {
+                             this.DocStatus = string.Empty;
+                             this.DocStatusValue = string.Empty;
+                         }
                          if(selectedSchoolCode.Any())
                          {
                              this.DocStatus = string.Join(",", selectedSchool);

@@ -686,8 +686,8 @@ namespace CalbeNex.ViewModels
                 {
                     #region MiscDocuments
 
-                    // Only the list that is open is applied. If no switch is on, the previous text
-                    // and values stay as they were. Use the clear command to empty them.
+                    // Only the list that is open is applied. If no switch is on, the text and
+                    // values are cleared.
                     if (commonSelection == (int)MultiSelectTypes.MiscDoc_MiscDocument&& MiscDocumentList != null && MiscDocumentList.Any())
                     {
                         var miscDocValueList = MiscDocumentList
@@ -703,6 +703,11 @@ namespace CalbeNex.ViewModels
                             MiscDocument = string.Join(",", miscDocNameList);
                             MiscDocumentValue = string.Join(",", miscDocValueList);
                         }
+                        else
+                        {
+                            MiscDocument = string.Empty;
+                            MiscDocumentValue = string.Empty;
+                        }
                     }
 
 
@@ -710,8 +715,7 @@ namespace CalbeNex.ViewModels
 
                     #region MiscDocStatus
 
-                    // Same rule for status: with nothing switched on, the earlier choice is kept
-                    // rather than cleared.
+                    // Same rule for status: with nothing switched on, the choice is cleared.
                     if (commonSelection == (int)MultiSelectTypes.MiscDoc_Status && MiscDocStatusList != null && MiscDocStatusList.Any())
                     {
                         var miscDocStatusValueList = MiscDocStatusList
@@ -726,6 +730,11 @@ namespace CalbeNex.ViewModels
                         {
                             MiscDocStatus = string.Join(",", miscDocStatusNameList);
                             MiscDocStatusValue = string.Join(",", miscDocStatusValueList);
+                        }
+                        else
+                        {
+                            MiscDocStatus = string.Empty;
+                            MiscDocStatusValue = string.Empty;
                         }
                     }
 

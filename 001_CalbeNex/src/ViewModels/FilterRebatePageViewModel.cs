@@ -768,14 +768,18 @@ namespace CalbeNex.ViewModels
                                 var selectedID = RebateIDList.Where(p => p.IsSelect == true).Select(q => q.Value).ToList();
                                 var selectedValue = RebateIDList.Where(p => p.IsSelect == true).Select(q => q.Name).ToList();
 
-                                // When nothing is selected, the previous text and value are kept.
-                                // Clearing a field happens only through ClearCommand.
+                                // When nothing is selected, the text and value are cleared.
                                 if (selectedID.Any())
                                 {
                                     // RebateID is set to non-empty text here, so its setter does
                                     // not unselect the items.
                                     RebateID = string.Join(",", selectedValue);
                                     RebateIDValue = string.Join(",", selectedID);
+                                }
+                                else
+                                {
+                                    RebateID = string.Empty;
+                                    RebateIDValue = string.Empty;
                                 }
                             }
                         }
@@ -791,6 +795,11 @@ namespace CalbeNex.ViewModels
                                 {
                                     RebatePlan = string.Join(",", selectedValue);
                                     RebatePlanValue = string.Join(",", selectedID);
+                                }
+                                else
+                                {
+                                    RebatePlan = string.Empty;
+                                    RebatePlanValue = string.Empty;
                                 }
                             }
                         }

@@ -881,8 +881,7 @@ namespace CalbeNex.ViewModels
                         try
                         {
                             // Only the multi-select field that is currently open is applied. If no
-                            // switch is on, the existing summary text and IDs are kept rather than
-                            // cleared.
+                            // switch is on, the summary text and IDs are cleared.
                             if (commonSelection == 91 && StatusList != null && StatusList.Any())
                             {
                                 // IDs and names are filtered the same way in the same order, so
@@ -895,6 +894,11 @@ namespace CalbeNex.ViewModels
                                     ReqStatus = string.Join(",", rstatusnames);
                                     ReqStatusID = string.Join(",", rstatusIDs);
                                 }        
+                                else
+                                {
+                                    ReqStatus = string.Empty;
+                                    ReqStatusID = string.Empty;
+                                }
                             }
                             if (commonSelection == 98 && ManagerTypeList != null && ManagerTypeList.Any())
                             {
@@ -904,6 +908,11 @@ namespace CalbeNex.ViewModels
                                 {
                                     ManagerType = string.Join(",", mtypenames);
                                     ManagerTypeValue = string.Join(",", mtypeids);
+                                }
+                                else
+                                {
+                                    ManagerType = string.Empty;
+                                    ManagerTypeValue = string.Empty;
                                 }
                             }
                         // Navigates back even when nothing was applied, so the user always leaves

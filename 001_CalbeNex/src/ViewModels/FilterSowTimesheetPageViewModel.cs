@@ -1092,9 +1092,8 @@ namespace CalbeNex.ViewModels
                 try
                 {
                     // Applies the toggled switches of the list that was opened last, picked by
-                    // commonSelection, which CommonSelectionCommand set. Each branch writes only
-                    // when at least one item is selected, so turning every switch off and applying
-                    // keeps the earlier selection; ClearCommand is the way to empty a field.
+                    // commonSelection, which CommonSelectionCommand set. Each branch writes the
+                    // joined selection and, with every switch off, clears the field.
                     if (commonSelection == 104)
                     {
                         if (ResourceFirstList != null && ResourceFirstList.Any())
@@ -1111,6 +1110,11 @@ namespace CalbeNex.ViewModels
                                 ResourceFirst = string.Join(",", resourceNames);
                                 ResourceFirstValue = string.Join(",", resourceNames);
                             }
+                            else
+                            {
+                                ResourceFirst = string.Empty;
+                                ResourceFirstValue = string.Empty;
+                            }
                         }
                     }
 
@@ -1124,6 +1128,11 @@ namespace CalbeNex.ViewModels
                                 ResourceLast = string.Join(",", resourceNames);
                                 ResourceLastValue = string.Join(",", resourceNames);
                             }
+                            else
+                            {
+                                ResourceLast = string.Empty;
+                                ResourceLastValue = string.Empty;
+                            }
                         }
                     }
                    
@@ -1131,7 +1140,7 @@ namespace CalbeNex.ViewModels
                     // Status is the only list whose value string holds item values rather than
                     // names. Status and StatusValue stay parallel, e.g. selecting items with
                     // values 3 and 7 named Open and Closed gives Status "Open,Closed" and
-                    // StatusValue "3,7". If nothing is toggled on, both keep their earlier text.
+                    // StatusValue "3,7". If nothing is toggled on, both are cleared.
                     if (commonSelection == 102)
                     {
                         if (StatusList != null && StatusList.Any())
@@ -1143,6 +1152,11 @@ namespace CalbeNex.ViewModels
                             {
                                 Status = string.Join(",", statusNames);
                                 StatusValue = string.Join(",", statusValues);
+                            }
+                            else
+                            {
+                                Status = string.Empty;
+                                StatusValue = string.Empty;
                             }
                         }
                     }
@@ -1161,6 +1175,11 @@ namespace CalbeNex.ViewModels
                                 ServiceProviderName = string.Join(",", statusNames);
                                 ServiceProviderValue = string.Join(",", statusNames);
                             }
+                            else
+                            {
+                                ServiceProviderName = string.Empty;
+                                ServiceProviderValue = string.Empty;
+                            }
                         }
                     }
                     if (commonSelection == 106)
@@ -1178,6 +1197,11 @@ namespace CalbeNex.ViewModels
                                 DivisionName = string.Join(",", divisionNames);
                                 DivisionValue = string.Join(",", divisionValues);
                             }
+                            else
+                            {
+                                DivisionName = string.Empty;
+                                DivisionValue = string.Empty;
+                            }
                         }
                     }
                     if (commonSelection == 107)
@@ -1193,6 +1217,11 @@ namespace CalbeNex.ViewModels
                             {
                                 EngagementName = string.Join(",", engagementNames);
                                 EngagementValue = string.Join(",", engagementNames);
+                            }
+                            else
+                            {
+                                EngagementName = string.Empty;
+                                EngagementValue = string.Empty;
                             }
                         }
                     }

@@ -613,8 +613,7 @@ namespace CalbeNex.ViewModels
                 // Copies the switched-on items of the current list into its display text and
                 // value, then returns. Names and values are joined with commas in list order. For
                 // example, items ("North","3") and ("West","7") switched on give name "North,West"
-                // and value "3,7". If nothing is switched on, the earlier name and value are kept,
-                // not cleared.
+                // and value "3,7". If nothing is switched on, the name and value are cleared.
                 return _applyMultipleSelectionCommand ?? (_applyMultipleSelectionCommand = new Command((obj) =>
                 {
                     try
@@ -632,6 +631,11 @@ namespace CalbeNex.ViewModels
                                 DivisionName = string.Join(",", selectedNames);
                                 DivisionValue = string.Join(",", selectedValues);
                             }
+                            else
+                            {
+                                DivisionName = string.Empty;
+                                DivisionValue = string.Empty;
+                            }
                         }
                         if (commonSelection == (int)MultiSelectTypes.WorkOrder_Project && ProjectNameList != null && ProjectNameList.Any())
                         {
@@ -641,6 +645,11 @@ namespace CalbeNex.ViewModels
                             {
                                 ProjectName = string.Join(",", selectedNames);
                                 ProjectNameValue = string.Join(",", selectedValues);
+                            }
+                            else
+                            {
+                                ProjectName = string.Empty;
+                                ProjectNameValue = string.Empty;
                             }
                         }
                         if (commonSelection == (int)MultiSelectTypes.WorkOrder_ProjectStatus && DocStatusList != null && DocStatusList.Any())
@@ -652,6 +661,11 @@ namespace CalbeNex.ViewModels
                                 DocStatus = string.Join(",", selectedNames);
                                 DocStatusValue = string.Join(",", selectedValues);
                             }
+                            else
+                            {
+                                DocStatus = string.Empty;
+                                DocStatusValue = string.Empty;
+                            }
                         }
                         if (commonSelection == (int)MultiSelectTypes.WorkOrder_ProjectVersion && ProjectVersionList != null && ProjectVersionList.Any())
                         {
@@ -661,6 +675,11 @@ namespace CalbeNex.ViewModels
                             {
                                 ProjectVersion = string.Join(",", selectedNames);
                                 ProjectVersionValue = string.Join(",", selectedValues);
+                            }
+                            else
+                            {
+                                ProjectVersion = string.Empty;
+                                ProjectVersionValue = string.Empty;
                             }
                         }
                         if (commonSelection == (int)MultiSelectTypes.WorkOrder_ResourceFirst && ResourceFirstNameList != null && ResourceFirstNameList.Any())
@@ -674,6 +693,11 @@ namespace CalbeNex.ViewModels
                                 // does not touch the switches, so they stay as the user left them.
                                 ResourceFirstNameValue = string.Join(",", selectedValues);
                             }
+                            else
+                            {
+                                ResourceFirstName = string.Empty;
+                                ResourceFirstNameValue = string.Empty;
+                            }
                         }
                         if (commonSelection == (int)MultiSelectTypes.WorkOrder_ResourceLast && ResourceLastNameList != null && ResourceLastNameList.Any())
                         {
@@ -683,6 +707,11 @@ namespace CalbeNex.ViewModels
                             {
                                 ResourceLastName = string.Join(",", selectedNames);
                                 ResourceLastNameValue = string.Join(",", selectedValues);
+                            }
+                            else
+                            {
+                                ResourceLastName = string.Empty;
+                                ResourceLastNameValue = string.Empty;
                             }
                         }
                         // Runs even when no block matched or nothing was chosen, so Apply always

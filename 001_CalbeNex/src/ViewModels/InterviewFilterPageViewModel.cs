@@ -709,7 +709,7 @@ namespace CalbeNex.ViewModels
                     {
                         // The multi-select lists are summarised only when the user applies. Names
                         // are shown, and Values are kept for the request and for restoring the
-                        // checks later. When nothing is checked, the earlier summary is kept.
+                        // checks later. When nothing is checked, the summary is cleared.
                         if (currentlySelectedDropDown == 7 && CommonList != null && CommonList.Any())
                         {
 
@@ -717,13 +717,17 @@ namespace CalbeNex.ViewModels
 
                             List<string> latestInterviewStatusNames = CommonList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
 
-                            // An empty selection leaves both the text and the value string as they
-                            // were, rather than clearing them.
+                            // An empty selection clears both the text and the value string.
                             if (latestInterviewStatusValues.Any())
                             {
                                 LatestInterviewStatus = string.Join(",", latestInterviewStatusNames);
 
                                 LatestInterviewStatusValue = string.Join(",", latestInterviewStatusValues);
+                            }
+                            else
+                            {
+                                LatestInterviewStatus = string.Empty;
+                                LatestInterviewStatusValue = string.Empty;
                             }
                         }
 
@@ -739,6 +743,11 @@ namespace CalbeNex.ViewModels
                                 SubmissionStatus = string.Join(",", submissionStatusNames);
 
                                 SubmissionStatusValue = string.Join(",", submissionStatusValues);
+                            }
+                            else
+                            {
+                                SubmissionStatus = string.Empty;
+                                SubmissionStatusValue = string.Empty;
                             }
                         }
                         // This navigates back even when the list was empty or nothing was
