@@ -678,7 +678,8 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// Loads the requisition types for the current client. It does nothing while another
+        /// Loads the requisition types for the chosen division, or for the current client when no
+        /// division is chosen. It does nothing while another
         /// request holds IsBusy, so a division change made during a request does not reload the
         /// types.
         /// </summary>
@@ -689,7 +690,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
             var request = new RequisitionSelectionRequest()
             {
-                ClientID = CalbeNex.App.UserSession.CurrentUserInfo.ClientID,
+                ClientID = !string.IsNullOrEmpty(SelectedDivisionID) ? Convert.ToInt32(SelectedDivisionID) : CalbeNex.App.UserSession.CurrentUserInfo.ClientID,
                 ReqTypeId = 2.ToString(), 
                 LoggedonUser = CalbeNex.App.UserSession.LoggedonUser
             };
