@@ -47,10 +47,10 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                // Blocks the calling thread until both choice lists are loaded, so the lists and
-                // the preselected status exist before the constructor returns and the page binds
-                // to them.
-                Task.Run(() => GetAllSelectableListData(miscDetailType,isFromReset)).Wait();
+                // Starts loading both choice lists without waiting for them. The lists and the
+                // preselected status raise change notifications when they arrive, on the calling
+                // thread, so the bound page updates then.
+                _ = GetAllSelectableListData(miscDetailType,isFromReset);
 
                 // A reset leaves nothing preselected and puts the "Max" and "Min" resource texts
                 // in the date fields.

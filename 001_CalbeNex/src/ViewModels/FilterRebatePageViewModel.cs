@@ -267,19 +267,15 @@ namespace CalbeNex.ViewModels
         #region Constructor
 
         /// <summary>
-        /// Blocks the calling thread until both lists are fetched, so RebateIDList and
-        /// RebatePlanList are filled before the constructor returns. Any exception from the fetch
-        /// surfaces here as an AggregateException from Wait and is only logged, leaving the lists
-        /// empty.
+        /// Starts fetching both lists without waiting for them; RebateIDList and RebatePlanList
+        /// raise change notifications when they arrive. A failed fetch is logged and leaves the
+        /// lists empty.
         /// </summary>
         public FilterRebatePageViewModel(bool isFromReset = false)
         {
             try
             {
-                // Runs the fetch on a pool thread before waiting on it. Task.Run keeps the awaits
-                // inside it from needing the caller's thread to resume.
-                var getMultiSelectionDropDowns = System.Threading.Tasks.Task.Run(GetAllSelectableListData);
-                getMultiSelectionDropDowns.Wait();
+                _ = GetAllSelectableListData();
                 // A reset always refills the start and end date bounds with the localized "Min"
                 // and "Max" texts, never with empty values. The amount and agreement bounds are
                 // left as they were.
