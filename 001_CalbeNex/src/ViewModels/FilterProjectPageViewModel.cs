@@ -503,6 +503,7 @@ namespace CalbeNex.ViewModels
             catch (Exception ex)
             {
                 LoggerService.LogException(ex, true);
+                IsBusy = false;
             }
         }
 
