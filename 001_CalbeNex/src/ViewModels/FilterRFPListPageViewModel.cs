@@ -463,6 +463,7 @@ namespace CalbeNex.ViewModels
                     case "businessunit":
                         this.SelectedBusinessUnit = null;
                         this.BusinessUnit = string.Empty;
+                        this.OrgLevelID = 0;
                         break;
                     case "primarymanager":
                         this.PrimaryManager = string.Empty;
