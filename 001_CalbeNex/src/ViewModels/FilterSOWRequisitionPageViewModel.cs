@@ -345,6 +345,7 @@ namespace CalbeNex.ViewModels
                 else
                 {
                     DialogService.ShowMessage(r, "");
+                    IsBusy = false;
                 }
                 // Runs for both outcomes, so a failed request uses whatever RecordCount held
                 // before.
