@@ -1040,6 +1040,7 @@ namespace CalbeNex.ViewModels
                     case "requisitiontype":
                         SelectedReqType = null;
                         ReqTypeName = string.Empty;
+                        RequisitionTypeID = 0;
                         break;
                     case "serviceclassification":
                         ServiceClassification = string.Empty;
