@@ -259,9 +259,19 @@ namespace CalbeNex.ViewModels
         public string EngagementName
         {
             get => _engagementName;
-            // Unlike the other name fields, clearing this one leaves EngagementNameList flags and
-            // EngagementValue untouched.
-            set => SetProperty(ref _engagementName, value);
+            set
+            {
+                SetProperty(ref _engagementName, value);
+                // Same reset rule as Status, for the engagement list.
+                if (string.IsNullOrEmpty(value))
+                {
+                    if (EngagementNameList != null)
+                    {
+                        EngagementNameList.ToList().ForEach(x => x.IsSelect = false);
+                    }
+                    EngagementValue = string.Empty;
+                }
+            }
         }
 
         private string _engagementValue;
