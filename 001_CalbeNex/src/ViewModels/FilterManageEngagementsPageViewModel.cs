@@ -1144,7 +1144,8 @@ namespace CalbeNex.ViewModels
             {
                 // Joins the switched-on items into comma-separated names and values. For example,
                 // both pending-signature items on gives the value "1,2". If nothing is switched
-                // on, the previous filter text is kept. The page closes in every case.
+                // on, the pending-signature filter is cleared and the previous manager-type text is
+                // kept. The page closes in every case.
                 _applyMultipleSelectionCommand = _applyMultipleSelectionCommand ?? new Command(obj =>
                 {
                     try
@@ -1159,6 +1160,11 @@ namespace CalbeNex.ViewModels
                                 {
                                     PendingSignature = string.Join(",", selectedNameList);
                                     PendingSignatureValue = string.Join(",", selectedIDList);
+                                }
+                                else
+                                {
+                                    PendingSignature = string.Empty;
+                                    PendingSignatureValue = string.Empty;
                                 }
                             }
                         }

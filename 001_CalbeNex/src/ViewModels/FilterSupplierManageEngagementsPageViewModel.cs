@@ -818,7 +818,7 @@ namespace CalbeNex.ViewModels
                         {
                             // Only the pending-signature selection is applied here, and only when
                             // the list has items. When nothing is toggled on, PendingSignature and
-                            // PendingSignatureValue keep their earlier text, but the page still
+                            // PendingSignatureValue are cleared, and the page still
                             // navigates back.
                             if (commonSelection == PENDING_SIGNATURE_STATUS && PendingSignatureList != null && PendingSignatureList.Any())
                             {
@@ -834,6 +834,11 @@ namespace CalbeNex.ViewModels
                                     // This value is set last, and it is never empty at this point,
                                     // so the setter's step that clears every switch does not run.
                                     this.PendingSignatureValue = string.Join(",", pendingSignatureValueList);
+                                }
+                                else
+                                {
+                                    this.PendingSignature = string.Empty;
+                                    this.PendingSignatureValue = string.Empty;
                                 }
                             }
                             AppNavigationService.NavigateBack();                                                     
