@@ -266,8 +266,9 @@ namespace CalbeNex.ViewModels
                         MaxCheckAmount = string.Empty;
                         break;
                     case "agreement":
-                        // Only the display name is cleared; VendorAgreementID and
-                        // SelectedAgreement keep their last values.
+                        // The display name, VendorAgreementID and SelectedAgreement are all cleared.
+                        SelectedAgreement = null;
+                        VendorAgreementID = 0;
                         VendorAgreement = string.Empty;
                         break;
                     case "sortby":
