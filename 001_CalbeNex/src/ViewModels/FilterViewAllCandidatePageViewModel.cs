@@ -291,11 +291,12 @@ namespace CalbeNex.ViewModels
                 return;
             }
 
-            IsBusy = true;
             // ClientID comes from the vendor contact on the session, so a session without
             // VendorContatcs throws here. That exception escapes to GetStatusCommand, which logs
-            // it, and IsBusy stays true.
-            ServiceCaller.CallHostService<GetCandidateStatusesToFilterRequest, GetCandidateStatusesToFilterResposne>(new GetCandidateStatusesToFilterRequest { ClientID = App.UserSession.VendorContatcs.ClientID, LoggedonUser = App.UserSession.LoggedonUser }, "GetCandidateStatusesToFilterRequest", r =>
+            // it, before IsBusy is set.
+            var statusRequest = new GetCandidateStatusesToFilterRequest { ClientID = App.UserSession.VendorContatcs.ClientID, LoggedonUser = App.UserSession.LoggedonUser };
+            IsBusy = true;
+            ServiceCaller.CallHostService<GetCandidateStatusesToFilterRequest, GetCandidateStatusesToFilterResposne>(statusRequest, "GetCandidateStatusesToFilterRequest", r =>
             {
                 try
                 {
