@@ -403,6 +403,11 @@ namespace CalbeNex.ViewModels
             {
                 SelectionList = App.UserSession.CurrentUserInfo.DivisionDropDownItems.ToObservableCollection();
                 IsVendorDisplay = App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor;
+                // Only a vendor sees the agreement field, so only a vendor starts with it filled.
+                if (IsVendorDisplay)
+                {
+                    SelectedAgreement = App.UserSession.VendorContatcs;
+                }
                 IsVisibleResourceName = !(App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Resource);
                 IsVisibleManagerField = !(App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.ClientManager);
                 // This check reads LoggedonUser.UserType, while the other checks read
@@ -431,8 +436,7 @@ namespace CalbeNex.ViewModels
             };
             ServiceCaller.CallHostService<VendorContactsByContactIDRequest, VendorContactsByContactIDResponse>(request, "GetVendorContactsByContactIDRequest", (r) =>
             {
-                // IsBusy is reset only inside this success branch. If the call fails, IsBusy stays
-                // true.
+                // IsBusy is reset on both the success and the failure path.
                 if (r.ResultSuccess)
                 {
                     AgreementList = r.VendorContacts;
@@ -455,6 +459,10 @@ namespace CalbeNex.ViewModels
                     {
                         IsBusy = false;
                     }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }
@@ -487,6 +495,7 @@ namespace CalbeNex.ViewModels
                     case "agreement":
                         SelectedAgreement = null;
                         VendorAgreement = string.Empty;
+                        VendorAgreementID = 0;
                         break;
                     case "status":
                         SelectedStatus = null;
