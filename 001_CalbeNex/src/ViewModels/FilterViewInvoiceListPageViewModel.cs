@@ -516,12 +516,15 @@ namespace CalbeNex.ViewModels
                     if (response.ResultSuccess)
                     {
                         TitleName = CultureUtility.GetResxNameByValue("Status");
-                        // Unlike the other loaders, this navigates directly from the callback
-                        // instead of posting to the main thread.
-                        AppNavigationService.NavigateTo(
-                            this,
-                            new SelectStatusPageViewModel()
-                         );
+                        // Like the other loaders, this posts the navigation from the callback
+                        // to the main thread.
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            AppNavigationService.NavigateTo(
+                                this,
+                                new SelectStatusPageViewModel()
+                             );
+                        });
                     }
                     else
                     {
