@@ -88,12 +88,13 @@ namespace CalbeNex.ViewModels
             get => _selectedAgreement;
             set
             {
-                // Switching to a different agreement clears the type name, because requisition
+                // Switching to a different agreement clears the type name and ID, because requisition
                 // types may not carry across agreements. Re-picking the same agreement keeps it. A
                 // null value throws here.
                 if (value.VendorID != VendoreAgreementID)
                 {
                     SelectedRequisitionTypeName = string.Empty;
+                    SelectedRequisitionTypeID = null;
                 }
 
                 VendoreAgreement = value.VendorName;
