@@ -1251,7 +1251,7 @@ namespace CalbeNex.ViewModels
         /// <summary>
         /// Clears one filter field, chosen by its lower-case key. An unknown key does nothing. For
         /// the multi-select fields, the Selected setter ignores null, so the value is also set to
-        /// empty. That setter clears the item switches, but the display name is left as it was.
+        /// empty. That setter clears the item switches, and the display name is emptied as well.
         /// </summary>
         private void HandleClearCommand(string fieldName)
         {
@@ -1262,18 +1262,22 @@ namespace CalbeNex.ViewModels
                     case "division":
                         SelectedDivision = null;
                         DivisionValue = string.Empty;
+                        DivisionName = string.Empty;
                         break;
                     case "status":
                         SelectedStatus = null;
                         DocStatusValue = string.Empty;
+                        DocStatus = string.Empty;
                         break;
                     case "project":
                         SelectedProject = null;
                         ProjectNameValue = string.Empty;
+                        ProjectName = string.Empty;
                         break;
                     case "projectversion":
                         SelectedProjectVersion = null;
                         ProjectVersionValue = string.Empty;
+                        ProjectVersion = string.Empty;
                         break;
                     case "projectamedment":
                         // The amendment setter clears both text and value on null, so no extra
@@ -1283,10 +1287,12 @@ namespace CalbeNex.ViewModels
                     case "resourcefirst":
                         SelectedResourceFirst = null;
                         ResourceFirstNameValue = string.Empty;
+                        ResourceFirstName = string.Empty;
                         break;
                     case "resourcelast":
                         SelectedResourceLast = null;
                         ResourceLastNameValue = string.Empty;
+                        ResourceLastName = string.Empty;
                         break;
                     case "signed":
                         // Signed likewise clears both text and value through its setter.
