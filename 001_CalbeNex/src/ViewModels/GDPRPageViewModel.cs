@@ -445,7 +445,7 @@ namespace CalbeNex.ViewModels
                         AcceptGDPREula = Accepated,
                         ClientID = App.UserSession.CurrentUserInfo.ClientID,
                         EndUserLicenseAgreementTypeID = App.UserSession.CurrentUserInfo.EndUserLicenseAgreementTypeID,
-                        LanguageID = App.UserSession.CurrentUserInfo.PreferredLanguageID,
+                        LanguageID = LanguageID != 0 ? LanguageID : App.UserSession.CurrentUserInfo.PreferredLanguageID,
                         UserId = App.UserSession.CurrentUserInfo.UserID,
                         LoggedonUser = App.UserSession.LoggedonUser
                     };
