@@ -869,6 +869,7 @@ namespace CalbeNex.ViewModels
                     case "latestintstatus":
                         SelectedLatestInterviewStatus = null;
                         LatestInterviewStatus = string.Empty;
+                        LatestInterviewStatusValue = null;
                         break;
                     case "primarylast":
                         SelectedPrimaryManager = null;
@@ -884,6 +885,7 @@ namespace CalbeNex.ViewModels
                     case "submissionstatus":
                         SelectedSubmissionStatus = null;
                         SubmissionStatus = string.Empty;
+                        SubmissionStatusValue = null;
                         break;
 
                 }
