@@ -94,9 +94,9 @@ namespace CalbeNex.ViewModels
             }
             set
             {
-                // Empty input is ignored here too, so deleting all text in the entry leaves the
-                // previous new password in place for validation and the reset request.
-                if (!string.IsNullOrEmpty(value))
+                // Null is ignored here too, while empty input clears the new password so that
+                // validation sees the cleared entry.
+                if (value != null)
                 {
                     SetProperty(ref _newPassword, value);
                 }
@@ -110,7 +110,7 @@ namespace CalbeNex.ViewModels
             }
             set
             {
-                if (!string.IsNullOrEmpty(value))
+                if (value != null)
                 {
                     SetProperty(ref _confirmNewPassword, value);
                 }
@@ -329,7 +329,7 @@ namespace CalbeNex.ViewModels
                 if (IsTouchFaceId && string.Equals(App.UserSession.IsEnabledTouchId, "true", StringComparison.OrdinalIgnoreCase))
                 {
                     IsTouchId = IsTouchFaceId;
-                    IsFromTouchFaceLogin = true;
+                    IsFromTouchFaceLogin = false;
                     // Not awaited. The prompt and any login it triggers continue after this method
                     // returns.
                     GetValueFromSecureStorage();
@@ -349,7 +349,7 @@ namespace CalbeNex.ViewModels
                 UserNameFaceId = await SecureStorage.GetAsync("UserName");
                 PasswordFaceId = await SecureStorage.GetAsync("Password");
                 // The prompt is shown only when both a stored user name and a stored password
-                // exist. Otherwise IsBusy stays true, because nothing below resets it.
+                // exist. Otherwise the busy state and the biometric flag are cleared.
                 if (!string.IsNullOrEmpty(UserNameFaceId) && !string.IsNullOrEmpty(PasswordFaceId))
                 {
                     // Prompt text follows the sensor type: the FaceID text for face hardware, the
@@ -375,6 +375,11 @@ namespace CalbeNex.ViewModels
                         // the typed user name and password.
                         IsFromTouchFaceLogin = false;
                     }
+                }
+                else
+                {
+                    IsBusy = false;
+                    IsFromTouchFaceLogin = false;
                 }
             }
             catch (System.Exception ex)
@@ -475,6 +480,7 @@ namespace CalbeNex.ViewModels
                     {
                         IsBusy = false;
                         DialogService.ShowMessage(loginResponse);
+                        IsFromTouchFaceLogin = false;
                         // A failed login turns biometric unlock off in stored properties and
                         // blanks the secure-storage credentials. A later biometric start then
                         // finds nothing and shows no prompt.
@@ -724,10 +730,9 @@ namespace CalbeNex.ViewModels
                           new System.Globalization.CultureInfo("en-US"),
                           System.Globalization.DateTimeStyles.None, out DateTime value))
                 {
-                    // Convert.ToDateTime parses the same string with the current culture, not the
-                    // en-US culture used for the check above. The result counts as valid when the
-                    // stored date is less than 30 days ahead of now.
-                    isValidCookie = (Convert.ToDateTime(mfaUserCookieDate) - DateTime.Now).TotalDays < 30;
+                    // The en-US parsed date is used. It is the day the device was remembered, so
+                    // the result counts as valid for less than 30 days after it.
+                    isValidCookie = (DateTime.Now - value).TotalDays < 30;
                 }
                 //Delete cookie if invalid
                 if (!isValidCookie)
@@ -749,8 +754,7 @@ namespace CalbeNex.ViewModels
             try
             {
                 App.UserSession.LoginBySSOUS = "false";
-                // Remembered user is stored only when remember is on, but line 695 then overwrites
-                // the property with UserName unconditionally before saving.
+                // Remembered user is stored only when remember is on.
                 App.UserSession.RememberedUser = IsRemember ? UserName : string.Empty;
                 App.UserSession.RememberUser = IsRemember;
                 Application.Current.Properties["RememberedUser"] = App.UserSession.RememberedUser;
@@ -775,7 +779,7 @@ namespace CalbeNex.ViewModels
                     Application.Current.Properties["IsEnabledTouchId"] = App.UserSession.IsEnabledTouchId;
                 }
                 App.UserSession.RememberUser = IsRemember;
-                Application.Current.Properties["RememberedUser"] = UserName;
+                Application.Current.Properties["RememberedUser"] = App.UserSession.RememberedUser;
 
                 Application.Current.SavePropertiesAsync();
 
@@ -812,8 +816,7 @@ namespace CalbeNex.ViewModels
 
         private void StartMFAEnrollmentForNewUser()
         {
-            // Not awaited. If the call fails without an exception, no page change happens and
-            // IsBusy is left as it was.
+            // Not awaited. A failed result shows its message and clears IsBusy.
             ServiceCaller.CallHostService<MFAEnrollmentMessageForNewUserRequest, MFAEnrollmentMessageForNewUserResponse>(new MFAEnrollmentMessageForNewUserRequest
             {
                 LoggedonUser = App.UserSession.LoggedonUser
@@ -825,6 +828,11 @@ namespace CalbeNex.ViewModels
                     {
                         App.UserSession.CurrentUserInfo.MFADetails = r.MFADetails;
                         AppNavigationService.PresentAsNavigatableMainPage(new MFAEnrollmentViewModel(this), new MFASetupMessagePageViewModel(), false);
+                    }
+                    else
+                    {
+                        IsBusy = false;
+                        DialogService.ShowMessage(r);
                     }
                 }
                 catch (System.Exception ex)
@@ -869,8 +877,9 @@ namespace CalbeNex.ViewModels
                              DialogService.InfoDailog("Reset Password Successful", "Alert");
                              Password = NewPassword;
                              // Logs in straight away with the new password, so the user does not
-                             // type it again. If the earlier login was biometric, the flag still
-                             // points at the stored credentials.
+                             // type it again. The biometric flag is cleared so the typed
+                             // credentials are sent.
+                             IsFromTouchFaceLogin = false;
                              await PerformLogin();
                          }
                          else
@@ -889,6 +898,9 @@ namespace CalbeNex.ViewModels
                          IsBusy = false;
                      }
                  });
+                // When offline, the service callback does not run, so busy is cleared here.
+                if (IsNotConnected)
+                    IsBusy = false;
             }
             catch (System.Exception ex)
             {
