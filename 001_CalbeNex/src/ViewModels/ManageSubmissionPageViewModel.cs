@@ -220,10 +220,11 @@ namespace CalbeNex.ViewModels
                 else
                     IsDetailSectionVisible = App.UserSession.CurrentUserInfo.CustomPermissionMatrix != null && App.UserSession.CurrentUserInfo.CustomPermissionMatrix.ManageSubmissionAllowed;
                 // Runs when the list scrolls near its end and loads the next page. It keeps the
-                // last filter mode, and isFromLoadMore stops the threshold from being reset.
+                // last filter mode and its requisition type, and isFromLoadMore stops the threshold
+                // from being reset.
                 ItemTresholdReachedCommand = new Command((obj) =>
                 {
-                    DisplayManageSubmissionListPage(App.UserSession.SelectedRequisionType == null ? "0" : App.UserSession.SelectedRequisionType.Value, isFromFilterPage, isfromApproveSA, true);
+                    DisplayManageSubmissionListPage(isFromFilterPage ? FilterManageSubmissionRequest.RequisitionTypeID : App.UserSession.SelectedRequisionType == null ? "0" : App.UserSession.SelectedRequisionType.Value, isFromFilterPage, isfromApproveSA, true);
                 }, (_) => !IsBusy);
                 // The first load always runs in non-filter mode, starting from offset 0 because
                 // the list is still empty.
@@ -244,7 +245,6 @@ namespace CalbeNex.ViewModels
         {
             if (IsBusy)
                 return;
-            IsBusy = true;
             isFromFilterPage = fromFilterPage;
             // Once the list holds all RecordCount items, a threshold of -1 switches off further
             // load-more calls.
@@ -283,7 +283,7 @@ namespace CalbeNex.ViewModels
                 FilterManageSubmissionRequest.BusinessUnit = FilterManageSubmissionVM.OrgLevelID > 0 ? Convert.ToString(FilterManageSubmissionVM.OrgLevelID) : "";
                 // Filter loads restart at offset 0. Paging continues from the current count, so
                 // with 20 rows loaded the next request asks for rows 20 to 29.
-                FilterManageSubmissionRequest.Offset = fromFilterPage ? 0 : ManageSubmissions.Count;
+                FilterManageSubmissionRequest.Offset = fromFilterPage && !isFromLoadMore ? 0 : ManageSubmissions.Count;
                 FilterManageSubmissionRequest.PageSize = 10;
 
                 // A division value of "0", an empty value or no selection falls back to the user's
@@ -304,6 +304,7 @@ namespace CalbeNex.ViewModels
                 }
 
                 FilterManageSubmissionRequest.LoggedonUser = App.UserSession.LoggedonUser;
+                IsBusy = true;
 
                 // Filled only inside the callback, and published only when the response has
                 // records, so an empty result keeps the earlier captions.
@@ -315,7 +316,7 @@ namespace CalbeNex.ViewModels
                         if (r.ResultSuccess)
                         {
                             RecordCount = r.RecordCount;
-                            if (fromFilterPage)
+                            if (fromFilterPage && !isFromLoadMore)
 
                             {
                                 // Cleared here, after the response arrives, so the old rows stay
