@@ -585,7 +585,8 @@ namespace CalbeNex.ViewModels
         {
             // Re-entry guard. Scroll-triggered loads, Apply and the constructor can overlap, and a
             // second request while one is pending would append the same page twice. IsBusy is
-            // cleared only in the response callback's finally block, or here on the early exit.
+            // cleared in the response callback's finally block, here on the early exit, or when
+            // the request cannot be sent.
             if (IsBusy) return;
             IsBusy = true;
             // Once every record the server reported is loaded, ItemTreshold is set to -1 so the
@@ -745,7 +746,11 @@ namespace CalbeNex.ViewModels
                     });
                 }
             }
-            catch (Exception ex) { LoggerService.LogException(ex); }
+            catch (Exception ex)
+            {
+                LoggerService.LogException(ex);
+                IsBusy = false;
+            }
         }
 
         #endregion
