@@ -424,9 +424,9 @@ namespace CalbeNex.ViewModels
                         // later changes through property change notification, so this order is
                         // acceptable.
                         LoadAddEditCopyUI();
-                        // Only copy prefills the editable properties from the server values; add
-                        // and edit leave title, description, amount and dates empty.
-                        if (operationType == OperationType.Copy)
+                        // Copy and edit prefill the editable properties from the server values;
+                        // add leaves title, description, amount and dates empty.
+                        if (operationType != OperationType.Add)
                         {
                             LoadDefaultData();
                         }
@@ -435,8 +435,8 @@ namespace CalbeNex.ViewModels
                             #region Track code
                             if (createEditLineItemResponse != null && createEditLineItemResponse.TrackCodeSelectList != null && createEditLineItemResponse.TrackCodeSelectList.Any())
                             {
-                                // For add and edit the track code defaults to the first entry in
-                                // the list, not to the server's selected id as copy does.
+                                // For add the track code defaults to the first entry in the
+                                // list, not to the server's selected id as copy and edit do.
                                 TrackCode = createEditLineItemResponse.TrackCodeSelectList.FirstOrDefault();
                             }
                             #endregion Track code
@@ -451,8 +451,8 @@ namespace CalbeNex.ViewModels
                             }
                             #endregion Tax code
 
-                            // Clears the last-updated text for add and edit; the label built above
-                            // already shows empty for these modes.
+                            // Clears the last-updated text for add; the label built above
+                            // already shows empty for this mode.
                             this.PoLineItems.Updated = string.Empty;
                         }
                     }
@@ -836,7 +836,7 @@ namespace CalbeNex.ViewModels
         }
 
         /// <summary>
-        /// Copies the server's field values into the editable properties for copy mode. Fields
+        /// Copies the server's field values into the editable properties for copy and edit. Fields
         /// absent from the response keep their current values, and the track and tax codes become
         /// null when no list entry matches the selected id.
         /// </summary>
@@ -1023,8 +1023,8 @@ namespace CalbeNex.ViewModels
             else
             {
                 // The start date is checked against the engagement end only when the engagement
-                // start is present; an empty end date then goes to the date parser.
-                if (!string.IsNullOrEmpty(engagementStartdate) && !string.IsNullOrEmpty(POLStartDate))
+                // end is present.
+                if (!string.IsNullOrEmpty(engagementEnddate) && !string.IsNullOrEmpty(POLStartDate))
                 {
                     // A start after the engagement end is rejected, for example start 15-Mar-24
                     // against end 10-Mar-24. Comparisons use .Date, so a start on the end day
