@@ -460,10 +460,10 @@ namespace CalbeNex.ViewModels
             FooterButtonsContent = new Grid();
             FooterButtonsContent.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
             FooterButtonsContent.ColumnSpacing = 16;
-            // Add is shown only if all three checks pass; customPermissionMatrix is read with no
-            // null check here.
+            // Add is shown only if all three checks pass; a missing permission matrix counts as
+            // no permission.
             if (isAddEngagement
-                && customPermissionMatrix.EngPermissionMatrix.EngManageMilestone == true
+                && customPermissionMatrix?.EngPermissionMatrix?.EngManageMilestone == true
                     && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictaddmilestoneline", requisitionTypeID, 1))
             {
                 // Two equal star columns, each 1/2, split the footer between Cancel and Add.

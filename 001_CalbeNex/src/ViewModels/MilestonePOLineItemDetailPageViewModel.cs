@@ -596,9 +596,8 @@ namespace CalbeNex.ViewModels
 
             // The More button appears only in add-engagement mode, and only when the user has both
             // the manage-milestone permission and passes the restrict-add-milestone-line check for
-            // this requisition type. customPermissionMatrix can be null here, and then this line
-            // throws.
-            if (isAddEngagement && customPermissionMatrix.EngPermissionMatrix.EngManageMilestone && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictaddmilestoneline", requisitionTypeID,1))//Setting both addMilestone and ManageMilestone permission for Add
+            // this requisition type. A missing permission matrix counts as no permission.
+            if (isAddEngagement && customPermissionMatrix?.EngPermissionMatrix?.EngManageMilestone == true && PermissionCheck.HasPermission("evvalor.com/vms/engagement/restrictaddmilestoneline", requisitionTypeID,1))//Setting both addMilestone and ManageMilestone permission for Add
             {
                 // Two equal-width columns: Cancel goes on the left and More on the right.
                 // Otherwise a single full-width column holds only Cancel.
