@@ -74,7 +74,7 @@ namespace CalbeNex.ViewModels
                 // The field definitions (caption, visibility, required, modifiable, default)
                 // always come from the parent's MemberMotorVehicle and not from the edited record.
                 // If the parent has none, LicenseNumb and State stay null, validation skips both
-                // fields, and saving fails on SelectedState.
+                // fields, and saving sends no state value.
                 if (MoterHistory != null && moterMotorVehicle != null)
                 {
                     // New CustomizedField objects are created here so that typing into the form
@@ -354,7 +354,7 @@ namespace CalbeNex.ViewModels
                                 LicenseNumb = this.LicenseNumb,
                                 State = new CustomizedField()
                                 {
-                                    FieldValue = this.SelectedState!.Value
+                                    FieldValue = this.SelectedState?.Value
                                 }
                             }
                         }
