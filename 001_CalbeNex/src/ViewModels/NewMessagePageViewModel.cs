@@ -171,22 +171,16 @@ namespace CalbeNex.ViewModels
             {
                 try
                 {
-                    // The IDs below are overwritten only when the resource carries the matching
-                    // flag. Otherwise projectID, reqID and reqSubID keep whatever an earlier
-                    // selection stored, while orgLevelID is always replaced.
+                    // The IDs below take the resource's values only when it carries the matching
+                    // flag. Otherwise projectID, reqID and reqSubID are set to 0, while orgLevelID
+                    // is always replaced.
                     SetProperty(ref _candidateResourceSelected, value);
                     if(value != null)
                     {
                         CandidateResource = value.ResourceLabel;
-                        if (value.IsProject)
-                        {
-                            projectID = value.ProjID;
-                        }
-                        if (value.IsInterview)
-                        {
-                            reqID = value.ReqID;
-                            reqSubID = value.ReqSubID;
-                        }
+                        projectID = value.IsProject ? value.ProjID : 0;
+                        reqID = value.IsInterview ? value.ReqID : 0;
+                        reqSubID = value.IsInterview ? value.ReqSubID : 0;
                         orgLevelID = value.OrgLevelID;
                     }
                     // The subject/body section (4) follows whether a resource label is present.
@@ -1014,7 +1008,7 @@ namespace CalbeNex.ViewModels
                 return false;
             }
 
-            if (IsCancelVisible && InterviewCancelSelected == null)
+            if (IsCancelVisible && (InterviewCancelSelected == null || string.IsNullOrEmpty(InterviewCancelSelected.Value)))
             {
                 errorMessage = CultureUtility.GetResxNameByValue("LBL_INTERVIEWCANCELREASON_REQUIRED");
                 return false;
@@ -1175,6 +1169,7 @@ namespace CalbeNex.ViewModels
                         // ResourceLabel into CandidateResource and switches off section 4, and the
                         // next line then replaces that label with the placeholder.
                         CandidateResourceSelected = new InAppResource();
+                        _candidateResourceSelected = null;
                         CandidateResource = CultureUtility.GetResxNameByValue("SelectWithDots");
                     }
                     CandidateResourceIsEnabled = enabledDisabled;
