@@ -405,7 +405,7 @@ namespace CalbeNex.ViewModels
                     EnrollmentID = UserSession.CurrentUserInfo.EnrollmentID,
                     EnrollmentClientID = UserSession.CurrentUserInfo.EnrollmentClientID,
                     DocId = DocumentInfoOfferLetter.DocID,
-                    ProjId = DocumentInfoOfferLetter.ProjID.Value,
+                    ProjId = DocumentInfoOfferLetter.ProjID.GetValueOrDefault(),
                     TemplateID = Convert.ToString(DocumentInfoOfferLetter.TemplateID),
                     LoggedonUser = UserSession.LoggedonUser,
                     EnvelopId = Convert.ToString(DocumentInfoOfferLetter.EnvelopeID)
@@ -466,6 +466,7 @@ namespace CalbeNex.ViewModels
             catch (Exception exp)
             {
                 LoggerService.LogException(exp);
+                BaseEnrollmentPageViewModel.IsBusy = false;
             }
         }
 
