@@ -1005,6 +1005,7 @@ namespace CalbeNex.ViewModels
             catch (Exception ex)
             {
                 LoggerService.LogException(ex);
+                IsBusy = false;
             }
         }
         /// <summary>
