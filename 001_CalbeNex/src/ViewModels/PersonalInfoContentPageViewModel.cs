@@ -43,7 +43,7 @@ namespace CalbeNex.ViewModels
         private NationalIDLengthByCountryCodeResponse nationalIDLengthByCountryCodeResponse;
         /// <summary>
         /// This is the minimum length returned by the length-rule service. CheckValidation rejects
-        /// a national ID that is longer than this value, and it stays 0 until that service replies.
+        /// a national ID that is shorter than this value, and it stays 0 until that service replies.
         /// </summary>
         private int nationlIDLentgh;
         /// <summary>
@@ -611,11 +611,11 @@ namespace CalbeNex.ViewModels
                         baseEnrollmentPageViewModel.IsConfirmPopupVisible = true;
                         baseEnrollmentPageViewModel.ConfirmPopUpContentView = null;
                         // Benefit class 26 shows the social insurance number title in place of the
-                        // SSN caption. PerosnalInfoSelectedCountry must be set, or the exception
-                        // is logged.
+                        // SSN caption. When PerosnalInfoSelectedCountry is not set, the national-ID
+                        // help text is shown.
                         baseEnrollmentPageViewModel.ConfirmPopUpContentView = new Controls.TelnotraConfirmDiloagPopup
                        (
-                       personalInfoResponse != null && personalInfoResponse.PersonalInfo != null && personalInfoResponse.PersonalInfo.BenefitClassID != 26 ? SSNLabelName : CultureUtility.GetResxNameByValue("LBL_SOCIAL_INSURANCE_NUMBER"), PerosnalInfoSelectedCountry.CountryCode == "USA" ? CultureUtility.GetResxNameByValue("TOOLTIP_VALID_SSN_HELP") : CultureUtility.GetResxNameByValue("HELP_TEXT_NATIONALID"), string.Empty, string.Empty, false, App.IsUSerLoggedIn, false, null)
+                       personalInfoResponse != null && personalInfoResponse.PersonalInfo != null && personalInfoResponse.PersonalInfo.BenefitClassID != 26 ? SSNLabelName : CultureUtility.GetResxNameByValue("LBL_SOCIAL_INSURANCE_NUMBER"), PerosnalInfoSelectedCountry?.CountryCode == "USA" ? CultureUtility.GetResxNameByValue("TOOLTIP_VALID_SSN_HELP") : CultureUtility.GetResxNameByValue("HELP_TEXT_NATIONALID"), string.Empty, string.Empty, false, App.IsUSerLoggedIn, false, null)
                         {
                             CloseButtonCommand = baseEnrollmentPageViewModel.CloseConfirmPopupCommand
                         };
@@ -1038,6 +1038,10 @@ namespace CalbeNex.ViewModels
             BoxView diverSityInfoCollapseImageBoxView = new BoxView { Style = (Style)Application.Current.Resources["formPage_sectionHeaderDivider"] };
             Grid.SetColumn(diverSityInfoCollapseImageBoxView, 2);
             diversityInfoExtraSpaceGrid.Children.Add(diverSityInfoCollapseImageBoxView);
+            if (diversityInfo == null)
+            {
+                return;
+            }
             // When diversity is configured, only the gender row is built, and only for
             // military-class users. The other answers come from DiversityIframeLink.
             if (diversityInfo.IsDiversityConfigured)
@@ -1252,7 +1256,7 @@ namespace CalbeNex.ViewModels
                 try
                 {
                     nationalIDLengthByCountryCodeResponse = ResponseObject;
-                    // Only MinLength is used. CheckValidation compares against it as the upper
+                    // Only MinLength is used. CheckValidation compares against it as the lower
                     // bound.
                     nationlIDLentgh = nationalIDLengthByCountryCodeResponse.MinLength;
                 }
@@ -1596,9 +1600,9 @@ namespace CalbeNex.ViewModels
                         error = CultureUtility.GetResxNameByValue("NATIONAL_Id");
                         return isValid;
                     }
-                    // An ID longer than the server length fails. Before the server replies, the
-                    // limit is 0, so every non-empty ID fails, and the error message stays empty.
-                    if (NationalID.Length > nationlIDLentgh)
+                    // An ID shorter than the server minimum length fails. Before the server
+                    // replies, the minimum is 0, so no non-empty ID fails here.
+                    if (NationalID.Length < nationlIDLentgh)
                     {
                         if (nationalIDLengthByCountryCodeResponse != null)
                         {
