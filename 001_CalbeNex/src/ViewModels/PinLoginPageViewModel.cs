@@ -294,14 +294,24 @@ namespace CalbeNex.ViewModels
                         else
                         {
                             _touchIdProcessExecuting = false;
+                            IsBusy = false;
                         }
                     }
+                    else
+                    {
+                        IsBusy = false;
+                    }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
                 
             }
             catch (Exception ex)
             {
                 _touchIdProcessExecuting = false;
+                IsBusy = false;
                 LoggerService.LogException(ex);
             }
         }
