@@ -1000,10 +1000,9 @@ namespace CalbeNex.ViewModels
                                     };
                                     trackCodeList.Add(listItem);
                                 }
-                                // The list is replaced by the page just returned rather than
-                                // appended to it. The count after this call is the size of that
-                                // page.
-                                ProjectTrackCodesList = trackCodeList.ToObservableCollection();
+                                // The page just returned is appended to the items already held,
+                                // so the count after this call is the total loaded so far.
+                                ProjectTrackCodesList = ProjectTrackCodesList.Concat(trackCodeList).ToObservableCollection();
                             }
                             // The selection view is refreshed even when RecordCount is zero, so an
                             // empty list is still shown.
