@@ -175,8 +175,8 @@ namespace CalbeNex.ViewModels
                     return;
                 }
 
-                // The request has no paging fields, so every call returns the full list; load-more
-                // calls only merge rows that are not there yet.
+                // The request has no paging fields, so every call returns the full list; each
+                // response replaces the rows shown.
                 if (this.ProjectDocumentsList.Count <= 0 || this.ProjectDocumentsList.Count < this.RecordCount || this.IsFromFilter || isFromDocusign)
                 {
                     if (!isFromLoadMore)
@@ -219,16 +219,12 @@ namespace CalbeNex.ViewModels
                                         return;
                                     }
 
+                                    // The response holds the full list, so every row of it is
+                                    // shown, including several documents of one project.
+                                    this.TempProjectDocumentsList = new ObservableCollection<EnrollmentLight>();
                                     foreach (EnrollmentLight item in documentResponse.EnrollmentList)
                                     {
-                                        // Rows are de-duplicated by ProjID, keeping only the first
-                                        // of each project. The shown count can then fall below
-                                        // RecordCount, so the next threshold call requests the
-                                        // list again.
-                                        if (!TempProjectDocumentsList.Any(p => p.ProjID == item.ProjID))
-                                        {
-                                            this.TempProjectDocumentsList.Add(item);
-                                        }
+                                        this.TempProjectDocumentsList.Add(item);
                                     }
 
                                     this.ProjectDocumentsList = this.TempProjectDocumentsList.ToObservableCollection();
