@@ -592,8 +592,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
-                // Set before the check. When nothing is pending, no branch runs and the flag stays
-                // set.
+                // Set before the check. When nothing is pending, the flag is cleared below.
                 IsBusy = true;
                 if (SelectedSOWReqForApprovals != null && SelectedSOWReqForApprovals.Count > 0)
                 {
@@ -644,6 +643,10 @@ namespace CalbeNex.ViewModels
                         IsBusy = false;
                         GetDeclineReason();
                     }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             }
             catch (Exception ex)

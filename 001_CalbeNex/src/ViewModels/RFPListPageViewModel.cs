@@ -1082,6 +1082,10 @@ namespace CalbeNex.ViewModels
                         this.DeclineRejectReasonList();
                     }
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }
             catch (Exception ex)
             {
