@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using static CalbeNex.Common.TelnotraSettings;
@@ -129,9 +130,9 @@ namespace CalbeNex.ViewModels
                 {
                     if (string.IsNullOrEmpty(App.UserSession.NeverRemind) || App.UserSession.NeverRemind.ToLower() == "false")
                     {
-                        // Dates are compared as "dd-MMM-yyyy" strings for equality, so the prompt
-                        // appears only on the reminder day itself, not after it.
-                        if (string.IsNullOrEmpty(App.UserSession.DateRemind) || App.UserSession.DateRemind == DateTime.Now.ToString("dd-MMM-yyyy"))
+                        // The stored "dd-MMM-yyyy" date is parsed, so the prompt appears on the
+                        // reminder day or any day after it.
+                        if (IsReminderDue(App.UserSession.DateRemind))
                         {
                             IsRatingVisible = true;
                         }
@@ -147,6 +148,15 @@ namespace CalbeNex.ViewModels
                 MessagingCenter.Unsubscribe<object, bool>(this, "ShowRating");
             }
         }      
+        static bool IsReminderDue(string dateRemind)
+        {
+            if (string.IsNullOrEmpty(dateRemind))
+                return true;
+            if (DateTime.TryParseExact(dateRemind, "dd-MMM-yyyy", CultureInfo.CurrentCulture, DateTimeStyles.None, out var date)
+                || DateTime.TryParseExact(dateRemind, "dd-MMM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                return date.Date <= DateTime.Now.Date;
+            return true;
+        }
         void RateLater()
         {
             // For example, choosing later on 01-Jan-2024 stores "31-Jan-2024", which uses the
