@@ -157,11 +157,10 @@ namespace CalbeNex.ViewModels
                                                                      if (response.Roles != null)
                                                                      {
                                                                          // Find returns null when no role matches the
-                                                                         // manager's Role, and reading Roles from it then
-                                                                         // throws; the catch logs that and skips the rest of
-                                                                         // the page.
+                                                                         // manager's Role, and the role name is then left
+                                                                         // empty for that manager.
                                                                          Role roles = response.Roles.Find(x => x.RoleID == item.Role.ToString());
-                                                                         item.RoleName = roles.Roles;
+                                                                         item.RoleName = roles?.Roles;
                                                                      }
                                                                      // Marks each item with the page that opened it, so
                                                                      // only one of the two flags is set.
