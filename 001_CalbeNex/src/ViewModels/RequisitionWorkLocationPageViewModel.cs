@@ -76,8 +76,8 @@ namespace CalbeNex.ViewModels
             {
                 // set values
                 ReqID = reqID;
-                // This default is replaced inside the load for reqType 1, but the other reqType
-                // path sends it as it is.
+                // This default is replaced inside the load for reqType 1; the other reqType
+                // path replaces it only for user type 10.
                 ClientID = App.UserSession.CurrentUserInfo.ClientID;
 
                 // get data
@@ -148,6 +148,9 @@ namespace CalbeNex.ViewModels
                 }
                 else
                 {
+                    if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                        ClientID = App.UserSession.VendorContatcs.ClientID;
+
                     var request = new GetSOWWorkLocationRequest
                     {
                         RequisitionID = ReqID,
