@@ -650,7 +650,7 @@ namespace CalbeNex.ViewModels
                     EnrollmentID = App.UserSession.CurrentUserInfo.EnrollmentID,
                     EnrollmentClientID = App.UserSession.CurrentUserInfo.EnrollmentClientID,
                     DocId = obj.DocID,
-                    ProjId = obj.ProjID.Value,
+                    ProjId = obj.ProjID.GetValueOrDefault(),
                     TemplateID = Convert.ToString(obj.TemplateID),
                     LoggedonUser = App.UserSession.LoggedonUser,
                     EnvelopId = Convert.ToString(obj.EnvelopeID)

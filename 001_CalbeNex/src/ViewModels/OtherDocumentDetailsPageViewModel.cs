@@ -932,8 +932,7 @@ namespace CalbeNex.ViewModels
 
         /// <summary>
         /// Fetches full details for the tapped document, then either opens the signing page or
-        /// downloads the signed file. The tapped item's ProjID must have a value, because .Value is
-        /// read.
+        /// downloads the signed file. A tapped item without a ProjID is sent with ProjId 0.
         /// </summary>
         private void GetPendingDocumentDetail(DocumentInfo obj)
         {
@@ -946,7 +945,7 @@ namespace CalbeNex.ViewModels
                     EnrollmentID = App.UserSession.CurrentUserInfo.EnrollmentID,
                     EnrollmentClientID = App.UserSession.CurrentUserInfo.EnrollmentClientID,
                     DocId = obj.DocID,
-                    ProjId = obj.ProjID.Value,
+                    ProjId = obj.ProjID.GetValueOrDefault(),
                     TemplateID = Convert.ToString(obj.TemplateID),
                     LoggedonUser = App.UserSession.LoggedonUser,
                     EnvelopId = Convert.ToString(obj.EnvelopeID)
