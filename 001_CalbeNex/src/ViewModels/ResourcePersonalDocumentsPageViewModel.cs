@@ -166,12 +166,11 @@ namespace CalbeNex.ViewModels
                         if (response.ResultSuccess)
                         {
                             PersonalDocsInfoResponse = response;
+                            // The list is rebuilt on every successful response. On an empty or
+                            // missing list the collection stays empty.
+                            AttachmentsList = new ObservableCollection<ResourceDocumentAttachment>();
                             if (response.PersonalDocsInfo != null && response.PersonalDocsInfo.Attachments != null && response.PersonalDocsInfo.Attachments.Any())
                             {
-                                // The list is rebuilt only when the response holds at least one
-                                // attachment. On an empty or missing list the collection keeps
-                                // whatever it already held.
-                                AttachmentsList = new ObservableCollection<ResourceDocumentAttachment>();
                                 foreach (ResourceDocumentAttachment info in response.PersonalDocsInfo.Attachments)
                                 {
                                     // A null CreateDate gives an empty string rather than a
@@ -208,6 +207,7 @@ namespace CalbeNex.ViewModels
             catch (Exception ex)
             {
                 this.LoggerService.LogException(ex);
+                this.IsBusy = false;
             }
         }
     }
