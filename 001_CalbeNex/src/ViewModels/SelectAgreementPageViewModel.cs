@@ -224,6 +224,7 @@ namespace CalbeNex.ViewModels
                             else
                             {
                                 DialogService.InfoDailog(CultureUtility.GetResxNameByValue(Resx.ResourceKey.agreement_is_not_allowed_to_add_expense));
+                                IsBusy = false;
                             }
                         }
                         else
@@ -242,11 +243,13 @@ namespace CalbeNex.ViewModels
                     else
                     {
                         DialogService.ShowMessage(response);
+                        IsBusy = false;
                     }
                 }
                 catch (Exception ex)
                 {
                     LoggerService.LogException(ex);
+                    IsBusy = false;
                 }
             });
         }
