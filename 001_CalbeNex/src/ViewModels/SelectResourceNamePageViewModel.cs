@@ -133,8 +133,8 @@ namespace CalbeNex.ViewModels
             ProjectSelectionPageViewModel projectVM = new ProjectSelectionPageViewModel(SelectedResource, isFromExpense);
             projectVM.LoadProjects((project, isSucess) =>
             {
-                // On a failed project load IsBusy is never reset here, so later taps stay blocked
-                // by the guard above.
+                // IsBusy is reset after every project load, successful or not, so later taps are
+                // not blocked by the guard above.
                 if (isSucess)
                 {
                     // A null project means no single project was chosen, so the user picks one
@@ -164,8 +164,8 @@ namespace CalbeNex.ViewModels
 
                         AppNavigationService.NavigateTo(endDateVM, new TelnotraSelectionWithHeaderPageViewModel());
                     }
-                    IsBusy = false;
                 }
+                IsBusy = false;
             });
         }
         #endregion
@@ -248,9 +248,9 @@ namespace CalbeNex.ViewModels
                 }
                         if (response.RecordCount == 1)
                 {
-                            // This overwrites the DropDownItem chosen above with the Resource
-                            // object itself when the count is 1.
-                            SelectedItem = ResourceList.FirstOrDefault();
+                            // This selects the DropDownItem of the single resource when the
+                            // count is 1.
+                            SelectedItem = SelectionList.FirstOrDefault();
                             callback?.Invoke(ResourceList.FirstOrDefault(), response.ResultSuccess);
                         }
                         else
