@@ -124,16 +124,16 @@ namespace CalbeNex.ViewModels
 			if (IsBusy)
 				return;
 			IsBusy = true;
+			var currentAttachment = SelectedItem;
 			var request = new DownloadAttachmentRequest
 			{
 				LoggedonUser = App.UserSession.LoggedonUser,
 				ObjectID = 44,
-				RelativePath = SelectedItem.RelativePath
+				RelativePath = currentAttachment.RelativePath
 			};
 
-			// The callback reads SelectedItem, not the tapped attachment. Because the command
-			// refuses to run while IsBusy is set, SelectedItem does not change until the download
-			// finishes.
+			// The callback reads the attachment that was selected when the download started, so a
+			// later change of SelectedItem does not affect the saved file name.
 			ServiceCaller.CallHostService<DownloadAttachmentRequest, DownloadAttachmentResponse>(
 					request, "DownloadAttachmentRequest", (response) =>
 					{
@@ -146,7 +146,7 @@ namespace CalbeNex.ViewModels
 								// The attachment name is turned into a valid file name before it
 								// is used. The same name is then passed to the viewer, so it opens
 								// the file that was just written.
-								var ValidateFileName = FileNameValidator.GetValidFileName(SelectedItem.AttachmentName);
+								var ValidateFileName = FileNameValidator.GetValidFileName(currentAttachment.AttachmentName);
 								// The viewer opens only when WriteText returns true. If the write
 								// fails, no message is shown.
 								if (objFileHelper1.WriteText(ValidateFileName, response.FileContent, response.MimeType))
