@@ -253,7 +253,7 @@ namespace CalbeNex.ViewModels
             var request = new SubmitVetoLineItemRequest()
             {
                 ServiceInvoiceID = serviceInvoiceID,
-                ReasonForVetoValue = !string.IsNullOrEmpty(CancelReasonName) && CancelReasonName != CultureUtility.GetResxNameByValue("SelectWithDots") ? Convert.ToInt32(SelectedCancelReason.Value) : 0,
+                ReasonForVetoValue = SelectedCancelReason != null && !string.IsNullOrEmpty(CancelReasonName) && CancelReasonName != CultureUtility.GetResxNameByValue("SelectWithDots") ? Convert.ToInt32(SelectedCancelReason.Value) : 0,
                 ServieInvoiceDetailID = serviceInvoiceDetailID,
                 LoggedonUser = UserSession.LoggedonUser,
                 ClientID = UserSession.CurrentUserInfo.ClientID
