@@ -775,7 +775,7 @@ namespace CalbeNex.ViewModels
 
             InsertOrUpdateProxyManagerRequest request = new InsertOrUpdateProxyManagerRequest
             {
-                ClientID = !string.IsNullOrEmpty(SelectedDivision.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID,
+                ClientID = !string.IsNullOrEmpty(SelectedDivision?.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID,
                 OutOfOfficeActive = IsOutOfOffice,
                 ReceiveEmailDuringOutOfOffice = CanReceiveEmails,
                 LoggedonUser = App.UserSession.LoggedonUser
@@ -873,7 +873,7 @@ namespace CalbeNex.ViewModels
             {
                 // Uses the same ClientID rule as the save request, so settings are read and
                 // written for the same division.
-                int clientId = !string.IsNullOrEmpty(SelectedDivision.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID;
+                int clientId = !string.IsNullOrEmpty(SelectedDivision?.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID;
                 var request = new OutOfOfficeSettingsRequest
                 {
                     ClientID = clientId,
@@ -898,6 +898,7 @@ namespace CalbeNex.ViewModels
                         // Runs on success and on failure alike, so the proxy list is requested
                         // even when the settings could not be read. The callback runs only if that
                         // load is not skipped.
+                        ProxyManagers.Clear();
                         LoadProxyManagerData(() =>
                         {
                             callback();
@@ -933,13 +934,13 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
 
             // A fetch happens only when nothing is loaded yet or fewer items are held than the
-            // last known total. Otherwise IsBusy stays true.
+            // last known total. Otherwise IsBusy is cleared again.
             if (ProxyManagers.Count <= 0 || ProxyManagers.Count < TotalProxyManagerRecordCount)
             {
                 IsBusy = true;
                 if (ProxyManagers.Count <= 0 || ProxyManagers.Count < TotalProxyManagerRecordCount)
                 {
-                    int clientId = !string.IsNullOrEmpty(SelectedDivision.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID;
+                    int clientId = !string.IsNullOrEmpty(SelectedDivision?.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID;
                     var request = new ProxyManagersRequest
                     {
                         ClientID = clientId,
@@ -976,6 +977,10 @@ namespace CalbeNex.ViewModels
                 {
                     IsBusy = false;
                 }
+            }
+            else
+            {
+                IsBusy = false;
             }            
         }
 
@@ -1000,7 +1005,7 @@ namespace CalbeNex.ViewModels
                 managerToDelete.IsDeleted = true;
                 InsertOrUpdateProxyManagerRequest request = new InsertOrUpdateProxyManagerRequest
                 {
-                    ClientID = !string.IsNullOrEmpty(SelectedDivision.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID,
+                    ClientID = !string.IsNullOrEmpty(SelectedDivision?.Value) ? Convert.ToInt32(SelectedDivision.Value) : App.UserSession.CurrentUserInfo.ClientID,
                     OutOfOfficeActive = IsOutOfOffice,
                     ReceiveEmailDuringOutOfOffice = CanReceiveEmails,
                     ProxyManagers = new List<ReqProxyManager>(){ new ReqProxyManager{
@@ -1082,6 +1087,11 @@ namespace CalbeNex.ViewModels
             {
                 IsBusy = false;
                 ItemTreshold = -1;
+                if (!isFromLoadMore)
+                {
+                    TitleName = CultureUtility.GetResxNameByValue("Select_Proxy_Approver");
+                    AppNavigationService.NavigateTo<SettingPageViewModel>(new DynamicSelectionPage(), this, true);
+                }
                 return;
             }
             if (ProxyApprovers.Count <= 0 || ProxyApprovers.Count < TotalProxyApproversRecordCount)
