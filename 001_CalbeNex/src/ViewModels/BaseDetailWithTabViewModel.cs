@@ -35,10 +35,10 @@ namespace CalbeNex.ViewModels
                     {
                         try
                         {
-                            // Picking the tab that is already current reloads nothing and only
-                            // closes the popup; the null check comes first so the TabID comparison
-                            // never reads a null tab.
-                            if (currentTab == null || selectedTab.TabID != currentTab.TabID)
+                            // Picking the tab that is already current and shown reloads nothing and
+                            // only closes the popup; the null check comes first so the TabID
+                            // comparison never reads a null tab.
+                            if (currentTab == null || selectedTab.TabID != currentTab.TabID || !SecondaryClicked)
                             {
                                 // Data is loaded before currentTab is replaced, so an exception
                                 // here leaves the previous tab, caption and flag unchanged.

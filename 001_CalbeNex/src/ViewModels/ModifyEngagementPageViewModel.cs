@@ -550,13 +550,13 @@ namespace CalbeNex.ViewModels
 
         public ICommand NavigateToMoreInfoPageCommand
         {
-            // Reloads only when a different tab is chosen. Picking the current tab just closes the
-            // popup.
+            // Reloads only when a different tab is chosen or the overview is shown. Picking the
+            // current tab while it is shown just closes the popup.
             get => _navigateToMoreInfoPageCommand ?? (_navigateToMoreInfoPageCommand = new Command<MoreInfoTab>((selectedTab) =>
             {
                 try
                 {
-                    if (currentTab == null || selectedTab.TabID != currentTab.TabID)
+                    if (currentTab == null || selectedTab.TabID != currentTab.TabID || !SecondaryClicked)
                     {
                         LoadNMIOptionsData(selectedTab.TabID);
                         currentTab = selectedTab;

@@ -225,9 +225,9 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        // Picking the tab that is already current does not rebuild its view model
-                        // or content. The popup still closes below.
-                        if (currentTab == null || selectedTab.TabID != currentTab.TabID)
+                        // Picking the tab that is already current and shown does not rebuild its
+                        // view model or content. The popup still closes below.
+                        if (currentTab == null || selectedTab.TabID != currentTab.TabID || !SecondaryClicked)
                         {
                             LoadNMIOptionsData(selectedTab.TabID);
                             // The current tab is set only after the content loads. If loading
