@@ -18,6 +18,7 @@ namespace CalbeNex.ViewModels
         #region [Properties]
 
         private bool _isfromActionRequired;
+        private bool _isFilterApplied;
         private FilterSowRequisitionsListPageViewModel _filterSowRequisitionsListPageVM;
 
         /// <summary>
@@ -415,8 +416,9 @@ namespace CalbeNex.ViewModels
                 {
                     TempSowRequisitionsList = new ObservableCollection<SOWRequisitionList>();
                     IsFromFilter = false;
+                    _isFilterApplied = true;
                 }
-                else
+                else if (!_isFilterApplied)
                 {
                     // Without a filter apply, the request defaults to three statuses. The status
                     // filter below can still replace them when ReqStatusID and SelectedStatus are
@@ -432,9 +434,17 @@ namespace CalbeNex.ViewModels
 
                 if (FilterSowRequisitionsListPageVM != null && !string.IsNullOrEmpty(this.FilterSowRequisitionsListPageVM.ReqID))
                 {
-                    // Convert.ToInt32 throws on a non-numeric ID. The exception is not caught in
-                    // this method, so IsBusy stays true.
-                    request.ReqID = Convert.ToInt32(this.FilterSowRequisitionsListPageVM.ReqID);
+                    // Convert.ToInt32 throws on a non-numeric ID. IsBusy is cleared before the
+                    // exception is passed on to the caller.
+                    try
+                    {
+                        request.ReqID = Convert.ToInt32(this.FilterSowRequisitionsListPageVM.ReqID);
+                    }
+                    catch
+                    {
+                        this.IsBusy = false;
+                        throw;
+                    }
                 }
 
                 if (FilterSowRequisitionsListPageVM.MinEstimatedCost != null && !string.IsNullOrEmpty(this.FilterSowRequisitionsListPageVM.MinEstimatedCost))
