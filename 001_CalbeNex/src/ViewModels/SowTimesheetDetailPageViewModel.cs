@@ -676,6 +676,7 @@ namespace CalbeNex.ViewModels
         {
             try
             {
+                this.MoreInfoOptions.Clear();
                 if (sOWTimesheetDetailModel.IsTrackCodeRequired)
                 {
                     // Track-code timesheets show line items instead of total hours; exactly one of
@@ -1305,11 +1306,11 @@ namespace CalbeNex.ViewModels
         }
         private void CallApproveDeclienMethod(int actionTypeID)
         {
-            // Busy is cleared only when the service call completes or the decline path starts, so
-            // with nothing selected it stays set and the busy-gated commands stay disabled.
-            IsBusy = true;
+            // Busy is set only when something is selected, and cleared when the service call
+            // completes or the decline path starts.
             if (SelectedTimesheetsForApprovals != null && SelectedTimesheetsForApprovals.Count > 0)
             {
+                IsBusy = true;
                 if (actionTypeID == (int)ApprovalActionType.Approve)
                 {
                     // Only the first selected entry gets its action type set, so approving or
