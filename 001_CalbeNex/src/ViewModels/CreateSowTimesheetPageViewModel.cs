@@ -2502,7 +2502,7 @@ namespace CalbeNex.ViewModels
                 totalCodeHourDisplay = default(decimal);
                 // Only panels whose chosen pay code matches this engagement pay code are summed.
                 // Panels with no pay code chosen are skipped through the null-conditional.
-                foreach (var subItem in SOWAddLineItemEntryGroupList.Where(x => x?.PayCodes?.ID == item.EngagementPaycodeID))
+                foreach (var subItem in SOWAddLineItemEntryGroupList.Where(x => x?.PayCodes?.EngagementPaycodeID == item.EngagementPaycodeID))
                 {
                     if (subItem != null && subItem.SOWTimesheetDetailsResponseDetailModel != null && subItem.SOWTimesheetDetailsResponseDetailModel.Any())
                     {

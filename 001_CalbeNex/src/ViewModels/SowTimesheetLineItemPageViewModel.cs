@@ -585,10 +585,11 @@ namespace CalbeNex.ViewModels
             var unitsEntryLabel = new Label
             {
                 AutomationId = $"TimesheetEntryPageEntryUnits",
-                Text = sOWTimesheetDetailDays.Units.ToString(),
+                BindingContext = sOWTimesheetDetailDays,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Style = (Style)Application.Current.Resources["formPage_readOnlyGroup_data"]
             };
+            unitsEntryLabel.SetBinding(Label.TextProperty, "Units");
             Sub_Units_Grid.Children.Add(unitsEntryLabel);
 
             return Sub_Units_Grid;
@@ -617,7 +618,7 @@ namespace CalbeNex.ViewModels
                 decimal totalHours = 0;
                 // Only groups whose pay code matches this entry add to its total. A group with no
                 // pay code is passed over by the null-conditional access.
-                foreach (SOWAddLineItemEntryGroup sowTimesheetLineItem in SOWAddLineItemEntryGroupList.Where(x =>  x?.PayCodes?.ID ==  item.EngagementPaycodeID))
+                foreach (SOWAddLineItemEntryGroup sowTimesheetLineItem in SOWAddLineItemEntryGroupList.Where(x =>  x?.PayCodes?.EngagementPaycodeID ==  item.EngagementPaycodeID))
                 {
                     if (sowTimesheetLineItem != null && sowTimesheetLineItem.SOWTimesheetDetailsResponseDetailModel!= null && sowTimesheetLineItem.SOWTimesheetDetailsResponseDetailModel.Any())
                     {
