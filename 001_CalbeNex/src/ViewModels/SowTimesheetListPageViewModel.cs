@@ -1014,7 +1014,7 @@ namespace CalbeNex.ViewModels
                 AutomationId = "CancelTimesheetLabel",
                 Text = CultureUtility.GetResxNameByValue("SOW_CANCEL_TIMESHEET", false),
                 Style = (Xamarin.Forms.Style)Application.Current.Resources["mainMenu_parentText"],
-                IsVisible = (SelectedTimesheetItem != null) ? SelectedTimesheetItem.IsCancelTimesheetVisible : true,
+                IsVisible = IsFromEditSelection || ((SelectedTimesheetItem != null) ? SelectedTimesheetItem.IsCancelTimesheetVisible : true),
                 Margin = new Thickness(10, 0, 0, 0)
             };
             // The bulk menu cancels at once. The single-row menu first opens a Yes/No
@@ -1350,8 +1350,8 @@ namespace CalbeNex.ViewModels
         }
         /// <summary>
         /// Returns false with a message for an invalid date range or a non-numeric timesheet ID. A
-        /// message from any check makes the result false. A later check overwrites the message from
-        /// an earlier one, so only the last error is shown.
+        /// message from any check makes the result false. A later failing check overwrites the
+        /// message from an earlier one, so only the last error is shown.
         /// </summary>
         private bool CheckValidation(out string error)
         {
@@ -1367,7 +1367,10 @@ namespace CalbeNex.ViewModels
                 }
                 if (!string.IsNullOrEmpty(this.FilterSOWTimesheetVM.MinUpdatedDt) && !string.IsNullOrEmpty(this.FilterSOWTimesheetVM.MaxUpdatedDt))
                 {
-                    EntryTextValidation.ValidateMaxMin(this.FilterSOWTimesheetVM.MinUpdatedDt, this.FilterSOWTimesheetVM.MaxUpdatedDt, true, out errorMessage);
+                    string updatedRangeError;
+                    EntryTextValidation.ValidateMaxMin(this.FilterSOWTimesheetVM.MinUpdatedDt, this.FilterSOWTimesheetVM.MaxUpdatedDt, true, out updatedRangeError);
+                    if (!string.IsNullOrEmpty(updatedRangeError))
+                        errorMessage = updatedRangeError;
                 }
 
                 if (!string.IsNullOrEmpty(this.FilterSOWTimesheetVM.TimesheetID))
@@ -1519,7 +1522,8 @@ namespace CalbeNex.ViewModels
                             {
                                 // Setting IsFromFilter restarts paging at offset 0 so that the
                                 // cancelled rows come back with their new status.
-                                IsFromFilter = true;
+                                IsReloadRequired = IsFromFilter = true;
+                                IsBusy = false;
                                 LoadViewSowTimesheet(false);
                             }
                         }
