@@ -97,7 +97,7 @@ namespace CalbeNex.ViewModels
                     // code, and each distinct pair becomes one line-item panel; otherwise the
                     // per-day grid built above stays.
                     var groupByDashboardTypeData =
-                        from detailList in sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel
+                        from detailList in sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel ?? new List<SOWTimesheetDetailsResponseDetailModel>()
                         group detailList by new { detailList.TrackCodeID,detailList.EngagementPaycodeID } into groupList
                         select groupList;
                     if (IsAddLineItemUIVisible && groupByDashboardTypeData != null)
@@ -1202,7 +1202,7 @@ namespace CalbeNex.ViewModels
                     {
                         // The edit path uses the saved detail rows to seed each pay code's weekly
                         // total. When a pay code has no saved rows, its total is zero.
-                        var items = sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel.Where(x => x.EngagementPaycodeID == payCode.EngagementPaycodeID);
+                        var items = (sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel ?? new List<SOWTimesheetDetailsResponseDetailModel>()).Where(x => x.EngagementPaycodeID == payCode.EngagementPaycodeID);
                         decimal weekHours = payCodeTotalHoursDetail;
                         if (items.Any())
                         {
@@ -1239,7 +1239,7 @@ namespace CalbeNex.ViewModels
                                 EngagementPayCodeTypeName = payCode?.EngagementPayCodeTypeName,
                                 IsDisabled= !dayName.IsDisabled,
                             };
-                            if (IsEditTimesheet && sOWTimesheetDetailsResponse != null && sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel.Any())
+                            if (IsEditTimesheet && sOWTimesheetDetailsResponse != null && sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel?.Any() == true)
                             {
                                 // Saved rows are matched on both pay code and exact date. Only the
                                 // first match is used, so duplicates for the same pay code and day

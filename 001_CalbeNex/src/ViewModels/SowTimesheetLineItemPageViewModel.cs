@@ -146,7 +146,7 @@ namespace CalbeNex.ViewModels
             // The key is an anonymous type, which compares by value. Each distinct TrackCodeID and
             // EngagementPaycodeID pair becomes one panel. GroupBy keeps the order in which each
             // pair first appears in the response.
-            var  sOWTimesheetDetailsResponseDetailModelList = sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel.GroupBy(x => new { x.TrackCodeID, x.EngagementPaycodeID });
+            var  sOWTimesheetDetailsResponseDetailModelList = (sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel ?? new List<SOWTimesheetDetailsResponseDetailModel>()).GroupBy(x => new { x.TrackCodeID, x.EngagementPaycodeID });
             if (sOWTimesheetDetailsResponseDetailModelList != null)
             {
                 var sOWAddLineItemEntryGroup = new SOWAddLineItemEntryGroup();

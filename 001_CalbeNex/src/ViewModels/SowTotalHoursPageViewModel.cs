@@ -231,7 +231,7 @@ namespace CalbeNex.ViewModels
 				// Sums over the raw response list, not the grouped days, so these totals include
 				// negative units and every duplicate entry. For example, entries of 8 and -2 on
 				// one pay code give 6 here, while the day rows count only 8.
-				var detailTimeList = sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel.Where (x => x.EngagementPaycodeID == payCode.EngagementPaycodeID);
+				var detailTimeList = (sOWTimesheetDetailsResponse.SOWTimesheetDetailsResponseDetailModel ?? new List<SOWTimesheetDetailsResponseDetailModel> ()).Where (x => x.EngagementPaycodeID == payCode.EngagementPaycodeID);
 				// A pay code with no entries still gets a row, showing a total of 0.
 				if (detailTimeList.Any ()) {
 					grandtotal = detailTimeList.Sum (x => x.Units);
