@@ -36,9 +36,8 @@ namespace CalbeNex.ViewModels
             get => _ssoUserName;
             set
             {
-                // The field is assigned before SetProperty, so SetProperty sees no change and may
-                // not raise PropertyChanged for SsoUserName.
-                _ssoUserName = value;
+                // SetProperty assigns the field and raises PropertyChanged for SsoUserName when
+                // the value changes.
                 SetProperty(ref _ssoUserName, value, nameof(SsoUserName));
                 // While "remember" is on, every edit to the name is copied into the session at
                 // once, including an empty value from ClearSSO.
@@ -275,6 +274,7 @@ namespace CalbeNex.ViewModels
                                     else
                                     {
                                         Application.Current.Properties["LoginBySSOUS"] = "false";
+                                        IsBusy = false;
                                     }
                                     
                                 }
