@@ -136,7 +136,7 @@ namespace CalbeNex.ViewModels
                 IsBusy = true;
                 // RecordCount comes from the last response. Until the first response arrives, the
                 // list is empty, so this early exit never fires before anything has loaded.
-                if (AdjustmentTractList.Any() && AdjustmentTractList.Count == RecordCount)
+                if (AdjustmentTractList.Any() && AdjustmentTractList.Count >= RecordCount)
                 {
                     IsBusy = false;
                     ItemTreshold = -1;

@@ -747,6 +747,10 @@ namespace CalbeNex.ViewModels
                             }
                         });
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }
             catch (Exception ex)
             {

@@ -618,6 +618,10 @@ namespace CalbeNex.ViewModels
                     }
                 });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
 
         private void DownloadRebates(int rebateID, string rebateName)

@@ -204,9 +204,9 @@ namespace CalbeNex.ViewModels
 
                 IsBusy = true;
 
-                // Uses equality, unlike the competency check, so if the held rows exceed the total
-                // the next block fetches again.
-                if (Certifications.Any() && Certifications.Count == RecordCount)
+                // Uses the same check as the competencies, so held rows at or above the total
+                // stop paging and release the busy flag.
+                if (Certifications.Any() && Certifications.Count >= RecordCount)
                 {
                     IsBusy = false;
                     ItemTreshold = -1;

@@ -515,7 +515,7 @@ namespace CalbeNex.ViewModels
             // Once the shown count equals the server total, further loads stop and a threshold of
             // -1 turns off incremental loading, unless a reload after signing forces a refresh.
             // Before the first response RecordCount is unset, so an empty list always loads.
-            if (this.SOWDocuments.Any() && this.SOWDocuments.Count == this.RecordCount && !isFromDocusign)
+            if (this.SOWDocuments.Any() && this.SOWDocuments.Count >= this.RecordCount && !isFromDocusign)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -102,7 +102,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
 
             // Check if all EndDates already loaded then stop filling records
-            if (EndDatesList.Any() && EndDatesList.Count == RecordCount)
+            if (EndDatesList.Any() && EndDatesList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -94,7 +94,7 @@ namespace CalbeNex.ViewModels
             // RecordCount 45 and 45 items, the method stops here.
             if (EngagementHistoryCollection != null 
                 && EngagementHistoryCollection.Any() 
-                && EngagementHistoryCollection.Count == RecordCount)
+                && EngagementHistoryCollection.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -111,7 +111,7 @@ namespace CalbeNex.ViewModels
             }
             IsBusy = true;
 
-            if (EngagmenetWorkerObj.Any() && EngagmenetWorkerObj.Count == RecordCount)
+            if (EngagmenetWorkerObj.Any() && EngagmenetWorkerObj.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

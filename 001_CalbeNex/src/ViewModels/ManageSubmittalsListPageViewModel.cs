@@ -592,7 +592,7 @@ namespace CalbeNex.ViewModels
             // Once every record the server reported is loaded, ItemTreshold is set to -1 so the
             // list stops raising load-more. A non-empty list is required so that a fresh page with
             // RecordCount still 0 is not mistaken for "all loaded".
-            if (SubmittalsList.Any() && SubmittalsList.Count == RecordCount)
+            if (SubmittalsList.Any() && SubmittalsList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -125,7 +125,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
 
             // Once every record is loaded, ItemTreshold = -1 stops further threshold events.
-            if (MileStoneLineItemCollection.Any() && MileStoneLineItemCollection.Count == RecordCount)
+            if (MileStoneLineItemCollection.Any() && MileStoneLineItemCollection.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

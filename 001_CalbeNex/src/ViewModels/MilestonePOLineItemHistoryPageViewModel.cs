@@ -64,7 +64,7 @@ namespace CalbeNex.ViewModels
 
             // Once the loaded count equals the server's total, no request is sent and the
             // threshold is set to -1 so scrolling stops asking for more.
-            if (MilestonePOLineItemHistoryCollection.Any() && MilestonePOLineItemHistoryCollection.Count == RecordCount)
+            if (MilestonePOLineItemHistoryCollection.Any() && MilestonePOLineItemHistoryCollection.Count >= RecordCount)
             {
                 IsBusy = false;
                 // Disable further trigger of LoadMore Event

@@ -99,7 +99,7 @@ namespace CalbeNex.ViewModels
 
             // When every record is loaded, the load-more threshold is set to -1 and no request is
             // sent.
-            if (MilestonePOLineItemCollection.Any() && MilestonePOLineItemCollection.Count == RecordCount)
+            if (MilestonePOLineItemCollection.Any() && MilestonePOLineItemCollection.Count >= RecordCount)
             {
                 IsBusy = false;
                 // Disable further trigger of LoadMore Event

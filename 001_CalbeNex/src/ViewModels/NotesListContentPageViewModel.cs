@@ -179,7 +179,7 @@ namespace CalbeNex.ViewModels
                 }
                 IsBusy = true;
                 // Once every record is loaded, a threshold of -1 stops further load-more calls.
-                if (TotalNotesHisotryList.Any() && TotalNotesHisotryList.Count == RecordCount)
+                if (TotalNotesHisotryList.Any() && TotalNotesHisotryList.Count >= RecordCount)
                 {
                     IsBusy = false;
                     ItemTreshold = -1;

@@ -168,7 +168,7 @@ namespace CalbeNex.ViewModels
             try
             {
                 // Stops when every record is shown, unless a signing reload forces a refresh.
-                if (this.ProjectDocumentsList.Any() && this.ProjectDocumentsList.Count == this.RecordCount && !isFromDocusign)
+                if (this.ProjectDocumentsList.Any() && this.ProjectDocumentsList.Count >= this.RecordCount && !isFromDocusign)
                 {
                     IsBusy = false;
                     ItemTreshold = -1;

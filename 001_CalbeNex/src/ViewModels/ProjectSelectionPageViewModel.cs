@@ -139,7 +139,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
             // Once every record has been loaded, a threshold of -1 stops further paging and no
             // request is sent.
-            if (ProjectList.Any() && ProjectList.Count == RecordCount)
+            if (ProjectList.Any() && ProjectList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

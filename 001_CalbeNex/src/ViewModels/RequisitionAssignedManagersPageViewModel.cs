@@ -118,7 +118,7 @@ namespace CalbeNex.ViewModels
 
             // Every record is already held, so an ItemTreshold of -1 stops further threshold
             // events; with an empty list this check is skipped, so a first load always runs.
-            if (RequisitionAssignedManagerList.Any() && RequisitionAssignedManagerList.Count == RecordCount)
+            if (RequisitionAssignedManagerList.Any() && RequisitionAssignedManagerList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -101,7 +101,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
 
             // All records are loaded; an ItemTreshold of -1 stops further load-more events.
-            if (RequisitionCompetenciesList.Any() && RequisitionCompetenciesList.Count == RecordCount)
+            if (RequisitionCompetenciesList.Any() && RequisitionCompetenciesList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

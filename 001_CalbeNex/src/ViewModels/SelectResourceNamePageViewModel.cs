@@ -182,7 +182,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
             // Once every record the server reported has been loaded, a threshold of -1 stops the
             // list from asking for more pages.
-            if (ResourceList.Any() && ResourceList.Count == RecordCount)
+            if (ResourceList.Any() && ResourceList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

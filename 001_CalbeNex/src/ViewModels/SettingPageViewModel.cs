@@ -1083,7 +1083,7 @@ namespace CalbeNex.ViewModels
 
             // Once every record is held, the picker stops asking for more pages and no request is
             // sent.
-            if (ProxyApprovers.Any() && ProxyApprovers.Count == TotalProxyApproversRecordCount)
+            if (ProxyApprovers.Any() && ProxyApprovers.Count >= TotalProxyApproversRecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

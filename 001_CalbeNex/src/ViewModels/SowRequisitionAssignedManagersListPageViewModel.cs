@@ -104,7 +104,7 @@ namespace CalbeNex.ViewModels
 
             // Once a page has loaded and every record reported by the service is held, the
             // threshold is set to -1 to stop further load-more events.
-            if (this.RequisitionAssignedManagerList.Any() && this.RequisitionAssignedManagerList.Count == this.RecordCount)
+            if (this.RequisitionAssignedManagerList.Any() && this.RequisitionAssignedManagerList.Count >= this.RecordCount)
             {
                 this.IsBusy = false;
                 this.ItemTreshold = -1;

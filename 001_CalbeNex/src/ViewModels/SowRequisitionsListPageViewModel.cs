@@ -389,7 +389,7 @@ namespace CalbeNex.ViewModels
             // Once the list is non-empty and holds as many rows as the server's last RecordCount,
             // every page has been loaded. Setting ItemTreshold to -1 stops further threshold
             // callbacks, so scrolling sends no more requests.
-            if (SowRequisitionsList.Any() && SowRequisitionsList.Count == this.RecordCount)
+            if (SowRequisitionsList.Any() && SowRequisitionsList.Count >= this.RecordCount)
             {
                 this.IsBusy = false;
                 this.ItemTreshold = -1;

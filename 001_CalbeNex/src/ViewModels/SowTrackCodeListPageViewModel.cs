@@ -100,7 +100,7 @@ namespace CalbeNex.ViewModels
 
             // With every reported track code loaded, the threshold becomes -1 so scrolling stops
             // asking for more.
-            if (this.RequisitionTrackCodeList.Any() && this.RequisitionTrackCodeList.Count == this.RecordCount)
+            if (this.RequisitionTrackCodeList.Any() && this.RequisitionTrackCodeList.Count >= this.RecordCount)
             {
                 this.IsBusy = false;
                 this.ItemTreshold = -1;

@@ -80,7 +80,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
 
             //If load more, we first need to validate the list count
-            if (SubmissionHistory.Any() && SubmissionHistory.Count == RecordCount)
+            if (SubmissionHistory.Any() && SubmissionHistory.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -266,7 +266,7 @@ namespace CalbeNex.ViewModels
 
             // Once every record is loaded, the threshold is set to -1 so the list stops asking for
             // more.
-            if (AllCandidate.Any() && AllCandidate.Count == RecordCount)
+            if (AllCandidate.Any() && AllCandidate.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;

@@ -381,7 +381,7 @@ namespace CalbeNex.ViewModels
             // Skip the fetch once the list already holds RecordCount items. An empty list never
             // counts as complete here, so the first load always runs, even when RecordCount still
             // holds 0.
-            if (!(MatchingCandidateList.Any() && MatchingCandidateList.Count == RecordCount))
+            if (!(MatchingCandidateList.Any() && MatchingCandidateList.Count >= RecordCount))
             {
                 // A filter apply must fetch even when the list looks complete, because it replaces
                 // the list with new results.

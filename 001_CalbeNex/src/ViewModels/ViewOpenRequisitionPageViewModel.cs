@@ -263,7 +263,7 @@ namespace CalbeNex.ViewModels
 
                 // Once every record the server reported is loaded, paging stops and ItemTreshold
                 // -1 switches off further threshold events.
-                if (ViewOpenRequisitionObj.Any() && ViewOpenRequisitionObj.Count == RecordCount && !IsReloadRequired)
+                if (ViewOpenRequisitionObj.Any() && ViewOpenRequisitionObj.Count >= RecordCount && !IsReloadRequired)
                 {
                     IsBusy = false;
                     ItemTreshold = -1;

@@ -355,7 +355,7 @@ namespace CalbeNex.ViewModels
 				// request until the current one finishes.
 				if (IsBusy) return;
                 IsBusy = true;
-                if (SubmissionList.Any() && SubmissionList.Count == RecordCount)
+                if (SubmissionList.Any() && SubmissionList.Count >= RecordCount)
                 {
                     IsBusy = false;
                     // Once every record is loaded, -1 turns off the threshold so no further

@@ -351,7 +351,7 @@ namespace CalbeNex.ViewModels
 
             IsBusy = true;
             // If all records are already loaded, stop the api call
-            if (ResourcePaymentHistories.Any() && ResourcePaymentHistories.Count == RecordCount)
+            if (ResourcePaymentHistories.Any() && ResourcePaymentHistories.Count >= RecordCount)
             {
                 IsBusy = false;
                 // -1 turns off the list's remaining-items trigger, so scrolling fires no more load

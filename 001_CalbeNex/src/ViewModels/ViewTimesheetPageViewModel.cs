@@ -262,7 +262,7 @@ namespace CalbeNex.ViewModels
             IsBusy = true;
             // Once the list holds every record, setting ItemTreshold to -1 stops further load-more
             // triggers.
-            if (TimeSheetList.Any() && TimeSheetList.Count == RecordCount)
+            if (TimeSheetList.Any() && TimeSheetList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;
