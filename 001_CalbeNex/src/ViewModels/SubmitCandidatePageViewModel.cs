@@ -1583,6 +1583,9 @@ namespace CalbeNex.ViewModels
                     case "supplierrate":
                         this.SupplierRate = string.Empty;
                         break;
+                    case "resourcerate":
+                        this.ResourceRate = string.Empty;
+                        break;
                     case "customerrate":
                         this.CustomerRate = string.Empty;
                         // An empty rate still goes through the setter, which filters it and runs
@@ -1614,14 +1617,14 @@ namespace CalbeNex.ViewModels
                 // rowIndex advances once per control added, so each control lands on its own row
                 // in the order manager, supplier rate, resource rate, customer rate.
                 int rowIndex = 0;
-                if (len >= 5 && this.SubmitCandidateResponse.CustomizedFieldsCollection[6].IsVisible)
+                if (len >= 7 && this.SubmitCandidateResponse.CustomizedFieldsCollection[6].IsVisible)
                 {
                     this.MaxMarkCaption = this.SubmitCandidateResponse.CustomizedFieldsCollection[6].Caption;
                     this.MaxMarkValue = this.SubmitCandidateResponse.MaxMarkup;
                     this.IsVisibaleMaxMarkup = true;
                 }
 
-                if (len >= 4 && this.SubmitCandidateResponse.CustomizedFieldsCollection[5].IsVisible)
+                if (len >= 6 && this.SubmitCandidateResponse.CustomizedFieldsCollection[5].IsVisible)
                 {
                     this.MaxMarkSupplierCaption = this.SubmitCandidateResponse.CustomizedFieldsCollection[5].Caption;
                     this.IsVisibaleSupplierMaxMarkup = true;
@@ -1631,7 +1634,7 @@ namespace CalbeNex.ViewModels
                     }
                 }
 
-                if (len >= 3 && this.SubmitCandidateResponse.CustomizedFieldsCollection[4].IsVisible)
+                if (len >= 5 && this.SubmitCandidateResponse.CustomizedFieldsCollection[4].IsVisible)
                 {
                     this.CustomeFieldsContent.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                     if (this.SubmitCandidateResponse.VendorContactList.Any())
@@ -1737,7 +1740,7 @@ namespace CalbeNex.ViewModels
                         this.ResourceRate = this.SubmitCandidateResponse.PayRate;
                     }
 
-                    var EntTELNOTRA = new TelnotraEntry { FrameStyle = "entryTextWrapper_isolated", EntryStyle = "entryText", AutomationId = "OpenRequisitionCandidateSupplierRateEntry", ClearCommand = this.ClearCommand, CommandParameter = "supplierrate" };
+                    var EntTELNOTRA = new TelnotraEntry { FrameStyle = "entryTextWrapper_isolated", EntryStyle = "entryText", AutomationId = "OpenRequisitionCandidateSupplierRateEntry", ClearCommand = this.ClearCommand, CommandParameter = "resourcerate" };
                     EntTELNOTRA.StandardEntry.Unfocused += new EventHandler<FocusEventArgs>(this.ResourceRate_Unfocused);
                     EntTELNOTRA.SetBinding(TelnotraEntry.TextProperty, "ResourceRate");
                     EntTELNOTRA.SetValue(Grid.RowProperty, rowIndex);
@@ -2133,6 +2136,7 @@ namespace CalbeNex.ViewModels
                     };
                     ServiceCaller.CallHostService(request, "CalculateSupplierRateForCandidateSubmissionRequest", (CalculateSupplierRateForCandidateSubmissionResponse response) =>
                     {
+                        bool isSubmitting = false;
                         try
                         {
                             if (response.ResultSuccess)
@@ -2141,6 +2145,7 @@ namespace CalbeNex.ViewModels
                                 // through the setter, which also runs Calculate on it.
                                 this.SupplierRate = response.SupplierRate.ToString();
                                 this.SubmitCandidateWithUpatedRate();
+                                isSubmitting = true;
                             }
                             else
                             {
@@ -2154,9 +2159,12 @@ namespace CalbeNex.ViewModels
                         }
                         finally
                         {
-                            // IsBusy is cleared once this callback finishes.
-                            // SubmitCandidateWithUpatedRate raises it again for its own request.
-                            this.IsBusy = false;
+                            // IsBusy is cleared here unless the submission was started, in which case
+                            // SubmitCandidateWithUpatedRate releases it once its own request is done.
+                            if (!isSubmitting)
+                            {
+                                this.IsBusy = false;
+                            }
                         }
                     });
                 }
@@ -2172,12 +2180,14 @@ namespace CalbeNex.ViewModels
                         };
                         ServiceCaller.CallHostService(request, "CalculateCustomerRateForCandidateSubmissionRequest", (CalculateCustomerRateForCandidateSubmissionResponse response) =>
                         {
+                            bool isSubmitting = false;
                             try
                             {
                                 if (response.ResultSuccess)
                                 {
                                     this.CustomerRate = response.CustomerRate.ToString();
                                     this.SubmitCandidateWithUpatedRate();
+                                    isSubmitting = true;
                                 }
                                 else
                                 {
@@ -2190,7 +2200,10 @@ namespace CalbeNex.ViewModels
                             }
                             finally
                             {
-                                this.IsBusy = false;
+                                if (!isSubmitting)
+                                {
+                                    this.IsBusy = false;
+                                }
                             }
                         });
                     }
@@ -2370,6 +2383,10 @@ namespace CalbeNex.ViewModels
                         this.IsBusy = false;
                     }
                 });
+            }
+            else
+            {
+                this.IsBusy = false;
             }
         }
 
