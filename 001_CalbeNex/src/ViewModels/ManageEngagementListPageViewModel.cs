@@ -816,6 +816,10 @@ namespace CalbeNex.ViewModels
                         }
                     });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
 
         private void BindFilterData()

@@ -391,8 +391,8 @@ namespace CalbeNex.ViewModels
         /// <param name="isFromLoadMore">if set to <c>true</c> [is load more].</param>
         public void LoadEngagementListData(bool isFromLoadMore = false)
         {
-            // One request at a time. IsBusy is cleared only in the response callback's finally
-            // block, or on the early return below.
+            // One request at a time. IsBusy is cleared in the response callback's finally
+            // block, or below when no request is sent.
             if (IsBusy)
             {
                 return;
@@ -407,7 +407,7 @@ namespace CalbeNex.ViewModels
                 return;
             }
             // Loads when the list is empty, when it has fewer items than the server total, or when
-            // a new filter was applied. In the remaining case IsBusy is never reset here.
+            // a new filter was applied. In the remaining case IsBusy is reset without a request.
             if (SOWSupplierEngagements.Count <= 0 || SOWSupplierEngagements.Count < RecordCount || IsFromFilter)
             {
                 if (!isFromLoadMore)
@@ -495,6 +495,10 @@ namespace CalbeNex.ViewModels
                         IsBusy = false;
                     }
                 });
+            }
+            else
+            {
+                IsBusy = false;
             }
         }
         /// <summary>
