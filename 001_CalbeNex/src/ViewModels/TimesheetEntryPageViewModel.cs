@@ -939,6 +939,16 @@ namespace CalbeNex.ViewModels
                               EntryTrackcodeList.Clear();
                               foreach (var tkcode in responseTrackCode.ProjectTrackCodes)
                               {
+                                  // Sheets without a date field have no chosen date, so every code
+                                  // is offered without the effective-date filter.
+                                  if (string.IsNullOrEmpty(SelectedTimesheetEntryDates))
+                                  {
+                                      if (!EntryTrackcodeList.Any(p => p.TrackCodeID == tkcode.TrackCodeID))
+                                      {
+                                          EntryTrackcodeList.Add(tkcode);
+                                      }
+                                      continue;
+                                  }
                                   if (!string.IsNullOrEmpty(tkcode.StartEffectiveDate) && !string.IsNullOrEmpty(tkcode.EndEffectiveDate))
                                   {
                                       if (Convert.ToDateTime(SelectedTimesheetEntryDates) >= Convert.ToDateTime(tkcode.StartEffectiveDate) &&
