@@ -2140,6 +2140,10 @@ namespace CalbeNex.ViewModels
                     }
                 );
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>

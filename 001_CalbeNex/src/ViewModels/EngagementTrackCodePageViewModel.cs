@@ -297,6 +297,10 @@ namespace CalbeNex.ViewModels
                     }
                 });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>

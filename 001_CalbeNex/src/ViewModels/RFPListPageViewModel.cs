@@ -1333,6 +1333,10 @@ namespace CalbeNex.ViewModels
                     }
                 });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
 
         /// <summary>

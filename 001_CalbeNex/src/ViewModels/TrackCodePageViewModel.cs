@@ -331,10 +331,15 @@ namespace CalbeNex.ViewModels
                         }
                     });
                 }
+                else
+                {
+                    IsBusy = false;
+                }
             }
             catch (Exception e)
             {
                 LoggerService.LogException(e);
+                IsBusy = false;
             }
         }
 
