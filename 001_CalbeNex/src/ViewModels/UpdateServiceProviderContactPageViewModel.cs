@@ -209,7 +209,7 @@ namespace CalbeNex.ViewModels
                 return;
             IsBusy = true;
 
-            // Sends the selected ContactID; clearing the name leaves that ID unchanged.
+            // Sends the selected ContactID; clearing the selection resets that ID.
             var request = new UpdateEngagementVendorContactIDRequest
             {
                 EngagementID = engagementId,
@@ -265,9 +265,9 @@ namespace CalbeNex.ViewModels
         /// <param name="fieldName"></param>
         private void HandleClearCommand(string fieldName)
         {
-            // Only the displayed name is cleared; ContactID keeps its value.
+            // Replaces the selection with an empty contact, so neither the name nor the ID is kept.
             if (fieldName == "contactname")
-                this.SelectedContact.ContactName = string.Empty;
+                this.SelectedContact = new ContactLightResponse { ContactName = string.Empty };
         }
 
         /// <summary>
