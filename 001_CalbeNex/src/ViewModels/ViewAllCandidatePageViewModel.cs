@@ -183,7 +183,7 @@ namespace CalbeNex.ViewModels
                         if (CheckValidation(out errmsg))
                         {
                             // IsFromFilter stays true after this, so every later load-more request
-                            // also restarts at offset 0 with the filter applied.
+                            // also applies the filter, continuing from the loaded count.
                             IsFromFilter = true;
                             // The list is emptied before reloading so that filtered results
                             // replace the old ones instead of being merged into them.
@@ -291,11 +291,19 @@ namespace CalbeNex.ViewModels
                 };
                 if (IsFromFilter)
                 {
-                    FilterAllCandidatesRequest.Offset = 0;
+                    FilterAllCandidatesRequest.Offset = _isFromLoadMore ? AllCandidate.Count : 0;
                     // An empty date is sent as DateTime.MinValue, and that value stands for no
                     // bound on either end.
-                    FilterAllCandidatesRequest.MinRequisitionDateAvailable = !String.IsNullOrEmpty(FilterViewAllCandidateVM.MinAvailbaledDate) ? Convert.ToDateTime(FilterViewAllCandidateVM.MinAvailbaledDate) : DateTime.MinValue;
-                    FilterAllCandidatesRequest.MaxRequisitionDateAvailable = !String.IsNullOrEmpty(FilterViewAllCandidateVM.MaxAvailbaledDate) ? Convert.ToDateTime(FilterViewAllCandidateVM.MaxAvailbaledDate) : DateTime.MinValue;
+                    try
+                    {
+                        FilterAllCandidatesRequest.MinRequisitionDateAvailable = !String.IsNullOrEmpty(FilterViewAllCandidateVM.MinAvailbaledDate) ? Convert.ToDateTime(FilterViewAllCandidateVM.MinAvailbaledDate) : DateTime.MinValue;
+                        FilterAllCandidatesRequest.MaxRequisitionDateAvailable = !String.IsNullOrEmpty(FilterViewAllCandidateVM.MaxAvailbaledDate) ? Convert.ToDateTime(FilterViewAllCandidateVM.MaxAvailbaledDate) : DateTime.MinValue;
+                    }
+                    catch
+                    {
+                        IsBusy = false;
+                        throw;
+                    }
                     FilterAllCandidatesRequest.SortColumnName = FilterViewAllCandidateVM.SortBy;
                     FilterAllCandidatesRequest.IsSortInAscendingOrder = FilterViewAllCandidateVM.IsSortInAscendingOrder;
                     FilterAllCandidatesRequest.Location = FilterViewAllCandidateVM.Location;
