@@ -26,6 +26,7 @@ namespace CalbeNex.ViewModels
         private ObservableCollection<ExpenseReport> _expenseReports;
         private FilterViewExpensePageViewModel _filterExpensesVM;
         private bool _isAddExpenseVisible;
+        private int _initialItemTreshold;
         #endregion
 
         #region Public Properties    
@@ -146,6 +147,7 @@ namespace CalbeNex.ViewModels
                     if (ValidateExpenseRequest(out error))
                     {
                         IsFromFilter = true;
+                        ItemTreshold = _initialItemTreshold;
                         ExpenseReports = new ObservableCollection<ExpenseReport>();
                         LoadExpenses();
                         // Navigates back right after starting the load. The results arrive later
@@ -210,6 +212,7 @@ namespace CalbeNex.ViewModels
                 isClientVisible = App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.ClientManager || App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor;
                 SetAddExpenseVisibility();
                 DetailPageHeader = CultureUtility.GetResxNameByValue("Expense_Reports");
+                _initialItemTreshold = ItemTreshold;
                 // Loads the first page right away. Later pages come from
                 // ItemTresholdReachedCommand.
                 LoadExpenses();
