@@ -588,6 +588,8 @@ namespace CalbeNex.ViewModels
                             IsBusy = false;
                         }
                     });
+                } else {
+                    IsBusy = false;
                 }
             } catch(Exception ex) {
                 LoggerService.LogException(ex, true);
