@@ -210,9 +210,9 @@ namespace CalbeNex.ViewModels
         /// <summary>
         /// The details request returns through a callback, so LoadMoreInfoData may run before any
         /// response has arrived. In that case the tab list reads the empty placeholder from the
-        /// CandidateDetailsResponse getter, and the competency and certification flags take their
-        /// default values. Any exception here is logged and the view model is still returned, but
-        /// it may be only partly set up.
+        /// CandidateDetailsResponse getter, and it is built again when the response arrives. Any
+        /// exception here is logged and the view model is still returned, but it may be only
+        /// partly set up.
         /// </summary>
         public ViewMatchingCandidateDetailPageViewModel(int reqCanID, int reqID, string reqName, OpenRequisition RequisitionObj, CustomizedField SubmitProposalByDate = null)
         {
@@ -227,9 +227,8 @@ namespace CalbeNex.ViewModels
                 // The button caption is built once, from the requisition name passed in. Changing
                 // ReqName later does not update it.
                 ButtonText = CultureUtility.GetResxNameByValue("Submit_to_Req") + ": " + ReqName;
-                // Sets IsBusy to true. It is cleared again at the end of LoadMoreInfoData, not
-                // when the details response arrives. Every tab command is disabled while IsBusy is
-                // true.
+                // Sets IsBusy to true. It is cleared again when the details response arrives. Every
+                // tab command is disabled while IsBusy is true.
                 LoadMatchingCandidateDetails();
                 LoadMoreInfoData();
                 IsFooterButtonsVisible = true;
@@ -410,6 +409,7 @@ namespace CalbeNex.ViewModels
                         // The setter ignores null, so a previous response stays in place if a null
                         // one is assigned.
                         CandidateDetailsResponse = r;
+                        LoadMoreInfoData();
                         IsSubmitButtonVisible = true;
 
 
@@ -465,6 +465,10 @@ namespace CalbeNex.ViewModels
                 catch (Exception ex)
                 {
                     LoggerService.LogException(ex);
+                }
+                finally
+                {
+                    IsBusy = false;
                 }
             });
 
@@ -722,11 +726,6 @@ namespace CalbeNex.ViewModels
                 secondaryTab = MoreInfoOptions.FirstOrDefault();
                 SecondaryCaption = MoreInfoOptions.Count > 0 ? MoreInfoOptions.FirstOrDefault().TabCaption : string.Empty;
             }
-
-
-            // This releases the busy state set in LoadMatchingCandidateDetails, which re-enables
-            // the tab commands.
-            IsBusy = false;
         }
 
 
