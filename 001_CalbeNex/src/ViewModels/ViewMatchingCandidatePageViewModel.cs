@@ -378,6 +378,8 @@ namespace CalbeNex.ViewModels
                 return;
             }
             IsBusy = true;
+            try
+            {
             // Skip the fetch once the list already holds RecordCount items. An empty list never
             // counts as complete here, so the first load always runs, even when RecordCount still
             // holds 0.
@@ -406,11 +408,11 @@ namespace CalbeNex.ViewModels
                     if (IsFromFilter)
                     {
                         // A filtered request starts again from the first page, since ApplyCommand
-                        // has just emptied the list.
-                        mCSReq.Offset = 0;
+                        // has just emptied the list. A load-more continues after the items shown.
+                        mCSReq.Offset = _isFromLoadMore ? MatchingCandidateList.Count : 0;
                         // An empty date string sends DateTime.MinValue rather than a date. A
                         // non-empty value must parse with Convert.ToDateTime under the current
-                        // culture, or the exception leaves IsBusy set to true.
+                        // culture, or the exception is passed on after IsBusy is cleared.
                         mCSReq.MinRequisitionDateAvailable = !string.IsNullOrEmpty(FilterViewAllCandidateVM.MinAvailbaledDate) ? Convert.ToDateTime(FilterViewAllCandidateVM.MinAvailbaledDate) : DateTime.MinValue;
                         mCSReq.MaxRequisitionDateAvailable = !string.IsNullOrEmpty(FilterViewAllCandidateVM.MaxAvailbaledDate) ? Convert.ToDateTime(FilterViewAllCandidateVM.MaxAvailbaledDate) : DateTime.MinValue;
                         mCSReq.SortColumnName = FilterViewAllCandidateVM.SortBy;
@@ -488,6 +490,13 @@ namespace CalbeNex.ViewModels
                 // clear it, and set the threshold to -1 so scrolling stops asking for more.
                 IsBusy = false;
                 ItemTreshold = -1;
+            }
+            }
+            catch
+            {
+                // Clear the busy flag when the request fails before its callback is set up.
+                IsBusy = false;
+                throw;
             }
         }
         /// <summary>
