@@ -780,9 +780,9 @@ namespace CalbeNex.ViewModels
 
                     case 32:
 
-                        // The certificates and competency views are created again on every visit
-                        // and are keyed by ReqID, not by the candidate.
-                        DetailContentView.Content = AppNavigationService.GetContentView(new ViewOpenRequisitionCandidateDetailNMICertificatesPageViewModel(ReqID));
+                        // The certificates and competency views are created again on every visit.
+                        // The certificates are keyed by the candidate, the competencies by ReqID.
+                        DetailContentView.Content = AppNavigationService.GetContentView(new ViewOpenRequisitionCandidateDetailNMICertificatesPageViewModel(ReqCandID));
                         break;
 
                     case 9:

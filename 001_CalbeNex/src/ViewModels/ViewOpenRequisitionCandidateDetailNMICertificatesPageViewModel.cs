@@ -25,9 +25,10 @@ namespace CalbeNex.ViewModels
             try
             {
                 reqID = reqId;
+                ReqCandID = reqId;
                 IsVisibleNoRecords = false;
-                // The first load runs here, before the command exists, so ReqCandID still holds
-                // its default when the request is built.
+                // The first load runs here, before the command exists, after ReqCandID is set
+                // so the request carries the candidate id.
                 LoadDetail();
                 ItemTresholdReachedCommand = new Command(obj =>
                 {
@@ -74,7 +75,7 @@ namespace CalbeNex.ViewModels
             }
             IsBusy = true;
             // Once every record is loaded, a threshold of -1 stops the list from asking for more.
-            if (CertificationList.Any() && CertificationList.Count == RecordCount)
+            if (CertificationList.Any() && CertificationList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;
