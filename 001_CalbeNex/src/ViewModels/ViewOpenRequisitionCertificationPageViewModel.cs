@@ -70,9 +70,9 @@ namespace CalbeNex.ViewModels
                 return;
             }
             IsBusy = true;
-            // When the list already holds RecordCount items, the threshold is set to -1 so
+            // When the list already holds at least RecordCount items, the threshold is set to -1 so
             // scrolling stops triggering loads.
-            if (CertificationList.Any() && CertificationList.Count == RecordCount)
+            if (CertificationList.Any() && CertificationList.Count >= RecordCount)
             {
                 IsBusy = false;
                 ItemTreshold = -1;
