@@ -15,6 +15,7 @@ namespace CalbeNex.ViewModels
     {
         #region Variables
         bool isFromFilterPage = false;
+        bool isFilterPending = false;
 
         private ObservableCollection<OpenRequisition> _viewOpenRequisitionObj;
         public ObservableCollection<OpenRequisition> ViewOpenRequisitionObj
@@ -252,7 +253,11 @@ namespace CalbeNex.ViewModels
             {
                 // Only one request runs at a time; IsBusy is cleared in the response callback, or
                 // in the catch if the call itself throws.
-                if (IsBusy) return;
+                if (IsBusy)
+                {
+                    if (fromFilterPage) isFilterPending = true;
+                    return;
+                }
                 IsBusy = true;
                 isFromFilterPage = fromFilterPage;
 
@@ -287,7 +292,7 @@ namespace CalbeNex.ViewModels
                     FilterViewOpenRequisition.LoggedonUser = App.UserSession.LoggedonUser;
                     FilterViewOpenRequisition.ContactID = App.UserSession.CurrentUserInfo.ContactID;
                     FilterViewOpenRequisition.PageSize = 10;
-                    if (!isFromFilterPage)
+                    if (!isFromFilterPage && !IsFromFilter)
                     {
                         // Without a filter the vendor and requisition type come from the user
                         // session; a missing vendor is sent as ID 0.
@@ -299,7 +304,7 @@ namespace CalbeNex.ViewModels
                             FilterViewOpenRequisition.RequisitionTypeID = Convert.ToInt32(App.UserSession.SelectedRequisionType.Value);
                         }
                     }
-                    else
+                    else if (isFromFilterPage)
                     {
                         InterviewFlag = false;
                         FilterViewOpenRequisition.RequisitionName = FilterOpenReqVM.SelectedReqName;
@@ -334,6 +339,7 @@ namespace CalbeNex.ViewModels
                     {
                         try
                         {
+                            if (isFilterPending) return;
                             if (response.ResultSuccess)
                             {
                                 RecordCount = response.RecordCount;
@@ -379,6 +385,11 @@ namespace CalbeNex.ViewModels
                         finally
                         {
                             IsBusy = false;
+                            if (isFilterPending)
+                            {
+                                isFilterPending = false;
+                                DisplayViewOpenRequisitionListPage(true);
+                            }
                         }
                     });
                 }
