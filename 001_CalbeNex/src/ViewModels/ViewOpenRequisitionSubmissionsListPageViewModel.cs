@@ -165,14 +165,14 @@ namespace CalbeNex.ViewModels
         {
             get
             {
-                // The argument is the candidate's ReqCandID. ReqSubID is whatever the last
-                // WithdrawCommand stored, which is 0 if no withdrawal has been opened.
+                // The argument is the candidate's ReqCandID. The submission ID is looked up from
+                // the loaded list, and is 0 if no row matches.
                 return _viewResumeCommand ?? (_viewResumeCommand = new Command<int>((reqcandID) =>
 
                 {
                     try
                     {
-                        AppNavigationService.NavigateTo(new CandidateViewResumeContentPageViewModel(reqcandID, ReqSubID, isFromExternalScreen: true));
+                        AppNavigationService.NavigateTo(new CandidateViewResumeContentPageViewModel(reqcandID, SubmissionList.FirstOrDefault(x => x.ReqCandID == reqcandID)?.ReqSubID ?? 0, isFromExternalScreen: true));
                     }
                     catch (Exception ex)
                     {
@@ -241,8 +241,7 @@ namespace CalbeNex.ViewModels
                             // second.
                             DeclineReasons.FirstOrDefault().ReasonID = Convert.ToInt32(selectedObj.Value);
                             DeclineReasons.FirstOrDefault().ReasonText = selectedObj.Name;
-                            SelectedCancelReason.Value = selectedObj.Value;
-                            SelectedCancelReason.Name = selectedObj.Name;
+                            SelectedCancelReason = selectedObj;
                         }
                         // Returns from the SelectionPage to the popup whether or not an item was
                         // picked.
