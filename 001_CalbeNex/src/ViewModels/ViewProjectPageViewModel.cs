@@ -445,10 +445,15 @@ namespace CalbeNex.ViewModels
                             }
                         });
                 }
+                else
+                {
+                    IsBusy = false;
+                }
 
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 LoggerService.LogException(ex);
             }
         }
