@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
@@ -502,7 +503,7 @@ namespace CalbeNex.ViewModels
                                         // text, for example "12.50 USD". The first token parses to
                                         // 12.5, which is above zero, so the expense is shown.
                                         var expense = resitem.Expense.Split(' ');
-                                        resitem.IsExpenseVisible = Convert.ToDouble(expense[0]) > 0;
+                                        resitem.IsExpenseVisible = Convert.ToDouble(expense[0], CultureInfo.InvariantCulture) > 0;
                                     }
                                     TempPayHistories.Add(resitem);
                                 }
