@@ -329,6 +329,10 @@ namespace CalbeNex.ViewModels
                     }
                 });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
         #endregion
     }
