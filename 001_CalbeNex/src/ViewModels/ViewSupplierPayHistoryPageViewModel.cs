@@ -393,6 +393,10 @@ namespace CalbeNex.ViewModels
                     }
                 });
             }
+            else
+            {
+                IsBusy = false;
+            }
         }
         #endregion
     }
