@@ -233,10 +233,10 @@ namespace CalbeNex.ViewModels
         {
             IsAddTimeVisible = false;
             // && binds tighter than ||, so a user whose type is not 2 passes this test no matter
-            // what the permission matrix says. CurrentUserInfo is dereferenced here before the
-            // null checks below.
-            if (App.UserSession.CurrentUserInfo.UserTypeID != 2 ||
-               App.UserSession.CurrentUserInfo.CustomPermissionMatrix.TimesheetAllowed &&
+            // what the permission matrix says. A missing user info or permission matrix leaves
+            // the button hidden.
+            if (App.UserSession?.CurrentUserInfo?.UserTypeID != 2 ||
+               App.UserSession.CurrentUserInfo.CustomPermissionMatrix?.TimesheetAllowed == true &&
                App.UserSession.CurrentUserInfo.CustomPermissionMatrix.TimesheetsPermissionMatrix != null &&
                App.UserSession.CurrentUserInfo.CustomPermissionMatrix.TimesheetsPermissionMatrix.TimesheetsEdit)
             {
