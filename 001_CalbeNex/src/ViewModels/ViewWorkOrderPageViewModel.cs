@@ -239,11 +239,15 @@ namespace CalbeNex.ViewModels
                 ItemTreshold = -1;
                 return;
             }
+            // A first load, a filter or a reload after signing arms the threshold again; load-more
+            // calls keep the current value.
+            if (!isFromLoadMore)
+                ItemTreshold = 1;
             FilterWorkOrdersRequest _request = new FilterWorkOrdersRequest
             {
                 LoggedonUser = App.UserSession.LoggedonUser,
                 PageSize = 10,
-                Offset = IsFromFilter ? 0 : WorkOrders.Count,
+                Offset = (IsFromFilter || isFromDocusign) ? 0 : WorkOrders.Count,
                 VendorID = (App.UserSession.VendorContatcs != null) ? App.UserSession.VendorContatcs.VendorID : App.UserSession.CurrentUserInfo.VendorID,
                 IsSigned = "0"
             };
@@ -329,8 +333,8 @@ namespace CalbeNex.ViewModels
             _request.SortColumnName = string.IsNullOrEmpty(FilterWorkOrderVM.SortBy) ? "" : (FilterWorkOrderVM.SortBy != null) ? FilterWorkOrderVM.SortBy : string.Empty;
             _request.IsSortInAscendingOrder = FilterWorkOrderVM.IsSortInAscendingOrder;
 
-            // After a signature the list is rebuilt from the first rows. Offset is still the
-            // current count here, because the collections are cleared only after the request is
+            // After a signature the list is rebuilt from the first rows. Offset was set to 0
+            // above for this case, and the collections are cleared only after the request is
             // built.
             if (isFromDocusign)
             {
@@ -489,6 +493,7 @@ namespace CalbeNex.ViewModels
                 };
                 ServiceCaller.CallHostService(request, "DocumentInfoRequest", (DocumentInfoResponse r) =>
                 {
+                    bool download = false;
                     try
                     {
                         if (r.ResultSuccess)
@@ -506,7 +511,7 @@ namespace CalbeNex.ViewModels
                             }
                             else
                             {
-                                DownloadDocument(workOrder);
+                                download = true;
                             }
                         }
                         else
@@ -522,6 +527,8 @@ namespace CalbeNex.ViewModels
                     {
                         IsBusy = false;
                     }
+                    if (download)
+                        DownloadDocument(workOrder);
                 });
             }
             catch (Exception ex)
