@@ -179,7 +179,7 @@ namespace CalbeNex.Views
             formGrid.Children.Add(zipGroup);
 
             // City
-            var cityGroup = CreateFieldGroup(8, "ZipCode.IsModify", "City.IsVisible");
+            var cityGroup = CreateFieldGroup(8, "City.IsModify", "City.IsVisible");
             cityGroup.Children.Add(CreateFieldLabel("ReferenceDetailCityLabel", "City"));
             cityGroup.Children.Add(CreateFieldEntry("City.FieldValue", "ReferenceDetaiCityEntry", "city", "entryText"));
             formGrid.Children.Add(cityGroup);
