@@ -222,10 +222,6 @@ namespace CalbeNex.Views
             PopupConfirmYes.IsVisible = false;
 
 
-            // The parent is told before the save result is known.
-            if (this._notifyParent != null)
-                this._notifyParent(this, new ReportEventArgs(ReportEventArgs.ReportType.AddressInfomationSubmited));
-
             Analytics.TrackEvent("Enrollment Ellario Platform -Emergency information Resume later");
 
 
