@@ -32,6 +32,7 @@ namespace CalbeNex.Views
                 if(splitURL[splitURL.Length-1].StartsWith("www"))
                 {
                     Browser.OpenAsync(new Uri("https://" + splitURL[splitURL.Length - 1]));
+                    args.Cancel = true;
                 }
                 return;
             }
@@ -59,9 +60,8 @@ namespace CalbeNex.Views
                 DeclineRadioButton.Opacity = opacity;
             }
 
-            // Decline sends 1, accept sends 0. This also runs on uncheck, so switching within the
-            // group sends both values.
-            if ((BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand != null && (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand.CanExecute(null) == true)
+            // Decline sends 1, accept sends 0. Only the newly checked button sends its value.
+            if (e.Value && (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand != null && (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand.CanExecute(null) == true)
             {
                 (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand?.Execute(1);
             }
@@ -84,7 +84,7 @@ namespace CalbeNex.Views
                 AckRadioButton.Opacity = opacity;
             }
 
-            if ((BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand != null && (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand.CanExecute(null) == true)
+            if (e.Value && (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand != null && (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand.CanExecute(null) == true)
             {
                 (BindingContext as ViewModels.GDPRPageViewModel)?.ActionCommand?.Execute(0);
             }
