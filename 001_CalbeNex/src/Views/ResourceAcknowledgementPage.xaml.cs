@@ -51,11 +51,12 @@ namespace CalbeNex.Views
                 this.declineRadioButton.Opacity = RadioButtonOpacity;
             }
             // Each radio button raises CheckedChanged both when checked and when cleared, so a
-            // change of choice runs both handlers. Decline sends 1 and acknowledge sends 0 to
+            // change of choice runs both handlers; only the checked one runs ActionCommand.
+            // Decline sends 1 and acknowledge sends 0 to
             // ActionCommand; the view model tells the choices apart only by that number. The cast
             // throws if BindingContext is not a ResourceAcknowledgementPageViewModel, and a null
             // BindingContext fails too.
-            if (((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand != null && ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand.CanExecute(null))
+            if (e.Value && ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand != null && ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand.CanExecute(null))
             {
                 ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext)
                .ActionCommand?.Execute((1));
@@ -78,7 +79,7 @@ namespace CalbeNex.Views
                 this.ackCheckBoxUnChecked.Opacity = 1;
                 this.ackRadioButton.Opacity = RadioButtonOpacity;
             }
-            if (((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand != null && ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand.CanExecute(null))
+            if (e.Value && ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand != null && ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext).ActionCommand.CanExecute(null))
             {
                 ((CalbeNex.ViewModels.ResourceAcknowledgementPageViewModel)this.BindingContext)
                .ActionCommand?.Execute((0));
