@@ -62,6 +62,7 @@ namespace CalbeNex.Views
             {
                 Style = (Style)Application.Current.Resources["withoutNavHeaderListSeperaterLine"],
             };
+            Grid.SetRow(separatorLine, 1);
             grid.Children.Add(separatorLine);
 
             var noResultLabel = new Label

@@ -63,6 +63,7 @@ namespace CalbeNex.Views
             {
                 Style = (Style)Application.Current.Resources["withoutNavHeaderListSeperaterLine"]
             };
+            Grid.SetRow(separatorLine, 1);
             bodyGrid.Children.Add(separatorLine);
 
             var noResultLabel = new Label();
