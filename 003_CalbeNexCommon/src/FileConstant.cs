@@ -18,7 +18,7 @@ namespace CalbeNex.Common
         /// <summary>
         /// Content Type for Microsoft Excel
         /// </summary>
-        public const string MSExcel = "application/ms-excel";
+        public const string MSExcel = "application/vnd.ms-excel";
 
         /// <summary>
         /// Content Type for Image Tiff
