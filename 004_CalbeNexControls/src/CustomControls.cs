@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.Windows.Input;
 
 using Xamarin.Forms;
@@ -32,10 +33,13 @@ namespace CalbeNex.Controls
                     // Writing the new value back into the same property it came from matches the
                     // value already stored, so the change is not raised again.
                     ctrl.SelectionItems = newValue as ObservableCollection<SelectListItem>;
-                    // The whole view is rebuilt on each new collection, but only when the
-                    // collection itself is swapped. Items added to or removed from the same
-                    // collection reach the list through ItemsSource, and a collection that starts
-                    // empty keeps showing the label until a new collection is assigned.
+                    // The whole view is rebuilt on each new collection. Items added to or
+                    // removed from the same collection reach the list through ItemsSource, and
+                    // the view is rebuilt when the collection turns empty or stops being empty.
+                    if (oldValue is ObservableCollection<SelectListItem> oldItems)
+                        oldItems.CollectionChanged -= ctrl.OnSelectionItemsChanged;
+                    if (newValue is ObservableCollection<SelectListItem> newItems)
+                        newItems.CollectionChanged += ctrl.OnSelectionItemsChanged;
                     ctrl.LoadControl();
                 }
             });
@@ -93,6 +97,7 @@ namespace CalbeNex.Controls
             }
             else
             {
+                pageListView = null;
                 Label noResultLabel = new Label
                 {
                     Style = (Style)Application.Current.Resources["noRecordFoundLabel"],
@@ -135,6 +140,13 @@ namespace CalbeNex.Controls
             };
 
             return itemCell;
+        }
+
+        void OnSelectionItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            bool listShown = pageListView != null && pageListView.ItemsSource == SelectionItems;
+            if (listShown != (SelectionItems != null && SelectionItems.Count > 0))
+                LoadControl();
         }
 
 
@@ -431,8 +443,7 @@ namespace CalbeNex.Controls
             }
 
             // The total height is 56 on tablets and iOS, or 66 elsewhere. With the detail section
-            // on, the rows add up to 50+4+50 or 56+4+40 plus spacing, so the second row may be cut
-            // by this height.
+            // on, the height is raised below to the sum of both rows and the spacing.
             HeightRequest = (Device.Idiom == TargetIdiom.Tablet || Device.RuntimePlatform == Device.iOS) ? 56 : 66;
 
             Margin = new Thickness(16, 0, 15, 0);
@@ -442,11 +453,12 @@ namespace CalbeNex.Controls
             {
 
                 RowDefinitions.Add(new RowDefinition { Height = new GridLength((Device.Idiom == TargetIdiom.Tablet || Device.RuntimePlatform == Device.iOS) ? 50 : 40, GridUnitType.Absolute) });
-                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(70, GridUnitType.Absolute) });
-                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(10, GridUnitType.Absolute) });
-                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(20, GridUnitType.Absolute) });
+                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(70, GridUnitType.Star) });
+                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(10, GridUnitType.Star) });
+                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(20, GridUnitType.Star) });
 
                 RowSpacing = 4;
+                HeightRequest = RowDefinitions[0].Height.Value + RowDefinitions[1].Height.Value + RowSpacing;
             }
             else
             {
