@@ -257,7 +257,7 @@ namespace CalbeNex.Controls
         private void SecondaryButtonClicked(object sender, EventArgs e)
         {
             // Only the secondary button forwards a bindable parameter to its command.
-            if (this.SecondaryCommand != null && this.SecondaryCommand.CanExecute(null))
+            if (this.SecondaryCommand != null && this.SecondaryCommand.CanExecute(SecondaryCommandParameter))
             {
                 SecondaryCommand.Execute(SecondaryCommandParameter);
             }
