@@ -73,9 +73,8 @@ namespace CalbeNex.Controls
                     try
                     {
                         SetValue(StepsInfoListProperty, value);
-                        // Colours are worked out only when the list is assigned through this
-                        // setter; later changes to CurrentStepNumber or to the list contents do
-                        // not recolour the bubbles.
+                        // Colours are worked out when the list or CurrentStepNumber is assigned;
+                        // later changes to the list contents do not recolour the bubbles.
                         SetCollectionData();
                     }
 
@@ -92,12 +91,23 @@ namespace CalbeNex.Controls
             returnType: typeof(ObservableCollection<EnrollmentStepInfo>),
             declaringType: typeof(EnrollemntLeftBubbleStep),
             defaultValue: null,
-            defaultBindingMode: BindingMode.TwoWay);
+            defaultBindingMode: BindingMode.TwoWay,
+            propertyChanged: (bindable, oldValue, newValue) =>
+            {
+                if (newValue != null)
+                    ((EnrollemntLeftBubbleStep)bindable).SetCollectionData();
+            });
         public static readonly BindableProperty CurrentStepNumberProperty = BindableProperty.Create(
          propertyName: nameof(CurrentStepNumber),
          returnType: typeof(int),
          declaringType: typeof(EnrollemntLeftBubbleStep),
-         defaultValue: 0
+         defaultValue: 0,
+         propertyChanged: (bindable, oldValue, newValue) =>
+         {
+             var control = (EnrollemntLeftBubbleStep)bindable;
+             if (control.StepsInfoList != null)
+                 control.SetCollectionData();
+         }
          );
 
         public int CurrentStepNumber
