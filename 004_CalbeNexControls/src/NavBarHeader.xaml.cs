@@ -115,6 +115,8 @@ namespace CalbeNex.Controls
                     }
                 });
 
+        public static readonly BindableProperty IsVisibleHeaderImageProperty = IsVisibleHeaderImageIconProperty;
+
         public bool IsVisibleSearchIcon
         {
             get { return (bool)GetValue(IsVisibleSearchIconProperty); }
@@ -203,7 +205,9 @@ namespace CalbeNex.Controls
             // ImageButton
             hamburgerButton = new ImageButton
             {
-                Style = (Style)Xamarin.Forms.Application.Current.Resources["headerNav_MainMenu"],
+                Style = IsVisibleNotificationIcon
+                    ? (Style)Xamarin.Forms.Application.Current.Resources["headerNav_MainMenu_Notification"]
+                    : (Style)Xamarin.Forms.Application.Current.Resources["headerNav_MainMenu"],
                 AutomationId = "MainHumbergerIcon"
             };
             // Executes with a null parameter and only when a command is bound and CanExecute(null)
