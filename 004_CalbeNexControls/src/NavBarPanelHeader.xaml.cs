@@ -199,6 +199,8 @@ namespace CalbeNex.Controls
                 }
             });
 
+        public static readonly BindableProperty IsVisibleHeaderImageProperty = IsVisibleHeaderImageIconProperty;
+
         public bool IsVisibleHeaderImage
         {
             get { return (bool)GetValue(IsVisibleHeaderImageIconProperty); }
