@@ -6,15 +6,15 @@ using Xamarin.Forms;
 namespace CalbeNex.Controls
 {
     /// <summary>
-    /// Popup panel of stacked options, each running a bindable command. Its rows are built once in
-    /// the constructor, so the layout follows whatever UserTypeValue holds at that moment.
+    /// Popup panel of stacked options, each running a bindable command. Its rows are built in the
+    /// constructor and rebuilt whenever UserTypeValue changes.
     /// </summary>
     public class ProvisioningYesNoReturnSelectDecision : Frame
     {
         public ProvisioningYesNoReturnSelectDecision()
         {
-            // Builds the whole visual tree. Nothing rebuilds it later, so setting UserTypeValue
-            // afterwards does not add or remove the third option.
+            // Builds the whole visual tree. Setting UserTypeValue afterwards rebuilds it, adding or
+            // removing the third option.
             LoadControl();
         }
         #region BindableProperties
@@ -31,6 +31,7 @@ namespace CalbeNex.Controls
         public static readonly BindableProperty UserTypeValueProperty =
        BindableProperty.Create(nameof(UserTypeValue), typeof(UserType), typeof(SelectProvisioningActionButton), null, BindingMode.TwoWay, null, (bindable, oldValue, newValue) =>
        {
+           (bindable as ProvisioningYesNoReturnSelectDecision)?.LoadControl();
        });
         #endregion
         #region Properties
