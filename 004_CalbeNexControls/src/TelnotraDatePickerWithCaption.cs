@@ -206,12 +206,13 @@ namespace CalbeNex.Controls
                 customDatePicker.PropertyChanged += TimePicker_PropertyChanged;
                 if (string.IsNullOrEmpty(dateValueLabel.Text))
                 {
-                    // Setting tomorrow and then stepping back a day makes two real Date changes,
+                    // Setting tomorrow and then stepping back a day (or yesterday and then forward a
+                    // day when future dates are disallowed) makes two real Date changes,
                     // so TimePicker_PropertyChanged fires and writes today into the label even
                     // when the picker already held today. For example, with today the 10th it goes
                     // 11th, then 10th.
-                    customDatePicker.Date = DateTime.Now.AddDays(1);
-                    customDatePicker.Date = customDatePicker.Date.AddDays(-1);
+                    customDatePicker.Date = DateTime.Now.AddDays(IsFutureDateRequired ? -1 : 1);
+                    customDatePicker.Date = customDatePicker.Date.AddDays(IsFutureDateRequired ? 1 : -1);
                 }
                 else
                 {
