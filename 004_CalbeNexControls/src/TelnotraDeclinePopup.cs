@@ -121,16 +121,21 @@ namespace CalbeNex.Controls
             set { SetValue(CloseActionPopupCommandProperty, value); }
         }
 
-        public static BindableProperty DeclineReasonsProperty = BindableProperty.Create(nameof(DeclineReasons), typeof(ObservableCollection<DeclineReason>), typeof(TelnotraDeclinePopup), null, BindingMode.TwoWay, null);
+        public static BindableProperty DeclineReasonsProperty = BindableProperty.Create(nameof(DeclineReasons), typeof(ObservableCollection<DeclineReason>), typeof(TelnotraDeclinePopup), null, BindingMode.TwoWay, null, (bindable, oldValue, newValue) =>
+        {
+            var control = bindable as TelnotraDeclinePopup;
+            if (control != null && newValue != null)
+                control.CreateDeclineFrame();
+        });
         public ObservableCollection<DeclineReason> DeclineReasons
         {
             get { return (ObservableCollection<DeclineReason>)GetValue(DeclineReasonsProperty); }
             set
             {
-                // A null assignment is ignored and keeps the previous list. Only assignment
-                // through this property builds the list. A binding sets the value with SetValue
-                // directly and does not reach CreateDeclineFrame. Each non-null assignment adds
-                // one more ListView to declineStackLayout.
+                // A null assignment is ignored and keeps the previous list. The property's
+                // changed callback also builds the list, so a binding that sets the value with
+                // SetValue directly reaches CreateDeclineFrame too. Each build replaces the
+                // ListView in declineStackLayout.
                 if (value is null) return;
                 try
                 {
@@ -483,6 +488,7 @@ namespace CalbeNex.Controls
             });
             // Rows differ in height because the reason picker is optional and the comment editor
             // is multi-line. Selection is off because each row is a form, not a choice.
+            declineStackLayout.Children.Clear();
             declineStackLayout.Children.Add(new ListView()
             {
                 SelectionMode = ListViewSelectionMode.None,
