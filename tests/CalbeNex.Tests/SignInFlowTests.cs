@@ -178,6 +178,28 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void MfaRememberedDevice_CountsForThirtyDaysFromTheDayItWasRemembered()
+        {
+            Answer("loginrequest", "loginrequest.json");
+            foreach (var (daysAgo, present) in new[] { (0, "true"), (31, "false") })
+            {
+                var store = Path.Combine(Path.GetTempPath(), "calbenex-mfa-" + Guid.NewGuid() + ".json");
+                var day = DateTime.Now.AddDays(-daysAgo).ToString("dd-MMM-yyyy", new System.Globalization.CultureInfo("en-US"));
+                File.WriteAllText(store, "{\"SecureStorage.MFARememberedUser\":[\"SecureStorage\",\"" + User + "\"],\"SecureStorage.MFARememberedUserDATE\":[\"SecureStorage\",\"" + day + "\"]}");
+                int mark = TestSession.Server.Received.Count;
+                var host = AndroidHost.Start(new HostSettings { StoreFile = store });
+                host.Run("tap United States");
+                host.Run("tap E-mail and Password");
+                host.Run("type LoginPageUserNameEntry " + User);
+                host.Run("type LoginPagePasswordEntry " + TestSession.Password);
+                host.Run("tap Log In");
+                Assert.Contains(SentSince(mark), r => r.Operation == "loginrequest" && r.Body.Contains("\"IsMFACookiePresent\":" + present));
+                host.Stop();
+                File.Delete(store);
+            }
+        }
+
+        [Fact]
         public void MfaSetupBySms_ListsTheCountriesSendsTheNumberAndTheCode()
         {
             _ = TestSession.Server;
