@@ -297,6 +297,19 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void Gdpr_RecordsTheAcceptanceInTheLanguageWhoseAgreementWasShown()
+        {
+            var host = LogIn("gdpr", "Europe");
+            host.Run("tap English");
+            host.Run("tap Deutsch");
+            host.Run("tap AckRadioButton");
+            int mark = TestSession.Server.Received.Count;
+            host.Run("tap Weiter");
+
+            Assert.Contains(SentSince(mark), r => r.Operation == "EulaAcceptRequest" && r.Body.Contains("\"LanguageID\":3"));
+        }
+
+        [Fact]
         public void PrivacyPolicy_ShowsTheTextAndAsksForTheChosenLanguage()
         {
             _ = TestSession.Server;
