@@ -83,6 +83,17 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void Enrollment_TheEnvelopesSignerIsTheResourceNotTheSession()
+        {
+            var host = TestSession.OpenMenu("enrollment", "resource");
+            for (int step = 1; step < 9; step++)
+                host.Run("tap BaseEnrollmentNextButton");
+            host.Run("tap Employee Handbook Acknowledgement");
+            // The embedded signer's client user id is the document's resource, as in recipients.json.
+            Assert.Contains("\"clientUserId\":\"6120\"", LastBody("envelopes"));
+        }
+
+        [Fact]
         public void MyInformation_ShowsEachSectionAndSavesTheValuesEntered()
         {
             var host = TestSession.OpenMenu("information", "resource");
