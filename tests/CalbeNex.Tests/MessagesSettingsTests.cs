@@ -183,6 +183,18 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void AddProxyApprover_ThePickerOpensAgainOnceEveryApproverIsLoaded()
+        {
+            var host = TestSession.OpenMenu("settings");
+            host.Run("tap Proxy Approvers");
+            host.Run("tap Add Proxy Approver");
+            host.Run("back");
+            var page = host.Run("tap Add Proxy Approver");
+            Assert.Contains("== DynamicSelectionPage", page);
+            Assert.Contains("Carol Diaz", page);
+        }
+
+        [Fact]
         public void PushNotifications_TheConsentAtSignInSubscribesThisDevice()
         {
             _ = TestSession.Server;
