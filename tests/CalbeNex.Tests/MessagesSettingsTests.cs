@@ -317,6 +317,29 @@ namespace CalbeNex.Tests
             Assert.Equal(1, page.Split("Kick-off held with the supplier").Length - 1);
         }
 
+        [Fact]
+        public void Notes_ANoteIsSavedAfterItsGroupIsUnsharedAgain()
+        {
+            var host = TestSession.OpenMenu("viewengagement");
+            host.Run("Cancel");
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Notes");
+            host.Run("tap NotesListPageAddNoteFrame");
+            host.Run("tap NotesAddNoteShareWithEntry");
+            host.Tap(Switch("Service Providers"));
+            host.Run("tap SecondaryButton");
+            host.Run("tap NotesAddNoteShareWithService Providers");
+            host.Tap(Switch("Service Providers"));
+            host.Run("tap SecondaryButton");
+            // With no group shared, Email To has nothing to look up; Submit still saves.
+            host.Run("tap NotesAddNoteEmailWithEntry");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("type _editor Scope change agreed.");
+            host.Run("tap secondaryButton");
+            Assert.Contains(SentSince(sent), r => r.Operation == "SaveNotesDataRequest" && r.Body.Contains("\"Notes\":\"Scope change agreed.\""));
+        }
+
         static Func<Shown, bool> Switch(string name) =>
             s => s.Element is Xamarin.Forms.Switch && s.Element.BindingContext is CalbeNex.Models.DropDownItem item && item.Name == name;
 
