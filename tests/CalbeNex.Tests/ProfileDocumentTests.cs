@@ -178,6 +178,8 @@ namespace CalbeNex.Tests
             host.Run("type ReferenceDetaiCityEntry Cambridge");
             host.Run("tap EducationHistoryDetailSaveButton");
             Assert.Contains("\"FieldValue\":\"Cambridge\"", LastBody("ResourceReferencesActionRequest"));
+            // The reference's stored type goes back with it.
+            Assert.Contains("\"ReferenceTypeID\":1", LastBody("ResourceReferencesActionRequest"));
             Assert.Contains("Reference saved", host.Show());
             host.Run("OK");
 
