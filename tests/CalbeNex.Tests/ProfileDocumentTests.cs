@@ -55,6 +55,8 @@ namespace CalbeNex.Tests
             Assert.Contains("Mark", LastBody("SaveEmergencyInfoRequest"));
             // The phone passes the digit count the server gives for its calling code.
             Assert.Contains("\"FieldValue\":\"5035550199\"", LastBody("SaveEmergencyInfoRequest"));
+            // The stored insurance source is saved again when no source row is tapped.
+            Assert.Contains("\"HealthInsuranceSourceTypeID\":1", LastBody("SaveBenefitsAcknowledgementInfoRequest"));
             // The closing Proceed asks first, then sends the enrollment for review and reloads the documents step.
             host.Run("tap BaseEnrollmentProceedButton");
             Assert.Contains("ConfirmPopupMessageLabel: Send your enrollment for review?", host.Show());
