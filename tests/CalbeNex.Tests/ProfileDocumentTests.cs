@@ -301,6 +301,31 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void PersonalDocuments_AttachesAPhotoKeptAtItsSize()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "photo.jpg");
+            System.IO.File.WriteAllText(file, "photo bytes");
+            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
+            try
+            {
+                var host = TestSession.OpenMenu("personaldocuments", "resource");
+                host.Run("tap Add Document");
+                host.Run("type PersonalDocumentDescriptionEntry Work permit");
+                host.Run("tap PersonalDocumentDescriptionDropdown");
+                host.Run("tap Work Permit");
+                // Cancel in the size prompt keeps the photo as taken.
+                host.Run("tap PersonalDocumentTakePhotoButton");
+                host.Run("Cancel");
+                host.Run("tap Save");
+                Assert.Contains("photo bytes", LastBody("SaveDocsInfoRequest"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+            }
+        }
+
+        [Fact]
         public void DocumentsToSign_ListsSowAndChangeRequestDocumentsAndSignsOne()
         {
             var host = TestSession.SignIn();
