@@ -75,6 +75,8 @@ namespace CalbeNex.Tests
             host.Run("tap Employee Handbook Acknowledgement");
             // The envelope is made from the document's PDF at the signing service (the server stand-in's /docusign).
             Assert.Contains("\"documentBase64\":\"JVBERi0xLjQKJSVFT0YK\"", LastBody("envelopes"));
+            // The embedded signer's client user id is the document's resource, not the session.
+            Assert.Contains("\"clientUserId\":\"6120\"", LastBody("envelopes"));
             Assert.Contains("\"clientUserId\":\"6120\"", LastBody("recipient"));
             Assert.Contains("WebView: https://signing.example/envelopes/c41d5e7a", host.Show());
             host.Run("browse http://127.0.0.1:" + TestSession.Port + "/docusign/return?event=signing_complete");
@@ -85,14 +87,24 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
-        public void Enrollment_TheEnvelopesSignerIsTheResourceNotTheSession()
+        public void Enrollment_OpensAPendingDocumentThatHasNoProject()
         {
             var host = TestSession.OpenMenu("enrollment", "resource");
-            for (int step = 1; step < 9; step++)
-                host.Run("tap BaseEnrollmentNextButton");
-            host.Run("tap Employee Handbook Acknowledgement");
-            // The embedded signer's client user id is the document's resource, as in recipients.json.
-            Assert.Contains("\"clientUserId\":\"6120\"", LastBody("envelopes"));
+            var list = System.IO.Path.Combine(TestSession.Served, "ResourceDocumentListInfoRequest.json");
+            System.IO.File.WriteAllText(list, System.IO.File.ReadAllText(list).Replace("\"ProjID\": 2201", "\"ProjID\": null"));
+            try
+            {
+                for (int step = 1; step < 9; step++)
+                    host.Run("tap BaseEnrollmentNextButton");
+                int mark = TestSession.Server.Received.Count;
+                host.Run("tap Employee Handbook Acknowledgement");
+                Assert.Contains("\"ProjId\":0,", Sent(mark, "ResourceDocumentInfoRequest").Body);
+                Assert.Contains("WebView: https://signing.example/envelopes/c41d5e7a", host.Show());
+            }
+            finally
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "ResourceDocumentListInfoRequest.json"), list, true);
+            }
         }
 
         [Fact]
