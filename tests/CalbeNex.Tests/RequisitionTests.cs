@@ -97,6 +97,19 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void WithdrawCandidate_APickedReasonLeavesTheOtherReasonsInTheList()
+        {
+            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+            host.Run("tap Details");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Submissions");
+            host.Run("tap Withdraw Candidate");
+            host.Run("tap ReasonPopupReasonDropdownEntry");
+            host.Run("tap Accepted another offer");
+            Assert.Contains("Candidate no longer available", host.Run("tap ReasonPopupReasonDropdownEntry"));
+        }
+
+        [Fact]
         public void ManageSubmissions_ListTheRequisitionsWithTheirSubmits()
         {
             var page = TestSession.OpenMenu("submissionsapproval").Show();
