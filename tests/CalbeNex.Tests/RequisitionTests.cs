@@ -110,6 +110,18 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void SubmissionResume_AsksForTheResumeOfThatSubmission()
+        {
+            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+            host.Run("tap Details");
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Submissions");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap View Resume");
+            Assert.Contains("\"CandidateID\":9010,\"ReqSubID\":7010", Sent(sent, "GetSubmittalResumeRequest").Body);
+        }
+
+        [Fact]
         public void ManageSubmissions_ListTheRequisitionsWithTheirSubmits()
         {
             var page = TestSession.OpenMenu("submissionsapproval").Show();
