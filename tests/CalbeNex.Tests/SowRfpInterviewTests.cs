@@ -41,6 +41,20 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionStepsRequest"));
         }
 
+        /// <summary>The ID field keeps dots; an ID that is no number must not leave the list busy, so a corrected search is sent.</summary>
+        [Fact]
+        public void SowRequisitions_AnUnreadableIdDoesNotBlockTheNextSearch()
+        {
+            var host = TestSession.OpenMenu("sowrequisitions");
+            host.Run("tap searchButton");
+            host.Run("type FilterApproveSOWRequisionsIDEntry 41.01");
+            host.Run("tap Search");
+            host.Run("OK");
+            host.Run("type FilterApproveSOWRequisionsIDEntry 4101");
+            host.Run("tap Search");
+            Assert.Contains("\"ReqID\":4101", LastBody("FilterSOWRequisitionsListRequest"));
+        }
+
         [Fact]
         public void ApproveSowRequisitions_ApproveAndDeclineWithAReason()
         {
