@@ -55,6 +55,22 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ReqID\":4101", LastBody("FilterSOWRequisitionsListRequest"));
         }
 
+        /// <summary>A tab picked again after the overview (the primary tab) shows its content again.</summary>
+        [Fact]
+        public void SowRequisitions_TheSameTabPickedAfterTheOverviewShowsAgain()
+        {
+            var host = TestSession.OpenMenu("sowrequisitions");
+            host.Run("tap SowRequisitionsListPagePageRightArrowImageButton");
+            // Attachments#2 is the popup's entry (the first is the secondary tab's caption).
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Attachments#2");
+            host.Run("tap primaryLabel");
+            Assert.DoesNotContain("File Name: migration_plan.pdf", host.Show());
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Attachments#2");
+            Assert.Contains("File Name: migration_plan.pdf", host.Show());
+        }
+
         [Fact]
         public void ApproveSowRequisitions_ApproveAndDeclineWithAReason()
         {
