@@ -237,6 +237,20 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ContactID\":5210", send);
         }
 
+        /// <summary>A filter drops the marked decisions; Apply Decision with none left must not leave the list busy.</summary>
+        [Fact]
+        public void RequestsForProposal_ApplyDecisionWithNothingMarkedLeavesTheListUsable()
+        {
+            var host = TestSession.OpenMenu("requestforproposal");
+            host.Run("tap Select Decision");
+            host.Run("tap Approve");
+            host.Run("tap searchButton");
+            host.Run("tap Search");
+            host.Run("tap Apply Decision");
+            host.Run("tap Details");
+            Assert.Contains("== RFPDetailPage", host.Show());
+        }
+
         [Fact]
         public void RequestsForProposal_ApproveAndDeclineWithAReasonFromTheDetail()
         {
