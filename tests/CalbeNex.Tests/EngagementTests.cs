@@ -222,6 +222,19 @@ namespace CalbeNex.Tests
             Assert.Contains("\"EngagementChangeRequestID\":61", decline);
         }
 
+        /// <summary>Two change requests of one engagement (data: FilterSOWEngagementForApprovalRequest@EngagementID=8803) are both listed.</summary>
+        [Fact]
+        public void ApproveEngagements_BothChangeRequestsOfOneEngagementAreListed()
+        {
+            var host = TestSession.OpenMenu("approveengagement");
+            host.Run("tap searchButton");
+            host.Run("type FilterApproveEngagementsEngagementIdEntry 8803");
+            host.Run("tap Search");
+            var page = host.Show();
+            Assert.Contains("Justification: New support contract", page);
+            Assert.Contains("Justification: Weekend cover", page);
+        }
+
         [Fact]
         public void ReviewEngagement_RateTheThreeQuestionsAndSend()
         {
