@@ -1,4 +1,5 @@
 // Timesheet jobs from the left menu, through the host stand-in (data: Filter/Get...Timesheet*.json).
+using System.IO;
 using System.Linq;
 using Xunit;
 using static CalbeNex.Tests.TestSession;
@@ -208,6 +209,31 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ActionTypeID\":2", decline);
             Assert.Contains("\"TimesheetID\":8102,\"ApprovalStepID\":1802", decline);
             Assert.Contains("\"ReasonsID\":12,\"ReasonText\":\"Hours not agreed\"", decline);
+        }
+
+        [Fact]
+        public void ApproveSowTimesheets_WithNoDeclineReasons_DeclinesOnlyTheOneStagedAsDecline()
+        {
+            var host = TestSession.OpenMenu("approvesowtimesheet");
+            var reasons = Path.Combine(TestSession.Served, "GetTimesheetRejectReasonDropDownRequest.json");
+            File.WriteAllText(reasons, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"RejectionReasonDropDown\":{\"DropDownItemList\":[]}}");
+            try
+            {
+                host.Run("tap Select Decision");
+                host.Run("tap Approve_Option_Button");
+                host.Run("tap Select Decision");
+                host.Run("tap Decline_Option_Button");
+                host.Run("tap ApproveApplyDecisionButton");
+                int sent = TestSession.Server.Received.Count;
+                host.Run("tap ApprovalPopupFooterDeclineButton");
+                var decline = Sent(sent, "ApproveOrDeclineSOWTimesheetsRequest").Body;
+                Assert.Contains("\"ActionTypeID\":2,\"SOWTimesheets\":[{\"TimesheetID\":8102,", decline);
+                Assert.DoesNotContain("\"TimesheetID\":8101", decline);
+            }
+            finally
+            {
+                File.Copy(Path.Combine(TestSession.Data, "GetTimesheetRejectReasonDropDownRequest.json"), reasons, true);
+            }
         }
     }
 }
