@@ -127,6 +127,36 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ActionTypeID\":2", submit);
         }
 
+        [Fact]
+        public void CreateExpense_ADeleteTheServerRefuses_IsNotSentAgainWithTheNextSave()
+        {
+            var host = TestSession.OpenMenu("viewexpense", "resource");
+            host.Run("tap ViewExpenseListAddExpenseFrame");
+            host.Run("tap North Division");
+            host.Run("tap Data Migration");
+            host.Run("type entry Boston trip");
+            host.Run("tap Entries");
+            AddLine(host, "Airfare", "12/01/2026", "612.00", "Workshop travel");
+            host.Run("tap Tappable");
+            var answer = Path.Combine(TestSession.Served, "SaveOrSubmitExpenseReportRequest.json");
+            File.WriteAllText(answer, "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"The item could not be deleted.\"}]}");
+            try
+            {
+                host.Run("tap ExpenseDetailDeleteButton");
+                Assert.Contains("The item could not be deleted.", host.Run("Confirm"));
+                host.Run("OK");
+            }
+            finally
+            {
+                File.Copy(Path.Combine(TestSession.Data, "SaveOrSubmitExpenseReportRequest.json"), answer, true);
+            }
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap ExpenseDetailSaveButton");
+            var save = Sent(sent, "SaveOrSubmitExpenseReportRequest").Body;
+            Assert.Contains("\"BusinessPurpose\":\"Workshop travel\"", save);
+            Assert.Contains("\"DeletedExpenseItems\":[]", save);
+        }
+
         static void AddLine(Droid.AndroidHost host, string type, string date, string amount, string purpose)
         {
             host.Run("tap ExpenseDetailAddEntryButton");
