@@ -73,6 +73,21 @@ namespace CalbeNex.Tests
             Assert.Contains("{\"ApprovalStepID\":702,\"ActionID\":4,\"DeclineReason\":\"Duplicate of credit 5990\",\"AdjustmentID\":6002", Sent(sent, "ApproveOrDeclineAdjustmentRequest").Body);
         }
 
+        [Fact]
+        public void ApproveAdjustments_ContinuingPastANegativeSickTimeBalanceApprovesIt()
+        {
+            var host = TestSession.OpenMenu("approveadjustments");
+            host.Run("tap searchButton");
+            host.Run("type FilterApproveAdjustmentAdjustmentIDEntry 6003");
+            host.Run("tap FilterCommonSearchButton");
+            host.Run("tap Select Decision");
+            host.Run("tap Approve_Option_Button");
+            int sent = TestSession.Server.Received.Count;
+            Assert.Contains("negative sick time balance", host.Run("tap ApproveApplyDecisionButton"));
+            host.Run("OK");
+            Assert.Contains("\"AdjustmentID\":6003", Sent(sent, "ApproveOrDeclineAdjustmentRequest").Body);
+        }
+
         /// <summary>Milestones are an engagement's: its detail's Milestones tab (the project detail has none).</summary>
         static Droid.AndroidHost OpenMilestone()
         {
