@@ -140,6 +140,20 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void MilestonePOLineItem_EditSavesTheLoadedValues()
+        {
+            var host = OpenMilestone();
+            host.Run("tap secondaryLabel");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            host.Run("tap MilestonePOLineItemMoreButton");
+            host.Run("tap Edit");
+            Assert.Contains("MilestoneAddEditLineItemPOTitleEntry: \"Schema design\"", host.Show());
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Save");
+            Assert.Contains("\"POLTitle\":\"Schema design\",\"POLDescription\":\"Warehouse schema\",\"POLAmount\":\"25000.00\"", Sent(sent, "SaveLineItemRequest").Body);
+        }
+
+        [Fact]
         public void ApproveAdjustments_FilterByIdAndBusinessUnit()
         {
             var host = TestSession.OpenMenu("approveadjustments");
