@@ -69,6 +69,15 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void WorkOrders_SignOnACompletedEnvelopeDownloadsTheDocument()
+        {
+            var host = TestSession.OpenMenu("workorders", "msp");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap Sign");
+            Assert.Contains("\"ClientDocId\":502", Sent(sent, "DocumentDownloadRequest").Body);
+        }
+
+        [Fact]
         public void ApproveInvoices_ApprovesAConsolidatedInvoice()
         {
             var host = TestSession.OpenMenu("approveinvoices");
