@@ -242,6 +242,23 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void ApproveInvoices_DeclineAfterCancellingTheFirstPopup()
+        {
+            var host = TestSession.OpenMenu("approveinvoices");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            host.Run("tap DeclinePopupFooterCancelButton");
+            host.Run("tap Select Decision");
+            host.Run("tap Decline_Option_Button");
+            host.Run("tap ApproveApplyDecisionButton");
+            host.Run("type editor Totals differ");
+            int sent = TestSession.Server.Received.Count;
+            host.Run("tap footerButtonDecline");
+            Assert.Contains("\"InvoiceNum\":\"CI-3301\",\"ConsolidatedInvoiceDate\":\"2026-04-30T00:00:00\",\"ConsolidatedInvoiceDateDispl\":\"04/30/2026\",\"ReasonText\":\"Totals differ\"", Sent(sent, "ApproveOrDeclineInvoiceRequest").Body);
+        }
+
+        [Fact]
         public void ApproveRebates_DeclinesWithAReason()
         {
             var host = TestSession.OpenMenu("approverebatemiscdocs");
