@@ -89,24 +89,14 @@ namespace CalbeNex.Tests
             host.Run("tap Withdraw Candidate");
             host.Run("tap ReasonPopupReasonDropdownEntry");
             host.Run("tap Accepted another offer");
+            // A picked reason leaves the other reasons in the list.
+            Assert.Contains("Candidate no longer available", host.Run("tap ReasonPopupReasonDropdownEntry"));
+            host.Run("tap Accepted another offer");
             host.Run("type editor Took a permanent role");
             host.Run("tap ReasonPopupFooterSubmitButton");
             host.Run("OK");
             var withdraw = Assert.Single(SentSince(sent), r => r.Operation == "WithdrawCandidateFromRequisitionRequest");
             Assert.Contains("\"StatusChangeID\":32,\"StatusReasonComment\":\"Took a permanent role\",\"ReqSubID\":7010", withdraw.Body);
-        }
-
-        [Fact]
-        public void WithdrawCandidate_APickedReasonLeavesTheOtherReasonsInTheList()
-        {
-            var host = TestSession.OpenMenu("viewopenrequisition", "supplier");
-            host.Run("tap Details");
-            host.Run("tap moreTabsImageButton");
-            host.Run("tap Submissions");
-            host.Run("tap Withdraw Candidate");
-            host.Run("tap ReasonPopupReasonDropdownEntry");
-            host.Run("tap Accepted another offer");
-            Assert.Contains("Candidate no longer available", host.Run("tap ReasonPopupReasonDropdownEntry"));
         }
 
         [Fact]

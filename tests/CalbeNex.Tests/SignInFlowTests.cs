@@ -292,21 +292,9 @@ namespace CalbeNex.Tests
 
             var sent = SentSince(mark);
             Assert.Contains(sent, r => r.Operation == "EulaTextRequest" && r.Body.Contains("\"LanguageID\":3"));
-            Assert.Contains(sent, r => r.Operation == "EulaAcceptRequest" && r.Body.Contains("\"AcceptGDPREula\":true"));
+            // The acceptance is recorded in the language whose agreement was shown.
+            Assert.Contains(sent, r => r.Operation == "EulaAcceptRequest" && r.Body.Contains("\"AcceptGDPREula\":true") && r.Body.Contains("\"LanguageID\":3"));
             Assert.True(OnDashboard(host), host.Transcript);
-        }
-
-        [Fact]
-        public void Gdpr_RecordsTheAcceptanceInTheLanguageWhoseAgreementWasShown()
-        {
-            var host = LogIn("gdpr", "Europe");
-            host.Run("tap English");
-            host.Run("tap Deutsch");
-            host.Run("tap AckRadioButton");
-            int mark = TestSession.Server.Received.Count;
-            host.Run("tap Weiter");
-
-            Assert.Contains(SentSince(mark), r => r.Operation == "EulaAcceptRequest" && r.Body.Contains("\"LanguageID\":3"));
         }
 
         [Fact]
