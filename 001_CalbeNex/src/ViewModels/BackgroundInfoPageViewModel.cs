@@ -517,26 +517,7 @@ namespace CalbeNex.ViewModels
                                 // edit pages that read BackgroundInfoResponse.CountriesList see
                                 // the same list.
                                 BackgroundInfoResponse.CountriesList = countriesResponseObject.Countries;
-                                if (BackgroundInfoResponse.BackgroundInfo.VisibleMotorVehicleHistory)
-                                {
-                                    LoadMotorVehicleContent();
-                                }
-                                if (BackgroundInfoResponse.BackgroundInfo.VisibleEducationHistory)
-                                {
-                                    LoadEducationContent();
-                                }
-                                if (BackgroundInfoResponse.BackgroundInfo.VisibleEmploymentHistory)
-                                {
-                                    LoadEmploymentHisotry();
-                                }
-                                if (BackgroundInfoResponse.BackgroundInfo.VisibleReferences)
-                                {
-                                    // References are copied from the response only in GetCountries.
-                                    // ReferencesInfo stays null until the country list is
-                                    // available.
-                                    ReferencesInfo = BackgroundInfoResponse.BackgroundInfo.ReferencesInfo;
-                                    LoadReferences();
-                                }
+                                LoadCountrySections();
                             }
                         }
                         catch (Exception ex)
@@ -553,23 +534,7 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        if (BackgroundInfoResponse.BackgroundInfo.VisibleMotorVehicleHistory)
-                        {
-                            LoadMotorVehicleContent();
-                        }
-                        if (BackgroundInfoResponse.BackgroundInfo.VisibleEducationHistory)
-                        {
-                            LoadEducationContent();
-                        }
-                        if (BackgroundInfoResponse.BackgroundInfo.VisibleEmploymentHistory)
-                        {
-                            LoadEmploymentHisotry();
-                        }
-                        if (BackgroundInfoResponse.BackgroundInfo.VisibleReferences)
-                        {
-                            ReferencesInfo = BackgroundInfoResponse.BackgroundInfo.ReferencesInfo;
-                            LoadReferences();
-                        }
+                        LoadCountrySections();
                     }
                     finally
                     {
@@ -582,6 +547,32 @@ namespace CalbeNex.ViewModels
                 ////Logging
                 LoggerService.LogException(ex, true);
 
+            }
+        }
+
+        /// <summary>
+        /// Builds the driving, education, employment and reference sections, which need the
+        /// country list. References are copied from the response only here, so ReferencesInfo
+        /// stays null until the country list is available.
+        /// </summary>
+        void LoadCountrySections()
+        {
+            if (BackgroundInfoResponse.BackgroundInfo.VisibleMotorVehicleHistory)
+            {
+                LoadMotorVehicleContent();
+            }
+            if (BackgroundInfoResponse.BackgroundInfo.VisibleEducationHistory)
+            {
+                LoadEducationContent();
+            }
+            if (BackgroundInfoResponse.BackgroundInfo.VisibleEmploymentHistory)
+            {
+                LoadEmploymentHisotry();
+            }
+            if (BackgroundInfoResponse.BackgroundInfo.VisibleReferences)
+            {
+                ReferencesInfo = BackgroundInfoResponse.BackgroundInfo.ReferencesInfo;
+                LoadReferences();
             }
         }
 
@@ -1619,7 +1610,7 @@ namespace CalbeNex.ViewModels
                 i++;
                 RefrenceContent.RowDefinitions.Add(new RowDefinition { Height = 10 });
                 i++;
-                // ReferencesInfo is assigned only in GetCountries, so when this runs
+                // ReferencesInfo is assigned only in LoadCountrySections, so when this runs
                 // from anywhere else the entries may not be there yet.
                 if (ReferencesInfo != null)
                 {
