@@ -30,7 +30,6 @@ namespace CalbeNex.ViewModels
         /// The is sow toggle.
         /// </summary>
         private bool isSow,
-            isSowToggleValue,
             manageAttachmentForEngagement;
 
         /// <summary>
@@ -1095,11 +1094,10 @@ namespace CalbeNex.ViewModels
                 {
                     status = await Permissions.RequestAsync<Permissions.Camera>();
                 }
-                // The toggle is saved in isSowToggleValue before being cleared. UploadFileToserver
-                // sends the cleared toggle as IsStatementOfWork.
+                // The toggle is cleared. UploadFileToserver sends the cleared toggle as
+                // IsStatementOfWork.
                 if (IsSowToggle)
                 {
-                    isSowToggleValue = IsSowToggle;
                     IsSowToggle = false;
                 }
                 // Capture is attempted only with camera permission granted and capture supported.
@@ -1334,9 +1332,8 @@ namespace CalbeNex.ViewModels
                             && Constants.Attachment_Extenstion_doc_docx_pdf.Contains(
                                 fileExtension
                             );
-                        // The toggle value is saved before it is narrowed by file type. The
-                        // narrowed value is what the request sends.
-                        isSowToggleValue = IsSowToggle;
+                        // The toggle is narrowed by file type. The narrowed value is what the
+                        // request sends.
                         IsSowToggle =
                             Constants.Attachment_Extenstion_doc_docx_pdf.Contains(
                                 fileExtension
@@ -1433,7 +1430,6 @@ namespace CalbeNex.ViewModels
                             && Constants.Attachment_Extenstion_doc_docx_pdf.Contains(
                                 fileExtension
                             );
-                        isSowToggleValue = IsSowToggle;
                         IsSowToggle =
                             Constants.Attachment_Extenstion_doc_docx_pdf.Contains(
                                 fileExtension
