@@ -19,9 +19,8 @@ namespace CalbeNex.Controls
             propertyChanged: (bindable, oldValue, newValue) =>
             {
                 var control = bindable as TelnotraEditor;
-                // A null new value leaves the inner editor untouched, so setting Text to null does
-                // not clear what is shown.
-                if (newValue == null) return;
+                // A null new value clears what the inner editor shows.
+                if (newValue == null) { control.Editor.Text = null; return; }
                 // Editor.TextChanged writes the same value back to Text. An unchanged bindable
                 // value raises no change, so the round trip stops there.
                 control.Editor.Text = control.Text;
