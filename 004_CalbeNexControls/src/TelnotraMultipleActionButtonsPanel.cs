@@ -82,10 +82,9 @@ namespace CalbeNex.Controls
 
         public static readonly BindableProperty DetailLabelCaptionProperty = BindableProperty.Create(nameof(DetailLabelCaption), typeof(string), typeof(TelnotraMultipleActionButtonsPanel), null, BindingMode.OneWay, propertyChanged: (bindable, oldValue, newValue) =>
         {
-            // Applies a caption only when the previous value was null or empty and the new value
-            // is not null. Once a non-empty caption is set, later changes are stored but do not
-            // reach the label.
-            if (newValue != null && string.IsNullOrEmpty(Convert.ToString(oldValue)))
+            // Applies a caption whenever the new value is not null and differs from the previous
+            // one.
+            if (newValue != null && Convert.ToString(oldValue) != Convert.ToString(newValue))
             {
                 if (bindable is TelnotraMultipleActionButtonsPanel panel && panel.col2CaptionLabel != null)
                 {
@@ -218,12 +217,12 @@ namespace CalbeNex.Controls
             print.SetValue(Grid.ColumnProperty, 1);
             col1Grid.Children.Add(print);
 
-            // Tapping anywhere in col1Grid runs the command. CanExecute is asked with null, while
-            // Execute receives SecondColumnCommandParameter.
+            // Tapping anywhere in col1Grid runs the command. CanExecute and Execute both receive
+            // SecondColumnCommandParameter.
             var gestureRecog = new TapGestureRecognizer();
             gestureRecog.Tapped += (ea, sa) =>
             {
-                if (SecondColumnCommand != null && SecondColumnCommand.CanExecute(null))
+                if (SecondColumnCommand != null && SecondColumnCommand.CanExecute(SecondColumnCommandParameter))
                     SecondColumnCommand.Execute(SecondColumnCommandParameter);
             };
             col1Grid.GestureRecognizers.Add(gestureRecog);
@@ -282,11 +281,11 @@ namespace CalbeNex.Controls
             col2Grid.Children.Add(col2CaptionLabel);
 
             var gestureRecog1 = new TapGestureRecognizer();
-            // Same pattern as the first area: CanExecute is asked with null, while Execute
-            // receives DetailCommandParameter.
+            // Same pattern as the first area: CanExecute and Execute both receive
+            // DetailCommandParameter.
             gestureRecog1.Tapped += (ea, sa) =>
             {
-                if (DetailCommand != null && DetailCommand.CanExecute(null))
+                if (DetailCommand != null && DetailCommand.CanExecute(DetailCommandParameter))
                     DetailCommand.Execute(DetailCommandParameter);
             };
             col2Grid.GestureRecognizers.Add(gestureRecog1);
