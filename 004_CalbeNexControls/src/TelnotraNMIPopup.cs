@@ -75,7 +75,15 @@ namespace CalbeNex.Controls
                                                            returnType: typeof(ObservableCollection<DeclineReason>),
                                                            declaringType: typeof(TelnotraNMIPopup),
                                                            defaultValue: null,
-                                                           defaultBindingMode: BindingMode.TwoWay);
+                                                           defaultBindingMode: BindingMode.TwoWay,
+                                                           propertyChanged: (bindable, oldValue, newValue) =>
+                                                           {
+                                                               var control = bindable as TelnotraNMIPopup;
+                                                               if (control != null && newValue != null)
+                                                               {
+                                                                   control.CreateDeclineFrame();
+                                                               }
+                                                           });
         public static readonly BindableProperty CommandParameterProperty =
             BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(TelnotraNMIPopup),
                 defaultValue: null, defaultBindingMode: BindingMode.OneWay);
@@ -176,7 +184,7 @@ namespace CalbeNex.Controls
         {
             get => (ObservableCollection<DeclineReason>)GetValue(SelectionListProperty);
             // A null value is ignored, and the stored list stays as it was. Each non-null
-            // assignment appends another ListView, so setting the list twice shows two lists.
+            // assignment replaces the shown ListView with a new one.
             set
             {
                 if (value != null)
@@ -187,7 +195,7 @@ namespace CalbeNex.Controls
                         // CreateDeclineFrame reads SelectionList back as its ItemsSource.
                         SetValue(SelectionListProperty, value);
                         // A Xamarin.Forms binding writes through SetValue and skips this setter.
-                        // So the rows are only built when the property is assigned in code.
+                        // So bound values build the rows through the property changed callback.
                         CreateDeclineFrame();
                     }
                     catch (Exception ex)
@@ -374,6 +382,7 @@ namespace CalbeNex.Controls
             });
             // SelectionList is an ObservableCollection, so reasons added to it or removed from it
             // later show up in this list without a rebuild.
+            declineStackLayout.Children.Clear();
             declineStackLayout.Children.Add(new Xamarin.Forms.ListView
             {
                 SelectionMode = ListViewSelectionMode.None,
