@@ -21,6 +21,7 @@ namespace CalbeNex.Controls
 
            if (!telnotraSelectDecisionButton.ShowDetailSection)
            {
+               telnotraSelectDecisionButton.Children.Clear();
                telnotraSelectDecisionButton.LoadControls();
            }
        });
@@ -106,7 +107,10 @@ namespace CalbeNex.Controls
         public TelnotraSelectDecisionButton(bool showDetailSection = true)
         {
             ShowDetailSection = showDetailSection;
-            LoadControls();
+            if (showDetailSection)
+            {
+                LoadControls();
+            }
         }
 
         public bool ShowDetailSection
@@ -183,7 +187,9 @@ namespace CalbeNex.Controls
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 Margin = new Thickness(10),
                 BackgroundColor = Color.FromHex("#7B7B7B"),
-                CornerRadius = 18
+                CornerRadius = 18,
+                // A rebuild keeps the id already given to the decision button.
+                AutomationId = DecisionButtonAutomationId
             };
             Grid grid = new Grid
             {
