@@ -240,8 +240,8 @@ namespace CalbeNex.Controls {
                         // holds this ID, the edit is ignored.
                         entTextbox.StandardEntry.TextChanged += (ent, val) => {
                             var entry = ent as StandardEntry;
-                            var udfFields = udfControl.UDFEditList.Cast<UserDefinedFields>();
-                            if (udfFields.Any(p => p.ID == entry.StyleId) == false) {
+                            var udfFields = udfControl.UDFEditList?.Cast<UserDefinedFields>();
+                            if (udfFields == null || udfFields.Any(p => p.ID == entry.StyleId) == false) {
                                 return;
                             }
 
@@ -273,8 +273,8 @@ namespace CalbeNex.Controls {
                         // multi-line editor.
                         txtTextArea.Editor.TextChanged += (ent, val) => {
                             var entry = ent as Editor;
-                            var udfFields = udfControl.UDFEditList.Cast<UserDefinedFields>();
-                            if (udfFields.Any(p => p.ID == entry.StyleId) == false) {
+                            var udfFields = udfControl.UDFEditList?.Cast<UserDefinedFields>();
+                            if (udfFields == null || udfFields.Any(p => p.ID == entry.StyleId) == false) {
                                 return;
                             }
 
@@ -304,8 +304,8 @@ namespace CalbeNex.Controls {
                         };
                         chkSwitch.Toggled += (obj, val) => {
                             var ent = obj as Switch;
-                            var udfFields = udfControl.UDFEditList.Cast<UserDefinedFields>();
-                            if (udfFields.Any(p => p.ID == ent.StyleId)) {
+                            var udfFields = udfControl.UDFEditList?.Cast<UserDefinedFields>();
+                            if (udfFields != null && udfFields.Any(p => p.ID == ent.StyleId)) {
                                 udfFields.Where(p => p.ID == ent.StyleId).FirstOrDefault().Value = ent.IsToggled ? "yes" : "no";
                             }
                         };
