@@ -40,8 +40,8 @@ namespace CalbeNex.Controls {
         }
 
         /// <summary>
-        /// The setter requires UdfControl, its ComboBox, UDFEditList and a non-null value, or it
-        /// throws. The combo box shows value.Name while the field stores value.Value. StyleId is
+        /// The setter requires UdfControl, its ComboBox and UDFEditList, or it throws; a null value
+        /// only clears the selection. The combo box shows value.Name while the field stores value.Value. StyleId is
         /// reset to DDID so the lookup matches this field even though the shared ComboBox was last
         /// built for another field.
         /// </summary>
@@ -49,6 +49,9 @@ namespace CalbeNex.Controls {
             get => _selectedItem;
             set {
                 SetProperty(ref _selectedItem, value);
+                if (value == null) {
+                    return;
+                }
                 var udffield = UdfControl.UDFEditList;
                 var udfctrl = this.UdfControl;
                 udfctrl.ComboBox.Text = value.Name;
