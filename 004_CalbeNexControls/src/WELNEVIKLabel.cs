@@ -19,6 +19,8 @@ namespace CalbeNex.Controls
 
         private Label _valueLabel;
 
+        private IEnumerable _dropDownLookup;
+
         public static readonly BindableProperty WELNEVIKDataProperty = BindableProperty.Create(
         propertyName: nameof(WELNEVIKData),
         returnType: typeof(CustomizedField),
@@ -89,8 +91,8 @@ namespace CalbeNex.Controls
         {
 			Padding = 0;
 			Margin = 0;
-            // Clears the shared lookup list each time an instance is created, which also affects
-            // instances that already exist.
+            // Clears the shared lookup list each time an instance is created; each instance looks
+            // up values in its own list.
             ActualDataDropDown = null;
             CaptionLabel = new Label();
         }
@@ -142,8 +144,8 @@ namespace CalbeNex.Controls
         }
 
         /// <summary>
-        /// Static, so one lookup list is shared by every WELNEVIKLabel; the last non-empty list assigned
-        /// to any instance applies to all of them.
+        /// Static, so one lookup list is shared by every WELNEVIKLabel; it holds the last non-empty list
+        /// assigned to any instance, while each instance looks up values in its own list.
         /// </summary>
         public static IEnumerable ActualDataDropDown { get; set; }
         public Color CaptionLabelColor
@@ -262,10 +264,14 @@ namespace CalbeNex.Controls
                     FillElements(lst, newValue, ref stack, lst.OnlyValueRequired, lst.OnlyLabelRequired, lst.IsLabelCompulsory);
 
                     // Hides the whole control when no label was added, for example when the field
-                    // is not visible; nothing here makes it visible again.
+                    // is not visible, and shows it again otherwise.
                     if (stack.Children.Count == 0)
                     {
                         lst.IsVisible = false;
+                    }
+                    else
+                    {
+                        lst.IsVisible = true;
                     }
                 }
             }
@@ -340,10 +346,10 @@ namespace CalbeNex.Controls
                 }
 				// Drop-down lookup runs after the yes/no translation, so it matches against the
 				// already translated text. It maps an item's Name to its Value.
-				if (ActualDataDropDown != null) {
-						// The shared list is cast to List<DropDownItem>; only lists of that type
+				if (lst._dropDownLookup != null) {
+						// The list is cast to List<DropDownItem>; only lists of that type
 						// are ever stored in it.
-						DropDownItem item = ((ActualDataDropDown as List<DropDownItem>).Find(x => x.Name == lst.ValueLabel.Text));
+						DropDownItem item = ((lst._dropDownLookup as List<DropDownItem>).Find(x => x.Name == lst.ValueLabel.Text));
 					if (item != null) {
 						lst.ValueLabel.Text = item.Value.ToString();
 					}
@@ -392,9 +398,9 @@ namespace CalbeNex.Controls
                         lst.ValueLabel.Text = CultureUtility.GetResxNameByValue("No", false);
                 }
 
-                    if (ActualDataDropDown != null)
+                    if (lst._dropDownLookup != null)
                     {
-                        DropDownItem item = ((ActualDataDropDown as List<DropDownItem>).Find(x => x.Name == lst.ValueLabel.Text));
+                        DropDownItem item = ((lst._dropDownLookup as List<DropDownItem>).Find(x => x.Name == lst.ValueLabel.Text));
                         if (item != null)
                         {
                             lst.ValueLabel.Text = item.Value.ToString();
@@ -486,11 +492,20 @@ namespace CalbeNex.Controls
         private static void OnDropDownDataPropertyChanged(BindableObject bindable, object value, object newValue)
         {
             var dropDownItems = newValue as List<DropDownItem>;
-            // Null, empty or non-List<DropDownItem> values are ignored, so the previous shared
+            // Null, empty or non-List<DropDownItem> values are ignored, so the previous
             // lookup list stays in effect.
             if (dropDownItems != null && dropDownItems.Count > 0)
             {
                 ActualDataDropDown = newValue as IEnumerable;
+                var control = bindable as WELNEVIKLabel;
+                if (control != null)
+                {
+                    control._dropDownLookup = newValue as IEnumerable;
+                    if (control.WELNEVIKData != null)
+                    {
+                        OnWELNEVIKFieldPropertyChanged(control, null, control.WELNEVIKData);
+                    }
+                }
             }
         }
     }
