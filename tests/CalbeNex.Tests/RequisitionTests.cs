@@ -249,6 +249,12 @@ namespace CalbeNex.Tests
             Assert.Contains("File Name: network_engineer_jd.pdf | Uploaded By: Alice Walker", page);
             Assert.Contains("File Name: site_access_policy.docx | Uploaded By: Ben Ortiz", page);
             Assert.Contains(TestSession.Server.Received, r => r.Operation == "GetRequisitionAttachmentsRequest" && r.Body.Contains("\"RequisitionID\":2301"));
+
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Pricing");
+            page = host.Show();
+            Assert.Contains("Label _valueLabel: USD", page);
+            Assert.Contains("Label _valueLabel: Hourly", page);
         }
 
         [Fact]
