@@ -102,6 +102,7 @@ namespace CalbeNex.Tests
             Assert.Contains("6601", page);
             host.Run("tap Select Decision");
             host.Run("tap Approve_Option_Button");
+            Assert.Contains("Status: Pending Approval | Approve", host.Show());
             host.Run("tap ApproveApplyDecisionButton");
             Assert.Contains("6601", LastBody("ApproveOrDeclineMiscDocRequest"));
         }
