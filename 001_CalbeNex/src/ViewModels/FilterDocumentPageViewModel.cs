@@ -205,16 +205,16 @@ namespace CalbeNex.ViewModels
                      {
                          var selectedSchoolCode = DocStatusList.Where(p => p.IsSelect).Select(q => q.Value).ToList();
                          var selectedSchool = DocStatusList.Where(p => p.IsSelect).Select(q => q.Name).ToList();
-                         if(!selectedSchoolCode.Any())
-                         {
-                             this.DocStatus = string.Empty;
-                             this.DocStatusValue = string.Empty;
-                         }
                          if(selectedSchoolCode.Any())
                          {
                              this.DocStatus = string.Join(",", selectedSchool);
                              this.DocStatusValue = string.Join(",", selectedSchoolCode);
                          }    
+                         else
+                         {
+                             this.DocStatus = string.Empty;
+                             this.DocStatusValue = string.Empty;
+                         }
                      }
                      AppNavigationService.NavigateBack();
                  }
