@@ -1,5 +1,5 @@
-// Stands in for MainActivity (002_CalbeNexDroid/src/MainActivity.cs): Forms' hooks first (HostCore),
-// then what 002 registers on a phone, then LoadApplication(new App()). Push channels, permissions,
+// Stands in for MainActivity (CalbeNex.Droid/MainActivity.cs): Forms' hooks first (HostCore),
+// then what CalbeNex.Droid registers on a phone, then LoadApplication(new App()). Push channels, permissions,
 // orientation and the splash screen have no counterpart here.
 using System.IO;
 using CalbeNex.Common;

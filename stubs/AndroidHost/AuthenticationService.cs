@@ -1,4 +1,4 @@
-// Stand-in for 002's AuthenticationService (an Auth0 sign-in in the phone's browser). There is no
+// Stand-in for CalbeNex.Droid's AuthenticationService (an Auth0 sign-in in the phone's browser). There is no
 // browser and no identity provider here: sign-in returns a plain successful result made from the
 // host settings (HostSettings.SsoUser, else the user the app asks for), and sign-out succeeds.
 using System;

@@ -1,5 +1,5 @@
-// Stands in for 002's device services FileHelper and DroidKeyboardHelper
-// (002_CalbeNexDroid/src/DependencyServices): files go to an Attachments folder under the host's
+// Stands in for CalbeNex.Droid's device services FileHelper and DroidKeyboardHelper
+// (CalbeNex.Droid/DependencyServices): files go to an Attachments folder under the host's
 // files folder; there is no soft keyboard to hide.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Rules of part 003 (CalbeNex.Common) that the jobs rest on: the settings that point the app at
+// Rules of CalbeNex.Common that the jobs rest on: the settings that point the app at
 // its server, and the encoding of customised field values sent to it.
 using System;
 using CalbeNex.Common;

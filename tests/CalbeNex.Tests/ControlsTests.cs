@@ -1,4 +1,4 @@
-// Rules of part 004 (CalbeNex.Controls) that the jobs rest on: numeric-only entries and the
+// Rules of CalbeNex.Controls that the jobs rest on: numeric-only entries and the
 // yes/no text of flags.
 using System;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// Rules of part 005 (CalbeNex.CoreServices) that the jobs rest on: a confirm hands the user's
+// Rules of CalbeNex.CoreServices that the jobs rest on: a confirm hands the user's
 // choice on, and a UI error goes to the backend log.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Rules of part 007 (CalbeNex.Utilities) that the jobs rest on: the short-value encoding, the
+// Rules of CalbeNex.Utilities that the jobs rest on: the short-value encoding, the
 // strings read by key, and the culture conversions that filters and amounts go through.
 using System.Globalization;
 using System.Threading;
