@@ -1,4 +1,4 @@
-// Engagement jobs (JOBS.md #21, 22, 44) from the app's start, through the host stand-in.
+// Engagement jobs from the app's start, through the host stand-in.
 using System.Linq;
 using Xunit;
 using static CalbeNex.Tests.TestSession;

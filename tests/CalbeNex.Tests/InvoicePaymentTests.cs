@@ -1,4 +1,4 @@
-// Invoice and payment jobs (JOBS.md #33-39), each from sign-in and its left-menu entry.
+// Invoice and payment jobs, each from sign-in and its left-menu entry.
 using System.Linq;
 using Xunit;
 using static CalbeNex.Tests.TestSession;

@@ -1,4 +1,4 @@
-// Message center, notifications, security, contact us and settings jobs (JOBS.md #10-12, 41-43).
+// Message center, notifications, security, contact us and settings jobs.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// My information, enrollment and documents jobs (JOBS.md #13, 40, 45, 46), each from sign-in and its left-menu entry.
+// My information, enrollment and documents jobs, each from sign-in and its left-menu entry.
 using System.Linq;
 using CalbeNex.Droid;
 using Xunit;

@@ -1,4 +1,4 @@
-// Requisition jobs (JOBS.md #15, 16, 18) from the app's start, through the host stand-in.
+// Requisition jobs from the app's start, through the host stand-in.
 using System.Linq;
 using Xunit;
 using static CalbeNex.Tests.TestSession;

@@ -1,4 +1,4 @@
-// Sign-in jobs beyond the password path (JOBS.md #3-8), each from the app's start in the host stand-in.
+// Sign-in jobs beyond the password path, each from the app's start in the host stand-in.
 // The server answers one file per operation: a flow that needs another sign-in answer swaps
 // data/loginrequest.<case>.json (or another variant) into the served copy, as TestSession.SignIn does.
 using System;

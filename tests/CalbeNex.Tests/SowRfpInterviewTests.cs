@@ -1,4 +1,4 @@
-// SOW requisition, request-for-proposal and interview jobs (JOBS.md #14, 17, 19, 20) from the app's start, through the host stand-in.
+// SOW requisition, request-for-proposal and interview jobs from the app's start, through the host stand-in.
 using System.Linq;
 using Xunit;
 using static CalbeNex.Tests.TestSession;
