@@ -9,7 +9,7 @@ namespace CalbeNex.Models.Common
         private string _title;
         private string _returnMessage;
         private string _message;
-        private string _actionButtonFirstNamemessage;
+        private string _actionButtonFirstName;
         private string _closeButtonText;
         private string _confirmButtonText;
         private bool _isBothButtonsDisplay;
@@ -31,13 +31,10 @@ namespace CalbeNex.Models.Common
             set { SetProperty(ref _message, value); }
         }
 
-        /// <summary>
-        /// The backing field name differs from the property name; bindings use the property name.
-        /// </summary>
         public string ActionButtonFirstName
         {
-            get { return _actionButtonFirstNamemessage; }
-            set { SetProperty(ref _actionButtonFirstNamemessage, value); }
+            get { return _actionButtonFirstName; }
+            set { SetProperty(ref _actionButtonFirstName, value); }
         }
 
         public string CloseButtonText
