@@ -98,11 +98,11 @@ namespace CalbeNex.Controls {
                 var udffield = obj as UserDefinedFields;
                 // Any value other than exactly "Vertical" gives one inline "Name: value" label per
                 // field. The comparison is case-sensitive, so "vertical" also takes this branch.
-                if (udfControl.UDFListLayoutOrientation != "Vertical") { // OCR=446
+                if (udfControl.UDFListLayoutOrientation != "Vertical") {
                     var label = new Label {
                         Style = (Style)Application.Current.Resources["panelDataTextLabel"],
 
-                        //OCR 129 Added AutomationId for QA
+                        //Added AutomationId for QA
                         AutomationId = "UDFListControlDetailLabel",
                         Padding = new Thickness(0)
                     };
@@ -142,7 +142,7 @@ namespace CalbeNex.Controls {
                         Margin = new Thickness(0),
                         HorizontalOptions = LayoutOptions.FillAndExpand
                     };
-                    //CRCL-173||FIX||OCR - 446 applied style to both labels
+                    //applied style to both labels
                     udfLyt.Children.Add(new Label {
                         FormattedText = udffield.FieldName,
                         Style = (Style)Application.Current.Resources["formPage_readOnlyGroup_label"]
@@ -233,7 +233,7 @@ namespace CalbeNex.Controls {
                         // uses it to find the field to update.
                         entTextbox.StandardEntry.StyleId = udffield.ID;
 
-                        // OCR - 129 RTM-MS01.19-TU-BUG-SmokeTest-Adding Report-Defect#1 | Added AutomationId for QA
+                        // Added AutomationId for QA
                         entTextbox.AutomationId = $"UDF_TEXTBOX_ENTRY_{udffield.ID}_{udffield.FieldName}";
                         // Handlers look the field up again in the current UDFEditList, not the
                         // list they were built from. If the list has been replaced and no longer
@@ -265,7 +265,7 @@ namespace CalbeNex.Controls {
                             Editor = { Text = udffield.Value, StyleId = udffield.ID },
                             HeightRequest = 80,
 
-                            // OCR - 129 RTM-MS01.19-TU-BUG-SmokeTest-Adding Report-Defect#1 | Added AutomationId for QA
+                            // Added AutomationId for QA
                             AutomationId = $"UDF_TEXTAREA_ENTRY_{udffield.ID}_{udffield.FieldName}",
                             Margin = new Thickness(0, 0, 0, 16)
                         };
