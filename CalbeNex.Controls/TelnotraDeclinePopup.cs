@@ -262,7 +262,7 @@ namespace CalbeNex.Controls
             };
             // Column 1 is the fixed 48-wide cell. The caption label stays in the star-sized column
             // 0.
-            Grid.SetColumn((BindableObject)closeButton, 1);
+            Grid.SetColumn(closeButton, 1);
             declineLayout.Children.Add(closeButton);
             ((StackLayout)modelPageFrame.Content).Children.Add(declineLayout);
 
@@ -337,7 +337,7 @@ namespace CalbeNex.Controls
             // Cancel only asks the host to close. It does not clear any reason or comment already
             // entered.
             footerButtonCancel.Clicked += BtnClose_Clicked;
-            Grid.SetColumn((BindableObject)footerButtonCancel, 0);
+            Grid.SetColumn(footerButtonCancel, 0);
             modalFooterGrid.Children.Add(footerButtonCancel);
 
             // IsEnabled is read from IsDeclineEnable here because the property's callback only
@@ -351,7 +351,7 @@ namespace CalbeNex.Controls
                 IsEnabled = IsDeclineEnable
             };
             footerButtonDecline.Clicked += BtnDecline_Clicked;
-            Grid.SetColumn((BindableObject)footerButtonDecline, 1);
+            Grid.SetColumn(footerButtonDecline, 1);
             modalFooterGrid.Children.Add(footerButtonDecline);
             modelFooter.Content = modalFooterGrid;
             ((StackLayout)modelPageFrame.Content).Children.Add(modelFooter);
