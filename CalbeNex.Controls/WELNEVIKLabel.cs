@@ -294,8 +294,7 @@ namespace CalbeNex.Controls
             // data is read from WELNEVIKData instead.
             if (newCustomizedWELNEVIKField == null)
             {
-                var strPageType = newValue as string;
-                lst.PageType = strPageType;
+                lst.PageType = newValue as string;
                 newCustomizedWELNEVIKField = lst.WELNEVIKData;
             }
 

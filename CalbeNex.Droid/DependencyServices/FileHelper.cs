@@ -87,8 +87,7 @@ namespace CalbeNex.Droid.DependencyServices
         /// </summary>
         public string ReadText(string filename)
         {
-            string filePath = GetFilePath(filename);
-            return filePath;
+            return GetFilePath(filename);
         }
 
         public bool SaveFiles(string filename, byte[] bytes)
