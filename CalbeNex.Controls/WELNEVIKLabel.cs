@@ -219,39 +219,39 @@ namespace CalbeNex.Controls
         {
             try
             {
-                var lst = bindable as WELNEVIKLabel;
+                var control = bindable as WELNEVIKLabel;
                 // Only copies true; once OnlyLabelRequired is set, clearing the bindable property
                 // here does not reset it.
-                if (lst.WELNEVIKOnlyLabelRequired)
+                if (control.WELNEVIKOnlyLabelRequired)
                 {
-                    lst.OnlyLabelRequired = lst.WELNEVIKOnlyLabelRequired;
+                    control.OnlyLabelRequired = control.WELNEVIKOnlyLabelRequired;
                 }
 
-                if (lst.WELNEVIKData != null)
+                if (control.WELNEVIKData != null)
                 {
-                    var stack = new Grid();
+                    var grid = new Grid();
                     // A new Grid replaces the content on every change, while the same caption and
                     // value Label instances are reused and moved into it.
-                    lst.Content = stack;
+                    control.Content = grid;
                     // "List" puts caption and value side by side: an auto-width caption column and
                     // a star-width value column.
-                    if (!string.IsNullOrEmpty(lst.PageType) && lst.PageType == "List")
+                    if (!string.IsNullOrEmpty(control.PageType) && control.PageType == "List")
                     {
-                        stack.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
-                        stack.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                        stack.ColumnSpacing = 0;
-                        stack.Padding = 0;
+                        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+                        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                        grid.ColumnSpacing = 0;
+                        grid.Padding = 0;
                     }
 
-                    if (!string.IsNullOrEmpty(lst.PageType))
+                    if (!string.IsNullOrEmpty(control.PageType))
                     {
                         // "Detail" and "Filter" stack caption over value in two auto-height rows.
-                        if (lst.PageType == "Detail" || lst.PageType == "Filter")
+                        if (control.PageType == "Detail" || control.PageType == "Filter")
                         {
-                            stack.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                            stack.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                            stack.RowSpacing = 0;
-                            stack.Padding = 0;
+                            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                            grid.RowSpacing = 0;
+                            grid.Padding = 0;
                         }
                     }
 
@@ -261,17 +261,17 @@ namespace CalbeNex.Controls
                         return;
                     }
                      
-                    FillElements(lst, newValue, ref stack, lst.OnlyValueRequired, lst.OnlyLabelRequired, lst.IsLabelCompulsory);
+                    FillElements(control, newValue, ref grid, control.OnlyValueRequired, control.OnlyLabelRequired, control.IsLabelCompulsory);
 
                     // Hides the whole control when no label was added, for example when the field
                     // is not visible, and shows it again otherwise.
-                    if (stack.Children.Count == 0)
+                    if (grid.Children.Count == 0)
                     {
-                        lst.IsVisible = false;
+                        control.IsVisible = false;
                     }
                     else
                     {
-                        lst.IsVisible = true;
+                        control.IsVisible = true;
                     }
                 }
             }
@@ -286,7 +286,7 @@ namespace CalbeNex.Controls
         /// Fills the grid in one of three modes: caption and value, value only, or caption only.
         /// The flags are checked in that order, so OnlyValueRequired wins when both are set.
         /// </summary>
-        private static void FillElements(WELNEVIKLabel lst, object newValue, ref Grid st, bool OnlyValueRequired, bool OnlyLabelRequired ,bool IsLabelCompulsory)
+        private static void FillElements(WELNEVIKLabel control, object newValue, ref Grid grid, bool OnlyValueRequired, bool OnlyLabelRequired ,bool IsLabelCompulsory)
         {
             try { 
             var newCustomizedWELNEVIKField = newValue as CustomizedField;
@@ -294,171 +294,171 @@ namespace CalbeNex.Controls
             // data is read from WELNEVIKData instead.
             if (newCustomizedWELNEVIKField == null)
             {
-                lst.PageType = newValue as string;
-                newCustomizedWELNEVIKField = lst.WELNEVIKData;
+                control.PageType = newValue as string;
+                newCustomizedWELNEVIKField = control.WELNEVIKData;
             }
 
             // With no page type, the grid gets a 10-unit left and bottom inset and 4-unit spacing.
-            if (string.IsNullOrEmpty(lst.PageType))
+            if (string.IsNullOrEmpty(control.PageType))
             {
-                    st.Padding = new Thickness(10,0,0,10);
-                    st.RowSpacing = 4;
-                    st.ColumnSpacing = 4;
+                    grid.Padding = new Thickness(10,0,0,10);
+                    grid.RowSpacing = 4;
+                    grid.ColumnSpacing = 4;
             }
 
             if (newCustomizedWELNEVIKField.IsVisible && !OnlyValueRequired && !OnlyLabelRequired) {
                 // With no page type this caption has no style or row set, so it keeps the default
                 // row 0.
-                lst.CaptionLabel.FormattedText = newCustomizedWELNEVIKField.Caption;
+                control.CaptionLabel.FormattedText = newCustomizedWELNEVIKField.Caption;
 
-                    if (string.IsNullOrEmpty(lst.PageType) || (!string.IsNullOrEmpty(lst.PageType) && lst.PageType != "Detail")) {
-                        if (lst.PageType == "List") {
+                    if (string.IsNullOrEmpty(control.PageType) || (!string.IsNullOrEmpty(control.PageType) && control.PageType != "Detail")) {
+                        if (control.PageType == "List") {
                             // List captions get a trailing ": ", for example "Name: ".
-                            lst.CaptionLabel.FormattedText = $"{newCustomizedWELNEVIKField.Caption}: ";
-                            lst.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["panelDataTextLabel"];
-                            lst.CaptionLabel.VerticalOptions = LayoutOptions.FillAndExpand;
-                            lst.CaptionLabel.VerticalTextAlignment = TextAlignment.Center;
-                            lst.CaptionLabel.FontFamily = "FontBold";
-                            lst.CaptionLabel.FontSize = 15;
-                            Grid.SetColumn(lst.CaptionLabel, 0);
+                            control.CaptionLabel.FormattedText = $"{newCustomizedWELNEVIKField.Caption}: ";
+                            control.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["panelDataTextLabel"];
+                            control.CaptionLabel.VerticalOptions = LayoutOptions.FillAndExpand;
+                            control.CaptionLabel.VerticalTextAlignment = TextAlignment.Center;
+                            control.CaptionLabel.FontFamily = "FontBold";
+                            control.CaptionLabel.FontSize = 15;
+                            Grid.SetColumn(control.CaptionLabel, 0);
                         } else {
-                            lst.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_inputGroup_label"];
-                            lst.CaptionLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
-                            Grid.SetRow(lst.CaptionLabel, 0);
+                            control.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_inputGroup_label"];
+                            control.CaptionLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+                            Grid.SetRow(control.CaptionLabel, 0);
                         }
                     } else {
-                        lst.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_label"];
-                        lst.CaptionLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
-                        Grid.SetRow(lst.CaptionLabel, 0);
+                        control.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_label"];
+                        control.CaptionLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+                        Grid.SetRow(control.CaptionLabel, 0);
                     }
 
                     // FieldValue wins, then DefaultValue, then an empty string, so Text is never
                     // null for the ToLower checks that follow.
-                    lst.ValueLabel.Text = newCustomizedWELNEVIKField.FieldValue != null ? newCustomizedWELNEVIKField.FieldValue : newCustomizedWELNEVIKField.DefaultValue != null ? newCustomizedWELNEVIKField.DefaultValue : "";
+                    control.ValueLabel.Text = newCustomizedWELNEVIKField.FieldValue != null ? newCustomizedWELNEVIKField.FieldValue : newCustomizedWELNEVIKField.DefaultValue != null ? newCustomizedWELNEVIKField.DefaultValue : "";
                 // Boolean text is matched case-insensitively, so "True" and "FALSE" also become
                 // the localized yes and no.
-                if(lst.ValueLabel.Text.ToLower() == "true") {
-                        lst.ValueLabel.Text = CultureUtility.GetResxNameByValue("Yes", false);
+                if(control.ValueLabel.Text.ToLower() == "true") {
+                        control.ValueLabel.Text = CultureUtility.GetResxNameByValue("Yes", false);
                 }
-                else if(lst.ValueLabel.Text.ToLower() == "false") {
-                        lst.ValueLabel.Text = CultureUtility.GetResxNameByValue("No", false);
+                else if(control.ValueLabel.Text.ToLower() == "false") {
+                        control.ValueLabel.Text = CultureUtility.GetResxNameByValue("No", false);
                 }
 				// Drop-down lookup runs after the yes/no translation, so it matches against the
 				// already translated text. It maps an item's Name to its Value.
-				if (lst._dropDownLookup != null) {
+				if (control._dropDownLookup != null) {
 						// The list is cast to List<DropDownItem>; only lists of that type
 						// are ever stored in it.
-						DropDownItem item = ((lst._dropDownLookup as List<DropDownItem>).Find(x => x.Name == lst.ValueLabel.Text));
+						DropDownItem item = ((control._dropDownLookup as List<DropDownItem>).Find(x => x.Name == control.ValueLabel.Text));
 					if (item != null) {
-						lst.ValueLabel.Text = item.Value.ToString();
+						control.ValueLabel.Text = item.Value.ToString();
 					}
 				}
-				if (lst != null && lst.AutomationId != null) {
+				if (control != null && control.AutomationId != null) {
                     // An AutomationId already set on the caption is kept; only an empty one is
                     // filled from the control's id.
-                    if (string.IsNullOrEmpty(lst.CaptionLabel.AutomationId)) {
-                        lst.CaptionLabel.AutomationId = lst.AutomationId;
+                    if (string.IsNullOrEmpty(control.CaptionLabel.AutomationId)) {
+                        control.CaptionLabel.AutomationId = control.AutomationId;
                     }
                 }
-                if (string.IsNullOrEmpty(lst.PageType) || (!string.IsNullOrEmpty(lst.PageType) && lst.PageType != "Detail")) {
-                    if (lst.PageType == "List") {
-                            lst.ValueLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
-                            lst.ValueLabel.VerticalTextAlignment = TextAlignment.Center;
-                        lst.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
-                        lst.ValueLabel.FontSize = 15;
-                        lst.ValueLabel.FontFamily = "FontRegular";
-                        lst.ValueLabel.Padding = new Thickness(0, 3, 0, 0);
-                        lst.ValueLabel.TextColor = Color.FromHex("#B5444444");
-                        lst.ValueLabel.MaxLines = 1;
-                        Grid.SetColumn(lst.ValueLabel, 1);
+                if (string.IsNullOrEmpty(control.PageType) || (!string.IsNullOrEmpty(control.PageType) && control.PageType != "Detail")) {
+                    if (control.PageType == "List") {
+                            control.ValueLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                            control.ValueLabel.VerticalTextAlignment = TextAlignment.Center;
+                        control.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                        control.ValueLabel.FontSize = 15;
+                        control.ValueLabel.FontFamily = "FontRegular";
+                        control.ValueLabel.Padding = new Thickness(0, 3, 0, 0);
+                        control.ValueLabel.TextColor = Color.FromHex("#B5444444");
+                        control.ValueLabel.MaxLines = 1;
+                        Grid.SetColumn(control.ValueLabel, 1);
                     } else {
-                        lst.ValueLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_data"];
-                        lst.ValueLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
-                        Grid.SetRow(lst.ValueLabel, 1);
+                        control.ValueLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_data"];
+                        control.ValueLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+                        Grid.SetRow(control.ValueLabel, 1);
                     }
                 } else {
-                    lst.ValueLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_data"];
-                    lst.ValueLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
-                    Grid.SetRow(lst.ValueLabel, 1);
+                    control.ValueLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_data"];
+                    control.ValueLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+                    Grid.SetRow(control.ValueLabel, 1);
                 }
 
-                st.Children.Add(lst.CaptionLabel);
-                st.Children.Add(lst.ValueLabel);
+                grid.Children.Add(control.CaptionLabel);
+                grid.Children.Add(control.ValueLabel);
             }
             else if (newCustomizedWELNEVIKField.IsVisible & OnlyValueRequired) {
-                    st.Padding = new Thickness(10, 0, 5, 0);
-                lst.ValueLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_data"];
-                lst.ValueLabel.Text = newCustomizedWELNEVIKField.FieldValue != null ? newCustomizedWELNEVIKField.FieldValue : newCustomizedWELNEVIKField.DefaultValue != null ? newCustomizedWELNEVIKField.DefaultValue : "";
-                if (lst.ValueLabel.Text.ToLower() == "true")
+                    grid.Padding = new Thickness(10, 0, 5, 0);
+                control.ValueLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_data"];
+                control.ValueLabel.Text = newCustomizedWELNEVIKField.FieldValue != null ? newCustomizedWELNEVIKField.FieldValue : newCustomizedWELNEVIKField.DefaultValue != null ? newCustomizedWELNEVIKField.DefaultValue : "";
+                if (control.ValueLabel.Text.ToLower() == "true")
                     {
-                        lst.ValueLabel.Text = CultureUtility.GetResxNameByValue("Yes", false);
+                        control.ValueLabel.Text = CultureUtility.GetResxNameByValue("Yes", false);
                     }
-                else if(lst.ValueLabel.Text.ToLower() == "false") {
-                        lst.ValueLabel.Text = CultureUtility.GetResxNameByValue("No", false);
+                else if(control.ValueLabel.Text.ToLower() == "false") {
+                        control.ValueLabel.Text = CultureUtility.GetResxNameByValue("No", false);
                 }
 
-                    if (lst._dropDownLookup != null)
+                    if (control._dropDownLookup != null)
                     {
-                        DropDownItem item = ((lst._dropDownLookup as List<DropDownItem>).Find(x => x.Name == lst.ValueLabel.Text));
+                        DropDownItem item = ((control._dropDownLookup as List<DropDownItem>).Find(x => x.Name == control.ValueLabel.Text));
                         if (item != null)
                         {
-                            lst.ValueLabel.Text = item.Value.ToString();
+                            control.ValueLabel.Text = item.Value.ToString();
                         }
                     }
 
-                    lst.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
-						if (lst != null&& lst.AutomationId != null) {
+                    control.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
+						if (control != null&& control.AutomationId != null) {
 							// In value-only mode the value label's id gets a "Value" suffix, for
 							// example "Email" becomes "EmailValue".
-							lst.ValueLabel.AutomationId = lst.AutomationId+"Value";
+							control.ValueLabel.AutomationId = control.AutomationId+"Value";
 						}
 
-						if (string.IsNullOrEmpty(lst.PageType) || (!string.IsNullOrEmpty(lst.PageType) && lst.PageType != "Detail")) {
-						if (lst.PageType == "List") {
-							lst.ValueLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
-							lst.ValueLabel.VerticalTextAlignment = TextAlignment.Center;
-							lst.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
-							lst.ValueLabel.FontSize = 15;
-							lst.ValueLabel.FontFamily = "FontRegular";
-							lst.ValueLabel.Padding = new Thickness(0, 3, 0, 0);
-							lst.ValueLabel.TextColor = Color.FromHex("#B5444444");
-							lst.ValueLabel.MaxLines = 1;
-							Grid.SetColumn(lst.ValueLabel, 1);
+						if (string.IsNullOrEmpty(control.PageType) || (!string.IsNullOrEmpty(control.PageType) && control.PageType != "Detail")) {
+						if (control.PageType == "List") {
+							control.ValueLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+							control.ValueLabel.VerticalTextAlignment = TextAlignment.Center;
+							control.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
+							control.ValueLabel.FontSize = 15;
+							control.ValueLabel.FontFamily = "FontRegular";
+							control.ValueLabel.Padding = new Thickness(0, 3, 0, 0);
+							control.ValueLabel.TextColor = Color.FromHex("#B5444444");
+							control.ValueLabel.MaxLines = 1;
+							Grid.SetColumn(control.ValueLabel, 1);
 						}
 						else {
-							Grid.SetRow(lst.ValueLabel, 1);
+							Grid.SetRow(control.ValueLabel, 1);
 						}
 					}
 					else {
-						Grid.SetRow(lst.ValueLabel, 1);
+						Grid.SetRow(control.ValueLabel, 1);
 					}
 
-					st.Children.Add(lst.ValueLabel);
+					grid.Children.Add(control.ValueLabel);
 
             }
             else if (newCustomizedWELNEVIKField.IsVisible & OnlyLabelRequired) {
 
                 // In caption-only mode, "Filter" is the page type that gets the input-group style
                 // and the required marker.
-                if (string.IsNullOrEmpty(lst.PageType) || (!string.IsNullOrEmpty(lst.PageType) && lst.PageType !="Filter" )) {
-                    if (lst.PageType == "List") {
-                        lst.ValueLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
-                        lst.ValueLabel.VerticalTextAlignment = TextAlignment.Center;
-                        lst.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
-                        lst.ValueLabel.FontSize = 15;
-                        lst.ValueLabel.FontFamily = "FontBold";
-                        lst.ValueLabel.Padding = new Thickness(0, 3, 0, 0);
-                        lst.ValueLabel.TextColor = Color.FromHex("#B5444444");
-                        lst.ValueLabel.MaxLines = 1;
+                if (string.IsNullOrEmpty(control.PageType) || (!string.IsNullOrEmpty(control.PageType) && control.PageType !="Filter" )) {
+                    if (control.PageType == "List") {
+                        control.ValueLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                        control.ValueLabel.VerticalTextAlignment = TextAlignment.Center;
+                        control.ValueLabel.LineBreakMode = LineBreakMode.TailTruncation;
+                        control.ValueLabel.FontSize = 15;
+                        control.ValueLabel.FontFamily = "FontBold";
+                        control.ValueLabel.Padding = new Thickness(0, 3, 0, 0);
+                        control.ValueLabel.TextColor = Color.FromHex("#B5444444");
+                        control.ValueLabel.MaxLines = 1;
                         // In the List branch the value label is styled but never added; only the
                         // caption is placed in column 0.
-                        Grid.SetColumn(lst.CaptionLabel, 0);
+                        Grid.SetColumn(control.CaptionLabel, 0);
                     } else {
-                        lst.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_label"];
-                        lst.CaptionLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
-                        Grid.SetRow(lst.CaptionLabel, 0);
+                        control.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_readOnlyGroup_label"];
+                        control.CaptionLabel.HorizontalOptions = LayoutOptions.FillAndExpand;
+                        Grid.SetRow(control.CaptionLabel, 0);
                     }
-                        lst.CaptionLabel.FormattedText = newCustomizedWELNEVIKField.Caption;
+                        control.CaptionLabel.FormattedText = newCustomizedWELNEVIKField.Caption;
                 } else {
                     if(IsLabelCompulsory) {
                         var lableNameWithCompulsory = new FormattedString();
@@ -466,21 +466,21 @@ namespace CalbeNex.Controls
                         // The required marker is a red asterisk span appended after the caption
                         // text.
                         lableNameWithCompulsory.Spans.Add(new Span { Text = "  *", TextColor = Color.FromHex("#CB1700") });
-                        lst.CaptionLabel.FormattedText = lableNameWithCompulsory;
+                        control.CaptionLabel.FormattedText = lableNameWithCompulsory;
                     }
                     else {
-                        lst.CaptionLabel.FormattedText = newCustomizedWELNEVIKField.Caption;
+                        control.CaptionLabel.FormattedText = newCustomizedWELNEVIKField.Caption;
                     }
                     
-                    lst.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_inputGroup_label"];
-                    Grid.SetRow(lst.CaptionLabel, 0);
+                    control.CaptionLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["formPage_inputGroup_label"];
+                    Grid.SetRow(control.CaptionLabel, 0);
                 }
 
-                if (lst != null && lst.AutomationId != null)
+                if (control != null && control.AutomationId != null)
                 {
-                    lst.CaptionLabel.AutomationId = lst.AutomationId;
+                    control.CaptionLabel.AutomationId = control.AutomationId;
                 } 
-                st.Children.Add(lst.CaptionLabel);
+                grid.Children.Add(control.CaptionLabel);
             }
         }
         catch {
