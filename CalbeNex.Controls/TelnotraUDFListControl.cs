@@ -91,8 +91,8 @@ namespace CalbeNex.Controls {
             TelnotraUDFListControl udfControl = bindable as TelnotraUDFListControl;
             udfControl.Content = new StackLayout();
 
-            var srchStackLayout = udfControl.Content as StackLayout;
-            srchStackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
+            var udfStackLayout = udfControl.Content as StackLayout;
+            udfStackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
 
             foreach (var obj in (newValue as IEnumerable)) {
                 var udffield = obj as UserDefinedFields;
@@ -127,7 +127,7 @@ namespace CalbeNex.Controls {
                     formattedString.Spans.Add(valueSpan);
                     label.FormattedText = formattedString;
 
-                    srchStackLayout.Children.Add(label);
+                    udfStackLayout.Children.Add(label);
                 } else {
                     // The vertical layout is a two-row grid with the name in row 0 and the value
                     // in row 1.
@@ -153,7 +153,7 @@ namespace CalbeNex.Controls {
                         Style = (Style)Application.Current.Resources["formPage_readOnlyGroup_data"]
                     }, 0, 1);
 
-                    srchStackLayout.Children.Add(udfLyt);
+                    udfStackLayout.Children.Add(udfLyt);
                 }
             }
         }
@@ -192,9 +192,9 @@ namespace CalbeNex.Controls {
 
             TelnotraUDFListControl udfControl = bindable as TelnotraUDFListControl;
             udfControl.Content = new StackLayout();
-            var srchStackLayout = udfControl.Content as StackLayout;
-            srchStackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
-            srchStackLayout.Children.Clear();
+            var udfStackLayout = udfControl.Content as StackLayout;
+            udfStackLayout.HorizontalOptions = LayoutOptions.FillAndExpand;
+            udfStackLayout.Children.Clear();
 
             foreach (var item in newValue as IEnumerable) {
                 var udfParentLayout = new Grid {
@@ -321,22 +321,22 @@ namespace CalbeNex.Controls {
                             // ComboBox is a single property that is overwritten for each drop-down
                             // field, so after the build it refers to the last one created.
                             // UDFClass.SelectedItem writes its selection into ComboBox.
-                            var item1 = new UDFClass(udffield.ID) {
+                            var dropDownItem = new UDFClass(udffield.ID) {
                                 TitleName = CultureUtility.GetResxNameByValue(udfControl.CurrentPageTitle == null ? "" : udfControl.CurrentPageTitle),
                             };
                             udfControl.ComboBox = new TelnotraDropDownEntry { StyleId = udffield.ID, Text = udffield.Value, Margin = new Thickness(0, 0, 0, 0), HorizontalOptions = LayoutOptions.FillAndExpand };
 
                             udfParentLayout.Children.Add(udfControl.ComboBox, 0, 1);
-                            item1.SelectionList = udffield.UserDefinedDropDown;
-                            item1.UdfControl = udfControl;
+                            dropDownItem.SelectionList = udffield.UserDefinedDropDown;
+                            dropDownItem.UdfControl = udfControl;
 
                             // Tapping the field runs NavigateToCustomFieldCommand with this
                             // field's UDFClass as the parameter. A null command means tapping does
                             // nothing.
                             udfControl.ComboBox.TappedCommand = udfControl.NavigateToCustomFieldCommand;
-                            udfControl.ComboBox.TappedCommandParameter = item1;
+                            udfControl.ComboBox.TappedCommandParameter = dropDownItem;
                             udfControl.ComboBox.ClearCommand = udfControl.ClearCommand;
-                            udfControl.ComboBox.CommandParameter = item1;
+                            udfControl.ComboBox.CommandParameter = dropDownItem;
                         }
 
                         break;
@@ -365,7 +365,7 @@ namespace CalbeNex.Controls {
                         break;
                 }
 
-                srchStackLayout.Children.Add(udfParentLayout);
+                udfStackLayout.Children.Add(udfParentLayout);
             }
         }
 

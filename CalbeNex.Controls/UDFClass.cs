@@ -52,11 +52,11 @@ namespace CalbeNex.Controls {
                 if (value == null) {
                     return;
                 }
-                var udffield = UdfControl.UDFEditList;
+                var udfEditList = UdfControl.UDFEditList;
                 var udfctrl = this.UdfControl;
                 udfctrl.ComboBox.Text = value.Name;
                 udfctrl.ComboBox.StyleId = this.DDID;
-                var udfFields = udffield.Cast<UserDefinedFields>();
+                var udfFields = udfEditList.Cast<UserDefinedFields>();
                 if (udfFields.Any(p => p.ID == udfctrl.ComboBox.StyleId)) {
                     udfFields.Where(p => p.ID == udfctrl.ComboBox.StyleId).FirstOrDefault().Value = value.Value;
                 }
