@@ -51,14 +51,14 @@ namespace CalbeNex.Controls
 
                 // With the default CurrentStepNumber of 0, or any number absent from the list, no
                 // step is highlighted and all keep their completed or pending colours.
-                var objItem = StepsInfoList.FirstOrDefault(x => CurrentStepNumber == x.EnrollmentStepID);
-                if(objItem != null) {
-                    objItem.IsCurrentStep = true;
+                var currentStep = StepsInfoList.FirstOrDefault(x => CurrentStepNumber == x.EnrollmentStepID);
+                if(currentStep != null) {
+                    currentStep.IsCurrentStep = true;
                     // The current step is forced to not-completed so it cannot show as done while
                     // it is active.
-                    objItem.IsStepCompleted = false;
-                    objItem.BoxViewStyleColor = "#293F96";
-                    objItem.BubbleStyleColor = "#293F96";
+                    currentStep.IsStepCompleted = false;
+                    currentStep.BoxViewStyleColor = "#293F96";
+                    currentStep.BubbleStyleColor = "#293F96";
                 }
             }
         }

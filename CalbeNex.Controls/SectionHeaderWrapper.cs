@@ -7,9 +7,9 @@ namespace CalbeNex.Controls {
         /// exists, since the constructor builds the controls before any binding is applied.
         /// </summary>
         public static BindableProperty CaptionProperty = BindableProperty.Create("Caption", typeof(string), typeof(SectionHeaderWrapper), null, BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => {
-            SectionHeaderWrapper tabUserControl = bindable as SectionHeaderWrapper;
-            if (tabUserControl != null)
-                tabUserControl.sectionHeaderLabel.Text = tabUserControl.Caption;
+            SectionHeaderWrapper sectionHeader = bindable as SectionHeaderWrapper;
+            if (sectionHeader != null)
+                sectionHeader.sectionHeaderLabel.Text = sectionHeader.Caption;
         });
 
         // Declare Control to use

@@ -67,8 +67,8 @@ namespace CalbeNex.Controls
             // change.
             entry.StandardEntry.TextChanged += (ea, sa) =>
             {
-                StandardEntry bxe = ea as StandardEntry;
-                Text = bxe.Text;
+                StandardEntry changedEntry = ea as StandardEntry;
+                Text = changedEntry.Text;
             };
             SetRow(entry, 1);
             Children.Add(entry);

@@ -203,12 +203,12 @@ namespace CalbeNex.Controls
             }
             if (Device.RuntimePlatform == Device.Android)
             {
-                customDatePicker.PropertyChanged += TimePicker_PropertyChanged;
+                customDatePicker.PropertyChanged += DatePicker_PropertyChanged;
                 if (string.IsNullOrEmpty(dateValueLabel.Text))
                 {
                     // Setting tomorrow and then stepping back a day (or yesterday and then forward a
                     // day when future dates are disallowed) makes two real Date changes,
-                    // so TimePicker_PropertyChanged fires and writes today into the label even
+                    // so DatePicker_PropertyChanged fires and writes today into the label even
                     // when the picker already held today. For example, with today the 10th it goes
                     // 11th, then 10th.
                     customDatePicker.Date = DateTime.Now.AddDays(IsFutureDateRequired ? -1 : 1);
@@ -248,7 +248,7 @@ namespace CalbeNex.Controls
                 });
             }
         }
-        private void TimePicker_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void DatePicker_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == DatePicker.DateProperty.PropertyName)
             {

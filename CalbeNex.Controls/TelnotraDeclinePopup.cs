@@ -306,12 +306,12 @@ namespace CalbeNex.Controls
             ((StackLayout)modelPageFrame.Content).Children.Add(modalBodyContainer);
 
             // This rule separates the scrolling body from the footer buttons.
-            var BoxView = new BoxView()
+            var horizontalRule = new BoxView()
             {
                 Margin = new Thickness { Left = 0, Top = 0, Right = 0, Bottom = 0 },
                 Style = (Style)Application.Current.Resources["horizontalRule"]
             };
-            ((StackLayout)modelPageFrame.Content).Children.Add(BoxView);
+            ((StackLayout)modelPageFrame.Content).Children.Add(horizontalRule);
             var modelFooter = new ContentView
             {
                 Padding = new Thickness(16, 10, 16, 16)

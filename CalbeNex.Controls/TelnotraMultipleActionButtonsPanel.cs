@@ -203,7 +203,7 @@ namespace CalbeNex.Controls
                 col1Grid.Children.Add(bubbleFrame);
             }
 
-            var print = new Label
+            var col1CaptionLabel = new Label
             {
                 Style = (Style)Application.Current.Resources["panelData_labelButton"],
                 Margin = new Thickness(10, 0),
@@ -212,10 +212,10 @@ namespace CalbeNex.Controls
             };
 
             if (!showBubbleCount)
-                print.VerticalOptions = LayoutOptions.CenterAndExpand;
+                col1CaptionLabel.VerticalOptions = LayoutOptions.CenterAndExpand;
 
-            print.SetValue(Grid.ColumnProperty, 1);
-            col1Grid.Children.Add(print);
+            col1CaptionLabel.SetValue(Grid.ColumnProperty, 1);
+            col1Grid.Children.Add(col1CaptionLabel);
 
             // Tapping anywhere in col1Grid runs the command. CanExecute and Execute both receive
             // SecondColumnCommandParameter.
@@ -280,15 +280,15 @@ namespace CalbeNex.Controls
             col2CaptionLabel.SetValue(Grid.ColumnProperty, 1);
             col2Grid.Children.Add(col2CaptionLabel);
 
-            var gestureRecog1 = new TapGestureRecognizer();
+            var detailsGestureRecog = new TapGestureRecognizer();
             // Same pattern as the first area: CanExecute and Execute both receive
             // DetailCommandParameter.
-            gestureRecog1.Tapped += (ea, sa) =>
+            detailsGestureRecog.Tapped += (ea, sa) =>
             {
                 if (DetailCommand != null && DetailCommand.CanExecute(DetailCommandParameter))
                     DetailCommand.Execute(DetailCommandParameter);
             };
-            col2Grid.GestureRecognizers.Add(gestureRecog1);
+            col2Grid.GestureRecognizers.Add(detailsGestureRecog);
 
             col2Grid.SetValue(Grid.ColumnProperty, 2);
             Children.Add(col2Grid);

@@ -366,7 +366,7 @@ namespace CalbeNex.Controls
         {
             // The template builds a fresh cell each time the list realizes a row. Each cell's
             // BindingContext is the DeclineReason it shows.
-            var dayTemplate = new DataTemplate(() =>
+            var dataTemplate = new DataTemplate(() =>
             {
                 try
                 {
@@ -388,7 +388,7 @@ namespace CalbeNex.Controls
                 SelectionMode = ListViewSelectionMode.None,
                 HasUnevenRows = true,
                 BackgroundColor = Color.White,
-                ItemTemplate = dayTemplate,
+                ItemTemplate = dataTemplate,
                 SeparatorColor = Color.Transparent,
                 ItemsSource = SelectionList,
                 AutomationId = "TelnotraNMIPopupReasonsList",

@@ -230,8 +230,8 @@ namespace CalbeNex.Controls
 
             grid.Children.Add(lblSelectDecision);
 
-            var leaveApplicationTap = new TapGestureRecognizer();
-            leaveApplicationTap.Tapped += (ea, sa) =>
+            var selectDecisionTap = new TapGestureRecognizer();
+            selectDecisionTap.Tapped += (ea, sa) =>
             {
                 // CanExecute is asked with null while Execute gets SelectDecisionCommandParameter.
                 // A command whose CanExecute looks at its argument sees null here, not the bound
@@ -241,7 +241,7 @@ namespace CalbeNex.Controls
                     SelectDecisionCommand.Execute(SelectDecisionCommandParameter);
                 }
             };
-            frmSelectDecision.GestureRecognizers.Add(leaveApplicationTap);
+            frmSelectDecision.GestureRecognizers.Add(selectDecisionTap);
 
             frmSelectDecision.Content = grid;
             Grid.SetColumn(frmSelectDecision, 0);
