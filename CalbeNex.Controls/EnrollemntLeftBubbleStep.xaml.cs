@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.ObjectModel;
+using CalbeNex.Common.Enums;
 using CalbeNex.Models;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
@@ -38,7 +39,7 @@ namespace CalbeNex.Controls
                 {
                     // Only step ID 1 takes its completion from IsStepConfigured; other steps keep
                     // whatever IsStepCompleted they arrived with.
-                    if(item.EnrollmentStepID == 1) 
+                    if(item.EnrollmentStepID == (int)EnrollmentStepsProgressSections.WELCOME) 
                     {
                         item.IsStepCompleted = item.IsStepConfigured;
                     }
