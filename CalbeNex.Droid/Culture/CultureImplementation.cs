@@ -67,7 +67,7 @@ namespace CalbeNex.Droid.Culture
 
             decimal convertedDecimalvalue = GetCulValue(value, Thread.CurrentThread.CurrentCulture.Name);
            
-            string currentThreadName = Thread.CurrentThread.CurrentCulture.Name;
+            string currentCultureName = Thread.CurrentThread.CurrentCulture.Name;
 
             // The thread culture is switched to en-US only while formatting, so the result uses
             // "." as the decimal point, then the previous culture is restored by name.
@@ -75,7 +75,7 @@ namespace CalbeNex.Droid.Culture
             convertedValue = Convert.ToString(convertedDecimalvalue);
             // Restoring by name builds a fresh CultureInfo, so any customizations on the previous
             // culture object are not kept.
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentThreadName);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentCultureName);
 
 
             return convertedValue;
@@ -165,7 +165,7 @@ namespace CalbeNex.Droid.Culture
         {
             DateTime convertedValue;
 
-            string currentThreadName = Thread.CurrentThread.CurrentCulture.Name;
+            string currentCultureName = Thread.CurrentThread.CurrentCulture.Name;
 
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
 
@@ -173,7 +173,7 @@ namespace CalbeNex.Droid.Culture
             // fractions of a second and the DateTime kind.
             convertedValue = DateTime.Parse(date.ToString());
 
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentThreadName);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentCultureName);
 
 
             return convertedValue;
@@ -185,14 +185,14 @@ namespace CalbeNex.Droid.Culture
             //More details in GetDateValueInEnglish().
             string convertedValue;
 
-            string currentThreadName = Thread.CurrentThread.CurrentCulture.Name;
+            string currentCultureName = Thread.CurrentThread.CurrentCulture.Name;
 
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
 
             convertedValue = DateTime.Parse(date.ToString()).ToString();
 
             //Change one more time to current culture.
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentThreadName);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentCultureName);
 
 
             return convertedValue;
@@ -200,7 +200,7 @@ namespace CalbeNex.Droid.Culture
 
         public DateTime GetDateValueInEnglish(string date)
         {
-            string currentThreadName = Thread.CurrentThread.CurrentCulture.Name;
+            string currentCultureName = Thread.CurrentThread.CurrentCulture.Name;
             DateTime converter =default(DateTime);
             DateTime convertedValue;
             // This first parse uses the caller's current culture; text that fails it becomes
@@ -221,7 +221,7 @@ namespace CalbeNex.Droid.Culture
             // returned value.
             convertedValue = Convert.ToDateTime(converter);
 
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentThreadName);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentCultureName);
 
 
             return convertedValue;
@@ -234,7 +234,7 @@ namespace CalbeNex.Droid.Culture
             //change culture to english about to convert into string
             //More details in GetDateValueInEnglish().
 
-            string currentThreadName = Thread.CurrentThread.CurrentCulture.Name;
+            string currentCultureName = Thread.CurrentThread.CurrentCulture.Name;
 
             // The string is read under the current culture before the switch and throws if it is
             // not a valid date.
@@ -246,7 +246,7 @@ namespace CalbeNex.Droid.Culture
             string convertedValue = Convert.ToDateTime(tempDate).ToString();
 
             //Change one more time to current culture.
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentThreadName);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo(currentCultureName);
 
 
             return convertedValue;
