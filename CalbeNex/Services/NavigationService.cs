@@ -149,14 +149,12 @@ namespace CalbeNex.Services
 
         public ContentView GetContentView(BaseViewModel viewModel)
         {
-            var contentView = ViewLocatorService.CreateAndBindContentViewFor(viewModel);
-            return contentView;
+            return ViewLocatorService.CreateAndBindContentViewFor(viewModel);
         }
 
         public ContentView GetContentView(BaseViewModel bindingContextViewModel, BaseViewModel viewModel)
         {
-            var contentView = ViewLocatorService.CreateAndBindContentViewFor(bindingContextViewModel, viewModel);
-            return contentView;
+            return ViewLocatorService.CreateAndBindContentViewFor(bindingContextViewModel, viewModel);
         }
 
         public void PresentAsMainPage(BaseViewModel viewModel)
@@ -202,11 +200,11 @@ namespace CalbeNex.Services
             // detail. Otherwise it becomes the whole main page.
             if (App.RootPage != null && App.RootPage.Detail != null)
             {
-                App.RootPage.Detail = (Page)page;
+                App.RootPage.Detail = page;
             }
             else
             {
-                Xamarin.Forms.Application.Current.MainPage = (Page)page;
+                Xamarin.Forms.Application.Current.MainPage = page;
             }
 
             foreach (var vm in dismissedViewModels)
@@ -238,7 +236,7 @@ namespace CalbeNex.Services
                 pageLocatorViewModel.BeforeFirstShown();
                 page.PopRequested += NavPagePopRequested;
 
-                Xamarin.Forms.Application.Current.MainPage = (Page)page;
+                Xamarin.Forms.Application.Current.MainPage = page;
 
                 foreach (var vm in dismissedViewModels)
                 {
