@@ -8,6 +8,7 @@ using CalbeNex.CoreServices;
 using CalbeNex.ViewModels;
 using Newtonsoft.Json;
 using Matcha.BackgroundService;
+using CalbeNex.Common.Enums;
 
 namespace CalbeNex
 {
@@ -97,7 +98,7 @@ namespace CalbeNex
         {
             IsForeground = false;
             SetAppPropertiesFromSession();
-            if (UserSession != null && UserSession.CurrentUserInfo.UserTypeID == 10 || UserSession.CurrentUserInfo.UserTypeID == 2)
+            if (UserSession != null && UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor || UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client)
             {
                 if (UserSession.CurrentUserInfo.InAppMessage != null && UserSession.CurrentUserInfo.InAppMessage.ShowMessageCenter && UserSession.IsBackgroundInAppServices)
                 {
@@ -111,7 +112,7 @@ namespace CalbeNex
             IsForeground = true;
             if (IsUSerLoggedIn)
             {
-                if (UserSession != null && UserSession.CurrentUserInfo.UserTypeID == 10 || UserSession.CurrentUserInfo.UserTypeID == 2)
+                if (UserSession != null && UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor || UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client)
                 {
                     if (UserSession.CurrentUserInfo.InAppMessage != null && UserSession.CurrentUserInfo.InAppMessage.ShowMessageCenter)
                     {
@@ -133,7 +134,7 @@ namespace CalbeNex
             }
             else
             {
-                if (UserSession != null && UserSession.CurrentUserInfo.UserTypeID == 10 || UserSession.CurrentUserInfo.UserTypeID == 2)
+                if (UserSession != null && UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor || UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client)
                 {
                     if (UserSession.CurrentUserInfo.InAppMessage != null && UserSession.CurrentUserInfo.InAppMessage.ShowMessageCenter && UserSession.IsBackgroundInAppServices)
                     {

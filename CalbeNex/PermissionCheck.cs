@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CalbeNex.Common.Enums;
 using CalbeNex.CoreServices;
 using CalbeNex.Models;
 
@@ -13,7 +14,7 @@ namespace CalbeNex
             bool isLimitedViewUser = true;
             // Only user type 2 is checked against role mappings; every other type is granted
             // everything.
-            if (App.UserSession.CurrentUserInfo.UserTypeID != 2)
+            if (App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Client)
             {
                 return isLimitedViewUser;
             }
@@ -35,7 +36,7 @@ namespace CalbeNex
         {
             // A zero requisition type means no type-level restriction applies, so only user type 2
             // is checked further.
-            if (reqTypeID == 0 || App.UserSession.CurrentUserInfo.UserTypeID != 2)
+            if (reqTypeID == 0 || App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Client)
             {
                 return true;
             }

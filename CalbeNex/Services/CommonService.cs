@@ -122,7 +122,7 @@ namespace CalbeNex.Services
                         // && binds tighter than ||, so this reads (UserSession != null && type 10)
                         // || type 2; the second test dereferences UserSession even when the first
                         // part found it null.
-                        if (App.UserSession != null && App.UserSession.CurrentUserInfo.UserTypeID == 10 || App.UserSession.CurrentUserInfo.UserTypeID == 2)
+                        if (App.UserSession != null && App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor || App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client)
                         {
                             if (App.UserSession.CurrentUserInfo.InAppMessage != null && App.UserSession.CurrentUserInfo.InAppMessage.ShowMessageCenter && App.UserSession.IsBackgroundInAppServices)
                                 Matcha.BackgroundService.BackgroundAggregatorService.StopBackgroundService();

@@ -217,11 +217,11 @@ namespace CalbeNex.Services
                         {
                             // Signers are matched to the logged-in user by email and user type.
                             // The session's user type then decides which match is used.
-                            var vendorUser = documentInfo.SignerInfos.FirstOrDefault(x => x.UserType == 10 && x.EmailAddress == App.UserSession.CurrentUserInfo.EmailAddress);
-                            var clientUser = documentInfo.SignerInfos.FirstOrDefault(x => x.UserType == 2 && x.EmailAddress == App.UserSession.CurrentUserInfo.EmailAddress);
+                            var vendorUser = documentInfo.SignerInfos.FirstOrDefault(x => x.UserType == (int)UserType.Vendor && x.EmailAddress == App.UserSession.CurrentUserInfo.EmailAddress);
+                            var clientUser = documentInfo.SignerInfos.FirstOrDefault(x => x.UserType == (int)UserType.Client && x.EmailAddress == App.UserSession.CurrentUserInfo.EmailAddress);
 
                             // Set for vendor user
-                            if (App.UserSession.LoggedonUser.UserType == 10 && vendorUser != null)
+                            if (App.UserSession.LoggedonUser.UserType == (int)UserType.Vendor && vendorUser != null)
                             {
                                 var recipient = recipientsResponse?.Signers.FirstOrDefault(x => x.Email == vendorUser.EmailAddress);
 
@@ -237,7 +237,7 @@ namespace CalbeNex.Services
                             }
 
                             // Set for client user
-                            else if (App.UserSession.LoggedonUser.UserType == 2 && clientUser != null)
+                            else if (App.UserSession.LoggedonUser.UserType == (int)UserType.Client && clientUser != null)
                             {
                                 var recipient = recipientsResponse?.Signers.FirstOrDefault(x => x.Email == clientUser.EmailAddress);
 
@@ -431,7 +431,7 @@ namespace CalbeNex.Services
                                     if (documentInfo.IsDynamicSignatureLocation)
                                     {
                                         // Vendor user
-                                        if (signerInfo.UserType == 10)
+                                        if (signerInfo.UserType == (int)UserType.Vendor)
                                         {
                                             // The first signer of this type uses the primary
                                             // locator only while the counter equals 1. The counter
@@ -453,7 +453,7 @@ namespace CalbeNex.Services
                                         }
 
                                         //Manager user
-                                        if (signerInfo.UserType == 2)
+                                        if (signerInfo.UserType == (int)UserType.Manager)
                                         {
                                             // Same scheme for user type 2, starting from
                                             // RequireManagerSignature. Only the signer seen while
@@ -492,7 +492,7 @@ namespace CalbeNex.Services
                                     {
                                         // Anchored placement: user type 2 gets the counter
                                         // locator, and every other type gets the primary locator.
-                                        signHereTab.AnchorString = signerInfo.UserType == 2 ? documentInfo.DynamicCounterDocuSignSignatureLocator : documentInfo.DynamicDocuSignSignatureLocator;
+                                        signHereTab.AnchorString = signerInfo.UserType == (int)UserType.Manager ? documentInfo.DynamicCounterDocuSignSignatureLocator : documentInfo.DynamicDocuSignSignatureLocator;
                                         signHereTab.AnchorXOffset = documentInfo.SignPositionX.ToString();
                                         signHereTab.AnchorYOffset = documentInfo.SignPositionY.ToString();
                                     }

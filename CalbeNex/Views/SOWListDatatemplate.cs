@@ -1,3 +1,4 @@
+using CalbeNex.Common.Enums;
 using Xamarin.Forms;
 
 namespace CalbeNex.Views
@@ -11,7 +12,7 @@ namespace CalbeNex.Views
         {
             // Every row gets the same template: only UserTypeID 2 selects ManagerSowTemplate, all
             // others SPSowTemplate.
-            return App.UserSession.CurrentUserInfo.UserTypeID != 2 ? SPSowTemplate : ManagerSowTemplate;
+            return App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Manager ? SPSowTemplate : ManagerSowTemplate;
         }
     }
 }
