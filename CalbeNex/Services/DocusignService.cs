@@ -380,7 +380,7 @@ namespace CalbeNex.Services
                             int routingOrder = 1;
                             int serviceProviderSignatureCount = documentInfo.RequireServiceProviderSignature;
                             int managerSignatureCount = documentInfo.RequireManagerSignature;
-                            bool requireMSPSignatureCount = documentInfo.RequireMSPSignature;
+                            bool requireMSPSignature = documentInfo.RequireMSPSignature;
 
                             envelopeDefinition.Recipients = new Recipients()
                             {
@@ -472,7 +472,7 @@ namespace CalbeNex.Services
                                         }
 
                                         //MSP user
-                                        if (signerInfo.UserType == 4 && requireMSPSignatureCount)
+                                        if (signerInfo.UserType == 4 && requireMSPSignature)
                                         {
                                             signHereTab.AnchorString = documentInfo.DynamicThirdDocuSignSignatureLocator;
                                             signHereTab.AnchorXOffset = documentInfo.SignPositionX.ToString();
@@ -706,14 +706,14 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
                                 // Labels match case-insensitively, and blank values are skipped so
                                 // the template's own value stays. If several entries share a
                                 // label, the last non-blank one wins.
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
@@ -726,11 +726,11 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
@@ -743,11 +743,11 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
@@ -760,11 +760,11 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
@@ -777,11 +777,11 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
@@ -794,11 +794,11 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
@@ -811,11 +811,11 @@ namespace CalbeNex.Services
                     {
                         if (text != null && !string.IsNullOrEmpty(text.TabLabel))
                         {
-                            foreach (var tt in documentInfo.Tabs)
+                            foreach (var documentTab in documentInfo.Tabs)
                             {
-                                if (!string.IsNullOrWhiteSpace(tt.Item2) && text.TabLabel.ToLower() == tt.Item1.ToLower())
+                                if (!string.IsNullOrWhiteSpace(documentTab.Item2) && text.TabLabel.ToLower() == documentTab.Item1.ToLower())
                                 {
-                                    text.Value = tt.Item2;
+                                    text.Value = documentTab.Item2;
                                 }
                             }
                         }
