@@ -973,10 +973,10 @@ namespace CalbeNex.ViewModels
 			{
 				foreach (var Message in response.ResultMessages)
 				{
-					var item1 = new MessageApprove();
-					item1.Title = Message.Message.ToString();
-					item1.IsSuccess = false;
-					userMessageDetail.Add(item1);
+					var errorMessage = new MessageApprove();
+					errorMessage.Title = Message.Message.ToString();
+					errorMessage.IsSuccess = false;
+					userMessageDetail.Add(errorMessage);
 				}
 				approvePopup.ErrorMessages = userMessageDetail;
 			}
@@ -985,19 +985,19 @@ namespace CalbeNex.ViewModels
 				// Each row starts as failed and is marked succeeded only if its EngagementID is in
 				// the success list. A match in the failure list wins, because that list is checked
 				// second.
-				foreach (var item2 in approveList)
+				foreach (var engagement in approveList)
 				{
 					var item = new MessageApprove();
-					item.PkID = item2.EngagementID.ToString();
+					item.PkID = engagement.EngagementID.ToString();
 					// Commas in the name are replaced with " .. " before it is shown.
-					item.Title = item2.EngagementName.Replace(",", " .. ");
+					item.Title = engagement.EngagementName.Replace(",", " .. ");
 					item.IsSuccess = false;
 					foreach (var successItem in successSOWEngagements)
 					{
 						// Any success or failure entry marks the list for reload when the popup
 						// closes.
 						IsReloadRequired = true;
-						if (successItem.EngagementID == item2.EngagementID)
+						if (successItem.EngagementID == engagement.EngagementID)
 						{
 							item.IsSuccess = true;
 						}
@@ -1005,7 +1005,7 @@ namespace CalbeNex.ViewModels
 					foreach (var failedItem in failedSOWEngagements)
 					{
 						IsReloadRequired = true;
-						if (failedItem.EngagementID == item2.EngagementID)
+						if (failedItem.EngagementID == engagement.EngagementID)
 						{
 							item.IsSuccess = false;
 						}

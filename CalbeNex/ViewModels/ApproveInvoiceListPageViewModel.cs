@@ -824,13 +824,13 @@ namespace CalbeNex.ViewModels
                 // The decline popup takes the popup host's place. Its decline command sends the
                 // reasons, and its close command resets every selection.
                 IsApprovePopupVisible = true;
-                var weqApprovalPopupPage = new TelnotraDeclinePopup(false)
+                var declinePopup = new TelnotraDeclinePopup(false)
                 {
                     DeclineReasons = reasonList,
                     DeclineProccessCommand = DeclineInvoiceCommand,
                     CloseActionPopupCommand = CloseActionPopupCommand
                 };
-                ApprovePopOverConentview.Content = weqApprovalPopupPage;
+                ApprovePopOverConentview.Content = declinePopup;
             }
             catch (Exception ex)
             {
@@ -893,17 +893,17 @@ namespace CalbeNex.ViewModels
             // matching values.
             var approveOrDeclineInvoiceObj = SelectedApproveOrDeclineInvoice.Where(item => (int)item.SelectedActionType == (hasApprovals ? (int)ApprovalActionType.Approve : (int)ApprovalActionType.Decline)).ToList();
 
-            TelnotraApprovalPopup weqApprovalPopupPage = new TelnotraApprovalPopup(hasDeclines)
+            TelnotraApprovalPopup approvalPopup = new TelnotraApprovalPopup(hasDeclines)
             {
                 HeaderCaption = title
             };
             if (hasDeclines)
             {
-                weqApprovalPopupPage.OpenDeclinePopupCommand = OpenDeclinePopupCommand;
+                approvalPopup.OpenDeclinePopupCommand = OpenDeclinePopupCommand;
             }
-            weqApprovalPopupPage.CloseActionPopupCommand = CloseActionPopupCommand;
+            approvalPopup.CloseActionPopupCommand = CloseActionPopupCommand;
             IsApprovePopupVisible = true;
-            ApprovePopOverConentview.Content = weqApprovalPopupPage;
+            ApprovePopOverConentview.Content = approvalPopup;
             List<MessageApprove> messageApproveList = new List<MessageApprove>();
             // When nothing succeeded and the server sent messages, those messages are shown
             // instead of the per-invoice rows.
@@ -916,7 +916,7 @@ namespace CalbeNex.ViewModels
                     m.IsSuccess = false;
                     messageApproveList.Add(m);
                 }
-                weqApprovalPopupPage.ErrorMessages = messageApproveList;
+                approvalPopup.ErrorMessages = messageApproveList;
             }
             else
             {
@@ -948,7 +948,7 @@ namespace CalbeNex.ViewModels
                     }
                     messageApproveList.Add(m);
                 }
-                weqApprovalPopupPage.SuccessMessages = messageApproveList;
+                approvalPopup.SuccessMessages = messageApproveList;
             }
         }
 

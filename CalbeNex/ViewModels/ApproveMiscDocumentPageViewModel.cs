@@ -904,10 +904,10 @@ namespace CalbeNex.ViewModels
             {
                 foreach (var message in response.ResultMessages)
                 {
-                    var carErrorApprove = new MessageApprove();
-                    carErrorApprove.Title = message.Message.ToString();
-                    carErrorApprove.IsSuccess = false;
-                    messages.Add(carErrorApprove);
+                    var errorMessage = new MessageApprove();
+                    errorMessage.Title = message.Message.ToString();
+                    errorMessage.IsSuccess = false;
+                    messages.Add(errorMessage);
                 }
                 approvalPopupView.ErrorMessages = messages;
             }

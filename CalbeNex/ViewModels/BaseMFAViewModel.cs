@@ -20,14 +20,14 @@ namespace CalbeNex.ViewModels
         protected const int SMSTIMEINTERVAL = 30;
         /// <summary>
         /// Upper bound on how many resends in a row start a new countdown. The counter for it is
-        /// amk.
+        /// resendCount.
         /// </summary>
         protected const int SMSCOUNTATTEMPT = 10;
         protected int maxTime = SMSTIMEINTERVAL;
         /// <summary>
         /// Counts resends that have started a countdown. It is compared against SMSCOUNTATTEMPT.
         /// </summary>
-        protected int amk;
+        protected int resendCount;
         private ContentView _confirmPopUpContentView;
         private LoginPageViewModel _loginPageVM;
         private string _recoveryCode;

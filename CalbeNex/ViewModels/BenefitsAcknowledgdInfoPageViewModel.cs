@@ -439,38 +439,38 @@ namespace CalbeNex.ViewModels
             };
 
 
-            CheckUncheckedCircle radiobtn1 = new CheckUncheckedCircle()
+            CheckUncheckedCircle sourceRadioButton = new CheckUncheckedCircle()
             {
                 AutomationId = "BenefitAckInterestRadioButton",
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.Start
             };
-            radiobtn1.SetBinding(CheckUncheckedCircle.IsCheckedProperty, nameof(HealthInsuranceSourceTypeInfo.IsSelected));
-            TapGestureRecognizer lblserviceSessiontapGesture1 = new TapGestureRecognizer();
-            lblserviceSessiontapGesture1.Command = SelectedHealthInsuranceCommand;
+            sourceRadioButton.SetBinding(CheckUncheckedCircle.IsCheckedProperty, nameof(HealthInsuranceSourceTypeInfo.IsSelected));
+            TapGestureRecognizer sourceTapGesture = new TapGestureRecognizer();
+            sourceTapGesture.Command = SelectedHealthInsuranceCommand;
             // The parameter is bound, not fixed, so each row's tap passes its own source type ID
             // to the shared command.
-            lblserviceSessiontapGesture1.SetBinding(TapGestureRecognizer.CommandParameterProperty, nameof(HealthInsuranceSourceTypeInfo.HealthInsuranceSourceTypeID));
+            sourceTapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, nameof(HealthInsuranceSourceTypeInfo.HealthInsuranceSourceTypeID));
 
-            radiobtn1.GestureRecognizers.Add(lblserviceSessiontapGesture1);
+            sourceRadioButton.GestureRecognizers.Add(sourceTapGesture);
 
-            Grid.SetRow(radiobtn1, 0);
-            Grid.SetColumn(radiobtn1, 0);
+            Grid.SetRow(sourceRadioButton, 0);
+            Grid.SetColumn(sourceRadioButton, 0);
 
-            Radiogrid.Children.Add(radiobtn1);
+            Radiogrid.Children.Add(sourceRadioButton);
 
-            Label lblserviceSession1 = new Label()
+            Label sourceLabel = new Label()
             {
                 Style = (Style)Application.Current.Resources["labelRadioButtonTextStacked"],
                 AutomationId = "BenefitAckInterestLabel",
                 VerticalOptions = LayoutOptions.Start,
                 HorizontalOptions = LayoutOptions.Start
             };
-            lblserviceSession1.SetBinding(Label.TextProperty, nameof(HealthInsuranceSourceTypeInfo.HealthInsuranceSourcetype));
-            Grid.SetRow(lblserviceSession1, 0);
-            Grid.SetColumn(lblserviceSession1, 1);
+            sourceLabel.SetBinding(Label.TextProperty, nameof(HealthInsuranceSourceTypeInfo.HealthInsuranceSourcetype));
+            Grid.SetRow(sourceLabel, 0);
+            Grid.SetColumn(sourceLabel, 1);
 
-            Radiogrid.Children.Add(lblserviceSession1);
+            Radiogrid.Children.Add(sourceLabel);
 
             return Radiogrid;
         }

@@ -1903,15 +1903,15 @@ namespace CalbeNex.ViewModels
 
                 CommonGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-                var verificationNoteLabel2 = new Label
+                var verificationNoteLabel = new Label
                 {
                     AutomationId = "EmployeeInfoResidencyCaption_Style_Label",
                     Style = (Style)Application.Current.Resources["formPage_bodyText"],
                     FormattedText = CultureUtility.GetResxNameByValue("LBL_VERIFICATION_NOTE3VALUE"),
                     Margin = new Thickness(0, 20, 0, 20),
                 };
-                Grid.SetRow(verificationNoteLabel2, index);
-                CommonGrid.Children.Add(verificationNoteLabel2);
+                Grid.SetRow(verificationNoteLabel, index);
+                CommonGrid.Children.Add(verificationNoteLabel);
                 index++;
             }
         }

@@ -468,8 +468,8 @@ namespace CalbeNex.ViewModels
         StackLayout GenerateStar(double score, bool averageScore = false, bool isFromScore = false)
         {
             string starPath = isFromScore ? "blue_star_full.png" : "orange_star_full";
-            string starPath2 = "white_star_full.png";
-            string starPath3 = "blue_star_half.png";
+            string emptyStarPath = "white_star_full.png";
+            string halfStarPath = "blue_star_half.png";
 
             var starContent = new StackLayout();
             var fillShown = 0.0;
@@ -498,13 +498,13 @@ namespace CalbeNex.ViewModels
                 }
                 else if (modValue > 0 && fillShown == 0)
                 {
-                    star.Source = starPath3;
+                    star.Source = halfStarPath;
                     // Makes sure only the first star past the whole part is drawn half.
                     fillShown = 1;
                 }
                 else
                 {
-                    star.Source = starPath2;
+                    star.Source = emptyStarPath;
                 }
                 starContent.Children.Add(star);
             }

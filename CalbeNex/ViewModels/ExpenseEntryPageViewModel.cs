@@ -2048,8 +2048,8 @@ namespace CalbeNex.ViewModels
                         // This is the read-only view, which requires an existing item; with
                         // PreviousExpenseItemObj null this throws and the catch below logs it. It
                         // also hides the save and delete buttons.
-                        var newMethod = PreviousExpenseItemObj.GetType().GetProperties().Single(p => p.Name.ToLower() == item.FieldName.ToLower()).GetValue(PreviousExpenseItemObj) != null ? PreviousExpenseItemObj.GetType().GetProperties().Single(p => p.Name.ToLower() == item.FieldName.ToLower()).GetValue(PreviousExpenseItemObj).ToString() : string.Empty;
-                        var expenceItem = new SmartContentPageLabel { Caption = item.DisplayFieldName, AutomationId = "ExpenseEntry" + item.FieldName + "LabelValue", Text = newMethod };
+                        var fieldValue = PreviousExpenseItemObj.GetType().GetProperties().Single(p => p.Name.ToLower() == item.FieldName.ToLower()).GetValue(PreviousExpenseItemObj) != null ? PreviousExpenseItemObj.GetType().GetProperties().Single(p => p.Name.ToLower() == item.FieldName.ToLower()).GetValue(PreviousExpenseItemObj).ToString() : string.Empty;
+                        var expenceItem = new SmartContentPageLabel { Caption = item.DisplayFieldName, AutomationId = "ExpenseEntry" + item.FieldName + "LabelValue", Text = fieldValue };
 
                         if (item.ControlID == 11)
                         {

@@ -78,7 +78,7 @@ namespace CalbeNex.ViewModels
             LoginPageVM = loginPageViewModel;
             IsEnabledButton = false;
             // Each new challenge screen starts with a fresh resend count.
-            amk = 0;
+            resendCount = 0;
             if (Device.Idiom == TargetIdiom.Tablet)
             {
                 TabletBaseStackLayoutContainerMargin = new Thickness(0, -40, 0, 0);
@@ -103,9 +103,9 @@ namespace CalbeNex.ViewModels
                 {
                     try
                     {
-                        if (amk < SMSCOUNTATTEMPT)
+                        if (resendCount < SMSCOUNTATTEMPT)
                         {
-                            amk++;
+                            resendCount++;
                             IsResendVisible = false;
                             IsResendMessageVisible = true;
                             StartTimer();
