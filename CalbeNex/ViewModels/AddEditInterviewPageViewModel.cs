@@ -230,8 +230,7 @@ namespace CalbeNex.ViewModels
             IsBusy = false;
             var template = new DataTemplate(() =>
             {
-                var viewCell = new ViewCell { View = GetOptionsTemplate() };
-                return viewCell;
+                return new ViewCell { View = GetOptionsTemplate() };
             });
             CommonListView = new ListView { SeparatorVisibility = SeparatorVisibility.None, HasUnevenRows = true, SelectionMode = ListViewSelectionMode.Single, ItemTemplate = template};
             // A tap on an item runs SelectedItemCommand, which only navigates back. The chosen

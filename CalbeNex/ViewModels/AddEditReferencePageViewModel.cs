@@ -1171,11 +1171,10 @@ namespace CalbeNex.ViewModels
             // reads commonSelection at that moment, and it must still hold the same code.
             DataTemplate commonSelectionTemplate = new DataTemplate(() =>
             {
-                ViewCell commonSelectionViewCell = new ViewCell
+                return new ViewCell
                 {
                     View = GeTemplate()
                 };
-                return commonSelectionViewCell;
             });
 
             // A new ListView is built on every opening so that the items source, the binding and

@@ -467,8 +467,7 @@ namespace CalbeNex.ViewModels
                 if (await CrossFingerprint.Current.GetAvailabilityAsync(false) == FingerprintAvailability.Available)
                 {
                     await CrossFingerprint.Current.GetAuthenticationTypeAsync();
-                    var authentication = await CrossFingerprint.Current.GetAuthenticationTypeAsync();
-                    authenticationType = authentication;
+                    authenticationType = await CrossFingerprint.Current.GetAuthenticationTypeAsync();
                     TouchFaceIdlabel = authenticationType == AuthenticationType.Face ? BaseLoginViewModel.FaceIDLabel : BaseLoginViewModel.TouchIDLabel;
                     IsTouchFaceId = true;
                 }

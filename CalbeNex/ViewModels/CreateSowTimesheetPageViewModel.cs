@@ -1694,11 +1694,10 @@ namespace CalbeNex.ViewModels
             // pay code, 3 the track code, 9 the engagement and 10 the resource.
             DataTemplate dtTemplate = new DataTemplate(() =>
             {
-                ViewCell tCell = new ViewCell
+                return new ViewCell
                 {
                     View = GetDateEntryTemplate()
                 };
-                return tCell;
             });
             CommonListView = new ListView
             {

@@ -614,14 +614,12 @@ namespace CalbeNex.ViewModels
                         {
                             // The match compares display text, so if none matches, the selection
                             // becomes null and the shown manager is blanked.
-                            var selectedPrimaryManager = dropDown != null ? ServicePrimaryManagers.FirstOrDefault(x => Convert.ToString(x.PrimaryManager) == dropDown.Value) : null;
-                            SelectedServicePrimaryManager = selectedPrimaryManager;
+                            SelectedServicePrimaryManager = dropDown != null ? ServicePrimaryManagers.FirstOrDefault(x => Convert.ToString(x.PrimaryManager) == dropDown.Value) : null;
                             break;
                         }
                     case "defaultapprover":
                         {
-                            var selectedDefaultApprover = dropDown != null ? ServiceDefaultApprovers.FirstOrDefault(x => Convert.ToString(x.DefaultApprover) == dropDown.Value) : null;
-                            SelectedServiceDefaultApprover = selectedDefaultApprover;
+                            SelectedServiceDefaultApprover = dropDown != null ? ServiceDefaultApprovers.FirstOrDefault(x => Convert.ToString(x.DefaultApprover) == dropDown.Value) : null;
                             break;
                         }
                 }

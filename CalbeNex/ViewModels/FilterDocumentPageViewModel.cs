@@ -249,11 +249,10 @@ namespace CalbeNex.ViewModels
             IsVisibleSearch = false;
             DataTemplate itemTemplate = new DataTemplate(() =>
             {
-                var listItem = new ViewCell
+                return new ViewCell
                 {
                     View = GeTemplateMultiSelect()
                 };
-                return listItem;
             });              
 
             CommonListView = new ListView()
