@@ -372,7 +372,7 @@ namespace CalbeNex.ViewModels
             DetailsGrid.Children.Add(labelStatus);
             counterRow++;
 
-            SmartContentPageLabel serviceProvider = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Service_Provider"), Text = (string)EngagementChangeRequestDetails.ServiceProviderName, AutomationId = "EngagementChangeRequestServiceProvider" };
+            SmartContentPageLabel serviceProvider = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Service_Provider"), Text = EngagementChangeRequestDetails.ServiceProviderName, AutomationId = "EngagementChangeRequestServiceProvider" };
             Grid.SetRow(serviceProvider, counterRow);
             DetailsGrid.Children.Add(serviceProvider);
             counterRow++;
@@ -776,7 +776,7 @@ namespace CalbeNex.ViewModels
                     // failed, so the failed list wins when an ID is in both.
                     foreach (var approvedResponse in successMessages)
                     {
-                        if (approvedResponse.EngagementID == (int)request.EngagementID)
+                        if (approvedResponse.EngagementID == request.EngagementID)
                         {
                             messageApprove.IsSuccess = true;
                         }
@@ -784,7 +784,7 @@ namespace CalbeNex.ViewModels
 
                     foreach (var declinedResponse in failMessages)
                     {
-                        if (declinedResponse.EngagementID == (int)request.EngagementID)
+                        if (declinedResponse.EngagementID == request.EngagementID)
                         {
                             messageApprove.IsSuccess = false;
                             messageApprove.Title = messageApprove.Title;
