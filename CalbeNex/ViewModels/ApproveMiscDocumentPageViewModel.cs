@@ -890,7 +890,7 @@ namespace CalbeNex.ViewModels
             failedDocs = response.FailedMiscDoc;
             // Result rows are built from the local decisions of the submitted kind, not from the
             // server lists, so a document missing from both server lists shows as failed.
-            List<MiscDoc> actionedDocs = SelectedApproveOrDeclineMiscDocuments.Where(item => (int)item.SelectedActionType == (hasApprovals ? 1 : 2)).ToList();
+            List<MiscDoc> actionedDocs = SelectedApproveOrDeclineMiscDocuments.Where(item => (int)item.SelectedActionType == (hasApprovals ? (int)ApprovalActionType.Approve : (int)ApprovalActionType.Decline)).ToList();
             TelnotraApprovalPopup approvalPopupView = new TelnotraApprovalPopup(hasDeclines) { HeaderCaption = title };
             if (hasDeclines)
                 approvalPopupView.OpenDeclinePopupCommand = OpenDeclinePopupCommand;

@@ -904,7 +904,7 @@ namespace CalbeNex.ViewModels
             // Only entries whose action is approve (1) or decline (2) are listed, so the result
             // rows match the batch just sent. This relies on the numeric values of
             // ApprovalActionType lining up with those two codes.
-            var selectedList = SelectedApproveOrDeclineRebates.Where(item => (int)item.SelectedActionType == (hasApprovals ? 1 : 2)).ToList();
+            var selectedList = SelectedApproveOrDeclineRebates.Where(item => (int)item.SelectedActionType == (hasApprovals ? (int)ApprovalActionType.Approve : (int)ApprovalActionType.Decline)).ToList();
 
             TelnotraApprovalPopup approvalPopup = new TelnotraApprovalPopup(hasDeclines);
             approvalPopup.HeaderCaption = title;

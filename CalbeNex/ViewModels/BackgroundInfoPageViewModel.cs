@@ -334,8 +334,8 @@ namespace CalbeNex.ViewModels
                 CompletedDocumentInfo = BackgroundInfoResponse.BackgroundInfo?.CompletedDocumentInfo ?? null;
                 // Editing stays enabled only while EnrollmentStatusID is 0 or 1. Every other
                 // status turns edit mode off.
-                if (!((BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID == 0)
-                    || BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID == 1))
+                if (!((BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID == (int)Common.Enums.EnrollmentStatusName.NotStarted)
+                    || BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID == (int)Common.Enums.EnrollmentStatusName.InProgress))
                 {
                     EnableEditMode = false;
                 }

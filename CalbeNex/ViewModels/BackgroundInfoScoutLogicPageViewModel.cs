@@ -30,7 +30,7 @@ namespace CalbeNex.ViewModels
 				// below only logs it.
 				TitlePage = BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentPanelInfoList[0].Caption;
 				// Only statuses 0 and 1 allow editing; any other status locks the page.
-				if (BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID != 0 && BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID != 1)
+				if (BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID != (int)Common.Enums.EnrollmentStatusName.NotStarted && BackgroundInfoResponse.EnrollmentTemplateInfo.EnrollmentStatusID != (int)Common.Enums.EnrollmentStatusName.InProgress)
 				{
 					EnableEditMode = false;
 				}

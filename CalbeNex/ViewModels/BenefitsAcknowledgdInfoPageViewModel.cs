@@ -41,8 +41,8 @@ namespace CalbeNex.ViewModels
                 BenefitsAcknowledgementInfoDetails = benefitsAcknowledgement;
                 // Only status IDs 0 and 1 leave the page editable; any other status makes the page
                 // read-only and turns saving into a no-op that reports success.
-                if (BenefitsAcknowledgementInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != 0
-                    && BenefitsAcknowledgementInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != 1)
+                if (BenefitsAcknowledgementInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != (int)Common.Enums.EnrollmentStatusName.NotStarted
+                    && BenefitsAcknowledgementInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != (int)Common.Enums.EnrollmentStatusName.InProgress)
                 {
                     EnableEditMode = false;
                 }

@@ -445,8 +445,8 @@ namespace CalbeNex.ViewModels
                 DecryptPhoneInfo();
                 // Only enrollment status 0 or 1 stays editable. Any other status makes the step
                 // read-only, and saving then skips the request.
-                if (ContactInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != 0
-                    && ContactInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != 1)
+                if (ContactInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != (int)EnrollmentStatusName.NotStarted
+                    && ContactInfoDetails.EnrollmentTemplateInfo.EnrollmentStatusID != (int)EnrollmentStatusName.InProgress)
                 {
                     EnableEditMode = false;
                 }
@@ -740,7 +740,7 @@ namespace CalbeNex.ViewModels
                     Label captionLabel = new Label
                     {
                         Style = (Style)Application.Current.Resources["formPage_headerTitle"],
-                        Text = ContactInfoDetails.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(p => p.EnrollmentPanelID == 2).Caption,
+                        Text = ContactInfoDetails.EnrollmentTemplateInfo.EnrollmentPanelInfoList.FirstOrDefault(p => p.EnrollmentPanelID == (int)EnrollmentPanels.Contact).Caption,
                         AutomationId = "ContactInfoCaptionLabel",
                     };
                     Grid.SetRow(captionLabel, row);

@@ -1218,7 +1218,7 @@ namespace CalbeNex.ViewModels
             {
                 baseEnrollmentPageViewModel = enrollmentPageViewModel;
                 employeeVerificationInfo = employeeVerificationInfoResponse;
-                if (employeeVerificationInfo.EnrollmentTemplateInfo.EnrollmentStatusID != 0 && employeeVerificationInfo.EnrollmentTemplateInfo.EnrollmentStatusID != 1)
+                if (employeeVerificationInfo.EnrollmentTemplateInfo.EnrollmentStatusID != (int)EnrollmentStatusName.NotStarted && employeeVerificationInfo.EnrollmentTemplateInfo.EnrollmentStatusID != (int)EnrollmentStatusName.InProgress)
                 {
                     EnableEditMode = false;
                 }
