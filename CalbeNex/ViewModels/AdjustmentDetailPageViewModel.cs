@@ -743,7 +743,7 @@ namespace CalbeNex.ViewModels
             // The balance row needs tracking turned on, at least one sick-time field, user type 2,
             // and manager visibility on the first field. Only the first field is read.
             if (Adjustment.SickTimeAccrualTracking && Adjustment.SickTimeCustomizedFieldsCollection.Count > 0 &&
-                App.UserSession.CurrentUserInfo.UserTypeID == 2 &&
+                App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Client &&
                 Adjustment.SickTimeCustomizedFieldsCollection[0].VisibleToManager)
             {
                 SickTimeAccrualBalanceVisibility = true;

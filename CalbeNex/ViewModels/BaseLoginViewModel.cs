@@ -233,7 +233,7 @@ namespace CalbeNex.ViewModels
                 UserGUID = loginResponse.UserID,
                 UserName = loginResponse.EmailAddress,
                 FullName = loginResponse.FullName,
-                UserID = loginResponse.UserTypeID == 1 ? loginResponse.ResourceID : loginResponse.ContactID,
+                UserID = loginResponse.UserTypeID == (int)UserType.Resource ? loginResponse.ResourceID : loginResponse.ContactID,
                 MELBETOUserID = Convert.ToInt32(loginResponse.MELBETOUserID),
                 UserPreferredCNLanguageID = loginResponse.UserPreferredCNLanguageID,
                 UserPreferredLanguageID = loginResponse.PreferredLanguageID,

@@ -47,7 +47,7 @@ namespace CalbeNex.ViewModels
                                 EndDate = timesheetDetailObj.EndDt.Date,
                                 BeginDate = timesheetDetailObj.BeginDate,
                                 LoggedonUser = App.UserSession.LoggedonUser,
-                                ResourceID = App.UserSession.CurrentUserInfo.UserTypeID == 2 ? timesheetDetailObj.ResourceID : App.UserSession.CurrentUserInfo.ResourceID,
+                                ResourceID = App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Client ? timesheetDetailObj.ResourceID : App.UserSession.CurrentUserInfo.ResourceID,
                                 ContactId = App.UserSession.CurrentUserInfo.ContactID,
                                 ProjectID = timesheetDetailObj.ProjectID,
                                 PrimaryApprovalManagerID = timesheetDetailObj.ApprovalManagerId,

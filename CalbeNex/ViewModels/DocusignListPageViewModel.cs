@@ -584,7 +584,7 @@ namespace CalbeNex.ViewModels
                               // tooltip only when a service-provider user is listed. Other users
                               // get the tooltip when a manager is listed, and signing is always
                               // enabled for them.
-                              if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                              if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor)
                               {
                                   x.ShowPendingSignatureIcon = !x.EnableDocuSignLink;
                                   x.IsAssignToSomeOneToolTip = x.DocuSignAssignToSomeoneElse && x.NonVMSUserList != null && x.NonVMSUserList.Where(y => y.IsServiceProvider).Count() > 0;

@@ -213,7 +213,7 @@ namespace CalbeNex.ViewModels
                 // shown for every other user type.
                 IsSOWVisilbe =
                     IsDispTopVisible =
-                        (App.UserSession.CurrentUserInfo.UserTypeID == 2) ? false : true;
+                        (App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Client) ? false : true;
 
                 // Load-more can't execute while a request is in flight. GetEngagementsAttachments
                 // sets IsBusy at its start.
@@ -693,7 +693,7 @@ namespace CalbeNex.ViewModels
                                     // command expects the list to have loaded once.
                                     IsServicesProviderVisible =
                                         attachmentsResponse.IsVisibleBySuppilerVisible
-                                        && App.UserSession.CurrentUserInfo.UserTypeID == 2;
+                                        && App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Client;
                                     IsEditServicesProviderToggleEnabled = true;
                                     IsSowCheckBoxVisible = attachmentsResponse != null
                                         ? attachmentsResponse.IsStatementOfWorkVisible
@@ -785,7 +785,7 @@ namespace CalbeNex.ViewModels
 
                                     IsServicesProviderVisible =
                                         attachmentsResponse.IsVisibleBySuppilerVisible
-                                        && App.UserSession.CurrentUserInfo.UserTypeID == 2;
+                                        && App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Client;
                                     IsEditServicesProviderToggle = SelectedAttachment.IsVisibleToServiceProvider;
                                     IsEditServicesProviderToggleEnabled =
                                         !SelectedAttachment.IsDisabled;
@@ -1590,7 +1590,7 @@ namespace CalbeNex.ViewModels
                         0,
                     Description = Description,
                     IsSowAttachment = attachmentsResponse.IsSowAttachment,
-                    IsVisibleBySuppiler = App.UserSession.CurrentUserInfo.UserTypeID == 10
+                    IsVisibleBySuppiler = App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Supplier
                         || IsServicesProviderToggle,
                     IsStatementOfWork = IsSowToggle,
                     FileContent = FilebyteArray,
@@ -1603,7 +1603,7 @@ namespace CalbeNex.ViewModels
                    $"?ObjectID={_objectType}" +
                    $"&ObjectPKID={PkID}" +
                    $"&IsSowAttachment={attachmentsResponse.IsSowAttachment}" +
-                   $"&IsVisibleBySuppiler={App.UserSession.CurrentUserInfo.UserTypeID == 10 || IsServicesProviderToggle}" +
+                   $"&IsVisibleBySuppiler={App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Supplier || IsServicesProviderToggle}" +
                    $"&IsStatementOfWork={IsSowToggle}" +
                    $"&UserID={App.UserSession.LoggedonUser.UserID}" +
                    $"&UserType={App.UserSession.CurrentUserInfo.UserTypeID}" +
@@ -2006,7 +2006,7 @@ namespace CalbeNex.ViewModels
                                             // user type 2. For other users it stays as received.
                                             engagementAttachment.VisibleBySupplerValue =
                                                 response.IsVisibleBySuppilerVisible
-                                                && App.UserSession.CurrentUserInfo.UserTypeID == 2
+                                                && App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Client
                                                 ? CalbeNex
                                                     .Utilities
                                                     .CultureUtility
@@ -2104,7 +2104,7 @@ namespace CalbeNex.ViewModels
                                 if (
                                     attachmentsResponse.IsUploadRequired
                                     && attachmentsResponse.IsCheckBoxRequired
-                                    && App.UserSession.CurrentUserInfo.UserTypeID == 10
+                                    && App.UserSession.CurrentUserInfo.UserTypeID == (int)Enums.UserType.Vendor
                                 )
                                 {
                                     CanAddAttachment = true;

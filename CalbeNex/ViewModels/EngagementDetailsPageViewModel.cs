@@ -408,7 +408,7 @@ namespace CalbeNex.ViewModels
                         AppNavigationService.NavigateBack();
                         if (isFromEngChangeRequest)
                         {
-                            if (App.UserSession.CurrentUserInfo.UserTypeID == 2)
+                            if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client)
                             {
                                 // The list view model is fetched by page key and disposed by the
                                 // using block after the reload is started; the cast yields null if
@@ -505,7 +505,7 @@ namespace CalbeNex.ViewModels
                             // UserTypeID 2 refreshes the manager engagement list, whose cached
                             // items are cleared before reloading; every other user type refreshes
                             // the supplier list.
-                            if (App.UserSession.CurrentUserInfo.UserTypeID == 2)
+                            if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client)
                             {
                                 using (var manageEngagementViewModel = AppNavigationService.GetPageViewModel("ManageEngagementList") as ManageEngagementListPageViewModel)
                                 {
@@ -590,7 +590,7 @@ namespace CalbeNex.ViewModels
             {
                 // Checks LoggedonUser.UserType here, while other branches check
                 // CurrentUserInfo.UserTypeID; both use 2 for the manager path.
-                if (App.UserSession.LoggedonUser.UserType == 2)
+                if (App.UserSession.LoggedonUser.UserType == (int)UserType.Client)
                 {
                     if (customPermissionMatrix != null && !customPermissionMatrix.EngPermissionMatrix.EngChangeRequest)
                     {
@@ -803,7 +803,7 @@ namespace CalbeNex.ViewModels
         /// </summary>
         private void LoadMoreInfoData()
         {
-            if (App.UserSession.CurrentUserInfo.UserTypeID != 2)
+            if (App.UserSession.CurrentUserInfo.UserTypeID != (int)UserType.Client)
             {
                 LoadMoreInfoDataForServiceProvider();
                 return;

@@ -2039,7 +2039,7 @@ namespace CalbeNex.ViewModels
             // User type 10 sees "Customer" and every other type sees "Division".
             var customerEntry = new SmartContentPageLabel
             {
-                Caption = App.UserSession.CurrentUserInfo.UserTypeID == 10 ? CultureUtility.GetResxNameByValue("Customer") : CultureUtility.GetResxNameByValue("Division"),
+                Caption = App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Supplier ? CultureUtility.GetResxNameByValue("Customer") : CultureUtility.GetResxNameByValue("Division"),
                 AutomationId = "ExpenseDetailPageDivisionLabel",
                 Text = DataForSaveOrSubmit.ClientName
             };

@@ -58,7 +58,7 @@ namespace CalbeNex.ViewModels
                 SelectionList = App.UserSession.CurrentUserInfo.DivisionDropDownItems.ToObservableCollection();
                 // The division picker is offered only to user type 2 and only when there is more
                 // than one division to choose between.
-                IsDivision = App.UserSession.LoggedonUser.UserType == 2 && SelectionList.Count > 1;
+                IsDivision = App.UserSession.LoggedonUser.UserType == (int)Common.Enums.UserType.Client && SelectionList.Count > 1;
             }
             catch (Exception ex)
             {

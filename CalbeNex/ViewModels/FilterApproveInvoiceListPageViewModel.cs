@@ -175,7 +175,7 @@ namespace CalbeNex.ViewModels
                 // The division filter is shown only when the user type ID equals 10. If the
                 // session or user info is missing, the exception is logged and the flag stays
                 // false, so the division filter stays hidden.
-                DivisionVisisbility = App.UserSession.CurrentUserInfo.UserTypeID == 10;
+                DivisionVisisbility = App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor;
             }
             catch (Exception ex)
             {

@@ -342,7 +342,7 @@ namespace CalbeNex.ViewModels
         /// Read once when the view model is built. A change to the user type afterwards is not
         /// reflected unless the setter is called.
         /// </summary>
-        private bool _isVisibleManager = App.UserSession.CurrentUserInfo.UserTypeID == 2;
+        private bool _isVisibleManager = App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Manager;
         public bool IsVisibleManager
         {
             get
@@ -355,7 +355,7 @@ namespace CalbeNex.ViewModels
             }
         }
 
-        private bool _isVisibleServiceProvider = App.UserSession.CurrentUserInfo.UserTypeID == 10;
+        private bool _isVisibleServiceProvider = App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.ServiceProvider;
         public bool IsVisibleServiceProvider
         {
             get

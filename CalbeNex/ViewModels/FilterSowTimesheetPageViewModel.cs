@@ -448,7 +448,7 @@ namespace CalbeNex.ViewModels
                 // Derived once here from the current IsFromEngagment; changing IsFromEngagment
                 // later does not update these flags.
                 IsFromDashboard = !IsFromEngagment;
-                IsSPVisible = (App.UserSession.CurrentUserInfo.UserTypeID != 2 || App.UserSession.CurrentUserInfo.UserTypeID != 2) && !IsFromEngagment;
+                IsSPVisible = (App.UserSession.CurrentUserInfo.UserTypeID != (int)Common.Enums.UserType.Client || App.UserSession.CurrentUserInfo.UserTypeID != (int)Common.Enums.UserType.Client) && !IsFromEngagment;
                 GetAllSelectableListDataAsync();
                 
             }

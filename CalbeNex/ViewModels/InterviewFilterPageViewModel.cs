@@ -81,7 +81,7 @@ namespace CalbeNex.ViewModels
                             // The primary manager list is only loaded for user type 2, so a pick
                             // for any other user is ignored.
                             case 11:
-                                if (UserSession.LoggedonUser.UserType == 2)
+                                if (UserSession.LoggedonUser.UserType == (int)Common.Enums.UserType.Client)
                                     SelectedPrimaryManager = value;
                                 break;
                             default:
@@ -632,7 +632,7 @@ namespace CalbeNex.ViewModels
                     {
                         TitleName = CultureUtility.GetResxNameByValue("Primary_Manager_Last", false);
                         // For other user types, only the title changes and no list is loaded.
-                        if (UserSession.LoggedonUser.UserType == 2)
+                        if (UserSession.LoggedonUser.UserType == (int)Common.Enums.UserType.Client)
                             GetMultiselectDataByID(ConstantData.LookupDropDownTypeId.PrimaryManagers);
                     }
                     catch (Exception ex)
@@ -793,7 +793,7 @@ namespace CalbeNex.ViewModels
             _submissionStatus = CultureUtility.GetResxNameByValue("SelectWithDots", false);
             // The primary manager field is shown only to user type 2. The same check guards both
             // loading and selecting that list.
-            IsVisiblePrimaryManager = UserSession.LoggedonUser.UserType == 2;
+            IsVisiblePrimaryManager = UserSession.LoggedonUser.UserType == (int)Common.Enums.UserType.Manager;
             IsFromMessageCenter = isFromMessageCenter;
             MessageInfo = messageInfo;
 

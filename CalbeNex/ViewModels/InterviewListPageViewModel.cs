@@ -130,7 +130,7 @@ namespace CalbeNex.ViewModels
                            SelectedInterview = obj;
                            // A user type ID of 10 follows the submission flow. Every other type
                            // follows the general flow.
-                           IsFromSubmission = App.UserSession.CurrentUserInfo.UserTypeID == 10 ? true : false;
+                           IsFromSubmission = App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor ? true : false;
                            RequestInterview();
                        }
                        catch (Exception exe)
@@ -241,7 +241,7 @@ namespace CalbeNex.ViewModels
                        {
                            // A user type ID of 10 first picks an agreement and then reaches the
                            // message centre. Other users go straight to the message list.
-                           if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                           if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor)
                            {
                                AppNavigationService.NavigateTo(new MessageCenterAgreementSelectionPageViewModel
                                {
@@ -402,7 +402,7 @@ namespace CalbeNex.ViewModels
                     request.LatestInterviewStatus = FilterInterviewsListVM.LatestInterviewStatusValue;
                 }
                 // The primary manager filter is applied only for a logged-on user type of 2.
-                if (App.UserSession.LoggedonUser.UserType == 2 &&
+                if (App.UserSession.LoggedonUser.UserType == (int)Common.Enums.UserType.Client &&
                     !string.IsNullOrEmpty(FilterInterviewsListVM.PrimaryManagerLast) &&
                     FilterInterviewsListVM.PrimaryManagerLast != CultureUtility.GetResxNameByValue("SelectWithDots") &&
                     FilterInterviewsListVM.SelectedPrimaryManager != null)
@@ -472,7 +472,7 @@ namespace CalbeNex.ViewModels
                             // a null type counts as 0.
                             foreach (var interview in response.Interviews)
                             {
-                                interview.IsPrimaryManagerVisible = App.UserSession.LoggedonUser.UserType == 2 ? true : false;
+                                interview.IsPrimaryManagerVisible = App.UserSession.LoggedonUser.UserType == (int)Common.Enums.UserType.Manager ? true : false;
                                 var isCandidateAccessEdit = PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictcandidateaccess", interview.RequisitionTypeID.GetValueOrDefault(), 8);
                                 var isInterviewAccessEdit = PermissionCheck.HasPermission("evvalor.com/vms/staffaugrequisitions/restrictinterviewsaccess", interview.RequisitionTypeID.GetValueOrDefault(), 8);
 
@@ -609,11 +609,11 @@ namespace CalbeNex.ViewModels
 
                 // From a push, only user types 2 and 10 navigate. Any other type stays on the
                 // list.
-                if (App.UserSession.CurrentUserInfo.UserTypeID == 2)
+                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Client)
                 {
                     AppNavigationService.NavigateTo(new InterviewRequestPageViewModel(InterviewDetailsResponse, false, isFromPush, false, 0), false);
                 }
-                else if(App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                else if(App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor)
                 {
                     AppNavigationService.NavigateTo(new AddEditInterviewPageViewModel(InterviewDetailsResponse, action, false, false),
                      new SupplierInterviewRequestPageViewModel(), true);
