@@ -556,7 +556,7 @@ namespace CalbeNex.ViewModels
                             // record (id 0) bypasses the Edit-button flag, and break items never
                             // open the editor.
                             if (TimesheetDetailData.TimesheetControlProperties != null)
-                                if (TimesheetDetailData.TimesheetControlProperties.EditButtonVisibility || selectedTimesheet.TimesheetID == 0)//add timesheet Defect: ARCUAT-9341
+                                if (TimesheetDetailData.TimesheetControlProperties.EditButtonVisibility || selectedTimesheet.TimesheetID == 0)//add timesheet
                                     if (!SelectedTimesheetEntry.IsBreakItem)
                                     {
                                         // The detail data is stamped with the current id so that
@@ -2192,7 +2192,7 @@ namespace CalbeNex.ViewModels
             // A rejected record (status 2) shown outside approval, with the Edit button visible,
             // is marked for resubmit only for user types 1 and 10.
             if (TimesheetDetailData.StatusID == (int)Rejected && !isApproveTimesheet
-                && TimesheetDetailData.TimesheetControlProperties != null && TimesheetDetailData.TimesheetControlProperties.EditButtonVisibility) // If timesheet status is Rejected then the Resubmit btn should appear instead of Edit/Submit btn - ARCUAT-10258
+                && TimesheetDetailData.TimesheetControlProperties != null && TimesheetDetailData.TimesheetControlProperties.EditButtonVisibility) // If timesheet status is Rejected then the Resubmit btn should appear instead of Edit/Submit btn
             {
                 if (UserSession.CurrentUserInfo.UserTypeID == 1
                     || UserSession.CurrentUserInfo.UserTypeID == 10)
