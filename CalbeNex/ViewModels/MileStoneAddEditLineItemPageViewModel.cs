@@ -582,14 +582,14 @@ namespace CalbeNex.ViewModels
 
 
                 #region Last Updated
-                SmartContentPageLabel smartContentPageLabel2 = new SmartContentPageLabel()
+                SmartContentPageLabel smartContentPageLabelForLastUpdated = new SmartContentPageLabel()
                 {
                     Caption = CultureUtility.GetResxNameByValue("Last_Updated"),
                     AutomationId = "MilestoneAddEditLineItemLastUpdatedLabel",
                     Text = operationType == OperationType.Copy ? PoLineItems.Updated : string.Empty
                 };
-                Grid.SetRow(smartContentPageLabel2, row);
-                AddEditCopyContent.Children.Add(smartContentPageLabel2);
+                Grid.SetRow(smartContentPageLabelForLastUpdated, row);
+                AddEditCopyContent.Children.Add(smartContentPageLabelForLastUpdated);
                 row++;
                 #endregion Last Updated
 

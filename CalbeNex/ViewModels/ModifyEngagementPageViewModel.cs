@@ -1896,19 +1896,19 @@ namespace CalbeNex.ViewModels
                     // exception thrown inside this method is caught below and logged.
                     var budgetLimit = _approvedBudget;
                     var addFundRequest = AdditionalFundRequested;
-                    var sumVal1 = _originalExpenseCap;
-                    var sumVal2 = ExpenseCapValue;
+                    var originalExpenseCap = _originalExpenseCap;
+                    var expenseCapValue = ExpenseCapValue;
 
                     // The sum of the current cap and the entered change must not exceed the
                     // approved budget plus the requested extra funds. Each sum is rounded to two
                     // decimals with "F" before comparing. For example, a cap of 100 and a change
                     // of 25.5 gives 125.50; a budget of 100 plus 50 extra gives 150.00, so this
                     // passes.
-                    if (float.Parse((float.Parse(sumVal1) + float.Parse(sumVal2)).ToString("F")) > float.Parse((float.Parse(budgetLimit) + float.Parse(addFundRequest)).ToString("F")))
+                    if (float.Parse((float.Parse(originalExpenseCap) + float.Parse(expenseCapValue)).ToString("F")) > float.Parse((float.Parse(budgetLimit) + float.Parse(addFundRequest)).ToString("F")))
                     {
                         errorMessage = CultureUtility.GetResxNameByValue("ADDITIONAL_EXPENSEFUNDS_EXEED_TO_BUDGET",false);
                     }
-                    else if (float.Parse((float.Parse(sumVal1) + float.Parse(sumVal2)).ToString("F")) < 0)
+                    else if (float.Parse((float.Parse(originalExpenseCap) + float.Parse(expenseCapValue)).ToString("F")) < 0)
                     {
                         errorMessage = CultureUtility.GetResxNameByValue("ADDITIONAL_EXPENSEFUNDS_REDUCE_LESSTHAN_ZERO",false);
                     }

@@ -732,11 +732,11 @@ namespace CalbeNex.ViewModels
         private void LoadRatesData()
         {
             //Estimated Spend section header
-            SectionHeaderWrapper SectionHeaderWrapper1 = new SectionHeaderWrapper
+            SectionHeaderWrapper EstimatedSpendSectionHeader = new SectionHeaderWrapper
             {
                 Caption = CalbeNex.Utilities.CultureUtility.GetResxNameByValue("Estimated_Spend")
             };
-            ProjectDetails.Children.Add(SectionHeaderWrapper1);
+            ProjectDetails.Children.Add(EstimatedSpendSectionHeader);
 
             // Description
 
@@ -787,11 +787,11 @@ namespace CalbeNex.ViewModels
             ProjectDetails.Children.Add(TotalGrid);
 
             //Spend Limit section header
-            SectionHeaderWrapper SectionHeaderWrapper2 = new SectionHeaderWrapper
+            SectionHeaderWrapper SpendLimitSectionHeader = new SectionHeaderWrapper
             {
                 Caption = CalbeNex.Utilities.CultureUtility.GetResxNameByValue("SPEND_LIMIT")
             };
-            ProjectDetails.Children.Add(SectionHeaderWrapper2);
+            ProjectDetails.Children.Add(SpendLimitSectionHeader);
 
             //Paycode
             foreach (RatesPayCode payCode in SpendLimit.PayCodes)
@@ -825,11 +825,11 @@ namespace CalbeNex.ViewModels
             ProjectDetails.Children.Add(TotalSpendGrid);
 
             //Actual Spend section header
-            SectionHeaderWrapper SectionHeaderWrapper3 = new SectionHeaderWrapper
+            SectionHeaderWrapper ActualSpendSectionHeader = new SectionHeaderWrapper
             {
                 Caption = CalbeNex.Utilities.CultureUtility.GetResxNameByValue("GRD_ACTUAL_SPEND")
             };
-            ProjectDetails.Children.Add(SectionHeaderWrapper3);
+            ProjectDetails.Children.Add(ActualSpendSectionHeader);
 
             //Paycode
             foreach (RatesPayCode payCode in ActualSpend.PayCodes)

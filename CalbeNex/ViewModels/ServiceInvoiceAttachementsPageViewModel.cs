@@ -142,14 +142,14 @@ namespace CalbeNex.ViewModels
 							var objFileHelper = new FileHelper();
 							if (response.ResultSuccess)
 							{
-								var objFileHelper1 = new FileHelper();
+								var attachmentFileHelper = new FileHelper();
 								// The attachment name is turned into a valid file name before it
 								// is used. The same name is then passed to the viewer, so it opens
 								// the file that was just written.
 								var ValidateFileName = FileNameValidator.GetValidFileName(currentAttachment.AttachmentName);
 								// The viewer opens only when WriteText returns true. If the write
 								// fails, no message is shown.
-								if (objFileHelper1.WriteText(ValidateFileName, response.FileContent, response.MimeType))
+								if (attachmentFileHelper.WriteText(ValidateFileName, response.FileContent, response.MimeType))
 								{
 									AppNavigationService.NavigateTo(new AttachmentPageViewModel(ValidateFileName, "Attachment"));
 								}

@@ -454,9 +454,9 @@ namespace CalbeNex.ViewModels
 
             //WELNEVIK Requisition Type
             SOWReqDetailsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            var smartContentPageLabel1 = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Requisition_Type"), AutomationId = "SowReqDetailPageServiceProviderLabel", Text = SOWRequisitionModel.RequisitionTypeDesc };
-            Grid.SetRow(smartContentPageLabel1, rowIndex);
-            SOWReqDetailsGrid.Children.Add(smartContentPageLabel1);
+            var smartContentPageRequisitionTypeLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Requisition_Type"), AutomationId = "SowReqDetailPageServiceProviderLabel", Text = SOWRequisitionModel.RequisitionTypeDesc };
+            Grid.SetRow(smartContentPageRequisitionTypeLabel, rowIndex);
+            SOWReqDetailsGrid.Children.Add(smartContentPageRequisitionTypeLabel);
             rowIndex++;
 
             // The price list row needs both rate cards in use and a non-empty price dropdown list.
@@ -493,23 +493,23 @@ namespace CalbeNex.ViewModels
             rowIndex++;
 
             SOWReqDetailsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            var smartContentPageLabel2 = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Service_Provider"), AutomationId = "SowReqDetailPageServiceProviderNameLabel", Text = SOWRequisitionModel.ServiceProviderName };
-            Grid.SetRow(smartContentPageLabel2, rowIndex);
-            SOWReqDetailsGrid.Children.Add(smartContentPageLabel2);
+            var smartContentPageServiceProviderNameLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Service_Provider"), AutomationId = "SowReqDetailPageServiceProviderNameLabel", Text = SOWRequisitionModel.ServiceProviderName };
+            Grid.SetRow(smartContentPageServiceProviderNameLabel, rowIndex);
+            SOWReqDetailsGrid.Children.Add(smartContentPageServiceProviderNameLabel);
             rowIndex++;
 
             SOWReqDetailsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            var smartContentPageLabel6 = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("LBL_PROJLOC"), AutomationId = "SowReqDetailPagelocationOfProjectLabel", Text = SOWRequisitionModel.LocationOfProject };
-            Grid.SetRow(smartContentPageLabel6, rowIndex);
-            SOWReqDetailsGrid.Children.Add(smartContentPageLabel6);
+            var smartContentPageProjectLocationLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("LBL_PROJLOC"), AutomationId = "SowReqDetailPagelocationOfProjectLabel", Text = SOWRequisitionModel.LocationOfProject };
+            Grid.SetRow(smartContentPageProjectLocationLabel, rowIndex);
+            SOWReqDetailsGrid.Children.Add(smartContentPageProjectLocationLabel);
             rowIndex++;
 
             // For example, a name of "Alpha" and an id of 42 give "Alpha (42)". An empty or null
             // name gives empty text, whatever the id.
             string projectBudget = string.IsNullOrEmpty(SOWRequisitionModel.ProjectBudgetName) ? string.Empty : SOWRequisitionModel.ProjectBudgetName + " (" + SOWRequisitionModel.ProjectBudgetID.ToString() + ")";
-            var smartContentPageLabel7 = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("LBL_MANAGED_PROJECT") + " " + CultureUtility.GetResxNameByValue("LBL_NAME_ID"), AutomationId = "SowReqDetailPagelocationOfProjectLabel", Text = projectBudget };
-            Grid.SetRow(smartContentPageLabel7, rowIndex);
-            SOWReqDetailsGrid.Children.Add(smartContentPageLabel7);
+            var smartContentPageManagedProjectLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("LBL_MANAGED_PROJECT") + " " + CultureUtility.GetResxNameByValue("LBL_NAME_ID"), AutomationId = "SowReqDetailPagelocationOfProjectLabel", Text = projectBudget };
+            Grid.SetRow(smartContentPageManagedProjectLabel, rowIndex);
+            SOWReqDetailsGrid.Children.Add(smartContentPageManagedProjectLabel);
             rowIndex++;
 
             //WELNEVIK contact
@@ -660,9 +660,9 @@ namespace CalbeNex.ViewModels
 
                 //WELNEVIK STP
                 SOWReqDetailsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                var smartContentPageLabel2 = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Service_Provider"), AutomationId = "SowReqDetailPageServiceProviderNameLabel", Text = SOWRequisitionModel.ServiceProviderName };
-                Grid.SetRow(smartContentPageLabel2, rowIndex);
-                SOWReqDetailsGrid.Children.Add(smartContentPageLabel2);
+                var smartContentPageServiceProviderNameLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("Service_Provider"), AutomationId = "SowReqDetailPageServiceProviderNameLabel", Text = SOWRequisitionModel.ServiceProviderName };
+                Grid.SetRow(smartContentPageServiceProviderNameLabel, rowIndex);
+                SOWReqDetailsGrid.Children.Add(smartContentPageServiceProviderNameLabel);
                 rowIndex++;
 
                 //WELNEVIK JobCat
@@ -673,9 +673,9 @@ namespace CalbeNex.ViewModels
                 rowIndex++;
 
                 SOWReqDetailsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-                var smartContentPageLabel6 = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("LBL_PROJLOC"), AutomationId = "SowReqDetailPagelocationOfProjectLabel", Text = SOWRequisitionModel.LocationOfProject };
-                Grid.SetRow(smartContentPageLabel6, rowIndex);
-                SOWReqDetailsGrid.Children.Add(smartContentPageLabel6);
+                var smartContentPageProjectLocationLabel = new SmartContentPageLabel { Caption = CultureUtility.GetResxNameByValue("LBL_PROJLOC"), AutomationId = "SowReqDetailPagelocationOfProjectLabel", Text = SOWRequisitionModel.LocationOfProject };
+                Grid.SetRow(smartContentPageProjectLocationLabel, rowIndex);
+                SOWReqDetailsGrid.Children.Add(smartContentPageProjectLocationLabel);
                 rowIndex++;
 
                 SOWReqDetailsGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });

@@ -289,33 +289,33 @@ namespace CalbeNex.ViewModels
         /// </summary>
         Grid HeaderGrid(string headerCaption)
         {
-            var Grid_1 = new Grid
+            var headerGrid = new Grid
             {
                 Style = (Style)Application.Current.Resources["formPage_sectionHeaderWrapper"]
             };
-            var BoxView_1 = new BoxView
+            var leftDivider = new BoxView
             {
                 Style = (Style)Application.Current.Resources["formPage_sectionHeaderDivider"]
             };
-            Grid.SetColumn(BoxView_1, 0);
-            Grid_1.Children.Add(BoxView_1);
+            Grid.SetColumn(leftDivider, 0);
+            headerGrid.Children.Add(leftDivider);
 
-            var Label_4 = new Label
+            var captionLabel = new Label
             {
                 AutomationId = $"TimesheetheaderCaptionLabel",
                 FormattedText = headerCaption,
                 Style = (Style)Application.Current.Resources["formPage_sectionHeaderLabel"]
             };
-            Grid.SetColumn(Label_4, 1);
-            Grid_1.Children.Add(Label_4);
-            var BoxView_2 = new BoxView
+            Grid.SetColumn(captionLabel, 1);
+            headerGrid.Children.Add(captionLabel);
+            var rightDivider = new BoxView
             {
                 Style = (Style)Application.Current.Resources["formPage_sectionHeaderDivider"]
             };
-            Grid.SetColumn(BoxView_2, 2);
-            Grid_1.Children.Add(BoxView_2);
+            Grid.SetColumn(rightDivider, 2);
+            headerGrid.Children.Add(rightDivider);
 
-            return Grid_1; ;
+            return headerGrid; ;
         }
 
         Grid SowFotterDetailGrid()
