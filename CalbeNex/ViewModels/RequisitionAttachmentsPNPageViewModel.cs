@@ -50,7 +50,7 @@ namespace CalbeNex.ViewModels
                 this.AttachmentsVM = new AttachmentsPageViewModel(reqID, (int)Common.Enums.ObjectType.Requisition, true, false, false, true, false, reqTypeID, attachmentID) { IsFromSowRequisitionViewDetailPageViewModel = true };
                 // The content view is resolved from the view model, so AttachmentsVM must be set
                 // before this line.
-                this.DetailContentView.Content = (View)AppNavigationService.GetContentView(this.AttachmentsVM);
+                this.DetailContentView.Content = AppNavigationService.GetContentView(this.AttachmentsVM);
             }
             catch (System.Exception ex)
             {

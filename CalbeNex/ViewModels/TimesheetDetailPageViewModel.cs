@@ -1194,7 +1194,7 @@ namespace CalbeNex.ViewModels
                     }
                     // When approval is required and no manager is set yet, the first manager from
                     // the manager list is filled in before the rest of the page loads.
-                    if (((TimesheetDetailsResponse)response).TimeSheetApprovalRequired.HasValue && ((TimesheetDetailsResponse)response).TimeSheetApprovalRequired.Value && string.IsNullOrEmpty(((TimesheetDetailsResponse)response).ApprovalManager))
+                    if (response.TimeSheetApprovalRequired.HasValue && response.TimeSheetApprovalRequired.Value && string.IsNullOrEmpty(response.ApprovalManager))
                     {
                         GetApproverManager(() =>
                         {
