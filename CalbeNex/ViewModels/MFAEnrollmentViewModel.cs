@@ -917,8 +917,7 @@ namespace CalbeNex.ViewModels
             IsBusy = false;
             DataTemplate template = new DataTemplate(() =>
             {
-                ViewCell viewCell = new ViewCell() { View = GetOptionsTemplate() };
-                return viewCell;
+                return new ViewCell() { View = GetOptionsTemplate() };
             });
             CommonListView = new ListView()
             {

@@ -342,8 +342,7 @@ namespace CalbeNex.ViewModels
                                                                                                                     // LoadMoreInfoData always seeds an Attachments tab,
                                                                                                                     // so this lookup finds it. The null check below only
                                                                                                                     // guards the caption.
-                                                                                                                    var attachmentNodeSelected = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
-                                                                                                                    secondaryTab = attachmentNodeSelected;
+                                                                                                                    secondaryTab = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
                                                                                                                     SecondaryCaption = secondaryTab != null ? secondaryTab.TabCaption : string.Empty;
                                                                                                                     SecondaryClicked = true;
                                                                                                                     LoadNMIOptionsData((int)DetailNeedMoreInfoType.Attachments);
@@ -560,8 +559,7 @@ namespace CalbeNex.ViewModels
                                                                                                                 LoadMoreInfoData();
                                                                                                                 if (_needToPerformActionRequiredActionFromAttachmentTab) //From Home page on Selecting requistions in 'Attachments - Action Required' section
                                                                                                                 {
-                                                                                                                    var attachmentNodeSelected = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
-                                                                                                                    secondaryTab = attachmentNodeSelected;
+                                                                                                                    secondaryTab = MoreInfoOptions.Where(item => item.TabID == (int)DetailNeedMoreInfoType.Attachments).FirstOrDefault();
                                                                                                                     SecondaryCaption = secondaryTab != null ? secondaryTab.TabCaption : string.Empty;
                                                                                                                     SecondaryClicked = true;
                                                                                                                     LoadNMIOptionsData((int)DetailNeedMoreInfoType.Attachments);

@@ -282,8 +282,7 @@ namespace CalbeNex.ViewModels
             var itemTemplate = new DataTemplate(() =>
             {
                 ViewCell viewCell = new ViewCell();
-                var viewTemplate = GetOptionsTemplate();
-                viewCell.View = viewTemplate;
+                viewCell.View = GetOptionsTemplate();
 
                 return viewCell;
             });
