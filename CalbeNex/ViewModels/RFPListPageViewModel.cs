@@ -897,7 +897,7 @@ namespace CalbeNex.ViewModels
             successItems = response.SuccessRFPs;
             failItems = response.FailedRFPs;
             // Get the list of done approval or decline list from the 'SelectedRFPsForApproval' collection.
-            var approvedDeclinedList = SelectedRFPsForApproval.Where(item => (int)item.SelectedActionType == (hasApprovals ? 1 : 2)).ToList();
+            var approvedDeclinedList = SelectedRFPsForApproval.Where(item => (int)item.SelectedActionType == (hasApprovals ? (int)ApprovalActionType.Approve : (int)ApprovalActionType.Decline)).ToList();
 
             // Create the control to show the 'Approve' or ' Decline' successful popup
             var approvePopup = new TelnotraApprovalPopup(hasDeclines) { HeaderCaption = title };

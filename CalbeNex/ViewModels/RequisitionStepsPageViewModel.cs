@@ -125,11 +125,11 @@ namespace CalbeNex.ViewModels
                                 preApprovalStatus = SelectedSowRequisitionItem.ReqStatusID == 13 || SelectedSowRequisitionItem.ReqStatusID == 15 || SOWRequisitionProgressBar.IsPreviousStatusIsPreApprovalOrPreApprovalDecline;
                                 // User type 2 gets the manager list and 10 gets the service
                                 // provider list. Any other type gets no steps, only the notice.
-                                if (App.UserSession.CurrentUserInfo.UserTypeID == 2)
+                                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager)
                                 {
                                     LoadManagerReqSteps();
                                 }
-                                else if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                                else if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.ServiceProvider)
                                 {
                                     LoadServiceProviderReqSteps();
                                 }

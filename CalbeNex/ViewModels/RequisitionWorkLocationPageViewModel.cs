@@ -109,7 +109,7 @@ namespace CalbeNex.ViewModels
                 {
                     // For user type 10 the client ID is taken from the session's vendor contacts
                     // instead of the current user.
-                    if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                    if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor)
                         ClientID = App.UserSession.VendorContatcs.ClientID;
                     else
                         ClientID = App.UserSession.CurrentUserInfo.ClientID;
@@ -148,7 +148,7 @@ namespace CalbeNex.ViewModels
                 }
                 else
                 {
-                    if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                    if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor)
                         ClientID = App.UserSession.VendorContatcs.ClientID;
 
                     var request = new GetSOWWorkLocationRequest

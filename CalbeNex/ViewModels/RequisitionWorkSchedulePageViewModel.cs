@@ -105,7 +105,7 @@ namespace CalbeNex.ViewModels
 
                 // For user type 10 the client ID comes from the session's vendor contacts instead
                 // of the current user.
-                if (App.UserSession.CurrentUserInfo.UserTypeID == 10)
+                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.Vendor)
                     ClientID = App.UserSession.VendorContatcs.ClientID;
                 else
                     ClientID = App.UserSession.CurrentUserInfo.ClientID;

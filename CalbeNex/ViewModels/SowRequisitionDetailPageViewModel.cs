@@ -1247,25 +1247,25 @@ namespace CalbeNex.ViewModels
                     // changing a number here changes which view the tab opens.
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Engagement_Details"),
-                    TabID = 23
+                    TabID = (int)DetailNeedMoreInfoType.EngagementDetails
                 },
                 new MoreInfoTab()
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Custom_Fields"),
-                    TabID = 14
+                    TabID = (int)DetailNeedMoreInfoType.CustomFields
                 },
                 new MoreInfoTab()
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Managers"),
-                    TabID = 13
+                    TabID = (int)DetailNeedMoreInfoType.Managers
                 },
                 new MoreInfoTab()
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("View_Track_Code"),
-                    TabID = 4
+                    TabID = (int)DetailNeedMoreInfoType.TrackCodes
                 }
             };
             // The service provider and attachment tabs are added only when the permission check
@@ -1276,7 +1276,7 @@ namespace CalbeNex.ViewModels
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Service_Provider"),
-                    TabID = 24
+                    TabID = (int)DetailNeedMoreInfoType.ServiceProvider
                 });
             }
             if (PermissionCheck.HasPermission("evvalor.com/vms/sowrequisitions/restrictattachment", SelectedSowRequisitionItem.RequisitionTypeID, (int)Enums.Module.SOWRequisitions, false))
@@ -1286,7 +1286,7 @@ namespace CalbeNex.ViewModels
                 {
                     IsSelectedTab = false,
                     TabCaption = CultureUtility.GetResxNameByValue("Attachments"),
-                    TabID = 5
+                    TabID = (int)DetailNeedMoreInfoType.Attachments
                 });
             }
 
@@ -1294,20 +1294,20 @@ namespace CalbeNex.ViewModels
             {
                 IsSelectedTab = false,
                 TabCaption = CultureUtility.GetResxNameByValue("Approvals"),
-                TabID = 16
+                TabID = (int)DetailNeedMoreInfoType.ApprovalHistory
             });
             MoreInfoOptions.Add(new MoreInfoTab()
             {
                 IsSelectedTab = false,
                 TabCaption = CultureUtility.GetResxNameByValue("Work_Location"),
-                TabID = 11
+                TabID = (int)DetailNeedMoreInfoType.WorkLocation
 
             });
             MoreInfoOptions.Add(new MoreInfoTab()
             {
                 IsSelectedTab = false,
                 TabCaption = CultureUtility.GetResxNameByValue("Notes"),
-                TabID = 2
+                TabID = (int)DetailNeedMoreInfoType.NoteGrid
             });
             // A previously chosen tab stays as the secondary tab when the list is rebuilt.
             // Otherwise the first tab is used. The count check avoids a null dereference on an

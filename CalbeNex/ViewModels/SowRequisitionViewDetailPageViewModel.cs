@@ -48,7 +48,7 @@ namespace CalbeNex.ViewModels
                 IsBottomMoreInfoPopupVisible = false;
                 // User type 2 takes the manager request and grid. Every other type takes the
                 // vendor one.
-                if (App.UserSession.CurrentUserInfo.UserTypeID == 2)
+                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager)
                     GetManagerRequisitionDetails();
                 else
                     GetVendorRequisitionDetails();
@@ -723,7 +723,7 @@ namespace CalbeNex.ViewModels
             };
 
             // Only user types 2 and 10 get the Steps tab.
-            if (App.UserSession.CurrentUserInfo.UserTypeID == 2 || App.UserSession.CurrentUserInfo.UserTypeID == 10)
+            if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager || App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.ServiceProvider)
             {
                 MoreInfoOptions.Add(new MoreInfoTab { IsSelectedTab = false, TabCaption = CultureUtility.GetResxNameByValue("Requisitions_Steps"), TabID = (int)DetailNeedMoreInfoType.RequisitionSteps });
             }

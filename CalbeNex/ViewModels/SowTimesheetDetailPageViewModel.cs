@@ -1076,7 +1076,7 @@ namespace CalbeNex.ViewModels
                 // columns are added, so on a timesheet that also shows edit, cancel or submit
                 // buttons they share columns with those buttons and the grid ends up with more
                 // columns than buttons.
-                if (App.UserSession.CurrentUserInfo.UserTypeID == 2 && sOWTimesheetDetailsResponse.SOWTimesheetDetailModel.TimesheetStatusID == 6)
+                if (App.UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager && sOWTimesheetDetailsResponse.SOWTimesheetDetailModel.TimesheetStatusID == (int)SOWTimesheetStatus.Waiting_for_Manager_Approval)
                 {
                     FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition
                     {
@@ -1233,7 +1233,7 @@ namespace CalbeNex.ViewModels
                         }
                         else
                         {
-                            if (sOWTimesheetDetailsResponse.SOWTimesheetDetailModel.TimesheetStatusID == 1)
+                            if (sOWTimesheetDetailsResponse.SOWTimesheetDetailModel.TimesheetStatusID == (int)SOWTimesheetStatus.Saved)
                             {
                                 DialogService.InfoDailog(CultureUtility.GetResxNameByValue("TIMESHEET_SAVEDSTATUS_SUBMIT_VALIDATION"), string.Empty);
                             }

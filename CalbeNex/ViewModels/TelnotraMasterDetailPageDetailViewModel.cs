@@ -245,7 +245,7 @@ namespace CalbeNex.ViewModels
                     {
 
                         //If SOW requisition no record to show than only submissions will display
-                        if (NavigationCounts.MySOWRequisitionCount == 0 && App.UserSession.CurrentUserInfo.UserTypeID == 10 && item.HeaderText.Equals(CultureUtility.GetResxNameByValue("Requisitions"), StringComparison.OrdinalIgnoreCase))
+                        if (NavigationCounts.MySOWRequisitionCount == 0 && App.UserSession.CurrentUserInfo.UserTypeID == (int)Common.Enums.UserType.ServiceProvider && item.HeaderText.Equals(CultureUtility.GetResxNameByValue("Requisitions"), StringComparison.OrdinalIgnoreCase))
                         {
                             if (item.Children != null)
                             {

@@ -46,8 +46,8 @@ namespace CalbeNex.ViewModels
         private NotesListContentPageViewModel _notesViewModel;
         private AttachmentsPageViewModel _attachmentsVM;
         private AdjustmentTrackPageViewModel _adjustmentTrackViewModel;
-        bool showClientName = UserSession.CurrentUserInfo.UserTypeID == 2
-                                   || UserSession.CurrentUserInfo.UserTypeID == 10;
+        bool showClientName = UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Client
+                                   || UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor;
         bool isEditTimesheetPermssion = true;
         bool limitedViewTimesheetHideResourceName = true;
         bool limitedViewTimesheetHideResourceRate = true;
@@ -55,7 +55,7 @@ namespace CalbeNex.ViewModels
         bool? canAddAndSave = false;
         bool? canSubmit = false;
         bool _isSummaryDetailVisible;
-        bool isManager = UserSession.CurrentUserInfo.UserTypeID == 2; //(int)UserTypes.VMSAdmin -IsManager
+        bool isManager = UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager; //(int)UserTypes.VMSAdmin -IsManager
         Timesheet selectedTimesheet;
         bool _isEditMode;
         TimesheetDetailsResponse _timesheetDetailData;
@@ -1335,7 +1335,7 @@ namespace CalbeNex.ViewModels
             {
                 LoggedonUser = UserSession.LoggedonUser,
                 ClientID = TimesheetDetailData.ClientID > 0 ? TimesheetDetailData.ClientID : UserSession.CurrentUserInfo.ClientID,
-                ResourceID = UserSession.CurrentUserInfo.UserTypeID == 2 ? TimesheetDetailData.ResourceID : UserSession.CurrentUserInfo.ResourceID,
+                ResourceID = UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager ? TimesheetDetailData.ResourceID : UserSession.CurrentUserInfo.ResourceID,
                 TimesheetID = selectedTimesheet != null ? selectedTimesheet.TimesheetID : 0,
                 TimesheetEndDate = TimesheetDetailData.EndDt,
                 ProjectID = TimesheetDetailData.ProjectID
@@ -2194,8 +2194,8 @@ namespace CalbeNex.ViewModels
             if (TimesheetDetailData.StatusID == (int)Rejected && !isApproveTimesheet
                 && TimesheetDetailData.TimesheetControlProperties != null && TimesheetDetailData.TimesheetControlProperties.EditButtonVisibility) // If timesheet status is Rejected then the Resubmit btn should appear instead of Edit/Submit btn
             {
-                if (UserSession.CurrentUserInfo.UserTypeID == 1
-                    || UserSession.CurrentUserInfo.UserTypeID == 10)
+                if (UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Resource
+                    || UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Vendor)
                 {
                     // Once set, reSubmitTimesheet stays true until the resubmit proceed succeeds,
                     // so it also hides the edit styling in the entry cards.
@@ -3077,7 +3077,7 @@ namespace CalbeNex.ViewModels
                 IsEditMode = isEditMode;
                 // Managers (user type 2) need the custom edit permission. A missing matrix counts
                 // as not allowed.
-                if (UserSession.CurrentUserInfo.UserTypeID == 2)
+                if (UserSession.CurrentUserInfo.UserTypeID == (int)UserType.Manager)
                 {
                     isEditTimesheetPermssion = UserSession.CurrentUserInfo.CustomPermissionMatrix?.TimesheetsPermissionMatrix?.TimesheetsEdit == true;
                 }

@@ -235,7 +235,7 @@ namespace CalbeNex.ViewModels
             // && binds tighter than ||, so a user whose type is not 2 passes this test no matter
             // what the permission matrix says. A missing user info or permission matrix leaves
             // the button hidden.
-            if (App.UserSession?.CurrentUserInfo?.UserTypeID != 2 ||
+            if (App.UserSession?.CurrentUserInfo?.UserTypeID != (int)UserType.Manager ||
                App.UserSession.CurrentUserInfo.CustomPermissionMatrix?.TimesheetAllowed == true &&
                App.UserSession.CurrentUserInfo.CustomPermissionMatrix.TimesheetsPermissionMatrix != null &&
                App.UserSession.CurrentUserInfo.CustomPermissionMatrix.TimesheetsPermissionMatrix.TimesheetsEdit)
