@@ -93,7 +93,7 @@ namespace CalbeNex.ViewModels
         bool _isTrackCodeSelected;
         bool _isPayCodeCodeSelected;
         TimesheetEntry _selectedTimesheetEntry; // selected item in a collection
-        private bool _isButtonEnabled; // to disable save/submit button - 11178 fix
+        private bool _isButtonEnabled; // to disable save/submit button
         ObservableCollection<ApproveDeclineTimeSheetDetail> _selectedTimesheetsForApprovals;
         Manager _selectedApproverManager;
         bool _showNODataLabel;
