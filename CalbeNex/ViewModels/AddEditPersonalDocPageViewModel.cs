@@ -485,11 +485,11 @@ namespace CalbeNex.ViewModels
                     if (file == null)
                         return;
 
-                    // The extension is the text after the last dot, without the dot. It is
-                    // compared against AllowedUploadExtensions.
+                    // The extension is the text after the last dot, without the dot. It must match
+                    // one entry of AllowedUploadExtensions whole, ignoring case.
                     int idx = file.FullPath.LastIndexOf('.');
                     var extension = file.FullPath.Substring(idx + 1);
-                    if (!AllowedUploadExtensions.Contains(extension))
+                    if (!AllowedUploadExtensions.Split(',').Contains("." + extension, StringComparer.OrdinalIgnoreCase))
                     {
                         DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILES_EXTENSION_RESTRICTION), Constants.ALERT);
                         return;
@@ -549,7 +549,7 @@ namespace CalbeNex.ViewModels
 
                     int idx = file.FullPath.LastIndexOf('.');
                     var extension = file.FullPath.Substring(idx + 1);
-                    if (!AllowedUploadExtensions.Contains(extension))
+                    if (!AllowedUploadExtensions.Split(',').Contains("." + extension, StringComparer.OrdinalIgnoreCase))
                     {
                         DialogService.InfoDailog(CultureUtility.GetResxNameByValue(ResxKeys.PERSONAL_DOC_FILES_EXTENSION_RESTRICTION), Constants.ALERT);
                         return;

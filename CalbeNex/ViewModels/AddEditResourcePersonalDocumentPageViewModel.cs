@@ -638,9 +638,9 @@ namespace CalbeNex.ViewModels
                     int startindex = fileResult.FullPath.LastIndexOf('.');
                     string extension = fileResult.FullPath.Substring(startindex + 1);
 
-                    // The extension is the text after the last dot and must appear in this list;
-                    // the check is case-sensitive.
-                    if (!".doc,.pdf,.tif,.jpg,.docx,.jpeg".Contains(extension))
+                    // The extension is the text after the last dot and must match one entry of this
+                    // list whole; the check ignores case.
+                    if (!".doc,.pdf,.tif,.jpg,.docx,.jpeg".Split(',').Contains("." + extension, StringComparer.OrdinalIgnoreCase))
                     {
                         DialogService.InfoDailog(CultureUtility.GetResxNameByValue("PersonalDocFilesExtensionRestriction", false),"Alert");
                         return;
@@ -703,7 +703,7 @@ namespace CalbeNex.ViewModels
                     int startindex = fileResult.FullPath.LastIndexOf('.');
                     string extension = fileResult.FullPath.Substring(startindex + 1);
 
-                    if (!".doc,.pdf,.tif,.jpg,.docx,.jpeg".Contains(extension))
+                    if (!".doc,.pdf,.tif,.jpg,.docx,.jpeg".Split(',').Contains("." + extension, StringComparer.OrdinalIgnoreCase))
                     {
                         DialogService.InfoDailog(CultureUtility.GetResxNameByValue("PersonalDocFilesExtensionRestriction", false),"Alert");
                         return;

@@ -283,11 +283,41 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void PersonalDocuments_EnrollmentStepTakesAnUpperCaseFile()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "VISA.PDF");
+            System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
+            System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(file, "pd"), "notes");
+            try
+            {
+                var host = TestSession.OpenMenu("enrollment", "resource");
+                for (int step = 1; step <= 10; step++)
+                    host.Run("tap BaseEnrollmentNextButton");
+                host.Run("tap PersonlDocumentAddAttchmentButton");
+                host.Run("type PersonalDocumentDescriptionEntry Visa");
+                host.Run("tap PersonalDocumentDescriptionDropdown");
+                host.Run("tap Work Permit");
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", System.IO.Path.ChangeExtension(file, "pd"));
+                host.Run("tap PersonalDocumentAttachFileButton");
+                Assert.Contains("files can be uploaded", host.Show());
+                host.Run("OK");
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
+                host.Run("tap PersonalDocumentAttachFileButton");
+                host.Run("tap Save");
+                Assert.Contains("filename=VISA.PDF", LastBody("SaveDocsInfoRequest"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+            }
+        }
+
+        [Fact]
         public void PersonalDocuments_AddsViewsAndDownloadsAnAttachment()
         {
-            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "permit.pdf");
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Permit.PDF");
             System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
-            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
+            System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(file, "pd"), "notes");
             try
             {
                 var host = TestSession.OpenMenu("personaldocuments", "resource");
@@ -295,11 +325,18 @@ namespace CalbeNex.Tests
                 host.Run("type PersonalDocumentDescriptionEntry Work permit");
                 host.Run("tap PersonalDocumentDescriptionDropdown");
                 host.Run("tap Work Permit");
+                // An extension that is only part of an allowed one is refused.
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", System.IO.Path.ChangeExtension(file, "pd"));
+                host.Run("tap PersonalDocumentAttachFileButton");
+                Assert.Contains("files can be uploaded", host.Show());
+                host.Run("OK");
+                // An allowed extension in upper case is taken.
+                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
                 host.Run("tap PersonalDocumentAttachFileButton");
                 host.Run("tap Save");
                 var saved = LastBody("SaveDocsInfoRequest");
                 Assert.Contains("\"Description\":\"Work permit\"", saved);
-                Assert.Contains("filename=permit.pdf", saved);
+                Assert.Contains("filename=Permit.PDF", saved);
                 host.Run("tap ResourcePersonalDocumentListPageDetailPageCommand");
                 Assert.Contains("dataLabel: passport.pdf", host.Show());
                 host.Run("tap PersonalDocumentDownloadFileButton");
