@@ -258,7 +258,7 @@ namespace CalbeNex.ViewModels
                     }
 
                     // The grid is rebuilt only when at least one attachment exists. With an empty
-                    // list, PersonalDocumentContent keeps whatever grid it held before.
+                    // list, PersonalDocumentContent is cleared so no removed document stays shown.
                     if (AttachmentsList?.Count > 0)
                     {
                         PersonalDocumentContent = new Grid();
@@ -358,6 +358,10 @@ namespace CalbeNex.ViewModels
                             PersonalDocumentContent.Children.Add(AttachmentsFrame);
                             i++;
                         }
+                    }
+                    else
+                    {
+                        PersonalDocumentContent = null;
                     }
                 }
             }

@@ -283,16 +283,20 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
-        public void PersonalDocuments_EnrollmentStepTakesAnUpperCaseFile()
+        public void PersonalDocuments_EnrollmentStepTakesAnUpperCaseFileAndShowsTheListSaved()
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "VISA.PDF");
             System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
             System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(file, "pd"), "notes");
+            var answer = System.IO.Path.Combine(TestSession.Served, "SaveDocsInfoRequest.json");
             try
             {
                 var host = TestSession.OpenMenu("enrollment", "resource");
                 for (int step = 1; step <= 10; step++)
                     host.Run("tap BaseEnrollmentNextButton");
+                Assert.Contains("PersonalDocumentFileNameLabel: Passport scan", host.Show());
+                // The earlier documents were removed meanwhile, so the saved list holds none.
+                System.IO.File.WriteAllText(answer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"PersonalDocsInfo\":{\"ResourceID\":6120,\"Attachments\":[]}}");
                 host.Run("tap PersonlDocumentAddAttchmentButton");
                 host.Run("type PersonalDocumentDescriptionEntry Visa");
                 host.Run("tap PersonalDocumentDescriptionDropdown");
@@ -305,10 +309,12 @@ namespace CalbeNex.Tests
                 host.Run("tap PersonalDocumentAttachFileButton");
                 host.Run("tap Save");
                 Assert.Contains("filename=VISA.PDF", LastBody("SaveDocsInfoRequest"));
+                Assert.DoesNotContain("Passport scan", host.Show());
             }
             finally
             {
                 System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", null);
+                System.IO.File.Delete(answer);
             }
         }
 
