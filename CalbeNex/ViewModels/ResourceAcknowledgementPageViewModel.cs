@@ -326,12 +326,11 @@ namespace CalbeNex.ViewModels
                                 // action control, Continue saves an acknowledgement.
                                 saveResourceAcknowledgementAcceptanceRequest = new SaveResourceAcknowledgementAcceptanceRequest();
                                 saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage = resourceAcknowledgementResponse.ResourceAcknowledgementMessage;
-                                // This line runs before the null check below, so a pending
-                                // response with no message throws here. The catch logs it and no
-                                // fields get filled.
-                                saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage.Acknowledged = true;
+                                // A pending response with no message fills no fields, and Continue
+                                // then has nothing to save.
                                 if (resourceAcknowledgementResponse.ResourceAcknowledgementMessage != null)
                                 {
+                                    saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage.Acknowledged = true;
                                     ClientName = resourceAcknowledgementResponse.ResourceAcknowledgementMessage.ClientName;
                                     Message = resourceAcknowledgementResponse.ResourceAcknowledgementMessage.Message;
                                     // This must come after Message is set, because LoadHtmlContent

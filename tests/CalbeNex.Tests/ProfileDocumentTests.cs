@@ -410,12 +410,26 @@ namespace CalbeNex.Tests
         {
             _ = TestSession.Server;
             System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "loginrequest.acknowledging.json"), System.IO.Path.Combine(TestSession.Served, "loginrequest.json"), true);
-            var host = AndroidHost.Start(new HostSettings { StoreFile = null });
-            host.Run("tap United States");
-            host.Run("tap E-mail and Password");
-            host.Run("type LoginPageUserNameEntry rita.chen@example.com");
-            host.Run("type LoginPagePasswordEntry " + TestSession.Password);
-            host.Run("tap Log In");
+            AndroidHost SignInRita()
+            {
+                var signingIn = AndroidHost.Start(new HostSettings { StoreFile = null });
+                signingIn.Run("tap United States");
+                signingIn.Run("tap E-mail and Password");
+                signingIn.Run("type LoginPageUserNameEntry rita.chen@example.com");
+                signingIn.Run("type LoginPagePasswordEntry " + TestSession.Password);
+                signingIn.Run("tap Log In");
+                return signingIn;
+            }
+            // A pending answer with no message fills nothing and reports no technical problem.
+            var load = System.IO.Path.Combine(TestSession.Served, "ResourceAcknowledgementRequest.json");
+            System.IO.File.WriteAllText(load, "{\"ResultSuccess\":true,\"IsResourceAcknowledgementPending\":true}");
+            int mark = TestSession.Server.Received.Count;
+            AndroidHost host;
+            try { host = SignInRita(); }
+            finally { System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "ResourceAcknowledgementRequest.json"), load, true); }
+            Assert.DoesNotContain("technical problem", host.Show());
+            Assert.DoesNotContain(SentSince(mark), r => r.Operation == "LogErrorRequest");
+            host = SignInRita();
             Assert.Contains("WebView: I confirm that I have read the Northwind Health code of conduct.", host.Show());
             int saves = TestSession.Server.Received.Count(r => r.Operation == "SaveResourceAcknowledgementAcceptanceRequest");
             host.Run("tap declineRadioButton");
