@@ -390,11 +390,11 @@ namespace CalbeNex.ViewModels
                                 {
                                     saveResourceAcknowledgementAcceptanceRequest = new SaveResourceAcknowledgementAcceptanceRequest();
                                     saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage = resourceAcknowledgementResponse.ResourceAcknowledgementMessage;
-                                    // Each new document starts with accept as the default again,
-                                    // in the same way as the first load.
-                                    saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage.Acknowledged = true;
                                     if (resourceAcknowledgementResponse.ResourceAcknowledgementMessage != null)
                                     {
+                                        // Each new document starts with accept as the default again,
+                                        // in the same way as the first load.
+                                        saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage.Acknowledged = true;
                                         ClientName = resourceAcknowledgementResponse.ResourceAcknowledgementMessage.ClientName;
                                         Message = resourceAcknowledgementResponse.ResourceAcknowledgementMessage.Message;
                                         LoadHtmlContent();

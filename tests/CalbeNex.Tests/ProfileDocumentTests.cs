@@ -441,6 +441,18 @@ namespace CalbeNex.Tests
             host.Run("tap Acknowldege_Continue_Button");
             Assert.Contains("\"Acknowledged\":true", LastBody("SaveResourceAcknowledgementAcceptanceRequest"));
             Assert.True(host.Application.MainPage is CalbeNex.Views.MainPage);
+            // A save answer still pending but with no next message reports no technical problem either.
+            var save = System.IO.Path.Combine(TestSession.Served, "SaveResourceAcknowledgementAcceptanceRequest.json");
+            System.IO.File.WriteAllText(save, "{\"ResultSuccess\":true,\"IsResourceAcknowledgementPending\":true}");
+            try
+            {
+                host = SignInRita();
+                mark = TestSession.Server.Received.Count;
+                host.Run("tap Acknowldege_Continue_Button");
+            }
+            finally { System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveResourceAcknowledgementAcceptanceRequest.json"), save, true); }
+            Assert.DoesNotContain("technical problem", host.Show());
+            Assert.DoesNotContain(SentSince(mark), r => r.Operation == "LogErrorRequest");
         }
 
         [Fact]
