@@ -198,6 +198,9 @@ namespace CalbeNex.ViewModels
                     saveResourceAcknowledgementAcceptanceRequest = new SaveResourceAcknowledgementAcceptanceRequest();
                     // The request gets the message object itself, not a copy.
                     saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage = resourceAcknowledgementResponse.ResourceAcknowledgementMessage;
+                    // A pending answer that came with no message leaves nothing to mark.
+                    if (saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage == null)
+                        return;
                     if (item == Decline)
                         saveResourceAcknowledgementAcceptanceRequest.ResourceAcknowledgementMessage.Acknowledged = false;
                     else

@@ -427,6 +427,7 @@ namespace CalbeNex.Tests
             AndroidHost host;
             try { host = SignInRita(); }
             finally { System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "ResourceAcknowledgementRequest.json"), load, true); }
+            host.Run("tap declineRadioButton");
             Assert.DoesNotContain("technical problem", host.Show());
             Assert.DoesNotContain(SentSince(mark), r => r.Operation == "LogErrorRequest");
             host = SignInRita();
@@ -451,6 +452,7 @@ namespace CalbeNex.Tests
                 host.Run("tap Acknowldege_Continue_Button");
             }
             finally { System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveResourceAcknowledgementAcceptanceRequest.json"), save, true); }
+            host.Run("tap declineRadioButton");
             Assert.DoesNotContain("technical problem", host.Show());
             Assert.DoesNotContain(SentSince(mark), r => r.Operation == "LogErrorRequest");
         }
