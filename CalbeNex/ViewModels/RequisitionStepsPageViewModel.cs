@@ -270,7 +270,7 @@ namespace CalbeNex.ViewModels
                     RequisitionStepPageViewModel stepsVM = CreateRequisitionStep(false,
                             CultureUtility.GetResxNameByValue("LBL_SCOPEOFWORK"), imageName,
                              Color.FromHex(imageColor), (SOWRequisitionHistoryInfo != null && SOWRequisitionHistoryInfo.IsScopeofWorkHistoryAccess),
-                             true, !visibilityRule, tabID: RequisitionHistoryTabs.ScopeofWork);
+                             !visibilityRule, tabID: RequisitionHistoryTabs.ScopeofWork);
                     RequisionStepsStackLayout.Children.Add(AppNavigationService.GetContentView(stepsVM));
                     stepCount++;
                 }

@@ -37,7 +37,10 @@ namespace CalbeNex.Tests
 
             host.Run("tap moreTabsImageButton");
             host.Run("tap Requisition Steps");
-            Assert.Contains("Step 4: ", host.Show());
+            page = host.Show();
+            Assert.Contains("Step 4: ", page);
+            // A completed scope of work keeps its step caption.
+            Assert.Matches(@"Step 6: \s+Label: Scope of Work", page);
             Assert.Contains("\"ReqID\":4101", LastBody("SOWRequisitionStepsRequest"));
         }
 
