@@ -102,6 +102,7 @@ namespace CalbeNex.ViewModels
                     UserTypeId = InterviewDetailsResponse != null ? InterviewDetailsResponse.ContactID : 0,
                     ReqSubID = InterviewDetailsResponse != null ? InterviewDetailsResponse.ReqSubID : 0,
                     LoggedonUser = App.UserSession.LoggedonUser,
+                    OffSet = SubmissionHistory.Count,
                     PageSize = 10
                 };
 

@@ -268,6 +268,22 @@ namespace CalbeNex.Tests
             Assert.Contains("Prior Status: Submitted | New Status: Interview Requested | Updated By: Alice Walker | Updated On: 12/05/2026", page);
             Assert.Contains("New Status: Interview Scheduled | Updated By: Ben Ortiz", page);
             Assert.Contains(TestSession.Server.Received, r => r.Operation == "GetSubmissionHistoryRequest" && r.Body.Contains("\"ReqSubID\":6101"));
+
+            // Scrolling to the end of the first ten asks for the next page and adds it once.
+            int sent = TestSession.Server.Received.Count;
+            ScrollToTheEnd(host);
+            page = host.Show();
+            Assert.Contains("New Status: Onboarding | Updated By: Ben Ortiz", page);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(page, "New Status: Interview Requested "));
+            Assert.Contains("\"OffSet\":10", Sent(sent, "GetSubmissionHistoryRequest").Body);
+        }
+
+        /// <summary>What the list's renderer does when the user scrolls near its end: reports the threshold reached, unless it is off (-1).</summary>
+        static void ScrollToTheEnd(Droid.AndroidHost host)
+        {
+            var list = (Xamarin.Forms.ItemsView)Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Element is Xamarin.Forms.ItemsView).Element;
+            if (list.RemainingItemsThreshold >= 0)
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(list.SendRemainingItemsThresholdReached);
         }
 
         static void TickForComparison(Droid.AndroidHost host, string candidate) =>
