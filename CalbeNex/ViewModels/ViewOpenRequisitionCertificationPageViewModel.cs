@@ -79,8 +79,8 @@ namespace CalbeNex.ViewModels
                 return;
             }
 
-            // An empty list always fetches, even though RecordCount is never updated from this
-            // response.
+            // An empty list always fetches; later pages are fetched while the list holds fewer
+            // than the RecordCount of the last response.
             if (CertificationList.Count <= 0 || CertificationList.Count < RecordCount)
             {
                 // A fresh load sets the threshold back to 1, so a list that was marked complete
@@ -118,6 +118,7 @@ namespace CalbeNex.ViewModels
                                         item.RequireIssueDateString = item.RequireIssueDate == true ? CultureUtility.GetResxNameByValue("Btn_Yes") : CultureUtility.GetResxNameByValue("No");
                                         CertificationList.Add(item);
                                     }
+                                    RecordCount = response.RecordCount;
                                     // This flag is updated only on success, so a failed first call
                                     // leaves the no-records message hidden.
                                     IsVisibleNoRecords = CertificationList.Count == 0;

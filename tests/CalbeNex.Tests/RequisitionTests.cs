@@ -31,6 +31,15 @@ namespace CalbeNex.Tests
             Assert.Contains("01/04/2027 - 12/31/2027", page);
             Assert.Contains(SentSince(sent), r => r.Operation == "GetRequisitionSummaryForSupplierRequest" && r.Body.Contains("\"RequisitionID\":1201"));
 
+            // Twelve certifications: scrolling to the end of the first ten shows the last two.
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Certifications");
+            Assert.Contains("Certification Name: CompTIA Security+", host.Show());
+            sent = TestSession.Server.Received.Count;
+            ScrollToTheEnd(host);
+            Assert.Contains("Certification Name: Red Hat Engineer", host.Show());
+            Assert.Contains("\"OffSet\":10", Sent(sent, "GetRequisitionCertificationsForSupplierRequest").Body);
+
             page = host.Run("tap View All Candidates");
             Assert.Contains("Name: John Carter", page);
             Assert.Contains("Name: Priya Nair", page);
