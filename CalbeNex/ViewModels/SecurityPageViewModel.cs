@@ -176,11 +176,13 @@ namespace CalbeNex.ViewModels
             {
                 SetProperty(ref _selectedSecurityQuestion, value, nameof(SelectedSecurityQuestion));
 
-                // Every change of selection, including back to the same question, wipes the typed
-                // answer so an answer is never sent against a question it was not written for.
-                SecurityAnswer = string.Empty;
                 if (value != null)
                 {
+                    // Every question picked, including the same one again, wipes the typed answer
+                    // so an answer is never sent against a question it was not written for. An
+                    // empty selection (a new picker list) keeps it.
+                    SecurityAnswer = string.Empty;
+
                     // The ID is copied before branching, so the update request always carries the
                     // ID of the row the user picked, whether it is a fixed question or the custom
                     // entry.

@@ -103,6 +103,11 @@ namespace CalbeNex.Tests
             Assert.Contains("Label valueLabel: What was the name of your first pet?", host.Show());
             int sent = TestSession.Server.Received.Count;
 
+            // Leaving the question picker without a choice keeps the loaded answer.
+            host.Run("tap SecurityQuestionDropdown");
+            host.Run("back");
+            Assert.Contains("Entry SecurityAnswerEntry: \"Rex\"", host.Show());
+
             host.Run("type SecurityAnswerEntry Max");
             host.Run("tap SecurityUpdateQuestionButton");
             host.Run("OK");
