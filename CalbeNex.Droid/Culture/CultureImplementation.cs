@@ -268,10 +268,9 @@ namespace CalbeNex.Droid.Culture
 
             CultureInfo ci = CultureInfo.CreateSpecificCulture(Culture);
 
-            // The separator stripping is chosen by the thread's current culture, not by the
-            // Culture argument, so a caller passing a different culture gets that culture's parse
-            // rules applied to text cleaned for the thread's culture.
-            switch (Thread.CurrentThread.CurrentCulture.Name)
+            // The separator stripping is chosen by the Culture argument, the same culture whose
+            // parse rules read the text below.
+            switch (Culture)
             {
                 case "de-DE":
                     Value = Value != null ? Value.Replace(".", "") : "";

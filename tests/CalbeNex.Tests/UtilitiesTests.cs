@@ -52,6 +52,8 @@ namespace CalbeNex.Tests
 
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                 Assert.Equal("1234.5", CultureUtility.GetDecimalValueInEnglish("1,234.5"));
+                // A culture named apart from the thread's is cleaned and read by its own separators.
+                Assert.Equal(12.5m, DependencyService.Get<ILocalization>().GetCultureValue("12,5", "de-DE"));
                 Assert.True(EntryTextValidation.ValidateMaxMin("01/31/2024", "02/01/2024", true, out error));
                 Assert.Equal(string.Empty, error);
             }
