@@ -11,9 +11,9 @@ namespace CalbeNex.Droid.DependencyServices
     {
         public void HideKeyboard()
         {
-            var ctx = Application.Context;
-            var inputMethodManager = ctx.GetSystemService(Context.InputMethodService) as InputMethodManager;
-            // The keyboard is hidden only when the context is an Activity and the input service
+            var ctx = Xamarin.Essentials.Platform.CurrentActivity;
+            var inputMethodManager = ctx?.GetSystemService(Context.InputMethodService) as InputMethodManager;
+            // The keyboard is hidden only when there is a current activity and the input service
             // resolves; otherwise this call does nothing.
             if (inputMethodManager != null && ctx is Activity)
             {
