@@ -242,7 +242,8 @@ namespace CalbeNex
                 }
                 if (!String.IsNullOrEmpty(UserSession.Password))
                 {
-                    Properties["Password"] = UserSession.Password;
+                    // The password is kept in secure storage at sign-in, never in plain app properties.
+                    Properties.Remove("Password");
                 }
                 if (!String.IsNullOrEmpty(UserSession.LoginBySSOUS))
                 {

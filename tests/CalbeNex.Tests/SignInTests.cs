@@ -73,6 +73,27 @@ namespace CalbeNex.Tests
         }
 
         [Fact]
+        public void SignIn_WithBiometricUnlock_KeepsThePasswordOutOfTheAppPropertiesOnSleep()
+        {
+            _ = TestSession.Server;
+            var store = Path.Combine(Path.GetTempPath(), "calbenex-store-" + Guid.NewGuid().ToString("N") + ".json");
+            var host = AndroidHost.Start(new HostSettings { StoreFile = store });
+            host.Run("tap United States");
+            host.Run("tap E-mail and Password");
+            host.Run("type LoginPageUserNameEntry alice.walker@example.com");
+            host.Run("type LoginPagePasswordEntry " + TestSession.Password);
+            // The biometric switch, as on a phone with a sensor (this one has none, so it is not shown).
+            ((CalbeNex.ViewModels.LoginPageViewModel)host.TopPage.BindingContext).IsTouchId = true;
+            host.Run("tap Log In");
+            host.Stop();
+
+            var saved = System.Text.Json.JsonSerializer.Deserialize<System.Collections.Generic.Dictionary<string, string[]>>(File.ReadAllText(store));
+            Assert.Equal(new[] { "SecureStorage", TestSession.Password }, saved["SecureStorage.Password"]);
+            Assert.DoesNotContain(saved, p => p.Value[0] != "SecureStorage" && p.Value[1] == TestSession.Password);
+            File.Delete(store);
+        }
+
+        [Fact]
         public void SignIn_WithAnEmptyPassword_IsStoppedByTheAppsCheck()
         {
             int sent = TestSession.Server.Received.Count;
