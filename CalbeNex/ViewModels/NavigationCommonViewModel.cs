@@ -1041,18 +1041,18 @@ namespace CalbeNex.ViewModels
 
                 if (userType == (int)UserType.ServiceProvider)
                 {
-                    // Suppliers only get the Time and Expense section when IsZCWAccessible is set.
+                    main = new LeftNavigationData()
+                    {
+                        Children = new List<LeftNavigationChildData>()
+                    };
+                    main.HeaderText = "Time_and_Expense".GetResxNameByValue();
+                    main.IsExpander = true;
+                    main.ObjectType = (int)EngagementModuleTitle.MyTimeAndExpense;
+                    main.AutomationID = "leftNavHeaderTimesheetCapitals";
+                    main.ProfileImage = "icon_dashboard_time_expense_2x";
+                    // Suppliers only get the Timesheets entry when IsZCWAccessible is set.
                     if (App.UserSession != null && App.UserSession.CurrentUserInfo != null && App.UserSession.CurrentUserInfo.UserPermissions != null && App.UserSession.CurrentUserInfo.UserPermissions.IsZCWAccessible)
                     {
-                        main = new LeftNavigationData()
-                        {
-                            Children = new List<LeftNavigationChildData>()
-                        };
-                        main.HeaderText = "Time_and_Expense".GetResxNameByValue();
-                        main.IsExpander = true;
-                        main.ObjectType = (int)EngagementModuleTitle.MyTimeAndExpense;
-                        main.AutomationID = "leftNavHeaderTimesheetCapitals";
-                        main.ProfileImage = "icon_dashboard_time_expense_2x";
                         main.Children.Add(new LeftNavigationChildData
                         {
                             Text = "Timesheets_Capital".GetResxNameByValue(),

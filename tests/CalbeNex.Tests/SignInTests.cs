@@ -70,6 +70,12 @@ namespace CalbeNex.Tests
             Assert.Contains("== ApproveSARequisitionListPage", host.Run("tap Approve Staff Aug Requisitions"));
             host.Run("back");
             Assert.Contains("== TelnotraMasterDetailPageDetail", host.Show());
+
+            // A supplier without ZCW access: Requisitions once, its SOW timesheets and expenses under Time and Expense.
+            host = TestSession.SignIn("supplierwithoutzcw");
+            Assert.Single(Regex.Matches(host.Run("menu"), @"Label: Requisitions\b"));
+            host.Run("tap Time and Expense");
+            Assert.Matches(@"Label: Time and Expense\s+Label: SOW Timesheet\s+Label: Expense Reports", host.Show());
         }
 
         [Fact]
