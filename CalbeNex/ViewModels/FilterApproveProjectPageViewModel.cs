@@ -193,8 +193,8 @@ namespace CalbeNex.ViewModels
             set
             {
                 SetProperty(ref _selectedBusinessUnit, value);
-                // A null value leaves BusinessUnit and OrgLevelID unchanged. Clearing the name is
-                // done separately by the clear command, and OrgLevelID keeps its last value.
+                // A null value leaves BusinessUnit and OrgLevelID unchanged. Clearing the name and
+                // OrgLevelID is done separately by the clear command.
                 if (value != null)
                 {
                     BusinessUnit = value.OrgLevelName;
@@ -625,6 +625,7 @@ namespace CalbeNex.ViewModels
                     case "businessunit":
                         SelectedBusinessUnit = null;
                         BusinessUnit = string.Empty;
+                        OrgLevelID = 0;
                         break;
                     case "primarymanager":
                         PrimaryManager = string.Empty;

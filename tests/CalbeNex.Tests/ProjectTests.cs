@@ -51,6 +51,16 @@ namespace CalbeNex.Tests
             var decline = Sent(sent, "ProjectApprovalRequest").Body;
             Assert.Contains("\"ActionID\":4", decline);
             Assert.Contains("\"ProjectID\":312,\"ProjectVersion\":\"3\",\"ProjectName\":\"Cloud Cost Review\",\"ApprovalStepID\":802,\"RejectionReasonID\":22,\"Note\":\"Needs a clearer scope\"", decline);
+
+            // A cleared business unit no longer filters (the page hides the field's clear button, so it is shown here).
+            host.Run("tap searchButton");
+            host.Run("tap FilterApproveProjectBusinessUnitEntry");
+            host.Run("tap Field Services");
+            ((Controls.TelnotraDropDownEntry)Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "FilterApproveProjectBusinessUnitEntry").Element).IsClearedEnable = true;
+            host.Run("tap clearButton");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap FilterCommonSearchButton");
+            Assert.Contains("\"OrgLevelID\":0,\"BusinessUnit\":\"\"", Sent(sent, "GetApprovalItemRequest").Body);
         }
 
         [Fact]
