@@ -709,16 +709,16 @@ namespace CalbeNex.ViewModels
             {
                 return;
             }
-            IsBusy = true;
             // Convert.ToInt32 throws when PurchaseOrderLineItemID is null or its value is not
-            // numeric. That exception happens before the service call, so IsBusy stays true and
-            // every later guarded action is blocked.
+            // numeric. IsBusy is set only after the request is built, so that exception leaves
+            // the guarded actions usable.
             ConfirmDeleteEngagementPOLineItemRequest request = new ConfirmDeleteEngagementPOLineItemRequest
             {
                 IsServiceInvoiceExist = selectedItem.IsServiceInvoiceExist ,
                 PurchaseOrderLineItemID = Convert.ToInt32(selectedItem.PurchaseOrderLineItemID.FieldValue),
                 LoggedonUser = App.UserSession.LoggedonUser
             };
+            IsBusy = true;
             // The server decides whether removal may go ahead. An alert-type result only shows a
             // message, while any other success opens a confirm dialog whose OK button runs
             // RemoveMileStoneLineItemCommand. The dialog text comes from the first result message,

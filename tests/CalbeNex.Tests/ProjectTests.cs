@@ -161,6 +161,18 @@ namespace CalbeNex.Tests
             int sent = TestSession.Server.Received.Count;
             host.Run("tap Save");
             Assert.Contains("\"POLTitle\":\"Schema design\",\"POLDescription\":\"Warehouse schema\",\"POLAmount\":\"25000.00\"", Sent(sent, "SaveLineItemRequest").Body);
+
+            // Removing a line item that came without its line item ID fails, and the page stays usable.
+            host.Run("OK");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton#2");
+            host.Run("tap secondaryLabel");
+            host.Run("tap EngagementMileStoneLineItemRightArrowImageButton");
+            host.Run("tap MilestonePOLineItemMoreButton");
+            host.Run("tap Remove");
+            host.Run("OK");
+            host.Run("tap MilestonePOLineItemMoreButton");
+            host.Run("tap Edit");
+            Assert.Contains("== MileStoneAddEditLineItemPage", host.Show());
         }
 
         [Fact]
