@@ -576,7 +576,8 @@ namespace CalbeNex.ViewModels
                     FooterButtonsContent.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.5, GridUnitType.Star) });
                     // The More button, which opens the close/modify action sheet, is added only
                     // when at least one of those actions passes its permission check. The same
-                    // checks decide the sheet's entries in LoadEngagementActionsBottomPopup.
+                    // checks, with the custom matrix's, decide the sheet's entries in
+                    // LoadEngagementActionsBottomPopup.
                     if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)Module.Engagements, false)
                         || PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false))
                     {
@@ -956,11 +957,13 @@ namespace CalbeNex.ViewModels
         private void LoadEngagementActionsBottomPopup()
         {
             BottomMoreInfoOptions.Clear();
-            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)Module.Engagements, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecancelengagement", requisitionTypeID, (int)Module.Engagements, false)
+                && (customPermissionMatrix == null || customPermissionMatrix.EngPermissionMatrix.EngChangeStatus))
             {
                 BottomMoreInfoOptions.Add(new BottomMoreInfoOption { Caption = CultureUtility.GetResxNameByValue("Cancel_Engagement"), ID = (int)DetailNeedMoreInfoType.CancelEngagement });
             }
-            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false))
+            if (PermissionCheck.HasPermission("evvalor.com/vms/engagement/hidecreatechangerequest", requisitionTypeID, (int)Module.Engagements, false)
+                && (customPermissionMatrix == null || customPermissionMatrix.EngPermissionMatrix.EngChangeRequest))
             {
                 BottomMoreInfoOptions.Add(new BottomMoreInfoOption { Caption = CultureUtility.GetResxNameByValue("Modify_Engagement"), ID = (int)DetailNeedMoreInfoType.ModifyEngagement });
             }

@@ -9,9 +9,9 @@ namespace CalbeNex.Tests
     public class EngagementTests
     {
         /// <summary>The left-menu entry asks first about the engagement awaiting review; Cancel opens the list.</summary>
-        static Droid.AndroidHost OpenEngagements()
+        static Droid.AndroidHost OpenEngagements(string user = null)
         {
-            var host = TestSession.OpenMenu("viewengagement");
+            var host = TestSession.OpenMenu("viewengagement", user);
             host.Run("Cancel");
             return host;
         }
@@ -172,9 +172,11 @@ namespace CalbeNex.Tests
         [Fact]
         public void CloseEngagement_NeedsAReasonThenSendsIt()
         {
-            var host = OpenEngagements();
+            // A custom matrix that denies change requests (data: loginrequest.nochangerequest.json) keeps Modify Engagement out of the More sheet.
+            var host = OpenEngagements("nochangerequest");
             host.Run("tap ManageEngagementListSRightArrowImageButton");
             host.Run("tap EngagmentDetailsMoreButton");
+            Assert.DoesNotContain("Modify Engagement", host.Show());
             host.Run("tap Cancel Engagement");
             host.Run("OK");
             Assert.Contains("== CloseEngagementPage", host.Show());
