@@ -1,8 +1,10 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows.Input;
 using CalbeNex.Models;
 using Xamarin.CommunityToolkit.Extensions;
+using Xamarin.Forms;
 
 namespace CalbeNex.ViewModels
 {
@@ -37,22 +39,26 @@ namespace CalbeNex.ViewModels
             {
                 engagementID = engId;
                 clientId = client;
-                // Only the first page is requested here. This view model sets up no threshold
-                // command.
+                // Only the first page is requested here; the list's threshold command asks for
+                // the next ones.
                 LoadList();
+                ItemTresholdReachedCommand = new Command(obj => LoadList(), _ => !IsBusy);
             }
             catch (Exception ex)
             {
                 LoggerService.LogException(ex);
             }
         }
+
+        public ICommand ItemTresholdReachedCommand { get; set; }
+
         /// <summary>
         /// Loads the list.
         /// </summary>
         private void LoadList()
         {
             // Ignores a call while a request is running. IsBusy is cleared in the callback's
-            // finally block, or, when the guard below skips the request, it is never cleared.
+            // finally block, or right away when the guard below skips the request.
             if (IsBusy)
             {
                 return;
@@ -104,6 +110,10 @@ namespace CalbeNex.ViewModels
                         IsBusy = false;
                     }
                 });
+            }
+            else
+            {
+                IsBusy = false;
             }
         }
     }

@@ -78,6 +78,16 @@ namespace CalbeNex.Tests
                 Assert.Contains(shows, host.Show());
             }
 
+            // Approvals pages ten at a time (data: 12 in all); reaching the list's end, as a scroll does, brings the rest.
+            host.Run("tap moreTabsImageButton");
+            host.Run("tap Approvals");
+            Assert.DoesNotContain("Approver: Lena Park", host.Show());
+            var approvals = (Xamarin.Forms.ItemsView)Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "EngagementApprovalHistoryCollectionView").Element;
+            if (approvals.RemainingItemsThreshold >= 0)
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(approvals.SendRemainingItemsThresholdReached);
+            Assert.Contains("Approver: Lena Park", host.Show());
+            Assert.Contains("\"Offset\":10", LastBody("GetSOWApproveEngagementHistoriesRequest"));
+
             var scan = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "signed-scope.pdf");
             System.IO.File.WriteAllText(scan, "scope");
             host.Run("tap moreTabsImageButton");
