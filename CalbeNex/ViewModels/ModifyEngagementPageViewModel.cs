@@ -1892,10 +1892,11 @@ namespace CalbeNex.ViewModels
                 }
                 else if (EngagementModifyRequestDetails.ExpenseCap != null)
                 {
-                    // Every operand here is a string, and float.Parse throws on an empty one. Any
-                    // exception thrown inside this method is caught below and logged.
+                    // Every operand here is a string, and float.Parse throws on an empty one, so
+                    // empty additional funds count as 0, as the save sends them. Any exception
+                    // thrown inside this method is caught below and logged.
                     var budgetLimit = _approvedBudget;
-                    var addFundRequest = AdditionalFundRequested;
+                    var addFundRequest = string.IsNullOrEmpty(AdditionalFundRequested) ? "0" : AdditionalFundRequested;
                     var originalExpenseCap = _originalExpenseCap;
                     var expenseCapValue = ExpenseCapValue;
 

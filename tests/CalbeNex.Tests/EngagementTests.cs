@@ -150,6 +150,11 @@ namespace CalbeNex.Tests
             host.Run("OK");
 
             host.Run("type ModifyEngagementJustificationForChangeEditor Timeline extension");
+            // With no additional funds the expense cap check (data: cap 61000, budget 120000) still runs and stops the save.
+            int sent = TestSession.Server.Received.Count;
+            Assert.Contains("cannot be more than the approved budget plus the additional funds requested", host.Run("tap Submit"));
+            host.Run("OK");
+            Assert.DoesNotContain(SentSince(sent), r => r.Operation == "SaveModifyEngagementRequest");
             host.Run("type ModifyEngagementAdditionalFundRequestedEntry 5000");
             host.Run("tap ModifyEngagementApprovalManagerEntry");
             host.Run("type Search Ber\\n");
