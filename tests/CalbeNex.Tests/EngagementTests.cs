@@ -82,9 +82,7 @@ namespace CalbeNex.Tests
             host.Run("tap moreTabsImageButton");
             host.Run("tap Approvals");
             Assert.DoesNotContain("Approver: Lena Park", host.Show());
-            var approvals = (Xamarin.Forms.ItemsView)Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "EngagementApprovalHistoryCollectionView").Element;
-            if (approvals.RemainingItemsThreshold >= 0)
-                Xamarin.Forms.Device.BeginInvokeOnMainThread(approvals.SendRemainingItemsThresholdReached);
+            ScrollToTheEnd(host, "EngagementApprovalHistoryCollectionView");
             Assert.Contains("Approver: Lena Park", host.Show());
             Assert.Contains("\"Offset\":10", LastBody("GetSOWApproveEngagementHistoriesRequest"));
 

@@ -287,14 +287,6 @@ namespace CalbeNex.Tests
             Assert.Contains("\"OffSet\":10", Sent(sent, "GetSubmissionHistoryRequest").Body);
         }
 
-        /// <summary>What the list's renderer does when the user scrolls near its end: reports the threshold reached, unless it is off (-1).</summary>
-        static void ScrollToTheEnd(Droid.AndroidHost host)
-        {
-            var list = (Xamarin.Forms.ItemsView)Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Element is Xamarin.Forms.ItemsView).Element;
-            if (list.RemainingItemsThreshold >= 0)
-                Xamarin.Forms.Device.BeginInvokeOnMainThread(list.SendRemainingItemsThresholdReached);
-        }
-
         static void TickForComparison(Droid.AndroidHost host, string candidate) =>
             Assert.NotNull(host.Tap(s => s.Element is Xamarin.Forms.Label label && label.Text == "Compare"
                 && label.BindingContext is Models.RequisitionSubmittal row && row.Name == candidate));

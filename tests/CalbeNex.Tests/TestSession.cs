@@ -91,5 +91,16 @@ namespace CalbeNex.Tests
             Assert.True(tapped != null, "no left-menu entry " + menuId + ":" + Environment.NewLine + host.Transcript);
             return host;
         }
+
+        /// <summary>
+        /// What the list's renderer does when the user scrolls near its end: reports the threshold of the first
+        /// list on the page (or the one named <paramref name="listName"/>) reached, unless it is off (-1).
+        /// </summary>
+        public static void ScrollToTheEnd(AndroidHost host, string listName = null)
+        {
+            var list = (Xamarin.Forms.ItemsView)PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Element is Xamarin.Forms.ItemsView && (listName == null || s.Name == listName)).Element;
+            if (list.RemainingItemsThreshold >= 0)
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(list.SendRemainingItemsThresholdReached);
+        }
     }
 }
