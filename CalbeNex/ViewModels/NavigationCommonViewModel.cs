@@ -1039,17 +1039,18 @@ namespace CalbeNex.ViewModels
 
                 #region Time sheets and expense
 
+                main = new LeftNavigationData()
+                {
+                    Children = new List<LeftNavigationChildData>()
+                };
+                main.HeaderText = "Time_and_Expense".GetResxNameByValue();
+                main.IsExpander = true;
+                main.ObjectType = (int)EngagementModuleTitle.MyTimeAndExpense;
+                main.AutomationID = "leftNavHeaderTimesheetCapitals";
+                main.ProfileImage = "icon_dashboard_time_expense_2x";
+
                 if (userType == (int)UserType.ServiceProvider)
                 {
-                    main = new LeftNavigationData()
-                    {
-                        Children = new List<LeftNavigationChildData>()
-                    };
-                    main.HeaderText = "Time_and_Expense".GetResxNameByValue();
-                    main.IsExpander = true;
-                    main.ObjectType = (int)EngagementModuleTitle.MyTimeAndExpense;
-                    main.AutomationID = "leftNavHeaderTimesheetCapitals";
-                    main.ProfileImage = "icon_dashboard_time_expense_2x";
                     // Suppliers only get the Timesheets entry when IsZCWAccessible is set.
                     if (App.UserSession != null && App.UserSession.CurrentUserInfo != null && App.UserSession.CurrentUserInfo.UserPermissions != null && App.UserSession.CurrentUserInfo.UserPermissions.IsZCWAccessible)
                     {
@@ -1063,16 +1064,6 @@ namespace CalbeNex.ViewModels
                 }
                 else
                 {
-                    main = new LeftNavigationData()
-                    {
-                        Children = new List<LeftNavigationChildData>()
-                    };
-                    main.HeaderText = "Time_and_Expense".GetResxNameByValue();
-                    main.IsExpander = true;
-                    main.ObjectType = (int)EngagementModuleTitle.MyTimeAndExpense;
-                    main.AutomationID = "leftNavHeaderTimesheetCapitals";
-                    main.ProfileImage = "icon_dashboard_time_expense_2x";
-
                     // Non-clients always see Timesheets; clients need TimesheetAllowed in the
                     // permission matrix.
                     if ((userType != (int)UserType.Client) || customPermissionMatrix.TimesheetAllowed)
