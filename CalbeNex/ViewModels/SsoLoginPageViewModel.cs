@@ -388,7 +388,7 @@ namespace CalbeNex.ViewModels
                 // keys[0] is the UPN from the configuration response or cache, lower-cased, not
                 // the text as typed.
                 ssoLoginRequest.Upn = keys[0].ToLower();
-                ssoLoginRequest.Claim = userAuth0.Auth0Response.User.Claims.ToString();
+                ssoLoginRequest.Claim = Newtonsoft.Json.JsonConvert.SerializeObject(userAuth0.Auth0Response.User.Claims.Select(x => new { x.Type, x.Value }));
                 // keys[3] is the authentication type field of the cached entry.
                 ssoLoginRequest.Provider = keys[3];
                 ssoLoginRequest.DeviceID = (string)Application.Current.Properties["SSODeviceFootprint"];

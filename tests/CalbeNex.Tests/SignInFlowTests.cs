@@ -66,6 +66,8 @@ namespace CalbeNex.Tests
             Assert.Contains(sent, r => r.Operation == "SSOUserConfigurationRequest" && r.Body.Contains("\"Upn\":\"" + User + "\"") && r.Body.Contains("\"BuildVersionNo\":\"1.0.0\""));
             Assert.Contains(sent, r => r.Operation == "SSOLoginRequest" && r.Body.Contains("\"Upn\":\"" + User + "\"") && r.Body.Contains("\"Provider\":\"northwind-saml\"")
                 && r.Body.Contains("\"BuildVersionNo\":\"1.0.0\""));
+            // The host gets the provider's claims themselves: the stand-in's username claim and its value.
+            Assert.Contains(sent, r => r.Operation == "SSOLoginRequest" && r.Body.Contains("https://velvanix.autho.com/username") && r.Body.Contains("northwind-saml|stand-in|" + User));
             Assert.True(OnDashboard(host), host.Transcript);
         }
 
