@@ -43,7 +43,7 @@ namespace CalbeNex.ViewModels
 		public OpenRequisition ObjRequisition { get; set; }
 
         /// <summary>
-        /// Holds the ReqCandID passed to WithdrawCommand. Together with ReqSubID it picks the row
+        /// Holds the ReqCandID of the row chosen in WithdrawCommand. Together with ReqSubID it picks the row
         /// whose withdraw link is hidden after a successful withdrawal.
         /// </summary>
         public int WithdrawCanSubID { get; set; }
@@ -165,14 +165,14 @@ namespace CalbeNex.ViewModels
         {
             get
             {
-                // The argument is the candidate's ReqCandID. The submission ID is looked up from
+                // The argument is the submission's ReqSubID. The candidate ID is looked up from
                 // the loaded list, and is 0 if no row matches.
-                return _viewResumeCommand ?? (_viewResumeCommand = new Command<int>((reqcandID) =>
+                return _viewResumeCommand ?? (_viewResumeCommand = new Command<int>((reqsubID) =>
 
                 {
                     try
                     {
-                        AppNavigationService.NavigateTo(new CandidateViewResumeContentPageViewModel(reqcandID, SubmissionList.FirstOrDefault(x => x.ReqCandID == reqcandID)?.ReqSubID ?? 0, isFromExternalScreen: true));
+                        AppNavigationService.NavigateTo(new CandidateViewResumeContentPageViewModel(SubmissionList.FirstOrDefault(x => x.ReqSubID == reqsubID)?.ReqCandID ?? 0, reqsubID, isFromExternalScreen: true));
                     }
                     catch (Exception ex)
                     {
@@ -283,13 +283,13 @@ namespace CalbeNex.ViewModels
         {
             get
             {
-                // The int is matched against ReqCandID, not ReqSubID. The row's ReqSubID is then
-                // looked up from the loaded list.
+                // The int is the row's ReqSubID, as the same candidate can appear in more than one
+                // submission. The row's ReqCandID is then looked up from the loaded list.
                 return _withdrawCommand ?? (_withdrawCommand = new Command<int>((reqcandsubID) =>
 
                 {
-                    WithdrawCanSubID = reqcandsubID;
-                    ReqSubID = SubmissionList.FirstOrDefault(x => x.ReqCandID == reqcandsubID).ReqSubID;
+                    ReqSubID = reqcandsubID;
+                    WithdrawCanSubID = SubmissionList.FirstOrDefault(x => x.ReqSubID == reqcandsubID).ReqCandID;
                     var MyPge = AppNavigationService.GetCurrentPage("viewopenrequisitiondetailpage");
                     // Resets the reason to the first one offered, so a previous pick does not
                     // carry over.

@@ -111,9 +111,9 @@ namespace CalbeNex.Views
                 // read from the named page's BindingContext instead. FindReference throws
                 // KeyNotFoundException if the page name cannot be found.
                 withdrawTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.WithdrawCommand", source: FindReference(PageReferenceName)));
-                // Withdraw and View Resume pass only ReqCandID, while Details passes the whole
+                // Withdraw and View Resume pass only ReqSubID, while Details passes the whole
                 // submission, so the page commands expect different parameter types.
-                withdrawTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("ReqCandID"));
+                withdrawTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("ReqSubID"));
                 withdrawFrame.GestureRecognizers.Add(withdrawTap);
 
                 var withdrawGrid = new Grid
@@ -140,7 +140,7 @@ namespace CalbeNex.Views
                 resumeFrame.Style = (Style)FindResource("panelContainer_dataGridFooter_buttonFrame");
                 var resumeTap = new TapGestureRecognizer();
                 resumeTap.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.ViewResumeCommand", source: FindReference(PageReferenceName)));
-                resumeTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("ReqCandID"));
+                resumeTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("ReqSubID"));
                 resumeFrame.GestureRecognizers.Add(resumeTap);
 
                 var resumeGrid = new Grid

@@ -106,6 +106,14 @@ namespace CalbeNex.Tests
             host.Run("OK");
             var withdraw = Assert.Single(SentSince(sent), r => r.Operation == "WithdrawCandidateFromRequisitionRequest");
             Assert.Contains("\"StatusChangeID\":32,\"StatusReasonComment\":\"Took a permanent role\",\"ReqSubID\":7010", withdraw.Body);
+
+            // The same candidate's later submission, now the only one offering Withdraw, is withdrawn by its own ID.
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap Withdraw Candidate");
+            host.Run("type editor Submitted twice");
+            host.Run("tap ReasonPopupFooterSubmitButton");
+            host.Run("OK");
+            Assert.Contains("\"ReqSubID\":7012", Sent(sent, "WithdrawCandidateFromRequisitionRequest").Body);
         }
 
         [Fact]
@@ -118,6 +126,12 @@ namespace CalbeNex.Tests
             int sent = TestSession.Server.Received.Count;
             host.Run("tap View Resume");
             Assert.Contains("\"CandidateID\":9010,\"ReqSubID\":7010", Sent(sent, "GetSubmittalResumeRequest").Body);
+
+            // The same candidate's later submission asks for its own resume.
+            host.Run("back");
+            sent = TestSession.Server.Received.Count;
+            host.Run("tap View Resume#3");
+            Assert.Contains("\"CandidateID\":9010,\"ReqSubID\":7012", Sent(sent, "GetSubmittalResumeRequest").Body);
         }
 
         [Fact]
