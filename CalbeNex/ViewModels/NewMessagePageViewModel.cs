@@ -961,12 +961,13 @@ namespace CalbeNex.ViewModels
                 }
             }
             
-            // Interview IDs are taken from the launching data only for the interview list. Project
-            // IDs and org level are covered by the block above.
+            // Interview IDs and org level are taken from the launching data only for the interview
+            // list, as the block above does for the project screens.
             if (CandidateResourceSelected == null && newInAppMessageData.IsFromInterviewList)
             {
                 reqID = newInAppMessageData.ReqID;
                 reqSubID = newInAppMessageData.ReqSubID;
+                orgLevelID = newInAppMessageData.OrgLevelID;
             }
             return new SaveInAppMessageRequest
             {
