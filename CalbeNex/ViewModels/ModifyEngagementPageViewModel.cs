@@ -1781,7 +1781,11 @@ namespace CalbeNex.ViewModels
                             {
                                 try
                                 {
-                                    if (r.ResultSuccess)
+                                    if (r.ResultSuccess && !r.ModifyEngagementData.Succeeded)
+                                    {
+                                        DialogService.ShowError(r.ModifyEngagementData.DisplayMessage);
+                                    }
+                                    else if (r.ResultSuccess)
                                     {
                                         DialogService.InfoDailog(CultureUtility.GetResxNameByValue("Data_Saved_Successfully",false), string.Empty);
                                         ReloadEngagementDetails();

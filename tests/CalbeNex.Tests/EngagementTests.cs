@@ -166,16 +166,35 @@ namespace CalbeNex.Tests
             Assert.Contains("\"AdditionalFundRequested\":\"5000\"", save);
         }
 
-        /// <summary>The server asks to confirm inserting the change request (data: SaveModifyEngagementRequest@AdditionalFundRequested=50000); OK resends it confirmed.</summary>
+        /// <summary>The server asks to confirm inserting the change request (data: SaveModifyEngagementRequest@AdditionalFundRequested=50000); OK resends it confirmed, and only an accepted resend is saved.</summary>
         [Fact]
         public void ChangeRequest_ConfirmedInsertIsResent()
         {
             var host = OpenModifyEngagement();
             host.Run("type ModifyEngagementJustificationForChangeEditor Scope change");
             host.Run("type ModifyEngagementAdditionalFundRequestedEntry 50000");
-            host.Run("tap Submit");
-            Assert.Contains("ConfirmPopupMessageLabel: This change request will be approved automatically. Continue?", host.Show());
-            Assert.Contains("Your changes have been saved.", host.Run("tap ConfirmPopupOkButton"));
+            var answer = System.IO.Path.Combine(TestSession.Served, "SaveModifyEngagementRequest@AdditionalFundRequested=50000.json");
+            try
+            {
+                // A resent save the server still refuses shows its message and stays on the page.
+                host.Run("tap Submit");
+                System.IO.File.WriteAllText(answer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"ModifyEngagementData\":{\"Succeeded\":false,\"DisplayMessage\":\"The change request could not be saved.\"}}");
+                var refused = host.Run("tap ConfirmPopupOkButton");
+                Assert.Contains("The change request could not be saved.", refused);
+                Assert.DoesNotContain("Your changes have been saved.", refused);
+                host.Run("OK");
+                Assert.Contains("== ModifyEngagementPage", host.Show());
+
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest@AdditionalFundRequested=50000.json"), answer, true);
+                host.Run("tap Submit");
+                Assert.Contains("ConfirmPopupMessageLabel: This change request will be approved automatically. Continue?", host.Show());
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest.json"), answer, true);
+                Assert.Contains("Your changes have been saved.", host.Run("tap ConfirmPopupOkButton"));
+            }
+            finally
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest@AdditionalFundRequested=50000.json"), answer, true);
+            }
             var confirmed = LastBody("SaveModifyEngagementRequest");
             Assert.Contains("\"AutoApprovalConfirmed\":true", confirmed);
             Assert.Contains("\"IsFromConfirm\":true,\"ConfirmForMessage\":\"insertChangeRequest\"", confirmed);
