@@ -1207,10 +1207,10 @@ namespace CalbeNex.ViewModels
                             if (!string.IsNullOrEmpty(ExpenseCap.FieldValue))
                             {
                                 // The expense cap is split the same way. The numeric part is kept
-                                // both as the original cap and as the editable starting value.
+                                // as the original cap, and the editable change to it starts at 0.
                                 _originalExpenseCapSplitArray = ExpenseCap.FieldValue.Split(' ');
                                 _originalExpenseCap = _originalExpenseCapSplitArray[0];
-                                ExpenseCapValue = _originalExpenseCap;
+                                ExpenseCapValue = "0";
                             }
 
                             // Builds a selected country and state from the loaded names. Without

@@ -148,7 +148,7 @@ namespace CalbeNex.Tests
             host.Run("OK");
 
             host.Run("type ModifyEngagementJustificationForChangeEditor Timeline extension");
-            // With no additional funds the expense cap check (data: cap 61000, budget 120000) still runs and stops the save.
+            // With no additional funds the expense cap check (data: cap 121000, budget 120000) still runs and stops the save.
             int sent = TestSession.Server.Received.Count;
             Assert.Contains("cannot be more than the approved budget plus the additional funds requested", host.Run("tap Submit"));
             host.Run("OK");
@@ -164,6 +164,8 @@ namespace CalbeNex.Tests
             Assert.Contains("\"JustificationForChange\":\"Timeline extension\"", save);
             Assert.Contains("\"AdditionalApproverId\":4107", save);
             Assert.Contains("\"AdditionalFundRequested\":\"5000\"", save);
+            // The expense cap change, left untouched, is none: the cap is not sent again as its own increase.
+            Assert.Contains("\"ExpenseCap\":121000.00,\"AdditionalExpenseCap\":0.0,", save);
         }
 
         /// <summary>The server asks to confirm inserting the change request (data: SaveModifyEngagementRequest@AdditionalFundRequested=50000); OK resends it confirmed, and only an accepted resend is saved.</summary>
