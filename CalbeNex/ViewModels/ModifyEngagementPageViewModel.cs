@@ -162,9 +162,9 @@ namespace CalbeNex.ViewModels
             set
             {
                 SetProperty(ref _selectedServiceClassification, value);
-                // A null selection keeps the previous name but resets the ID to 0. Validation
-                // checks only the name.
-                ServiceClassification = value != null && value.Name != null ? value.Name : ServiceClassification;
+                // A null selection clears the name and resets the ID to 0, so validation, which
+                // checks only the name, asks for a classification.
+                ServiceClassification = value != null ? value.Name ?? ServiceClassification : string.Empty;
                 ServiceClassificationID = value?.Id ?? 0;
             }
         }
