@@ -291,12 +291,16 @@ namespace CalbeNex.ViewModels
             {
                 SetProperty(ref _selectedState, value);
 
-                // A null state leaves stateReqID and StateName unchanged, so the last state ID is
-                // still sent.
+                // A null state resets stateReqID to 0, so a cleared state or a new country does
+                // not send the last state ID. StateName is left unchanged.
                 if (value != null)
                 {
                     StateName.FieldValue = value.StateName;
                     stateReqID = Convert.ToInt32(value.StateID);
+                }
+                else
+                {
+                    stateReqID = 0;
                 }
             }
         }
