@@ -149,6 +149,7 @@ namespace CalbeNex.Views
             entry.SetValue(TelnotraEntry.FrameStyleProperty, "entryTextWrapper");
             entry.SetValue(TelnotraEntry.EntryStyleProperty, "entryText");
             entry.AutomationId = entryAutomationId;
+            Grid.SetRow(entry, 1);
             group.Children.Add(entry);
             return group;
         }

@@ -54,6 +54,9 @@ namespace CalbeNex.Tests
 
             // A cleared business unit no longer filters (the page hides the field's clear button, so it is shown here).
             host.Run("tap searchButton");
+            // Each text entry sits in row 1 of its group, under its label.
+            var versionLabel = Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "FilterApproveProjectVersionLabel").Element;
+            Assert.Contains(((Xamarin.Forms.Grid)versionLabel.Parent).Children, c => c is Controls.TelnotraEntry && Xamarin.Forms.Grid.GetRow(c) == 1);
             host.Run("tap FilterApproveProjectBusinessUnitEntry");
             host.Run("tap Field Services");
             ((Controls.TelnotraDropDownEntry)Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "FilterApproveProjectBusinessUnitEntry").Element).IsClearedEnable = true;
