@@ -198,6 +198,7 @@ namespace CalbeNex.Views
             entry.SetValue(TelnotraEntry.FrameStyleProperty, "entryTextWrapper");
             entry.SetValue(TelnotraEntry.EntryStyleProperty, "entryText");
             entry.AutomationId = automationId;
+            Grid.SetRow(entry, 1);
             return entry;
         }
 

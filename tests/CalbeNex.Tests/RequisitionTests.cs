@@ -18,6 +18,11 @@ namespace CalbeNex.Tests
             Assert.Contains("Requisition ID: 1201 | Requisition: Senior Java Developer", page);
             Assert.Contains("Requisition ID: 1202 | Requisition: Business Analyst", page);
             Assert.Contains(TestSession.Server.Received, r => r.Operation == "FilterOpenRequisitionsRequest" && r.Body.Contains("\"ContactID\":5210"));
+
+            // The filter's text entries sit in row 1 of their groups, under their labels.
+            host.Run("tap searchButton");
+            var idLabel = Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "FilterViewOpenRequisitionIdLabel").Element;
+            Assert.Contains(((Xamarin.Forms.Grid)idLabel.Parent).Children, c => c is Controls.TelnotraEntry && Xamarin.Forms.Grid.GetRow(c) == 1);
         }
 
         [Fact]
