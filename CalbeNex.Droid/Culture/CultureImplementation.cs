@@ -44,9 +44,7 @@ namespace CalbeNex.Droid.Culture
 
         public double ConvertDoubleInUS(string value)
         {
-            // Without AllowLeadingSign a negative value such as "-2,5" fails to parse and comes
-            // back as 0.
-            NumberStyles style = NumberStyles.AllowDecimalPoint;
+            NumberStyles style = NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint;
 
             CultureInfo ci = CultureInfo.CreateSpecificCulture(Thread.CurrentThread.CurrentCulture.Name);
 

@@ -47,6 +47,7 @@ namespace CalbeNex.Tests
                 Assert.Equal("1234.5", CultureUtility.GetDecimalValueInEnglish("1.234,5"));
                 Assert.Equal(12.5m, CultureUtility.ConvertSpecificLanguageToEnglishForNumber("12,5"));
                 Assert.Equal("12,50", CultureUtility.GetDecimalValueCultureWiseForDisplay(12.5m, 0));
+                Assert.Equal(-2.5, CultureUtility.ConvertDoubleInUS("-2,5"));
                 Assert.False(EntryTextValidation.ValidateMaxMin("10", "9,5", false, out string error));
                 Assert.NotEqual(string.Empty, error);
 
