@@ -82,9 +82,9 @@ namespace CalbeNex.Droid.Culture
 
         public string GetDecimalValueCultureWise(string decimalValue)
         {
-            string decimalValueWithOutComma = string.Empty;
+            string decimalValueWithOutComma = decimalValue;
 
-            // Cultures not listed fall through and return an empty string rather than the input.
+            // Cultures not listed fall through and return the input unchanged.
             switch (Thread.CurrentThread.CurrentCulture.Name)
             {
                 case "en-US":
@@ -115,10 +115,10 @@ namespace CalbeNex.Droid.Culture
 
         public string GetDecimalValueCultureWiseForDisplay(string decimalValue)
         {
-            string decimalValueWithOutComma = string.Empty;
+            string decimalValueWithOutComma = decimalValue;
 
             // Only "." is replaced with ","; a value that already holds grouping commas would get
-            // more commas mixed in. Unlisted cultures return an empty string.
+            // more commas mixed in. Unlisted cultures return the input unchanged.
             switch (Thread.CurrentThread.CurrentCulture.Name)
             {
                 case "en-US":

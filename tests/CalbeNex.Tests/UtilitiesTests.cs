@@ -57,6 +57,11 @@ namespace CalbeNex.Tests
                 Assert.Equal(12.5m, DependencyService.Get<ILocalization>().GetCultureValue("12,5", "de-DE"));
                 Assert.True(EntryTextValidation.ValidateMaxMin("01/31/2024", "02/01/2024", true, out error));
                 Assert.Equal(string.Empty, error);
+
+                // A culture the conversions don't list keeps the number as it is.
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
+                Assert.Equal("12.50", CultureUtility.GetDecimalValueCultureWise("12.50"));
+                Assert.Equal("12.50", CultureUtility.GetDecimalValueCultureWiseForDisplay(12.5m, 0));
             }
             finally
             {
