@@ -843,6 +843,7 @@ namespace CalbeNex.ViewModels
                         {
                             main = new LeftNavigationData()
                             {
+                                Children = new List<LeftNavigationChildData>(),
                                 HeaderText = "Engagements".GetResxNameByValue(),
                                 IsExpander = true,
                                 ProfileImage = "icon_dashboard_engagements_2x",
@@ -850,8 +851,8 @@ namespace CalbeNex.ViewModels
                             };
                             if (customPermissionMatrix.EngagementAllowed)
                             {
-                                // Children is only created here. The header object initialized
-                                // above has no list of its own.
+                                // The Engagements entry is listed only when the matrix allows
+                                // engagements; approvals below go into the header's own list.
                                 main.Children = new List<LeftNavigationChildData>()
                                 {
                                     new LeftNavigationChildData()

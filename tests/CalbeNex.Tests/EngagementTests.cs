@@ -241,6 +241,10 @@ namespace CalbeNex.Tests
             Assert.Contains("\"ActionTypeID\":1", approve);
             Assert.Contains("\"EngagementID\":8803", approve);
             Assert.Contains("\"EngagementChangeRequestID\":61", approve);
+
+            // A custom matrix that denies engagements (data: loginrequest.noengagement.json) still lists Approve Engagements.
+            host = TestSession.OpenMenu("approveengagement", "noengagement");
+            Assert.Contains("== ApproveEngagementListPage", host.Show());
         }
 
         [Fact]
