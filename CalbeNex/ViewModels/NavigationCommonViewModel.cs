@@ -2834,9 +2834,14 @@ namespace CalbeNex.ViewModels
                             }
                             else
                             {
+                                IsBusy = false;
                                 DialogService.InfoDailog(response.ResultMessages[0].Message);
                             }
                         });
+                    }
+                    else
+                    {
+                        IsBusy = false;
                     }
                 });
             }

@@ -46,6 +46,32 @@ namespace CalbeNex.Tests
             host.Run("type FilterSupplierManageEngagementsEngagementNameEntry Security");
             host.Run("tap Search");
             Assert.Contains("\"EngagementName\":\"Security\"", LastBody("FilterSupplierEngagementRequest"));
+
+            // A failed vendor contact, then requisition type answer leaves the menu usable: the next tap opens the list.
+            const string failed = "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"The service is not available.\"}]}";
+            var contacts = System.IO.Path.Combine(TestSession.Served, "GetVendorContactsByContactIDRequest.json");
+            var types = System.IO.Path.Combine(TestSession.Served, "GetRequisitionTypesRequest.json");
+            System.IO.File.WriteAllText(contacts, failed);
+            try
+            {
+                host = TestSession.OpenMenu("viewengagement", "supplier");
+                host.Run("Cancel");
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetVendorContactsByContactIDRequest.json"), contacts, true);
+                System.IO.File.WriteAllText(types, failed);
+                host.Run("menu");
+                host.Run("tap Engagements#2");
+                Assert.Contains("The service is not available.", host.Run("Cancel"));
+                host.Run("OK");
+            }
+            finally
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetVendorContactsByContactIDRequest.json"), contacts, true);
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetRequisitionTypesRequest.json"), types, true);
+            }
+            host.Run("menu");
+            host.Run("tap Engagements#2");
+            host.Run("Cancel");
+            Assert.Contains("== SupplierManageEngagementListPage", host.Show());
         }
 
         [Fact]
