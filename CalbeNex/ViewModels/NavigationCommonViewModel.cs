@@ -2933,10 +2933,15 @@ namespace CalbeNex.ViewModels
                             }
                             else
                             {
+                                IsBusy = false;
                                 DialogService.InfoDailog(response.ResultMessages[0].Message);
                             }
                         });
                     }
+                }
+                else
+                {
+                    IsBusy = false;
                 }
             });
         }

@@ -23,6 +23,29 @@ namespace CalbeNex.Tests
             host.Run("tap searchButton");
             var idLabel = Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "FilterViewOpenRequisitionIdLabel").Element;
             Assert.Contains(((Xamarin.Forms.Grid)idLabel.Parent).Children, c => c is Controls.TelnotraEntry && Xamarin.Forms.Grid.GetRow(c) == 1);
+
+            // A failed vendor contact, then requisition type answer leaves the menu usable: the next tap opens the list.
+            const string failed = "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"The service is not available.\"}]}";
+            var contacts = System.IO.Path.Combine(TestSession.Served, "GetVendorContactsByContactIDRequest.json");
+            var types = System.IO.Path.Combine(TestSession.Served, "GetRequisitionTypesRequest.json");
+            System.IO.File.WriteAllText(contacts, failed);
+            try
+            {
+                host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetVendorContactsByContactIDRequest.json"), contacts, true);
+                System.IO.File.WriteAllText(types, failed);
+                host.Run("menu");
+                Assert.Contains("The service is not available.", host.Run("tap Manage Submissions"));
+                host.Run("OK");
+            }
+            finally
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetVendorContactsByContactIDRequest.json"), contacts, true);
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetRequisitionTypesRequest.json"), types, true);
+            }
+            host.Run("menu");
+            host.Run("tap Manage Submissions");
+            Assert.Contains("== ViewOpenRequisitionPage", host.Show());
         }
 
         [Fact]
