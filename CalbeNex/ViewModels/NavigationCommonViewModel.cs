@@ -2817,7 +2817,7 @@ namespace CalbeNex.ViewModels
                                         {
                                             if (response.reqTypes != null)
                                             {
-                                                App.UserSession.SelectedRequisionType = response.reqTypes[0];
+                                                App.UserSession.SelectedRequisionType = (response.reqTypes.Count() == 0) ? null : response.reqTypes[0];
                                             }
                                             AppNavigationService.NavigateTo(new SupplierManageEngagementListPageViewModel(false, 0, 0, false), false);
                                         }
@@ -2916,9 +2916,9 @@ namespace CalbeNex.ViewModels
                                     }
                                     else
                                     {
-                                        // A single type is selected automatically before opening
-                                        // open requisitions.
-                                        App.UserSession.SelectedRequisionType = response.reqTypes[0];
+                                        // A single type (or none) is selected automatically before
+                                        // opening open requisitions.
+                                        App.UserSession.SelectedRequisionType = (response.reqTypes.Count() == 0) ? null : response.reqTypes[0];
                                         AppNavigationService.NavigateTo(new ViewOpenRequisitionPageViewModel(false), false);
                                     }
                                 }

@@ -72,6 +72,19 @@ namespace CalbeNex.Tests
             host.Run("tap Engagements#2");
             host.Run("Cancel");
             Assert.Contains("== SupplierManageEngagementListPage", host.Show());
+
+            // An empty requisition type list opens the list too.
+            System.IO.File.WriteAllText(types, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"reqTypes\":[]}");
+            try
+            {
+                host = TestSession.OpenMenu("viewengagement", "supplier");
+                host.Run("Cancel");
+                Assert.Contains("== SupplierManageEngagementListPage", host.Show());
+            }
+            finally
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetRequisitionTypesRequest.json"), types, true);
+            }
         }
 
         [Fact]

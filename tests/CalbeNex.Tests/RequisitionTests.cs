@@ -46,6 +46,18 @@ namespace CalbeNex.Tests
             host.Run("menu");
             host.Run("tap Manage Submissions");
             Assert.Contains("== ViewOpenRequisitionPage", host.Show());
+
+            // An empty requisition type list opens the list too.
+            System.IO.File.WriteAllText(types, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"reqTypes\":[]}");
+            try
+            {
+                host = TestSession.OpenMenu("viewopenrequisition", "supplier");
+                Assert.Contains("== ViewOpenRequisitionPage", host.Show());
+            }
+            finally
+            {
+                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetRequisitionTypesRequest.json"), types, true);
+            }
         }
 
         [Fact]
