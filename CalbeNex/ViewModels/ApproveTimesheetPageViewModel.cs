@@ -609,12 +609,13 @@ namespace CalbeNex.ViewModels
 
         /// <summary>
         /// For a single sheet the popup is rebuilt every time, so the decline option follows that
-        /// sheet's status and is hidden for STARTED sheets. The select-all popup is built once and
-        /// reused, with decline always allowed.
+        /// sheet's status and is hidden for STARTED sheets. SelectedTimesheet keeps the last sheet,
+        /// so select-all goes by IsAllSelected. The select-all popup is reused, and rebuilt when the
+        /// last popup hid decline, so decline is always allowed.
         /// </summary>
         void ShowActionPopup()
         {
-            if (SelectedTimesheet != null)
+            if (SelectedTimesheet != null && !IsAllSelected)
             {
                 var popup = new TelnotraActionSelectionPopup(false, true) { ShowDeclineOption = (SelectedTimesheet.TimeStatusID == (int)Utilities.Enums.TimesheetStatus.InProgress) ? false : true };
                 popup.SetBinding(TelnotraActionSelectionPopup.IsAllSelectedProperty, nameof(IsAllSelected));
@@ -628,7 +629,7 @@ namespace CalbeNex.ViewModels
             }
             else
             {
-                if (ActionSelectionPopupContent == null)
+                if (ActionSelectionPopupContent == null || !((TelnotraActionSelectionPopup)ActionSelectionPopupContent.Content).ShowDeclineOption)
                 {
                     var popup = new TelnotraActionSelectionPopup(false, true);
                     popup.SetBinding(TelnotraActionSelectionPopup.IsAllSelectedProperty, nameof(IsAllSelected));

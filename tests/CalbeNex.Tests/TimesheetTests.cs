@@ -89,6 +89,12 @@ namespace CalbeNex.Tests
         {
             var host = TestSession.OpenMenu("approvetimesheet");
             Assert.Contains("Timesheet ID: 7102 | Resource Code: R-101 | Resource: Omar Haddad", host.Show());
+            // 7103 is STARTED: its own popup hides Decline, the select-all popup after it offers it.
+            Assert.DoesNotContain("Decline_Option_Button", host.Run("tap Select Decision#3") + host.Show());
+            host.Run("tap NoSelection_Option_Button");
+            host.Run("tap ApproveMoreButton");
+            Assert.Contains("Label Decline_Option_Button: Decline", host.Show());
+            host.Run("tap NoSelection_Option_Button");
             host.Run("tap Select Decision");
             host.Run("tap Approve_Option_Button");
             host.Run("tap Select Decision");
