@@ -2505,11 +2505,10 @@ namespace CalbeNex.ViewModels
                 {
                     if (subItem != null && subItem.SOWTimesheetDetailsResponseDetailModel != null && subItem.SOWTimesheetDetailsResponseDetailModel.Any())
                     {
-                        // Index 7 is the eighth entry of the panel, which is the trailing "Total"
-                        // entry when DayList holds seven days, because AddNewLineItemInlist
-                        // appends the total after one entry per day. With a different number of
-                        // days this index points somewhere else.
-                        totalCodeHourDisplay += subItem.SOWTimesheetDetailsResponseDetailModel[7].Units;
+                        // The last entry of the panel is the trailing "Total" entry, because
+                        // AddNewLineItemInlist appends the total after one entry per day,
+                        // whatever the number of days in DayList.
+                        totalCodeHourDisplay += subItem.SOWTimesheetDetailsResponseDetailModel.Last().Units;
                     }
                 }
                 item.TotalHours = totalCodeHourDisplay;

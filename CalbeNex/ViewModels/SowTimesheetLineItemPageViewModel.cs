@@ -622,10 +622,10 @@ namespace CalbeNex.ViewModels
                 {
                     if (sowTimesheetLineItem != null && sowTimesheetLineItem.SOWTimesheetDetailsResponseDetailModel!= null && sowTimesheetLineItem.SOWTimesheetDetailsResponseDetailModel.Any())
                     {
-                        // The entry at this index is only read when the panel list is non-empty.
-                        // It depends on the panel holding one slot per day followed by Total, as
-                        // built in AddNewLineItemInlist.
-                        totalHours += sowTimesheetLineItem.SOWTimesheetDetailsResponseDetailModel[7].Units; // Last Object 7 is Total Hours
+                        // The last entry is only read when the panel list is non-empty. It depends
+                        // on the panel holding one slot per day followed by Total, as built in
+                        // AddNewLineItemInlist, whatever the number of days.
+                        totalHours += sowTimesheetLineItem.SOWTimesheetDetailsResponseDetailModel.Last().Units; // Last Object is Total Hours
                     }
                 }
                 item.TotalHours = totalHours;

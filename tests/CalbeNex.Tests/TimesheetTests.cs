@@ -46,6 +46,17 @@ namespace CalbeNex.Tests
             var detail = host.Run("tap Tom Becker");
             Assert.Contains("\"TimesheetID\":8202", Sent(sent, "SOWTimesheetDetailsRequest").Body);
             Assert.Contains("dataLabel: Northwind Services", detail);
+
+            // 8201 has track codes and a two-day week: each pay code's total is its panel's Total slot.
+            host.Run("back");
+            host.Run("tap Priya Nair");
+            host.Run("tap moreTabsImageButton");
+            var lineItems = host.Run("tap Line Items") + host.Show();
+            Assert.Contains("TimesheetStandardValueLabel: 14.5", lineItems);
+            Assert.DoesNotContain("A technical problem occurred", lineItems);
+            var edit = host.Run("tap Edit");
+            Assert.Contains("TimesheetStandardValueLabel: 14.5", edit);
+            Assert.DoesNotContain("A technical problem occurred", edit);
         }
 
         [Fact]
