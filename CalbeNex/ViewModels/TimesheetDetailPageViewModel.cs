@@ -3023,7 +3023,7 @@ namespace CalbeNex.ViewModels
             {
                 try
                 {
-                    // A failed copy response is ignored without a message, and IsBusy stays set.
+                    // A failed copy response shows its messages and clears IsBusy.
                     if (response.ResultSuccess)
                     {
                         // The copy response does not carry the current project, so the project id
@@ -3037,10 +3037,8 @@ namespace CalbeNex.ViewModels
                         selectedTimesheet.IsCopyPrevious = true;
                         TimesheetDetailData = response;
                         ManagedProject = TimesheetDetailData.ManagedProject;
-                        // TimesheetCustomFields is counted without a null check, so a copy
-                        // response without that list throws here and is logged, and the copy is
-                        // abandoned.
-                        ShowNODataLabel = TimesheetDetailData.TimesheetCustomFields.Count() > 0 ? false : true;
+                        // A copy response without TimesheetCustomFields counts as having none.
+                        ShowNODataLabel = TimesheetDetailData.TimesheetCustomFields?.Count() > 0 ? false : true;
                         TimesheetDetailData.HasTrackCode = response.HasTrackCode || response.TimesheetTypeID == 64;
                         IsBusy = false;
 
@@ -3048,6 +3046,11 @@ namespace CalbeNex.ViewModels
                         {
                             IsBusy = false;
                         }, null);
+                    }
+                    else
+                    {
+                        IsBusy = false;
+                        DialogService.ShowMessage(response);
                     }
                 }
                 catch (Exception ex)

@@ -151,7 +151,22 @@ namespace CalbeNex.Tests
             host.Run("tap North Division");
             host.Run("tap Data Migration");
             int sent = TestSession.Server.Received.Count;
-            Assert.Contains("dataLabel: PO-4411", host.Run("tap 12/12/2026"));
+            // Copy Previous is offered; the copy the server refuses shows its message and leaves Save working.
+            var offer = Path.Combine(TestSession.Served, "ShowHideCopyTimesheetRequest.json");
+            var copy = Path.Combine(TestSession.Served, "GetTimesheetDetailsForCopyTimesheetRequest.json");
+            File.WriteAllText(offer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"EnableCloneTimesheet\":true}");
+            File.WriteAllText(copy, "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"No previous timesheet to copy.\"}]}");
+            try
+            {
+                Assert.Contains("dataLabel: PO-4411", host.Run("tap 12/12/2026"));
+                Assert.Contains("No previous timesheet to copy.", host.Run("tap Copy Previous"));
+                host.Run("OK");
+            }
+            finally
+            {
+                File.Delete(offer);
+                File.Copy(Path.Combine(TestSession.Data, "GetTimesheetDetailsForCopyTimesheetRequest.json"), copy, true);
+            }
             Assert.Contains("\"ResourceID\":6120,", Sent(sent, "GetSickTimeAccrualBalanceRequest").Body);
             host.Run("tap Entries");
             host.Run("tap Add Entry");
@@ -190,7 +205,20 @@ namespace CalbeNex.Tests
             host.Run("tap ViewTimesheetListAddTimeFrame");
             host.Run("tap North Division");
             host.Run("tap Data Migration");
-            host.Run("tap 12/12/2026");
+            // A copy of the previous timesheet without custom fields brings its entries.
+            var offer = Path.Combine(TestSession.Served, "ShowHideCopyTimesheetRequest.json");
+            File.WriteAllText(offer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"EnableCloneTimesheet\":true}");
+            try
+            {
+                host.Run("tap 12/12/2026");
+                Assert.DoesNotContain("A technical problem occurred", host.Run("tap Copy Previous"));
+            }
+            finally
+            {
+                File.Delete(offer);
+            }
+            host.Run("tap Entries");
+            Assert.Contains("Units: 6.00", host.Show());
             host.Run("tap moreTabsImageButton");
             Assert.Contains("Track Code: MIG-03 | Name: Migration cutover | Assignment Status: No", host.Run("tap Track Codes") + host.Show());
             host.Run("tap Add Track Code");
