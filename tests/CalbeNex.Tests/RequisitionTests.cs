@@ -26,29 +26,27 @@ namespace CalbeNex.Tests
 
             // A failed vendor contact, then requisition type answer leaves the menu usable: the next tap opens the list.
             const string failed = "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"The service is not available.\"}]}";
-            var contacts = System.IO.Path.Combine(TestSession.Served, "GetVendorContactsByContactIDRequest.json");
-            var types = System.IO.Path.Combine(TestSession.Served, "GetRequisitionTypesRequest.json");
-            System.IO.File.WriteAllText(contacts, failed);
+            TestSession.Serve("GetVendorContactsByContactIDRequest", failed);
             try
             {
                 host = TestSession.OpenMenu("viewopenrequisition", "supplier");
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetVendorContactsByContactIDRequest.json"), contacts, true);
-                System.IO.File.WriteAllText(types, failed);
+                TestSession.Serve("GetVendorContactsByContactIDRequest");
+                TestSession.Serve("GetRequisitionTypesRequest", failed);
                 host.Run("menu");
                 Assert.Contains("The service is not available.", host.Run("tap Manage Submissions"));
                 host.Run("OK");
             }
             finally
             {
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetVendorContactsByContactIDRequest.json"), contacts, true);
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetRequisitionTypesRequest.json"), types, true);
+                TestSession.Serve("GetVendorContactsByContactIDRequest");
+                TestSession.Serve("GetRequisitionTypesRequest");
             }
             host.Run("menu");
             host.Run("tap Manage Submissions");
             Assert.Contains("== ViewOpenRequisitionPage", host.Show());
 
             // An empty requisition type list opens the list too.
-            System.IO.File.WriteAllText(types, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"reqTypes\":[]}");
+            TestSession.Serve("GetRequisitionTypesRequest", "{\"ResultSuccess\":true,\"ResultMessages\":[],\"reqTypes\":[]}");
             try
             {
                 host = TestSession.OpenMenu("viewopenrequisition", "supplier");
@@ -56,7 +54,7 @@ namespace CalbeNex.Tests
             }
             finally
             {
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "GetRequisitionTypesRequest.json"), types, true);
+                TestSession.Serve("GetRequisitionTypesRequest");
             }
         }
 

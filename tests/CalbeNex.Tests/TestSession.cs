@@ -74,6 +74,16 @@ namespace CalbeNex.Tests
         /// <summary>The body of the last <paramref name="operation"/> the server got.</summary>
         public static string LastBody(string operation) => Server.Received.Last(r => r.Operation == operation).Body;
 
+        /// <summary>Has the server answer <paramref name="operation"/> with <paramref name="json"/>, or with the test data's own answer again when it is null.</summary>
+        public static void Serve(string operation, string json = null)
+        {
+            var served = Path.Combine(Served, operation + ".json");
+            if (json == null)
+                File.Copy(Path.Combine(Data, operation + ".json"), served, true);
+            else
+                File.WriteAllText(served, json);
+        }
+
         /// <summary>
         /// Signs in, opens the flyout and taps the left-menu entry whose menu ID is
         /// <paramref name="menuId"/> (opening its section first), as a user does.
