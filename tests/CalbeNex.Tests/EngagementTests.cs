@@ -212,27 +212,27 @@ namespace CalbeNex.Tests
             var host = OpenModifyEngagement();
             host.Run("type ModifyEngagementJustificationForChangeEditor Scope change");
             host.Run("type ModifyEngagementAdditionalFundRequestedEntry 50000");
-            var answer = System.IO.Path.Combine(TestSession.Served, "SaveModifyEngagementRequest@AdditionalFundRequested=50000.json");
+            const string insertAnswer = "SaveModifyEngagementRequest@AdditionalFundRequested=50000";
             try
             {
                 // A resent save the server still refuses shows its message and stays on the page.
                 host.Run("tap Submit");
-                System.IO.File.WriteAllText(answer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"ModifyEngagementData\":{\"Succeeded\":false,\"DisplayMessage\":\"The change request could not be saved.\"}}");
+                TestSession.Serve(insertAnswer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"ModifyEngagementData\":{\"Succeeded\":false,\"DisplayMessage\":\"The change request could not be saved.\"}}");
                 var refused = host.Run("tap ConfirmPopupOkButton");
                 Assert.Contains("The change request could not be saved.", refused);
                 Assert.DoesNotContain("Your changes have been saved.", refused);
                 host.Run("OK");
                 Assert.Contains("== ModifyEngagementPage", host.Show());
 
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest@AdditionalFundRequested=50000.json"), answer, true);
+                TestSession.Serve(insertAnswer);
                 host.Run("tap Submit");
                 Assert.Contains("ConfirmPopupMessageLabel: This change request will be approved automatically. Continue?", host.Show());
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest.json"), answer, true);
+                TestSession.Serve(insertAnswer, System.IO.File.ReadAllText(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest.json")));
                 Assert.Contains("Your changes have been saved.", host.Run("tap ConfirmPopupOkButton"));
             }
             finally
             {
-                System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveModifyEngagementRequest@AdditionalFundRequested=50000.json"), answer, true);
+                TestSession.Serve(insertAnswer);
             }
             var confirmed = LastBody("SaveModifyEngagementRequest");
             Assert.Contains("\"AutoApprovalConfirmed\":true", confirmed);

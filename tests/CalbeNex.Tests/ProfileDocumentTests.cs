@@ -408,29 +408,16 @@ namespace CalbeNex.Tests
         [Fact]
         public void Acknowledgement_PendingAtSignInAsksToConfirmADeclineAndSavesTheAcknowledgement()
         {
-            _ = TestSession.Server;
-            System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "loginrequest.acknowledging.json"), System.IO.Path.Combine(TestSession.Served, "loginrequest.json"), true);
-            AndroidHost SignInRita()
-            {
-                var signingIn = AndroidHost.Start(new HostSettings { StoreFile = null });
-                signingIn.Run("tap United States");
-                signingIn.Run("tap E-mail and Password");
-                signingIn.Run("type LoginPageUserNameEntry rita.chen@example.com");
-                signingIn.Run("type LoginPagePasswordEntry " + TestSession.Password);
-                signingIn.Run("tap Log In");
-                return signingIn;
-            }
             // A pending answer with no message fills nothing and reports no technical problem.
-            var load = System.IO.Path.Combine(TestSession.Served, "ResourceAcknowledgementRequest.json");
-            System.IO.File.WriteAllText(load, "{\"ResultSuccess\":true,\"IsResourceAcknowledgementPending\":true}");
+            TestSession.Serve("ResourceAcknowledgementRequest", "{\"ResultSuccess\":true,\"IsResourceAcknowledgementPending\":true}");
             int mark = TestSession.Server.Received.Count;
             AndroidHost host;
-            try { host = SignInRita(); }
-            finally { System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "ResourceAcknowledgementRequest.json"), load, true); }
+            try { host = TestSession.SignIn("acknowledging", toTheDashboard: false); }
+            finally { TestSession.Serve("ResourceAcknowledgementRequest"); }
             host.Run("tap declineRadioButton");
             Assert.DoesNotContain("technical problem", host.Show());
             Assert.DoesNotContain(SentSince(mark), r => r.Operation == "LogErrorRequest");
-            host = SignInRita();
+            host = TestSession.SignIn("acknowledging", toTheDashboard: false);
             Assert.Contains("WebView: I confirm that I have read the Northwind Health code of conduct.", host.Show());
             int saves = TestSession.Server.Received.Count(r => r.Operation == "SaveResourceAcknowledgementAcceptanceRequest");
             host.Run("tap declineRadioButton");
@@ -443,15 +430,14 @@ namespace CalbeNex.Tests
             Assert.Contains("\"Acknowledged\":true", LastBody("SaveResourceAcknowledgementAcceptanceRequest"));
             Assert.True(host.Application.MainPage is CalbeNex.Views.MainPage);
             // A save answer still pending but with no next message reports no technical problem either.
-            var save = System.IO.Path.Combine(TestSession.Served, "SaveResourceAcknowledgementAcceptanceRequest.json");
-            System.IO.File.WriteAllText(save, "{\"ResultSuccess\":true,\"IsResourceAcknowledgementPending\":true}");
+            TestSession.Serve("SaveResourceAcknowledgementAcceptanceRequest", "{\"ResultSuccess\":true,\"IsResourceAcknowledgementPending\":true}");
             try
             {
-                host = SignInRita();
+                host = TestSession.SignIn("acknowledging", toTheDashboard: false);
                 mark = TestSession.Server.Received.Count;
                 host.Run("tap Acknowldege_Continue_Button");
             }
-            finally { System.IO.File.Copy(System.IO.Path.Combine(TestSession.Data, "SaveResourceAcknowledgementAcceptanceRequest.json"), save, true); }
+            finally { TestSession.Serve("SaveResourceAcknowledgementAcceptanceRequest"); }
             host.Run("tap declineRadioButton");
             Assert.DoesNotContain("technical problem", host.Show());
             Assert.DoesNotContain(SentSince(mark), r => r.Operation == "LogErrorRequest");

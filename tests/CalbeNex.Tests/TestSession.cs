@@ -44,11 +44,12 @@ namespace CalbeNex.Tests
 
         /// <summary>
         /// A first start with nothing saved: United States, E-mail and Password, the user's e-mail and
-        /// a password, Log In; returns on the dashboard. <paramref name="user"/> null signs in the user
+        /// a password, Log In; returns on the dashboard, or wherever Log In leads when
+        /// <paramref name="toTheDashboard"/> is false. <paramref name="user"/> null signs in the user
         /// of data/loginrequest.json (a client manager); "supplier", "resource"... the user of
         /// data/loginrequest.&lt;user&gt;.json.
         /// </summary>
-        public static AndroidHost SignIn(string user = null)
+        public static AndroidHost SignIn(string user = null, bool toTheDashboard = true)
         {
             _ = Server;
             var answer = Path.Combine(Data, user == null ? "loginrequest.json" : "loginrequest." + user + ".json");
@@ -61,7 +62,7 @@ namespace CalbeNex.Tests
             host.Run("type LoginPageUserNameEntry " + email);
             host.Run("type LoginPagePasswordEntry " + Password);
             host.Run("tap Log In");
-            Assert.True(host.Application.MainPage is CalbeNex.Views.MainPage, "not on the dashboard after sign-in:" + Environment.NewLine + host.Transcript);
+            Assert.True(!toTheDashboard || host.Application.MainPage is CalbeNex.Views.MainPage, "not on the dashboard after sign-in:" + Environment.NewLine + host.Transcript);
             return host;
         }
 

@@ -153,9 +153,8 @@ namespace CalbeNex.Tests
             int sent = TestSession.Server.Received.Count;
             // Copy Previous is offered; the copy the server refuses shows its message and leaves Save working.
             var offer = Path.Combine(TestSession.Served, "ShowHideCopyTimesheetRequest.json");
-            var copy = Path.Combine(TestSession.Served, "GetTimesheetDetailsForCopyTimesheetRequest.json");
             File.WriteAllText(offer, "{\"ResultSuccess\":true,\"ResultMessages\":[],\"EnableCloneTimesheet\":true}");
-            File.WriteAllText(copy, "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"No previous timesheet to copy.\"}]}");
+            TestSession.Serve("GetTimesheetDetailsForCopyTimesheetRequest", "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"No previous timesheet to copy.\"}]}");
             try
             {
                 Assert.Contains("dataLabel: PO-4411", host.Run("tap 12/12/2026"));
@@ -165,7 +164,7 @@ namespace CalbeNex.Tests
             finally
             {
                 File.Delete(offer);
-                File.Copy(Path.Combine(TestSession.Data, "GetTimesheetDetailsForCopyTimesheetRequest.json"), copy, true);
+                TestSession.Serve("GetTimesheetDetailsForCopyTimesheetRequest");
             }
             Assert.Contains("\"ResourceID\":6120,", Sent(sent, "GetSickTimeAccrualBalanceRequest").Body);
             host.Run("tap Entries");
