@@ -16,6 +16,18 @@ namespace CalbeNex.Tests
             CalbeNex.Utilities.CryptographyHelper.DecryptStringIVAppended(
                 System.Text.RegularExpressions.Regex.Match(body, "\"" + field + "\":\\{[^}]*\"FieldValue\":\"([^\"]+)\"").Groups[1].Value);
 
+        /// <summary>Attaches <paramref name="file"/> after seeing the same name with ".pd", only part of an allowed extension, refused.</summary>
+        static void AttachAfterAPartialExtensionIsRefused(AndroidHost host, string file)
+        {
+            System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(file, "pd"), "notes");
+            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", System.IO.Path.ChangeExtension(file, "pd"));
+            host.Run("tap PersonalDocumentAttachFileButton");
+            Assert.Contains("files can be uploaded", host.Show());
+            host.Run("OK");
+            System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
+            host.Run("tap PersonalDocumentAttachFileButton");
+        }
+
         [Fact]
         public void Enrollment_GoesThroughEveryStepInOrderSavingEach()
         {
@@ -287,7 +299,6 @@ namespace CalbeNex.Tests
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "VISA.PDF");
             System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
-            System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(file, "pd"), "notes");
             var answer = System.IO.Path.Combine(TestSession.Served, "SaveDocsInfoRequest.json");
             try
             {
@@ -301,12 +312,7 @@ namespace CalbeNex.Tests
                 host.Run("type PersonalDocumentDescriptionEntry Visa");
                 host.Run("tap PersonalDocumentDescriptionDropdown");
                 host.Run("tap Work Permit");
-                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", System.IO.Path.ChangeExtension(file, "pd"));
-                host.Run("tap PersonalDocumentAttachFileButton");
-                Assert.Contains("files can be uploaded", host.Show());
-                host.Run("OK");
-                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
-                host.Run("tap PersonalDocumentAttachFileButton");
+                AttachAfterAPartialExtensionIsRefused(host, file);
                 host.Run("tap Save");
                 Assert.Contains("filename=VISA.PDF", LastBody("SaveDocsInfoRequest"));
                 Assert.DoesNotContain("Passport scan", host.Show());
@@ -323,7 +329,6 @@ namespace CalbeNex.Tests
         {
             var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Permit.PDF");
             System.IO.File.WriteAllText(file, "%PDF-1.4\n%%EOF\n");
-            System.IO.File.WriteAllText(System.IO.Path.ChangeExtension(file, "pd"), "notes");
             try
             {
                 var host = TestSession.OpenMenu("personaldocuments", "resource");
@@ -331,14 +336,8 @@ namespace CalbeNex.Tests
                 host.Run("type PersonalDocumentDescriptionEntry Work permit");
                 host.Run("tap PersonalDocumentDescriptionDropdown");
                 host.Run("tap Work Permit");
-                // An extension that is only part of an allowed one is refused.
-                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", System.IO.Path.ChangeExtension(file, "pd"));
-                host.Run("tap PersonalDocumentAttachFileButton");
-                Assert.Contains("files can be uploaded", host.Show());
-                host.Run("OK");
-                // An allowed extension in upper case is taken.
-                System.Environment.SetEnvironmentVariable("CALBENEX_PICK_FILE", file);
-                host.Run("tap PersonalDocumentAttachFileButton");
+                // An extension that is only part of an allowed one is refused; an allowed one in upper case is taken.
+                AttachAfterAPartialExtensionIsRefused(host, file);
                 host.Run("tap Save");
                 var saved = LastBody("SaveDocsInfoRequest");
                 Assert.Contains("\"Description\":\"Work permit\"", saved);
