@@ -46,6 +46,7 @@ namespace CalbeNex.ViewModels
         private DropDownItem _selectedRequisitionType;
         private string _submitCount;
         private string _matchingCandidateCount;
+        private string _targetrate;
 
         public FilterViewOpenRequisitionPageViewModel()
         {
@@ -152,6 +153,8 @@ namespace CalbeNex.ViewModels
         public string SubmitCount { get => _submitCount; set => SetProperty(ref _submitCount, value); }
 
         public string MatchingCandidateCount { get => _matchingCandidateCount; set => SetProperty(ref _matchingCandidateCount, value); }
+
+        public string Targetrate { get => _targetrate; set => SetProperty(ref _targetrate, value); }
 
         /// <summary>
         /// The operation that returns the sort columns; the manage submission filter asks for the

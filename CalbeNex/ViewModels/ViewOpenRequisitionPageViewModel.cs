@@ -330,6 +330,7 @@ namespace CalbeNex.ViewModels
                         FilterViewOpenRequisition.Offset = fromFilterPage ? 0 : ViewOpenRequisitionObj.Count;
                         FilterViewOpenRequisition.SubmittedCandidatesCount = !string.IsNullOrEmpty(FilterOpenReqVM.SubmitCount) ? int.Parse(FilterOpenReqVM.SubmitCount) : 0;
                         FilterViewOpenRequisition.MatchingCandidatesCount = !string.IsNullOrEmpty(FilterOpenReqVM.MatchingCandidateCount) ? int.Parse(FilterOpenReqVM.MatchingCandidateCount) : 0;
+                        FilterViewOpenRequisition.TargetRate = FilterOpenReqVM.Targetrate;
 
                     }
 

@@ -23,6 +23,9 @@ namespace CalbeNex.Tests
             host.Run("tap searchButton");
             var idLabel = Droid.PageText.Of(host.TopPage, host.Popups).Items.First(s => s.Name == "FilterViewOpenRequisitionIdLabel").Element;
             Assert.Contains(((Xamarin.Forms.Grid)idLabel.Parent).Children, c => c is Controls.TelnotraEntry && Xamarin.Forms.Grid.GetRow(c) == 1);
+            host.Run("type FilterViewOpenRequisitionTargetRateEntry 80");
+            host.Run("tap Search");
+            Assert.Contains("\"TargetRate\":\"80\"", TestSession.LastBody("FilterOpenRequisitionsRequest"));
 
             // A failed vendor contact, then requisition type answer leaves the menu usable: the next tap opens the list.
             const string failed = "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"The service is not available.\"}]}";
