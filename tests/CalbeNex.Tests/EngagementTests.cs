@@ -47,6 +47,12 @@ namespace CalbeNex.Tests
             host.Run("tap Search");
             Assert.Contains("\"EngagementName\":\"Security\"", LastBody("FilterSupplierEngagementRequest"));
 
+            // The supplier's own permission matrix lets the detail build its footer.
+            host.Run("tap ManageEngagementListSRightArrowImageButton");
+            page = host.Show();
+            Assert.Contains("== EngagementDetailsPage", page);
+            Assert.Contains("Button EngagmentDetailsCancelButton: Cancel", page);
+
             // A failed vendor contact, then requisition type answer leaves the menu usable: the next tap opens the list.
             const string failed = "{\"ResultSuccess\":false,\"ResultMessages\":[{\"Message\":\"The service is not available.\"}]}";
             TestSession.Serve("GetVendorContactsByContactIDRequest", failed);
